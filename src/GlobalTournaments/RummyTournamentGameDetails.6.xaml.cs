@@ -1,0 +1,8 @@
+using Xamarin.Forms;
+
+namespace CallaLio.Views.GlobalTournaments
+{
+    public partial class RummyTournamentGameDetails : ContentPage
+    {
+    }
+}

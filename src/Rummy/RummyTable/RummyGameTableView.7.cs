@@ -1,0 +1,98 @@
+using Android.App;
+using Android.Content;
+using Android.OS;
+using Android.Views;
+using System;
+
+using Xamarin.Forms;
+using Xamarin.Forms.Platform.Android;
+
+using CallaLio.Resources;
+using CallaLio.Services.Rummy;
+using CallaLio.Services.Tourney;
+using CallaLio.UtilityClasses;
+using CallaLio.ViewModels.RummyGameTable;
+using CallaLio.Views.GameTables;
+using CallaLio.CustomAnimations;
+using CallaLio.Views.Poker.PokerTable;
+using CallaLio.Views.Poker.SubViews;
+using CallaLio.Services.Poker;
+using CallaLio.Views.Rummy.SubViews;
+using CallaLio.Services.Tourney.Coin;
+using static CallaLio.Services.Tourney.Coin.TourneyCoinModels;
+using CallaLio.Views.TourneyCoinMemu;
+
+namespace CallaLio.Views.Rummy.RummyTable
+{
+    public partial class RummyGameTableView : ContentPage, IDisposable
+    {
+        /// <summary>
+        /// Async void, so callers cannot await it and a throw cannot reach them; any exception
+        /// here, including a failed table id conversion, is only trace-logged and leaves setup
+        /// partly done.
+        /// </summary>
+        private async void InitializeComponent()
+        {
+            try
+            {
+                objBaseGameTable = new BaseGameTable(Convert.ToInt32(objTable.TableID), Convert.ToString(objTable.TableName));
+                objBaseGameTableAction = new BaseGameTable(Convert.ToInt32(objTable.TableID), Convert.ToString(objTable.TableName));
+                objBaseGameTablePrePlayeAction = new BaseGameTable(Convert.ToInt32(objTable.TableID), Convert.ToString(objTable.TableName));
+                objBaseGameTableAllCommandAction = new BaseGameTable(Convert.ToInt32(objTable.TableID), Convert.ToString(objTable.TableName));
+                objBaseGamePlayerAllCommandAction = new BaseGameTable(Convert.ToInt32(objTable.TableID), Convert.ToString(objTable.TableName));
+
+                ObjGameTablesViewModel = new RummyGameTableViewModel(objTable);
+                ObjGameTablesViewModel.UpdateGameTable += OnSubmitCommand;
+                ObjGameTablesViewModel.UpdateGameTableMove += OnSubmitCommandMove;
+                ObjGameTablesViewModel.UpdateGameTableAllCommands += RummyGameTableView_UpdateGameTableAllCommands;
+                ObjGameTablesViewModel.UpdateGameTablePlayerCommands += ObjGameTablesViewModel_UpdateGameTablePlayerCommands;
+                ObjGameTablesViewModel.NoInternetConnection += ObjGameTablesViewModel_NoInternetConnection;
+                ObjGameTablesViewModel.IsTourneyWatcher += ObjGameTablesViewModel_IsTourneyWatcher;
+
+                ObjGameTablesViewModel.SetDefaultSponserSize += (x) => 
+                { 
+                    IsGameStarted = !x;
+                    if (x)
+                    {
+                        SetAnimationDuration(false);
+                    }
+                    
+                };
+
+                PlayersServerActions();
+
+                BindingContext = ObjGameTablesViewModel;
+
+                ObjGameTablesViewModel.UpdateButtonOperations += (buttonTexts) =>
+                {
+
+                };
+
+                ObjGameTablesViewModel.WINNEROperations += ObjGameTablesViewModel_WINNEROperations;
+
+
+                this.SetTableTheme();
+
+
+                this.objBaseGameTableAction?.NotifyPlayerControl(0, "HIDECONTROL", new string[] { "" });
+
+                this.objBaseGameTablePrePlayeAction?.NotifyPlayerControl(0, "HIDEPREPLAY", new string[] { "" });
+
+                if (this.IsTourney)
+                {
+                    this.objBaseGameTable?.NotifyPlayerControl(0, "TOURNAMENTSTRINGFORMAT", new string[] { "TOURNAMENTSTRINGFORMAT" });
+                }
+
+
+                ObjGameTablesViewModel.SetAnimationDuration(false);
+              
+
+            }
+            catch (Exception ex)
+            {
+                ModCommon.TraceLog("Error Gametable InitializeComponent" + ex.Message);
+            }
+
+        }
+    }
+}
