@@ -1,6 +1,7 @@
 using CallaLio.LanguageHelpers;
 using CallaLio.UtilityClasses;
 using CallaLio.ViewModels.CommanPages;
+using CallaLio.Views.CocossharpGameTable.POPUPPAGES;
 using Rg.Plugins.Popup.Animations;
 using Rg.Plugins.Popup.Enums;
 using Rg.Plugins.Popup.Pages;
@@ -52,7 +53,7 @@ namespace CallaLio.Views.CommanPages
         }
         #endregion
         #region Events & Events Methods...
-        public event PopupCloseEvent PopupClose;
+        public event PopupCloseDelegate PopupClose;
         private void OnOK(VisualElement sender, TouchCompletedEventArgs args)
         {
 

@@ -1,6 +1,4 @@
 using System;
-using Android.App;
-using Lottie.Forms;
 using Newtonsoft.Json;
 using Rg.Plugins.Popup.Services;
 using Xamarin.Essentials;

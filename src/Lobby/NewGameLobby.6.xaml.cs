@@ -1,4 +1,3 @@
-using Plugin.SimpleAudioPlayer;
 using System;
 using CallaLio.UtilityClasses;
 using Xamarin.Forms;

@@ -1,16 +1,11 @@
-using CallaLio.Controls;
 using System;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Xamarin.Essentials;
-using CallaLio.Utils;
 using CallaLio.Models;
 using Newtonsoft.Json;
 using DLToolkit.Forms.Controls;
-using CallaLio.Cells;
-using CallaLio.Views.GameTable;
 using Rg.Plugins.Popup.Extensions;
-using Plugin.SimpleAudioPlayer;
 using Rg.Plugins.Popup.Pages;
 
 namespace CallaLio.Views.Lobby

@@ -1,0 +1,11 @@
+namespace CallaLio.Models
+{
+    /// <summary>
+    /// Turns the phone's screen.
+    /// </summary>
+    public interface IOrientationService
+    {
+        void Landscape();
+        void Portrait();
+    }
+}

@@ -1,0 +1,7 @@
+namespace CallaLio.Views.CocossharpGameTable.POPUPPAGES
+{
+    /// <summary>
+    /// Raised by a popup when it closes.
+    /// </summary>
+    public delegate void PopupCloseDelegate();
+}

@@ -1,0 +1,17 @@
+// Stand-in for the Android phone (not a product): the device services that the app asks
+// DependencyService for. Each prints what the phone would do.
+using CallaLio.Models;
+
+namespace AndroidHost
+{
+    class HostToast : IToastMessage
+    {
+        public void Show(string message, bool isLong, bool isBottom) => Phone.Current.Print("[toast] " + message);
+    }
+
+    class HostOrientation : IOrientationService
+    {
+        public void Landscape() => Phone.Current.Print("[orientation] landscape");
+        public void Portrait() => Phone.Current.Print("[orientation] portrait");
+    }
+}

@@ -1,0 +1,341 @@
+// Stand-in for the Android phone (not a product): plays MainActivity.OnCreate's part (the
+// screen metrics, then new App()) and the touch screen, on headless Xamarin.Forms.
+using CallaLio;
+using CallaLio.UtilityClasses;
+using DLToolkit.Forms.Controls;
+using Rg.Plugins.Popup.Pages;
+using Rg.Plugins.Popup.Services;
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using System.Text;
+using System.Threading;
+using System.Threading.Tasks;
+using TouchEffect;
+using Xamarin.Forms;
+using Xamarin.Forms.Internals;
+
+namespace AndroidHost
+{
+    public class Phone
+    {
+        public const int WidthPixels = 1080, HeightPixels = 1920, StatusBarPixels = 72, NavigationBarPixels = 0;
+        public const float Density = 3;
+        public static Phone Current { get; private set; }
+        public readonly Dispatcher Main = new Dispatcher();
+        readonly List<string> Output = new List<string>();
+        Page LastTop;
+
+        /// <summary>Everything the phone printed: screens, toasts and device actions.</summary>
+        public string[] Lines { get { lock (Output) return Output.ToArray(); } }
+        public string[] Toasts => Lines.Where(l => l.StartsWith("[toast] ")).Select(l => l.Substring(8)).ToArray();
+
+        Phone()
+        {
+            Device.PlatformServices = new HostPlatformServices(Main);
+            Device.Info = new HostDeviceInfo();
+            Device.SetIdiom(TargetIdiom.Phone);
+            DependencyService.Register<ISystemResourcesProvider, HostSystemResources>();
+            DependencyService.Register<CallaLio.Models.IToastMessage, HostToast>();
+            DependencyService.Register<CallaLio.Models.IOrientationService, HostOrientation>();
+            SetScreenMetrics();
+            new Timer(_ => Main.Post(__ => CheckScreen(), null), null, 50, 50);
+        }
+
+        /// <summary>The App statics that MainActivity computes, for a 1080x1920 phone of density 3.</summary>
+        static void SetScreenMetrics()
+        {
+            App.DisplayScreenWidth = WidthPixels;
+            App.DisplayScreenHeight = HeightPixels - NavigationBarPixels;
+            App.DSF = Density;
+            App.DPI = (int)(160 * Density);
+            App.FontScale = 1;
+            App.BarHeight = HeightPixels - App.DisplayScreenHeight;
+            App.DefaultFontSize8 = 8 * App.FontScale;
+            App.DefaultFontSize9 = 9 * App.FontScale;
+            App.DefaultFontSize10 = 10 * App.FontScale;
+            App.DefaultFontSize11 = 11 * App.FontScale;
+            App.DefaultFontSize12 = 12 * App.FontScale;
+            App.DefaultFontSize13 = 13 * App.FontScale;
+            App.DefaultFontSize14 = 14 * App.FontScale;
+            App.DefaultFontSize15 = 15 * App.FontScale;
+            App.DefaultFontSize16 = 16 * App.FontScale;
+            App.DefaultFontSize17 = 17 * App.FontScale;
+            App.DefaultFontSize18 = 18 * App.FontScale;
+            App.DefaultFontSize19 = 19 * App.FontScale;
+            App.DefaultFontSize20 = 20 * App.FontScale;
+            App.DefaultFontSize22 = 22 * App.FontScale;
+            App.DefaultFontSize25 = 25 * App.FontScale;
+            App.DefaultFontSize30 = 30 * App.FontScale;
+            App.DefaultFontSize45 = 45 * App.FontScale;
+            double screenHeight = App.DisplayScreenHeight - StatusBarPixels - NavigationBarPixels;
+            App.DisplayScaleX = (float)(App.DisplayScreenWidth / 1080f);
+            App.DisplayScaleY = (float)(screenHeight / 1920f);
+            float width = (WidthPixels / Density) / 360f;
+            float height = (float)(screenHeight / Density) / 640f;
+            App.DRummyScaleX = width + (width * 31) / 100;
+            App.DRummyScaleY = height + (height * 31) / 100;
+        }
+
+        /// <summary>Starts the app against the game server at baseUrl, as the phone's launcher would.</summary>
+        public static Phone Start(string baseUrl)
+        {
+            if (Current == null)
+                Current = new Phone();
+            var phone = Current;
+            phone.Main.Invoke(() =>
+            {
+                while (PopupNavigation.Instance.PopupStack.Count > 0)
+                    PopupNavigation.Instance.PopAsync(false);
+                phone.LastTop = null;
+                // A new start is a new process: the last app's subscribers are gone.
+                typeof(MessagingCenter).GetMethod("ClearSubscribers", BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public).Invoke(null, null);
+                ModCommon.BaseURL = baseUrl;
+                ModCommon.GetMyIPAddress();
+                var app = new App();
+                app.SendStart();
+                phone.CheckScreen();
+            });
+            return phone;
+        }
+
+        public void Print(string line)
+        {
+            lock (Output) Output.Add(line);
+            Console.WriteLine(line);
+        }
+
+        /// <summary>The page on top: a popup, a modal page or the main page's current page.</summary>
+        public Page TopPage => Main.Invoke(() => FindTop());
+
+        static Page FindTop()
+        {
+            var popups = PopupNavigation.Instance.PopupStack;
+            if (popups.Count > 0)
+                return popups[popups.Count - 1];
+            var main = Application.Current?.MainPage;
+            if (main == null)
+                return null;
+            var modals = main.Navigation.ModalStack;
+            return Inner(modals.Count > 0 ? modals[modals.Count - 1] : main);
+        }
+
+        static Page Inner(Page page)
+        {
+            while (page is IPageContainer<Page> container && container.CurrentPage != null && container.CurrentPage != page)
+                page = container.CurrentPage;
+            return page;
+        }
+
+        /// <summary>Prints a line when the page on top changes, and sends it appearing, as the phone's screen would.</summary>
+        void CheckScreen()
+        {
+            var top = FindTop();
+            if (top == LastTop)
+                return;
+            var last = LastTop;
+            LastTop = top;
+            if (last != null && !(last is PopupPage))
+                last.SendDisappearing();
+            if (top != null && !(top is PopupPage))
+                top.SendAppearing();
+            Print("[screen] " + top?.GetType().Name);
+        }
+
+        #region The touch screen
+        public string Screen() => Main.Invoke(() =>
+        {
+            var page = FindTop();
+            var text = new StringBuilder(page?.GetType().Name + "\n");
+            if (page == null)
+                return text.ToString();
+            foreach (var element in Visible(page))
+            {
+                string name = NameOf(page, element);
+                string value = TextOf(element);
+                if (name != null || !string.IsNullOrEmpty(value))
+                    text.Append("  " + element.GetType().Name + (name != null ? " " + name : "") + (string.IsNullOrEmpty(value) ? "" : ": " + value) + "\n");
+            }
+            return text.ToString();
+        });
+
+        static IEnumerable<Element> Visible(Element root)
+        {
+            foreach (var child in ((IElementController)root).LogicalChildren.ToList())
+            {
+                if (child is VisualElement visual && !visual.IsVisible)
+                    continue;
+                yield return child;
+                foreach (var inner in Visible(child))
+                    yield return inner;
+            }
+            if (root is Page page && page is TemplatedPage templated && templated.ControlTemplate != null)
+                yield break;
+        }
+
+        static string NameOf(Page page, Element element)
+        {
+            for (var type = page.GetType(); type != null && type.Assembly != typeof(Page).Assembly; type = type.BaseType)
+                foreach (var field in type.GetFields(BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.DeclaredOnly))
+                    if (typeof(Element).IsAssignableFrom(field.FieldType) && ReferenceEquals(field.GetValue(page), element))
+                        return field.Name;
+            return null;
+        }
+
+        static string TextOf(Element element)
+        {
+            switch (element)
+            {
+                case Label label: return label.Text ?? label.FormattedText?.ToString();
+                case Button button: return button.Text;
+                case Entry entry: return entry.Text ?? "(" + entry.Placeholder + ")";
+                case Editor editor: return editor.Text;
+                case Switch toggle: return toggle.IsToggled ? "on" : "off";
+                case CheckBox check: return check.IsChecked ? "checked" : "unchecked";
+                case WebView web: return (web.Source as UrlWebViewSource)?.Url;
+                case Picker picker: return picker.SelectedItem?.ToString();
+            }
+            return null;
+        }
+
+        /// <summary>An element of the page on top, by its x:Name or its visible text.</summary>
+        Element Find(string key)
+        {
+            var page = FindTop() ?? throw new InvalidOperationException("No page is shown");
+            for (var type = page.GetType(); type != null && type != typeof(Page); type = type.BaseType)
+            {
+                var field = type.GetField(key, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.DeclaredOnly);
+                if (field != null && field.GetValue(page) is Element named)
+                    return named;
+            }
+            var byName = page.FindByName<Element>(key);
+            if (byName != null)
+                return byName;
+            return Visible(page).FirstOrDefault(e => TextOf(e) == key || (e as TouchView)?.ClassId == key)
+                ?? throw new InvalidOperationException("No element " + key + " on " + page.GetType().Name);
+        }
+
+        public void Tap(string key) => Run(() =>
+        {
+            var element = Find(key);
+            switch (element)
+            {
+                case Button button: ((IButtonController)button).SendClicked(); return;
+                case ImageButton imageButton: ((IButtonController)imageButton).SendClicked(); return;
+                case Switch toggle: toggle.IsToggled = !toggle.IsToggled; return;
+                case CheckBox check: check.IsChecked = !check.IsChecked; return;
+            }
+            for (var target = element; target != null && !(target is Page); target = target.Parent)
+            {
+                if (target is TouchView touch)
+                {
+                    touch.RaiseCompleted();
+                    return;
+                }
+                if (target is View view)
+                {
+                    var tap = view.GestureRecognizers.OfType<TapGestureRecognizer>().FirstOrDefault();
+                    if (tap != null)
+                    {
+                        tap.SendTapped(view);
+                        return;
+                    }
+                }
+            }
+            throw new InvalidOperationException(key + " can't be tapped");
+        });
+
+        public void Type(string key, string text) => Run(() =>
+        {
+            var element = Find(key);
+            switch (element)
+            {
+                case Entry entry: entry.Text = text; break;
+                case Editor editor: editor.Text = text; break;
+                case SearchBar search: search.Text = text; break;
+                default: throw new InvalidOperationException(key + " takes no text");
+            }
+            // Leaving the field, as the next touch would: Focused, then Unfocused.
+            var focused = typeof(VisualElement).GetField("IsFocusedPropertyKey", BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public).GetValue(null) as BindablePropertyKey;
+            element.SetValue(focused, true);
+            element.SetValue(focused, false);
+        });
+
+        public void Pick(string key, int index) => Run(() =>
+        {
+            var element = Find(key);
+            switch (element)
+            {
+                case FlowListView flow: flow.RaiseFlowItemTapped(Item(flow.FlowItemsSource, index)); return;
+                case ListView list:
+                    list.NotifyRowTapped(index, null);
+                    return;
+                case Picker picker: picker.SelectedIndex = index; return;
+                case CollectionView collection: collection.SelectedItem = Item(collection.ItemsSource, index); return;
+            }
+            throw new InvalidOperationException(key + " has no rows");
+        });
+
+        static object Item(IEnumerable items, int index) => items.Cast<object>().ElementAt(index);
+
+        public void Back() => Run(() =>
+        {
+            var top = FindTop();
+            if (top is PopupPage)
+            {
+                PopupNavigation.SendBackPressed();
+                return;
+            }
+            var main = Application.Current.MainPage;
+            var modals = main.Navigation.ModalStack;
+            if (modals.Count > 0)
+            {
+                if (!modals[modals.Count - 1].SendBackButtonPressed())
+                    main.Navigation.PopModalAsync();
+                return;
+            }
+            if (!main.SendBackButtonPressed())
+                Print("[host] back leaves the app");
+        });
+
+        /// <summary>Pushes a screen whose opener is not in the first commit, as a modal page.</summary>
+        public void Open(string className) => Run(() =>
+        {
+            var type = typeof(App).Assembly.GetTypes().FirstOrDefault(t => t.Name == className && typeof(Page).IsAssignableFrom(t))
+                ?? throw new InvalidOperationException("No screen " + className);
+            var page = (Page)Activator.CreateInstance(type);
+            if (page is PopupPage popup)
+                PopupNavigation.Instance.PushAsync(popup);
+            else
+                Application.Current.MainPage.Navigation.PushModalAsync(page);
+        });
+
+        void Run(Action action)
+        {
+            Main.Invoke(action);
+            Main.Invoke(CheckScreen);
+        }
+
+        /// <summary>Waits until the condition holds, checking it on the main thread.</summary>
+        public bool WaitFor(Func<bool> condition, int milliseconds = 5000)
+        {
+            var until = DateTime.UtcNow.AddMilliseconds(milliseconds);
+            while (DateTime.UtcNow < until)
+            {
+                if (Main.Invoke(condition))
+                    return true;
+                Thread.Sleep(20);
+            }
+            return Main.Invoke(condition);
+        }
+
+        public void Wait(int milliseconds)
+        {
+            Thread.Sleep(milliseconds);
+            Main.Invoke(CheckScreen);
+        }
+        #endregion
+    }
+}
