@@ -370,16 +370,6 @@ namespace CallaLio.Views.Cashier
             }
         }
 
-        /// <summary>
-        /// GetRandomFileName gives 12 characters including one period. Removing the period leaves
-        /// 11 letters and digits, e.g. "abcdefgh.ijk" becomes "abcdefghijk".
-        /// </summary>
-        public static string GetRandomString()
-        {
-            string path = Path.GetRandomFileName();
-            path = path.Replace(".", ""); // Remove period.
-            return path;
-        }
         private async void OnBtnPendingRequest(VisualElement sender, TouchCompletedEventArgs args)
         {
             try

@@ -6,7 +6,6 @@ using Rg.Plugins.Popup.Pages;
 using System.Threading.Tasks;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using CallaLio.Android;
 
 namespace CallaLio.Views.CommanPages
 {

@@ -1,5 +1,6 @@
 using CallaLio.UtilityClasses;
 using System;
+using System.Linq;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
@@ -40,6 +41,34 @@ namespace CallaLio.Views.LOGIN
                 btnLogin.IsEnabled = true;
                 ModCommon.TraceLog("Error LoginPage-OnLoginClicked " + ex.Message);
             }
+        }
+
+        /// <summary>The registration link: RegisterPage as a modal, unless it is already on top.</summary>
+        void OnRegisterTapped(object sender, EventArgs e)
+        {
+            PushModalOnce(() => new RegisterPage());
+        }
+
+        /// <summary>The forgot-password link: NewForgotPassword as a modal, unless it is already on top.</summary>
+        void OnForgotPasswordTapped(object sender, EventArgs e)
+        {
+            PushModalOnce(() => new NewForgotPassword());
+        }
+
+        void PushModalOnce<T>(Func<T> create) where T : Page
+        {
+            Device.BeginInvokeOnMainThread(() =>
+            {
+                try
+                {
+                    if (Navigation.ModalStack.Count == 0 || Navigation.ModalStack.Last().GetType() != typeof(T))
+                        Navigation.PushModalAsync(create());
+                }
+                catch (Exception ex)
+                {
+                    ModCommon.TraceLog("Error LoginPage-PushModalOnce " + ex.Message);
+                }
+            });
         }
     }
 }

@@ -10,13 +10,33 @@ namespace CallaLio.Views.LOGIN
 {
 	public partial class RegisterPage : ContentPage
 	{
+		Grid MainGrid;
+		Image BtnClose;
+		NativeEntry firstName;
+		NativeEntry lastLame;
+		NativeEntry userName;
+		NativeEntry txt_Password;
+		Image EyeOn;
+		Image EyeOff;
+		NativeEntry EmailAddress;
+		NativeEntry MobileNo;
+		NativeEntry PromoCode;
+		NativeEntry ReferID;
+		Image AcceptBtn;
+		Image AcceptBtn1;
+		Label AcceptPrivacy;
+		SubmitImage Btn_RegisterUser;
+		SubmitImage LoginHere;
+		SubmitImage ForgotPass;
+		ActivityIndicator RegPageLoder;
+
 		/// <summary>
 		/// Builds the page in code; Register binds names so the page's fields resolve to these same
 		/// controls.
 		/// </summary>
 		private void InitializeComponent()
 		{
-			var opacityConverter = new BoolenOpacityConverter();
+			var opacityConverter = new ActionButtonOpacityConverter();
 			var resources = new ResourceDictionary();
 			resources.Add("ObjBoolenOpacityConverter", opacityConverter);
 			Resources = resources;
@@ -35,7 +55,7 @@ namespace CallaLio.Views.LOGIN
 			};
 			RelativeLayout.SetHeightConstraint(mainGrid, Constraint.RelativeToParent(parent => parent.Height));
 			RelativeLayout.SetWidthConstraint(mainGrid, Constraint.RelativeToParent(parent => parent.Width));
-			foreach (var height in new[] { 15d, 8d, 11.5d, 11.5d, 11.5d, 11.5d, 11.5d, 11.5d, 11.5d, 8d, 10d, 19d })
+			foreach (var height in new[] { 15d, 8d, 11.5d, 11.5d, 11.5d, 11.5d, 11.5d, 11.5d, 11.5d, 11.5d, 8d, 10d, 19d })
 				mainGrid.RowDefinitions.Add(new RowDefinition { Height = new GridLength(height, GridUnitType.Star) });
 			foreach (var width in new[] { 10d, 80d, 10d })
 				mainGrid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(width, GridUnitType.Star) });
@@ -76,7 +96,7 @@ namespace CallaLio.Views.LOGIN
 
 			var background = new Image { Source = "LoginBG.png", Aspect = Aspect.Fill };
 			Grid.SetRow(background, 0);
-			Grid.SetRowSpan(background, 12);
+			Grid.SetRowSpan(background, 13);
 			Grid.SetColumn(background, 0);
 			Grid.SetColumnSpan(background, 3);
 			RelativeLayout.SetWidthConstraint(background, Constraint.RelativeToParent(parent => parent.Width));
@@ -205,6 +225,11 @@ namespace CallaLio.Views.LOGIN
 			AddEntry(promoCodeEntry, 8);
 			AddIcon("icon_promocode", 8);
 
+			var referIdEntry = new NativeEntry { Placeholder = "Refer ID", Margin = iosEntryMargin };
+			referIdEntry.SetBinding(Entry.TextProperty, new Binding("RefreID"));
+			referIdEntry.Unfocused += ReferID_Unfocused;
+			AddEntry(referIdEntry, 9);
+
 			var acceptBtn = new Image
 			{
 				Source = "CheckBox1",
@@ -215,7 +240,7 @@ namespace CallaLio.Views.LOGIN
 				WidthRequest = 22,
 				Margin = new Thickness(0)
 			};
-			Grid.SetRow(acceptBtn, 9);
+			Grid.SetRow(acceptBtn, 10);
 			Grid.SetColumn(acceptBtn, 1);
 			var acceptTap = new TapGestureRecognizer();
 			acceptTap.Tapped += OnAcceptBtnClick;
@@ -232,7 +257,7 @@ namespace CallaLio.Views.LOGIN
 				WidthRequest = 22,
 				Margin = new Thickness(0)
 			};
-			Grid.SetRow(acceptBtn1, 9);
+			Grid.SetRow(acceptBtn1, 10);
 			Grid.SetColumn(acceptBtn1, 1);
 			var accept1Tap = new TapGestureRecognizer();
 			accept1Tap.Tapped += OnAcceptBtnClick;
@@ -267,7 +292,7 @@ namespace CallaLio.Views.LOGIN
 					}
 				}
 			};
-			Grid.SetRow(acceptPrivacy, 9);
+			Grid.SetRow(acceptPrivacy, 10);
 			Grid.SetColumn(acceptPrivacy, 1);
 			mainGrid.Children.Add(acceptPrivacy);
 
@@ -276,7 +301,7 @@ namespace CallaLio.Views.LOGIN
 				VerticalOptions = LayoutOptions.CenterAndExpand,
 				HorizontalOptions = LayoutOptions.Center
 			};
-			Grid.SetRow(registerButton, 10);
+			Grid.SetRow(registerButton, 11);
 			Grid.SetColumn(registerButton, 1);
 			registerButton.SetValue(SubmitImage.RegularSourceProperty, ImageSource.FromFile("btn_register"));
 			registerButton.SetValue(SubmitImage.RegularScaleProperty, 1d);
@@ -292,7 +317,7 @@ namespace CallaLio.Views.LOGIN
 				VerticalOptions = LayoutOptions.StartAndExpand,
 				HorizontalOptions = LayoutOptions.CenterAndExpand
 			};
-			Grid.SetRow(linksGrid, 11);
+			Grid.SetRow(linksGrid, 12);
 			Grid.SetColumn(linksGrid, 1);
 
 			var loginHere = new SubmitImage
@@ -330,13 +355,13 @@ namespace CallaLio.Views.LOGIN
 			};
 			Grid.SetColumn(loader, 1);
 			Grid.SetRow(loader, 0);
-			Grid.SetRowSpan(loader, 12);
+			Grid.SetRowSpan(loader, 13);
 			loader.SetBinding(ActivityIndicator.IsRunningProperty, new Binding("IsBusy"));
 			loader.SetBinding(VisualElement.IsVisibleProperty, new Binding("IsBusy"));
 			mainGrid.Children.Add(loader);
 
 			var rootLayout = new RelativeLayout();
-			rootLayout.Children.Add(mainGrid);
+			((System.Collections.Generic.ICollection<View>)rootLayout.Children).Add(mainGrid);
 
 			var scope = NameScope.GetNameScope(this) ?? new NameScope();
 			NameScope.SetNameScope(this, scope);
@@ -357,6 +382,7 @@ namespace CallaLio.Views.LOGIN
 			Register("EmailAddress", emailEntry);
 			Register("MobileNo", mobileEntry);
 			Register("PromoCode", promoCodeEntry);
+			Register("ReferID", referIdEntry);
 			Register("AcceptBtn", acceptBtn);
 			Register("AcceptBtn1", acceptBtn1);
 			Register("AcceptPrivacy", acceptPrivacy);
@@ -376,6 +402,7 @@ namespace CallaLio.Views.LOGIN
 			EmailAddress = emailEntry;
 			MobileNo = mobileEntry;
 			PromoCode = promoCodeEntry;
+			ReferID = referIdEntry;
 			AcceptBtn = acceptBtn;
 			AcceptBtn1 = acceptBtn1;
 			AcceptPrivacy = acceptPrivacy;

@@ -214,6 +214,7 @@ namespace AndroidHost
             if (byName != null)
                 return byName;
             return Visible(page).FirstOrDefault(e => TextOf(e) == key || (e as TouchView)?.ClassId == key)
+                ?? Visible(page).OfType<Label>().SelectMany(l => l.FormattedText?.Spans ?? Enumerable.Empty<Span>()).FirstOrDefault(s => s.Text?.Trim() == key.Trim())
                 ?? throw new InvalidOperationException("No element " + key + " on " + page.GetType().Name);
         }
 
@@ -226,6 +227,11 @@ namespace AndroidHost
                 case ImageButton imageButton: ((IButtonController)imageButton).SendClicked(); return;
                 case Switch toggle: toggle.IsToggled = !toggle.IsToggled; return;
                 case CheckBox check: check.IsChecked = !check.IsChecked; return;
+                case Span span:
+                    // A span's tap reaches its gesture, with the label as the tapped view.
+                    var label = (View)span.Parent.Parent;
+                    span.GestureRecognizers.OfType<TapGestureRecognizer>().First().SendTapped(label);
+                    return;
             }
             for (var target = element; target != null && !(target is Page); target = target.Parent)
             {

@@ -43,6 +43,7 @@ namespace Plugin.Permissions
     {
         public Task<PermissionStatus> CheckPermissionStatusAsync(Permission permission)
         {
+            Console.WriteLine("[permission] " + permission + " granted");
             return Task.FromResult(PermissionStatus.Granted);
         }
 
@@ -54,6 +55,7 @@ namespace Plugin.Permissions
 
         public Task<Dictionary<Permission, PermissionStatus>> RequestPermissionsAsync(params Permission[] permissions)
         {
+            Console.WriteLine("[permission] request " + string.Join(", ", permissions ?? new Permission[0]) + ": granted");
             var results = (permissions ?? new Permission[0]).Distinct().ToDictionary(p => p, p => PermissionStatus.Granted);
             return Task.FromResult(results);
         }

@@ -2,6 +2,7 @@ using CallaLio.Views.Lobby;
 using Rg.Plugins.Popup.Services;
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
@@ -60,6 +61,17 @@ namespace CallaLio.UtilityClasses
             {
                 TraceLog("Error ModCommon-GetMyIPAddress " + ex.Message);
             }
+        }
+
+        /// <summary>
+        /// GetRandomFileName gives 12 characters including one period. Removing the period leaves
+        /// 11 letters and digits, e.g. "abcdefgh.ijk" becomes "abcdefghijk".
+        /// </summary>
+        public static string GetRandomString()
+        {
+            string path = Path.GetRandomFileName();
+            path = path.Replace(".", ""); // Remove period.
+            return path;
         }
 
         public static async Task ClosePopupPage()

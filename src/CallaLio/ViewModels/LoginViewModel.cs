@@ -1,8 +1,6 @@
-using CallaLio.Common;
 using CallaLio.Models;
 using CallaLio.UtilityClasses;
 using CallaLio.WebCall;
-using Lottie.Forms;
 using Newtonsoft.Json;
 using Plugin.Permissions;
 using Plugin.Permissions.Abstractions;
@@ -13,9 +11,7 @@ using System.Linq;
 using System.Net.Http;
 using System.Runtime.CompilerServices;
 using System.Windows.Input;
-using Xamarin.Essentials;
 using Xamarin.Forms;
-using static CallaLio.Models.Constant;
 namespace CallaLio.ViewModels
 {
     /// <summary>

@@ -1,0 +1,34 @@
+using Xamarin.Forms;
+
+namespace CallaLio.UtilityClasses
+{
+    /// <summary>
+    /// Sizes given in pixels of the 1080x1920 reference screen: setting one sets the element's
+    /// HeightRequest or WidthRequest in device-independent units of this phone.
+    /// </summary>
+    public static class BiDi
+    {
+        public static readonly BindableProperty HeightProperty =
+            BindableProperty.CreateAttached("Height", typeof(double), typeof(BiDi), -1d, propertyChanged: OnHeightChanged);
+
+        public static readonly BindableProperty WidthProperty =
+            BindableProperty.CreateAttached("Width", typeof(double), typeof(BiDi), -1d, propertyChanged: OnWidthChanged);
+
+        public static double GetHeight(BindableObject view) => (double)view.GetValue(HeightProperty);
+        public static void SetHeight(BindableObject view, double value) => view.SetValue(HeightProperty, value);
+        public static double GetWidth(BindableObject view) => (double)view.GetValue(WidthProperty);
+        public static void SetWidth(BindableObject view, double value) => view.SetValue(WidthProperty, value);
+
+        static void OnHeightChanged(BindableObject bindable, object oldValue, object newValue)
+        {
+            if (bindable is VisualElement element)
+                element.HeightRequest = (double)newValue * App.DisplayScaleY / App.DSF;
+        }
+
+        static void OnWidthChanged(BindableObject bindable, object oldValue, object newValue)
+        {
+            if (bindable is VisualElement element)
+                element.WidthRequest = (double)newValue * App.DisplayScaleX / App.DSF;
+        }
+    }
+}
