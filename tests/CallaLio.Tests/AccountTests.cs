@@ -118,6 +118,7 @@ namespace CallaLio.Tests
             phone.Tap("Terms & Conditions");
             Assert.True(phone.WaitFor(() => phone.TopPage is ProfileWebView));
             Assert.Contains("Label lblHeader: Terms & Condition", phone.Screen());
+            Assert.IsType<HtmlWebViewSource>(((ProfileWebView)phone.TopPage).FindByName<WebView>("Browser").Source);
             Assert.True(phone.WaitFor(() => phone.Screen().Contains("WebView Browser: " + Fixture.Server.BaseUrl + "/APP/TERMS.asp"), 3000));
             phone.Tap("ImgClosePopup");
             Assert.True(phone.WaitFor(() => phone.TopPage is RegisterPage));
