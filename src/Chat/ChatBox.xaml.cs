@@ -3,11 +3,9 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using CallaLio.Models;
-using CallaLio.Services.APIService;
 using CallaLio.UtilityClasses;
 using CallaLio.ViewModels.Chat;
 using DLToolkit.Forms.Controls;
-using Plugin.CurrentActivity;
 using Rg.Plugins.Popup.Services;
 using Xamarin.Forms;
 

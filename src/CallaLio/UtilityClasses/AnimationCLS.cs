@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using Xamarin.Forms;
 
 namespace CallaLio.UtilityClasses
@@ -13,5 +14,31 @@ namespace CallaLio.UtilityClasses
         public static ImageSource Icon_PopupFooter = ImageSource.FromFile("popup_footer.png");
         public static ImageSource Icon_PopupPageClose = ImageSource.FromFile("popup_close.png");
         public static ImageSource IconCircle_PopupPageClose = ImageSource.FromFile("popup_close_circle.png");
+        public static double BtnBlankWidth = 164;
+        public static double BtnBlankHeight = 40;
+        public static double PopupClosebtnWidth = 32;
+        public static double PopupClosebtnHeight = 32;
+        public static double PopupHederHeight = 50;
+        public static double PopupBottomHeight = 50;
+        public static double RowHeight70PX = 70 / 3.0;
+        public static double SETAvatarWidth = 60;
+        public static double SETAvatarHeight = 60;
+        public static double SETAvatarRowHeight = 70;
+        public static double SETCamiconWidth = 40;
+        public static double SETCamiconHeight = 40;
+        /// <summary>The emojis a player sends to another player, by key.</summary>
+        public static Dictionary<string, ImageSource> objEmojiSpriteBtn = Images("Emoji", 8);
+        /// <summary>The emojis a player shows on their own seat, by key.</summary>
+        public static Dictionary<string, ImageSource> objOwnEmojiSpriteBtn = Images("OwnEmoji", 8);
+        /// <summary>The default avatars a player may choose, by name.</summary>
+        public static Dictionary<string, ImageSource> ObjDefaultAvatar = Images("Avatar", 8);
+
+        static Dictionary<string, ImageSource> Images(string prefix, int count)
+        {
+            var images = new Dictionary<string, ImageSource>();
+            for (int i = 1; i <= count; i++)
+                images[prefix + i] = ImageSource.FromFile(prefix + i + ".png");
+            return images;
+        }
     }
 }

@@ -56,6 +56,14 @@ namespace CallaLio.ViewModels
             set => SetProperty(ref _PlayerPlayChip, value);
         }
 
+        string _ProfileImageSource;
+        /// <summary>The player's picture: an avatar name or a web address.</summary>
+        public string ProfileImageSource
+        {
+            get => _ProfileImageSource;
+            set => SetProperty(ref _ProfileImageSource, value);
+        }
+
         int _VIPChips;
         public int VIPChips
         {

@@ -1,7 +1,9 @@
+using System.Threading.Tasks;
+
 namespace CallaLio.Views.CocossharpGameTable.POPUPPAGES
 {
     /// <summary>
-    /// Raised by a popup when it closes.
+    /// Raised by a popup when it closes. A Task, so that async handlers can subscribe.
     /// </summary>
-    public delegate void PopupCloseDelegate();
+    public delegate Task PopupCloseDelegate();
 }

@@ -16,6 +16,11 @@ namespace CallaLio.Views.CocossharpGameTable.POPUPPAGES
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ShowOtherProfileData : Rg.Plugins.Popup.Pages.PopupPage, IDisposable
     {
+        Image ImgClosePopup, BG_PlayerAvatar, ImgPlayerAvatar, Tick1, Tick2, Tick3, Tick4, Tick5, Tick6;
+        NativeEntry ColorNote;
+        CSTCheckBox chkMutePlayer;
+        FlowListView EmojiItemList;
+
         /// <summary>
         /// Builds the popup in code. The content sits in the middle 90% × 80% cell, and tapping the
         /// dimmed background does not close it.
@@ -187,6 +192,7 @@ namespace CallaLio.Views.CocossharpGameTable.POPUPPAGES
             ColorNote.TextColor = Color.FromRgb(173, 175, 174);
             ColorNote.IsPlayerEntry = true;
             ColorNote.VerticalOptions = LayoutOptions.FillAndExpand;
+            ColorNote.TextChanged += ClubNotice_TextChanged;
             popupGrid.Children.Add(ColorNote);
 
             // Note colours
@@ -285,13 +291,13 @@ namespace CallaLio.Views.CocossharpGameTable.POPUPPAGES
             Grid.SetColumn(EmojiItemList, 1);
             Grid.SetColumnSpan(EmojiItemList, 3);
             EmojiItemList.FlowItemTapped += Handle_EmojiItemTapped;
-            EmojiItemList.FlowColumnTemplate = new DataTemplate(LoadEmojiItemTemplate);
+            EmojiItemList.FlowColumnTemplate = CreateEmojiItemTemplate();
             popupGrid.Children.Add(EmojiItemList);
 
             outerGrid.Children.Add(popupGrid);
 
             var mainLayout = new RelativeLayout();
-            mainLayout.Children.Add(outerGrid);
+            ((System.Collections.Generic.ICollection<View>)mainLayout.Children).Add(outerGrid);
 
             Content = new ScrollView { Content = mainLayout };
         }

@@ -1,20 +1,11 @@
-using CallaLio.AccessStore;
-using CallaLio.CanvasConstant;
-using CallaLio.Core.Interface;
-using CallaLio.Helpers;
-using CallaLio.Interface;
 using CallaLio.Models;
-using CallaLio.Models.Socket;
 using CallaLio.NativeControls;
-using CallaLio.Services;
 using CallaLio.UtilityClasses;
 using CallaLio.ViewModels;
 using CallaLio.Views.GameTables.SubViews;
 using DLToolkit.Forms.Controls;
-using Microcharts;
 using Newtonsoft.Json;
 using Rg.Plugins.Popup.Services;
-using SkiaSharp;
 using System;
 using System.Drawing;
 using System.Net.Http;
@@ -26,7 +17,6 @@ using Color = Xamarin.Forms.Color;
 
 namespace CallaLio.Views.CocossharpGameTable.POPUPPAGES
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ShowOtherProfileData: Rg.Plugins.Popup.Pages.PopupPage
     {
         /// <summary>

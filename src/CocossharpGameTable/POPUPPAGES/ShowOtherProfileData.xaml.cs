@@ -1,12 +1,6 @@
 namespace CallaLio.Views.CocossharpGameTable.POPUPPAGES
 {
-    using CallaLio.Datamodels.Objects;
-    using CallaLio.Datamodels.Requests;
-    using CallaLio.Datamodels.Responses;
     using CallaLio.Models;
-    using CallaLio.Resx;
-    using CallaLio.SocketHandler;
-    using CallaLio.Timers;
     using CallaLio.UtilityClasses;
     using CallaLio.Views.GameTables.SubViews;
     using CallaLio.ViewModels.GameTables;
@@ -22,7 +16,6 @@ namespace CallaLio.Views.CocossharpGameTable.POPUPPAGES
     using Xamarin.Forms;
     using Xamarin.Forms.Xaml;
 
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ShowOtherProfileData : PopupPage, IDisposable
     {
         GameTablePopupViewModel vm = new GameTablePopupViewModel();
@@ -35,7 +28,6 @@ namespace CallaLio.Views.CocossharpGameTable.POPUPPAGES
         public bool IsPageOpen = false;
         private ProfileDataOnTable ObjProfileData;
         private PlayerNoteDetails ObjPlayerDetails;
-        private bool IsExists = false;
 
         public event PopupCloseDelegate PopupClose;
         public event PopupCommandDelegate PopupCommand;
@@ -102,34 +94,6 @@ namespace CallaLio.Views.CocossharpGameTable.POPUPPAGES
 
         #region GetPlayer Color Code Method
 
-        public async Task GetPlayerCodeData()
-        {
-            try
-            {
-                // Entries are keyed by the player id value as given in PlayerID.
-                if (SettingsImplementationChanges.ObjPlayerNote.ContainsKey(vm.lblUserId))
-                {
-                    IsExists = true;
-                    vm.NoteColorCode = SettingsImplementationChanges.ObjPlayerNote[vm.lblUserId].PlayerColorCode;
-                    vm.TagText = SettingsImplementationChanges.ObjPlayerNote[vm.lblUserId].PlayerTagText;
-                    vm.IsPlayerMute = SettingsImplementationChanges.ObjPlayerNote[vm.lblUserId].IsMutePlayer;
-
-                    // This only ticks the box. The mute flag itself comes from the saved entry.
-                    if (vm.IsPlayerMute)
-                    {
-                        chkMutePlayer.IsChecked = true;
-                    }
-                }
-                else
-                {
-                    IsExists = false;
-                }
-            }
-            catch (Exception)
-            {
-
-            }
-        }
 
         public void OnSaveColorCode()
         {

@@ -12,9 +12,6 @@ using Rg.Plugins.Popup.Events;
 
 using CallaLio.UtilityClasses;
 using CallaLio.ViewModels.RummyGameTable;
-using CallaLio.Models.Rummy;
-using CallaLio.Services.Rummy.Queues;
-using CallaLio.ViewModels.Common;
 
 namespace CallaLio.Views.Rummy.SubView
 {

@@ -1,0 +1,9 @@
+using Xamarin.Forms;
+
+namespace CallaLio.NativeControls
+{
+    /// <summary>A player's picture; the phone's renderer clips it round.</summary>
+    public class NativeProfileImage : Image
+    {
+    }
+}
