@@ -11,6 +11,7 @@ using Xamarin.Forms;
 
 namespace CallaLio.Views.Chat
 {
+    [Xamarin.Forms.Xaml.XamlCompilation(Xamarin.Forms.Xaml.XamlCompilationOptions.Compile)]
     public partial class ChatBox : Rg.Plugins.Popup.Pages.PopupPage, IDisposable
     {
         private readonly MainChatViewModel vm = new MainChatViewModel();
