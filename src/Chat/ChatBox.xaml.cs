@@ -3,16 +3,15 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using CallaLio.Models;
-using CallaLio.Services.APIService;
 using CallaLio.UtilityClasses;
 using CallaLio.ViewModels.Chat;
 using DLToolkit.Forms.Controls;
-using Plugin.CurrentActivity;
 using Rg.Plugins.Popup.Services;
 using Xamarin.Forms;
 
 namespace CallaLio.Views.Chat
 {
+    [Xamarin.Forms.Xaml.XamlCompilation(Xamarin.Forms.Xaml.XamlCompilationOptions.Compile)]
     public partial class ChatBox : Rg.Plugins.Popup.Pages.PopupPage, IDisposable
     {
         private readonly MainChatViewModel vm = new MainChatViewModel();

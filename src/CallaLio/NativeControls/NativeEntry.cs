@@ -29,5 +29,9 @@ namespace CallaLio.NativeControls
             get => (bool)GetValue(IsCustomtPasswordProperty);
             set => SetValue(IsCustomtPasswordProperty, value);
         }
+
+        public bool IsPlayerEntry { get; set; }
+        public bool IsShowBGC { get; set; }
+        public bool IsBorderless { get; set; }
     }
 }
