@@ -6,16 +6,14 @@ using Xamarin.Forms.Xaml;
 using Xamarin.Essentials;
 using Plugin.Permissions.Abstractions;
 using Plugin.Permissions;
+using PermissionStatus = Plugin.Permissions.Abstractions.PermissionStatus;
 using System.Linq;
 using CallaLio.Models;
-using SkiaSharp;
 using Rg.Plugins.Popup.Pages;
 using Rg.Plugins.Popup.Services;
 using CallaLio.ViewModels.Lobby;
 using CallaLio.Views.CommanPages;
 using CallaLio.UtilityClasses;
-using Microcharts;
-using SkiaSharp.Views.Forms;
 using Xamarin.Forms.Internals;
 
 namespace CallaLio.Views.Lobby
@@ -46,7 +44,7 @@ namespace CallaLio.Views.Lobby
                         {
                             if (status == PermissionStatus.Denied)
                             {
-                                await PopupNavigation.Instance.PushAsync(new GPSPopup(true), true);
+                                await PopupNavigation.Instance.PushAsync(new GPSPopup(true, false), true);
                             }
                             else
                             {
@@ -58,7 +56,7 @@ namespace CallaLio.Views.Lobby
                     }
                     if (!IsDeviceGPSIsEnable)
                     {
-                        await PopupNavigation.Instance.PushAsync(new GPSPopup(false), true);
+                        await PopupNavigation.Instance.PushAsync(new GPSPopup(false, false), true);
 
                         IsTapped = false;
                         return;

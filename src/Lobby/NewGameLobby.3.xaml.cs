@@ -4,7 +4,6 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using System.Timers;
 using CallaLio.UtilityClasses;
-using CallaLio.Views.Menu;
 using CallaLio.Views.ActionButton;
 using System.Net.Http;
 using Newtonsoft.Json;
@@ -17,7 +16,7 @@ namespace CallaLio.Views.Lobby
         /// Runs only after Handle_ItemTapped sets IsTapped; both paths here reset IsTapped and
         /// vm.IsBusy so the list accepts taps again.
         /// </summary>
-        private async void OnTapOpenGameTable()
+        private async void OpenSelectedTable()
         {
             try
             {

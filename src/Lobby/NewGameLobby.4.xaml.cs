@@ -1,8 +1,6 @@
 using System;
-using CallaLio.BLL;
 using CallaLio.Models;
 using CallaLio.NativeControls;
-using CallaLio.Service;
 using CallaLio.UtilityClasses;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
@@ -18,6 +16,9 @@ namespace CallaLio.Views.Lobby
 		public NewGameLobby()
 		{
 			InitializeComponent();
+			BindingContext = vm;
+			GameTableList.ItemTemplate = CreateTableRowTemplate();
+			GameTableList2.FlowColumnTemplate = new DataTemplate(CreateGameTableTemplate);
 		}
 
 		private DataTemplate CreateTableRowTemplate()

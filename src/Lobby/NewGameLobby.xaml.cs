@@ -3,11 +3,8 @@ using CallaLio.Models;
 using CallaLio.UtilityClasses;
 using CallaLio.ViewModels.Lobby;
 using Xamarin.Forms;
-using CallaLio.Styles;
 using static CallaLio.Models.LobbyFilters;
 using TouchEffect.EventArgs;
-using CallaLio.Popups;
-using CallaLio.Services;
 using System.Linq;
 
 namespace CallaLio.Views.Lobby

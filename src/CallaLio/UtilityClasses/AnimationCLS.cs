@@ -13,5 +13,22 @@ namespace CallaLio.UtilityClasses
         public static ImageSource Icon_PopupFooter = ImageSource.FromFile("popup_footer.png");
         public static ImageSource Icon_PopupPageClose = ImageSource.FromFile("popup_close.png");
         public static ImageSource IconCircle_PopupPageClose = ImageSource.FromFile("popup_close_circle.png");
+        public static ImageSource newrowbg = ImageSource.FromFile("newrowbg.png");
+        public static ImageSource Image_Badbeat = ImageSource.FromFile("Icon_Badbeat.png");
+        public static ImageSource Image_Private = ImageSource.FromFile("Icon_Private.png");
+        public static ImageSource Image_Anonymous = ImageSource.FromFile("Icon_Anonymous.png");
+        public static ImageSource Image_Runittwice = ImageSource.FromFile("Icon_Runittwice.png");
+        public static ImageSource Image_Fast = ImageSource.FromFile("Icon_Fast.png");
+        public static ImageSource Image_Turbo = ImageSource.FromFile("Icon_Turbo.png");
+        public static ImageSource Image_Waiting = ImageSource.FromFile("Icon_Waiting.png");
+        public static ImageSource Image_BombPot = ImageSource.FromFile("Icon_BombPot.png");
+        public static ImageSource Image_User1 = ImageSource.FromFile("Icon_User1.png");
+        public static double EyeIconWidth = App.ConvertWidthPixelsToDp(60f);
+        public static double EyeIconHeight = App.ConvertHeightPixelsToDp(60f);
+        public static double BtnBlankWidth = App.ConvertWidthPixelsToDp(280f);
+        public static double BtnBlankHeight = App.ConvertHeightPixelsToDp(110f);
+        public static double PopupClosebtnWidth = App.ConvertWidthPixelsToDp(70f);
+        public static double PopupClosebtnHeight = App.ConvertHeightPixelsToDp(70f);
+        public static GridLength PopupHederHeight = new GridLength(App.ConvertHeightPixelsToDp(120f));
     }
 }

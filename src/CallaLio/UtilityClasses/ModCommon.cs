@@ -34,6 +34,8 @@ namespace CallaLio.UtilityClasses
         public static bool IsGarbageCollectorCall = false;
         public static bool isCheckedLocationPermission = false;
         public static int MaxTableOpenCount = 4;
+        /// <summary>Whether the player's level asks for the seat check at verify tables (set at login).</summary>
+        public static bool IS_LEVEL_HIGHER_FROM_REQUIRED = false;
         public static string CLnoInternetConnectionError = "No internet connection!";
         public static ObjInvokeGameTable ImplemultiTable;
         /// <summary>The open game tables, keyed by table id.</summary>
@@ -59,6 +61,19 @@ namespace CallaLio.UtilityClasses
             catch (Exception ex)
             {
                 TraceLog("Error ModCommon-GetMyIPAddress " + ex.Message);
+            }
+        }
+
+        /// <summary>Whether the phone is on the internet; off a phone (no connectivity service) true.</summary>
+        public static Task<bool> IsConnected()
+        {
+            try
+            {
+                return Task.FromResult(Xamarin.Essentials.Connectivity.NetworkAccess == Xamarin.Essentials.NetworkAccess.Internet);
+            }
+            catch (Exception)
+            {
+                return Task.FromResult(true);
             }
         }
 

@@ -1,0 +1,28 @@
+namespace CallaLio.Models
+{
+    /// <summary>
+    /// A rummy table to open: the GetCreateRummyTable reply, or a tournament table built by the
+    /// tournament pages. RummyGameTableViewModel builds on it.
+    /// </summary>
+    public class CreateRummyTable : ChangePropertyClass
+    {
+        public int TableID { get; set; }
+        public string TableName { get; set; }
+        public string GameID { get; set; }
+        public float MaxPlayers { get; set; }
+        public string MoneyType { get; set; }
+        public string GameIP { get; set; }
+        public int GamePort { get; set; }
+        public string PointValue { get; set; }
+        public string Minlimit { get; set; }
+        public string Maxlimit { get; set; }
+        public string Chips { get; set; }
+        public string Deck { get; set; }
+        public int NoOfDeals { get; set; }
+        public int MySeatNo { get; set; }
+        public string TournamentId { get; set; }
+        public string TournamentName { get; set; }
+        public string TournamentPrice { get; set; }
+        public string TournamentEntryFee { get; set; }
+    }
+}

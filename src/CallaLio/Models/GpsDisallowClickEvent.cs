@@ -1,0 +1,4 @@
+namespace CallaLio.Models
+{
+    public delegate void GpsDisallowClickEvent(string action);
+}
