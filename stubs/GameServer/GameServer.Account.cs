@@ -34,6 +34,7 @@ namespace GameServer
                 player.IsPlayMoneyUser,
                 LobbyIP = Host,
                 LobbyPort,
+                IS_LEVEL_HIGHER_FROM_REQUIRED = Lobby.LevelHigherFromRequired.Contains(player.UserName),
             };
         }
     }

@@ -9,15 +9,15 @@ namespace CallaLio.Models
         public int TableID { get; set; }
         public string TableName { get; set; }
         public string GameID { get; set; }
-        public float MaxPlayers { get; set; }
+        public double MaxPlayers { get; set; }
         public string MoneyType { get; set; }
         public string GameIP { get; set; }
         public int GamePort { get; set; }
-        public string PointValue { get; set; }
-        public string Minlimit { get; set; }
-        public string Maxlimit { get; set; }
-        public string Chips { get; set; }
-        public string Deck { get; set; }
+        public double PointValue { get; set; }
+        public double Minlimit { get; set; }
+        public double Maxlimit { get; set; }
+        public double Chips { get; set; }
+        public int Deck { get; set; }
         public int NoOfDeals { get; set; }
         public int MySeatNo { get; set; }
         public string TournamentId { get; set; }

@@ -83,6 +83,7 @@ namespace CallaLio.ViewModels
             VIPChips = result.VIPChips;
             IsEmailVerified = result.IsEmailVerified;
             ModCommon.IsPlayMoneyUser = result.IsPlayMoneyUser;
+            ModCommon.IS_LEVEL_HIGHER_FROM_REQUIRED = result.IS_LEVEL_HIGHER_FROM_REQUIRED;
             ConnectLobbySocket(result.LobbyIP, result.LobbyPort);
             return result.Status;
         }

@@ -19,7 +19,7 @@ namespace CallaLio.ViewModels.Lobby
         int _MaxPlayer = 2, _PoolType = 101;
         List<RummyPointsValue> _PointsValuesList;
         float _PointsSliderMinValue, _PointsSliderMaxValue, _DealsSliderMinValue, _DealsSliderMaxValue, _PoolSliderMinValue, _PoolSliderMaxValue;
-        string _PointValue, _PointsEntryFee, _DealsValue, _DealsEntryFee, _PoolValue, _PoolEntryFee;
+        double _PointValue, _PointsEntryFee, _DealsValue, _DealsEntryFee, _PoolValue, _PoolEntryFee;
 
         /// <summary>"R" for cash play, "P" for practice; a change reloads the stakes.</summary>
         public string SelGameType
@@ -44,12 +44,12 @@ namespace CallaLio.ViewModels.Lobby
         public float DealsSliderMaxValue { get => _DealsSliderMaxValue; set => SetProperty(ref _DealsSliderMaxValue, value); }
         public float PoolSliderMinValue { get => _PoolSliderMinValue; set => SetProperty(ref _PoolSliderMinValue, value); }
         public float PoolSliderMaxValue { get => _PoolSliderMaxValue; set => SetProperty(ref _PoolSliderMaxValue, value); }
-        public string PointValue { get => _PointValue; set => SetProperty(ref _PointValue, value); }
-        public string PointsEntryFee { get => _PointsEntryFee; set => SetProperty(ref _PointsEntryFee, value); }
-        public string DealsValue { get => _DealsValue; set => SetProperty(ref _DealsValue, value); }
-        public string DealsEntryFee { get => _DealsEntryFee; set => SetProperty(ref _DealsEntryFee, value); }
-        public string PoolValue { get => _PoolValue; set => SetProperty(ref _PoolValue, value); }
-        public string PoolEntryFee { get => _PoolEntryFee; set => SetProperty(ref _PoolEntryFee, value); }
+        public double PointValue { get => _PointValue; set => SetProperty(ref _PointValue, value); }
+        public double PointsEntryFee { get => _PointsEntryFee; set => SetProperty(ref _PointsEntryFee, value); }
+        public double DealsValue { get => _DealsValue; set => SetProperty(ref _DealsValue, value); }
+        public double DealsEntryFee { get => _DealsEntryFee; set => SetProperty(ref _DealsEntryFee, value); }
+        public double PoolValue { get => _PoolValue; set => SetProperty(ref _PoolValue, value); }
+        public double PoolEntryFee { get => _PoolEntryFee; set => SetProperty(ref _PoolEntryFee, value); }
 
         /// <summary>
         /// Loads the stakes of the chosen game and money type; the slider of that game then runs
@@ -66,7 +66,7 @@ namespace CallaLio.ViewModels.Lobby
                     return;
                 PointsValuesList = list;
                 float max = Math.Max(0, list.Count - 1);
-                string value = list.Count > 0 ? list[0].Points : null, fee = list.Count > 0 ? list[0].Fees : null;
+                double value = list.Count > 0 ? list[0].Points : 0, fee = list.Count > 0 ? list[0].Fees : 0;
                 if (gameId == "12")
                 {
                     PointsSliderMaxValue = max; PointValue = value; PointsEntryFee = fee;
@@ -94,8 +94,8 @@ namespace CallaLio.ViewModels.Lobby
         {
             try
             {
-                string pointValue = GameID == "12" ? PointValue : GameID == "15" ? DealsValue : PoolValue;
-                string entryFee = GameID == "12" ? PointsEntryFee : GameID == "15" ? DealsEntryFee : PoolEntryFee;
+                double pointValue = GameID == "12" ? PointValue : GameID == "15" ? DealsValue : PoolValue;
+                double entryFee = GameID == "12" ? PointsEntryFee : GameID == "15" ? DealsEntryFee : PoolEntryFee;
                 var request = new
                 {
                     UserId = App.objMainUserViewModel.UserId,
