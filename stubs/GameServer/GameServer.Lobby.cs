@@ -124,6 +124,7 @@ namespace GameServer
         object GetRummyPointsValues(JObject body)
         {
             string gameId = (string)body["GameID"], moneyType = (string)body["MoneyType"];
+            Write("GetRummyPointsValues " + gameId + " " + moneyType);
             return Lobby.RummyStakes.Where(s => s.GameID == gameId && s.MoneyType == moneyType).Select(s => new { s.Points, s.Fees }).ToList();
         }
 

@@ -19,8 +19,16 @@ namespace CallaLio.Tests
             var phone = Fixture.LogIn(user, password);
             if (phone.WaitFor(() => phone.TopPage?.GetType().Name == "NotificationBaners", 3000))
                 phone.Back();
-            Assert.True(phone.WaitFor(() => phone.TopPage is HomeLobby));
+            Assert.True(Shows<HomeLobby>(phone));
             return phone;
+        }
+
+        /// <summary>Waits until a T is on top and has appeared (the phone raises Appearing on its next look).</summary>
+        static bool Shows<T>(AndroidHost.Phone phone)
+        {
+            bool shown = phone.WaitFor(() => phone.TopPage is T);
+            phone.Wait(1);
+            return shown;
         }
 
         static GameLobbyViewModel Vm(AndroidHost.Phone phone) =>
@@ -31,12 +39,12 @@ namespace CallaLio.Tests
         {
             var phone = Home();
             phone.Tap("Real Money");
-            Assert.True(phone.WaitFor(() => phone.TopPage is NewGameLobby));
+            Assert.True(Shows<NewGameLobby>(phone));
             var vm = Vm(phone);
             Assert.Equal("R", vm.SelGameType);
             Assert.Equal("12", vm.GameID);
             phone.Back();
-            Assert.True(phone.WaitFor(() => phone.TopPage is HomeLobby));
+            Assert.True(Shows<HomeLobby>(phone));
         }
 
         [Fact]
@@ -45,7 +53,7 @@ namespace CallaLio.Tests
             var phone = Fixture.LogIn();
             Assert.True(phone.WaitFor(() => phone.TopPage?.GetType().Name == "NotificationBaners"));
             phone.Tap("ImgClosePopup");
-            Assert.True(phone.WaitFor(() => phone.TopPage is HomeLobby));
+            Assert.True(Shows<HomeLobby>(phone));
             Assert.Contains(Fixture.Server.BaseUrl + "/APP/mobile/topbanner-android.asp", phone.Screen());
             phone.Tap("ImgBell");
             Assert.True(phone.WaitFor(() => phone.TopPage?.GetType().Name == "NotificationBaners"));
@@ -63,6 +71,22 @@ namespace CallaLio.Tests
             Assert.True(phone.WaitFor(() => phone.TopPage?.GetType().Name == "GiftPopup"));
             Assert.Contains("Weekend Rewards", phone.Screen());
             Assert.Equal(3, CallaLio.UtilityClasses.SettingsImplementationChanges.GiftVersionCode);
+        }
+
+        [Fact]
+        public void RummyChooseTheTable()
+        {
+            var phone = Home();
+            phone.Tap("Practice");
+            Assert.True(Shows<NewGameLobby>(phone));
+            var vm = Vm(phone);
+            phone.Tap("Deals");
+            phone.Tap("ImgSelector_R_PDeals");
+            Assert.True(phone.WaitFor(() => vm.DealsSliderMaxValue > 0));
+            phone.Tap("BtnPlusDeals");
+            var stake = Fixture.Server.Lobby.RummyStakes.Where(x => x.GameID == "15" && x.MoneyType == "P").ElementAt(1);
+            Assert.Equal(("P", "15", 6), (vm.SelGameType, vm.GameID, vm.MaxPlayer));
+            Assert.Equal((stake.Points, stake.Fees), (vm.DealsValue, vm.DealsEntryFee));
         }
     }
 }
