@@ -1,6 +1,8 @@
 using CallaLio.Views.Home;
 using CallaLio.Views.Lobby;
 using CallaLio.ViewModels.Lobby;
+using CallaLio.Models;
+using CallaLio.UtilityClasses;
 using System.Linq;
 using System.Reflection;
 using Xunit;
@@ -87,6 +89,29 @@ namespace CallaLio.Tests
             var stake = Fixture.Server.Lobby.RummyStakes.Where(x => x.GameID == "15" && x.MoneyType == "P").ElementAt(1);
             Assert.Equal(("P", "15", 6), (vm.SelGameType, vm.GameID, vm.MaxPlayer));
             Assert.Equal((stake.Points, stake.Fees), (vm.DealsValue, vm.DealsEntryFee));
+        }
+
+        [Fact]
+        public void RummyPlayNow()
+        {
+            var phone = Home("carolplay", "Carol!2024");
+            phone.Tap("Real Money");
+            Assert.True(Shows<NewGameLobby>(phone));
+            var vm = Vm(phone);
+            Assert.True(phone.WaitFor(() => vm.PointsSliderMaxValue > 0));
+            phone.Tap("btnCPlayNow");
+            Assert.True(phone.WaitFor(() => phone.Toasts.LastOrDefault() == "Not enough balance."));
+            Assert.IsType<NewGameLobby>(phone.TopPage);
+
+            phone = Home();
+            phone.Tap("Real Money");
+            Assert.True(Shows<NewGameLobby>(phone));
+            vm = Vm(phone);
+            Assert.True(phone.WaitFor(() => vm.PointsSliderMaxValue > 0));
+            phone.Tap("btnCPlayNow");
+            Assert.True(phone.WaitFor(() => phone.TopPage?.GetType().Name == "MultiGameTable"));
+            var table = Assert.IsType<CreateRummyTable>(ModCommon.ActiveGameList.Values.Single());
+            Assert.Equal(("127.0.0.1", Fixture.Server.RummyTablePort), (table.GameIP, table.GamePort));
         }
     }
 }
