@@ -1,0 +1,117 @@
+using CallaLio.Views.Home;
+using CallaLio.Views.Lobby;
+using CallaLio.ViewModels.Lobby;
+using CallaLio.Models;
+using CallaLio.UtilityClasses;
+using System.Linq;
+using System.Reflection;
+using Xunit;
+
+namespace CallaLio.Tests
+{
+    [Collection("phone")]
+    public class LobbyTests
+    {
+        readonly PhoneFixture Fixture;
+        public LobbyTests(PhoneFixture fixture) { Fixture = fixture; }
+
+        /// <summary>Logs a player in and closes the notifications popup, up to HomeLobby.</summary>
+        AndroidHost.Phone Home(string user = "alice123", string password = "Alice@123")
+        {
+            var phone = Fixture.LogIn(user, password);
+            if (phone.WaitFor(() => phone.TopPage?.GetType().Name == "NotificationBaners", 3000))
+                phone.Back();
+            Assert.True(Shows<HomeLobby>(phone));
+            return phone;
+        }
+
+        /// <summary>Waits until a T is on top and has appeared (the phone raises Appearing on its next look).</summary>
+        static bool Shows<T>(AndroidHost.Phone phone)
+        {
+            bool shown = phone.WaitFor(() => phone.TopPage is T);
+            phone.Wait(1);
+            return shown;
+        }
+
+        static GameLobbyViewModel Vm(AndroidHost.Phone phone) =>
+            (GameLobbyViewModel)phone.Main.Invoke(() => phone.TopPage.BindingContext);
+
+        [Fact]
+        public void HomeChooseAGame()
+        {
+            var phone = Home();
+            phone.Tap("Real Money");
+            Assert.True(Shows<NewGameLobby>(phone));
+            var vm = Vm(phone);
+            Assert.Equal("R", vm.SelGameType);
+            Assert.Equal("12", vm.GameID);
+            phone.Back();
+            Assert.True(Shows<HomeLobby>(phone));
+        }
+
+        [Fact]
+        public void HomeAfterLogin()
+        {
+            var phone = Fixture.LogIn();
+            Assert.True(phone.WaitFor(() => phone.TopPage?.GetType().Name == "NotificationBaners"));
+            phone.Tap("ImgClosePopup");
+            Assert.True(Shows<HomeLobby>(phone));
+            Assert.Contains(Fixture.Server.BaseUrl + "/APP/mobile/topbanner-android.asp", phone.Screen());
+            phone.Tap("ImgBell");
+            Assert.True(phone.WaitFor(() => phone.TopPage?.GetType().Name == "NotificationBaners"));
+            Fixture.Server.SendAdminMessage("Tables close at 2 AM");
+            Assert.True(phone.WaitFor(() => phone.Toasts.Contains("Tables close at 2 AM")));
+        }
+
+        [Fact]
+        public void HomeRewardsGift()
+        {
+            var phone = Home();
+            Assert.True(phone.WaitFor(() => Fixture.Server.Log.Contains("GetRewardDetails alice123")));
+            phone.Wait(200);
+            phone.Tap("ImgGift");
+            Assert.True(phone.WaitFor(() => phone.TopPage?.GetType().Name == "GiftPopup"));
+            Assert.Contains("Weekend Rewards", phone.Screen());
+            Assert.Equal(3, CallaLio.UtilityClasses.SettingsImplementationChanges.GiftVersionCode);
+        }
+
+        [Fact]
+        public void RummyChooseTheTable()
+        {
+            var phone = Home();
+            phone.Tap("Practice");
+            Assert.True(Shows<NewGameLobby>(phone));
+            var vm = Vm(phone);
+            phone.Tap("Deals");
+            phone.Tap("ImgSelector_R_PDeals");
+            Assert.True(phone.WaitFor(() => vm.DealsSliderMaxValue > 0));
+            phone.Tap("BtnPlusDeals");
+            var stake = Fixture.Server.Lobby.RummyStakes.Where(x => x.GameID == "15" && x.MoneyType == "P").ElementAt(1);
+            Assert.Equal(("P", "15", 6), (vm.SelGameType, vm.GameID, vm.MaxPlayer));
+            Assert.Equal((stake.Points, stake.Fees), (vm.DealsValue, vm.DealsEntryFee));
+        }
+
+        [Fact]
+        public void RummyPlayNow()
+        {
+            var phone = Home("carolplay", "Carol!2024");
+            phone.Tap("Real Money");
+            Assert.True(Shows<NewGameLobby>(phone));
+            var vm = Vm(phone);
+            Assert.True(phone.WaitFor(() => vm.PointsSliderMaxValue > 0));
+            phone.Tap("btnCPlayNow");
+            Assert.True(phone.WaitFor(() => phone.Toasts.LastOrDefault() == "Not enough balance."));
+            Assert.IsType<NewGameLobby>(phone.TopPage);
+
+            phone = Home();
+            phone.Tap("Real Money");
+            Assert.True(Shows<NewGameLobby>(phone));
+            vm = Vm(phone);
+            Assert.True(phone.WaitFor(() => vm.PointsSliderMaxValue > 0));
+            phone.Tap("btnCPlayNow");
+            Assert.True(phone.WaitFor(() => phone.TopPage?.GetType().Name == "MultiGameTable"));
+            var table = Assert.IsType<CreateRummyTable>(ModCommon.ActiveGameList.Values.Single());
+            Assert.Equal(("127.0.0.1", Fixture.Server.RummyTablePort), (table.GameIP, table.GamePort));
+        }
+    }
+}
