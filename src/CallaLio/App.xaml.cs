@@ -38,6 +38,8 @@ namespace CallaLio
         public static double DefaultFontSize45 = 45;
         #endregion
 
+        public static Color ColorBackgroundPage = Color.FromHex("#0F0F0F");
+
         public static CultureInfo CustCultureInfo = new CultureInfo("en-IN");
 
         /// <summary>

@@ -98,7 +98,7 @@ namespace CallaLio.Views.Cashier
             }
         }
 
-        public async Task OnConfirmCancel()
+        public async void OnConfirmCancel()
         {
             try
             {

@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using TouchEffect.EventArgs;
-using CallaLio.Models.Package;
 using CallaLio.Models;
 using Newtonsoft.Json.Linq;
 using CallaLio.Models.BankAccounts;
@@ -18,7 +17,6 @@ using Plugin.Media;
 using Plugin.Media.Abstractions;
 using System.IO;
 using CallaLio.NativeControls;
-using BR = CallaLio.Resources.BR;
 
 namespace CallaLio.Views.Cashier
 {
@@ -33,7 +31,7 @@ namespace CallaLio.Views.Cashier
 				DroupDownWithdrawBanks.IsVisible = true;
 				if (objAllBanks != null)
 				{
-					var lstDropDownItems = new List<SelectedBanks>();
+					var lstDropDownItems = new List<Menu.ItemDataSource>();
 					JArray JArraydocuments = (JArray)objAllBanks;
 					// The last entry of the array is always dropped and never listed. This changes
 					// the caller's JArray in place.

@@ -1,13 +1,11 @@
 using CallaLio.Interfaces.Messanger;
 using CallaLio.Models;
 using CallaLio.NativeControls;
-using CallaLio.ResxEnums;
 using CallaLio.UtilityClasses;
 using CallaLio.ViewModels;
 using CallaLio.ViewModels.Cashier;
-using CallaLio.ViewModels.OutsideTable;
-using CallaLio.Views.Base;
 using CallaLio.Views.CommanPages;
+using CallaLio.Views.Lobby;
 using Rg.Plugins.Popup.Services;
 using System;
 using System.Collections.Generic;
@@ -18,7 +16,6 @@ using Xamarin.Forms.Xaml;
 
 namespace CallaLio.Views.Cashier
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class CashierHomePage : ContentPage
     {
         #region PRIVATE MEMBERS 
@@ -32,23 +29,17 @@ namespace CallaLio.Views.Cashier
         private CashierViewModel vm; 
         #endregion PRIVATE MEMBERS        
         /// <summary>
-        /// Initializes a new instance of the <see cref="CashierHomePage"/> class.
-        /// </summary>
-        public CashierHomePage() { InitializeComponent(); }
-        /// <summary>
         /// Initialize the BindingContext and get the services
         /// </summary>
         public void CashierInit()
         {
-            // Recreates the view model on every call, which discards any state held by a previous
-            // one.
+            // Takes the view model that the constructor made and hooked.
             try
             {
-                BindingContext = new CashierViewModel();
                 vm = BindingContext as CashierViewModel;
                 // The page below the cashier on the navigation stack is expected to be the lobby.
                 // Any other page gives a null LobbyPageRef.
-                vm.LobbyPageRef = Navigation.NavigationStack.LastOrDefault() as LobbyPage;
+                vm.LobbyPageRef = Navigation.NavigationStack.LastOrDefault() as MainTabPage;
                 vm.CashierPageRef = this;
                 _DepositMoneyServices = DependencyService.Get<IDepositMoneyServices>();
                 // The dashboard tab is set before the quick chips and before the history tab
@@ -64,39 +55,6 @@ namespace CallaLio.Views.Cashier
                 _HasCashierInitCalled = true;
             }
             catch (Exception ex) { ModCommon.TraceLog("Error Cashier-CashierInit" + ex.Message); }
-        }
-        /// <summary>
-        /// Hides all tabs.
-        /// </summary>
-        private async Task HideAllTabs()
-        {
-            try
-            {
-                // Each one-tick animation hides its tab through the animation callback, not
-                // synchronously, so IsVisible changes only after this method returns.
-                DepositMoney.Animate("HIDETAB1", new Animation(v => DepositMoney.IsVisible = false), 1, 1, Easing.Linear);
-                WithdrawMoney.Animate("HIDETAB2", new Animation(v => WithdrawMoney.IsVisible = false), 1, 1, Easing.Linear);
-                KYCDocument.Animate("HIDETAB3", new Animation(v => KYCDocument.IsVisible = false), 1, 1, Easing.Linear);
-                AddBank.Animate("HIDETAB4", new Animation(v => AddBank.IsVisible = false), 1, 1, Easing.Linear);
-                // Redeem reuses the "HIDETAB4" handle name, but on a different element from
-                // AddBank, so the two animations do not cancel each other.
-                Redeem.Animate("HIDETAB4", new Animation(v => Redeem.IsVisible = false), 1, 1, Easing.Linear);
-                Profile.Animate("HIDETAB5", new Animation(v => Profile.IsVisible = false), 1, 1, Easing.Linear);
-                MESSAGES.Animate("HIDETAB8", new Animation(v => MESSAGES.IsVisible = false), 1, 1, Easing.Linear);
-                // Tab boxes are faded by opacity, not by visibility, so they keep their layout
-                // space.
-                DepositBox.Opacity = 0;
-                WithdrawBox.Opacity = 0;
-                RedeemBox.Opacity = 0;
-                KYCDocumentBox.Opacity = 0;
-                AddBankBox.Opacity = 0;
-                DashboardBox.Opacity = 0;
-                MessagesBox.Opacity = 0;
-            }
-            catch (Exception ex)
-            {
-                ModCommon.TraceLog("Error Cashier-HideAllTabs " + ex.Message);
-            }
         }
         #region PROPERTIES 
         #endregion PROPERTIES 
@@ -166,47 +124,6 @@ namespace CallaLio.Views.Cashier
         #endregion  DEPOSIT MONEY TAB FUNCTION 
         #region WITHDRAW TAB FUNCTION 
         #region TABS CHANGE FUNCTION 
-        private async void LoadBankMenuSlide(dynamic objAllBanks)
-        {
-            try
-            {
-                vm.SelectedBank = objAllBanks;
-            }
-            catch (Exception ex)
-            {
-                ModCommon.TraceLog("Error Cashier-LoadBankMenuSlide " + ex.Message);
-            }
-        }
-
-        /// <summary>
-        /// Loads the save bank menu slide.
-        /// </summary>
-        /// <param name="objCommandParameter">The selected bank name.</param>
-        /// <param name="Index">The bank index.</param>
-        private async void LoadSaveBankMenuSlide(List<string> objCommandParameter, List<int> Index)
-        {
-            try
-            {
-                // Only the first name and the first index are used. The index must be valid for
-                // objdetails, otherwise every field after SelectedBankName/BankIndex stays at its
-                // previous value.
-                vm.SelectedBankName = objCommandParameter.First();
-                vm.BankIndex = Index.First();
-                vm.BankName = _BankDetailList.objdetails[vm.BankIndex].BankName;
-                vm.AccountName = _BankDetailList.objdetails[vm.BankIndex].AccountName;
-                vm.AccountNumber = _BankDetailList.objdetails[vm.BankIndex].AccountNo;
-                vm.IFSCCode = _BankDetailList.objdetails[vm.BankIndex].IFSC_Code;
-                vm.BranchName = _BankDetailList.objdetails[vm.BankIndex].Branch;
-                vm.UserCity = _BankDetailList.objdetails[vm.BankIndex].City;
-                vm.AccountType = _BankDetailList.objdetails[vm.BankIndex].AccountType;
-                vm.ShowBankAddress = _BankDetailList.objdetails[vm.BankIndex].Address;
-            }
-            catch (Exception ex)
-            {
-                ModCommon.TraceLog("Error Cashier-LoadSaveBankMenuSlide " + ex.Message);
-            }
-        }
-
         /// <summary>
         /// Loads the withdraw bank menu slide.
         /// </summary>

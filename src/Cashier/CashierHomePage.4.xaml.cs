@@ -7,7 +7,6 @@ using Xamarin.Forms.Xaml;
 
 namespace CallaLio.Views.Cashier
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class CashierHomePage : ContentPage
     {
             /// <summary>
@@ -15,15 +14,15 @@ namespace CallaLio.Views.Cashier
             /// bank and account fields get placeholder text instead of being blanked, and the
             /// loader is hidden.
             /// </summary>
-            private async Task WithdrawConfirmation_PopupClose(object sender, System.EventArgs e)
+            private async void WithdrawConfirmation_PopupClose()
         {
             try
             {
                 vm.WithdrawAmount = "";
                 vm.Password = "";
-                vm.SavedBankName = "Select Bank";
+                vm.WithdrawSelBankName = "Select Bank";
                 vm.SavedAccountNumber = "***************";
-                vm.WithdrawAcctNo = "";
+                vm.WithdrawAccountNo = "";
                 vm.WithdrawIFSCCode = "";
                 vm.WithdrawMsg = "";
                 vm.IsShowWithdrawMsg = false;
@@ -35,13 +34,12 @@ namespace CallaLio.Views.Cashier
                 ModCommon.TraceLog("Error Cashier-WithdrawConfirmation_PopupClose " + ex.Message.ToString());
             }
         }
-        private async Task WithdrawConfirmation_PopupConfirm(object sender, System.EventArgs e)
+        private async void WithdrawConfirmation_PopupConfirm()
         {
             try
             {
-                // Set and cleared back to back, so the loader ends hidden when this handler
-                // returns.
                 vm.IsShowLoadrPage = true;
+                await vm.WithdrawRequest();
                 vm.IsShowLoadrPage = false;
             }
             catch (Exception ex)

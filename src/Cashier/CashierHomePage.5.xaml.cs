@@ -7,6 +7,8 @@ namespace CallaLio.Views.Cashier {
         
         private sealed partial class TransactionRowTemplate {
             
+            private object[] parentValues;
+            
             internal object LoadDataTemplate() {
                 // The fixed 60-unit date column is taken out first, and the rest is split 20:20:35
                 // among the star columns. For example, a 360-wide grid minus the 2-unit margins

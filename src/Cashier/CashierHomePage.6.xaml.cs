@@ -2,7 +2,6 @@ using System.Net.NetworkInformation;
 using CallaLio.LanguageHelpers;
 using CallaLio.UtilityClasses;
 using Newtonsoft.Json;
-using Plugin.Badge.Abstractions;
 using Rg.Plugins.Popup.Services;
 using Xamarin.Essentials;
 using Xamarin.Forms;

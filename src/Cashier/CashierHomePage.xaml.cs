@@ -2,21 +2,14 @@ using System;
 using System.IO;
 using System.Collections.Generic;
 using Xamarin.Forms;
-using Xamarin.Forms.PlatformConfiguration.AndroidSpecific;
 using CallaLio.ViewModels.Cashier;
-using CallaLio.ServiceCalls;
 using CallaLio.UtilityClasses;
 using CallaLio.Models;
 using Rg.Plugins.Popup.Services;
 using Rg.Plugins.Popup.Pages;
-using ProgressRingControl.Forms.Plugin;
 using System.Threading.Tasks;
 using CallaLio.Views.CocossharpGameTable.POPUPPAGES;
-using CallaLio.Views.Cashier.Popups;
-using CallaLio.Views.Cashier.Buttons;
-using Lottie.Forms;
 using CallaLio.Views.CommanPages;
-using Android.Net;
 using TouchEffect.EventArgs;
 namespace CallaLio.Views.Cashier
 {
@@ -303,7 +296,7 @@ namespace CallaLio.Views.Cashier
         /// Opens the gateway page in a popup and allows deposits again after 3 minutes. The timer
         /// returns false, so it fires only once.
         /// </summary>
-        void OnOpenDepositPage(string Webwrl)
+        internal void OnOpenDepositPage(string Webwrl)
         {
             try
             {
@@ -416,7 +409,7 @@ namespace CallaLio.Views.Cashier
             SetTabs("WITHDRAW");
             GetPaymentgatewayNotes();
         }
-        private async void OnShowWithdrawConfirmPopup(WithdrawConditionsData ConfirmData)
+        internal async void OnShowWithdrawConfirmPopup(WithdrawConditionsData ConfirmData)
         {
             try
             {
@@ -439,23 +432,9 @@ namespace CallaLio.Views.Cashier
             }
         }
 
-        private async Task WithdrawConfirmation_PopupClose()
-        {
-           
-        }
-
-        private async Task WithdrawConfirmation_PopupConfirm()
-        {
-            
-        }
-
         public async void ForWithdrawBank(object sender, EventArgs args)
         {
             
-        }
-        public async void LoadWithdrawBankMenuSlide(List<string> objBankDetails)
-        {
-
         }
     }
 }

@@ -13,5 +13,14 @@ namespace CallaLio.UtilityClasses
         public static ImageSource Icon_PopupFooter = ImageSource.FromFile("popup_footer.png");
         public static ImageSource Icon_PopupPageClose = ImageSource.FromFile("popup_close.png");
         public static ImageSource IconCircle_PopupPageClose = ImageSource.FromFile("popup_close_circle.png");
+        public static GridLength PopupHederHeight = new GridLength(App.ConvertHeightPixelsToDp(120f));
+        public static double PopupClosebtnWidth = App.ConvertWidthPixelsToDp(90f);
+        public static double PopupClosebtnHeight = App.ConvertHeightPixelsToDp(90f);
+        public static double BtnBlankWidth = App.ConvertWidthPixelsToDp(300f);
+        public static double BtnBlankHeight = App.ConvertHeightPixelsToDp(110f);
+        public static GridLength CashierHeaderRowHeight = new GridLength(App.ConvertHeightPixelsToDp(100f));
+        public static GridLength DHistoryListRowHeight = new GridLength(App.ConvertHeightPixelsToDp(130f));
+        public static double DashDateBGWidth = App.ConvertWidthPixelsToDp(200f);
+        public static double DashDateBGHeight = App.ConvertHeightPixelsToDp(100f);
     }
 }

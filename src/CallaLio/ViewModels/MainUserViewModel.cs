@@ -21,6 +21,7 @@ namespace CallaLio.ViewModels
         public long UserId { get; set; }
         public string Password { get; set; }
         public bool IsEmailVerified { get; set; }
+        public bool IsAllowRedeemvipChips { get; set; }
         public bool IsRummyActive { get; set; }
         public bool IsTourney { get; set; }
         public bool IsSitNGO { get; set; }

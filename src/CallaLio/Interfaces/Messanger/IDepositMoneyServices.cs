@@ -1,0 +1,6 @@
+namespace CallaLio.Interfaces.Messanger
+{
+    public interface IDepositMoneyServices
+    {
+    }
+}

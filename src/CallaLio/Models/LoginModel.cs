@@ -1,0 +1,6 @@
+namespace CallaLio.Models
+{
+    public class LoginModel
+    {
+    }
+}

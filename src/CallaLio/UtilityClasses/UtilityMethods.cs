@@ -1,0 +1,9 @@
+using Xamarin.Forms;
+
+namespace CallaLio.UtilityClasses
+{
+    public static class UtilityMethods
+    {
+        public static Color ColorThemeOrange = Color.FromHex("#F47B20");
+    }
+}

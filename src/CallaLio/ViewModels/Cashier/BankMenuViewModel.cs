@@ -1,0 +1,6 @@
+namespace CallaLio.ViewModels.Cashier
+{
+    public class BankMenuViewModel
+    {
+    }
+}
