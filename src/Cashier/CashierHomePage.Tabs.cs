@@ -19,6 +19,7 @@ namespace CallaLio.Views.Cashier
         public CashierHomePage(string tab) : this()
         {
             BindDashboardFromTab = tab.ToUpper();
+            ((ViewModels.Cashier.CashierViewModel)BindingContext).AvailableCredit = App.objMainUserViewModel.PlayerChip;
             CashierInit();
         }
 

@@ -173,6 +173,14 @@ namespace AndroidHost
             }
             if (root is Page page && page is TemplatedPage templated && templated.ControlTemplate != null)
                 yield break;
+            // A list's rows, as the screen would draw them.
+            if (root is ListView list && list.ItemsSource != null)
+                foreach (var cell in ((ITemplatedItemsView<Cell>)list).TemplatedItems.Cast<Cell>().Except(((IElementController)list).LogicalChildren))
+                {
+                    yield return cell;
+                    foreach (var inner in Visible(cell))
+                        yield return inner;
+                }
         }
 
         static string NameOf(Page page, Element element)

@@ -22,6 +22,9 @@ namespace GameServer
         /// (serialized with JsonConvert: "1" → "1", 1 → 1, objects and arrays as JSON).</summary>
         public Dictionary<string, Func<JObject, object>> Handlers { get; } = new Dictionary<string, Func<JObject, object>>(StringComparer.OrdinalIgnoreCase);
 
+        /// <summary>Requests answered as they come (a multipart form, a page), by path.</summary>
+        public Dictionary<string, Action<HttpListenerContext>> RawHandlers { get; } = new Dictionary<string, Action<HttpListenerContext>>(StringComparer.OrdinalIgnoreCase);
+
         public ServerState State { get; } = new ServerState();
         public ServerLog Log { get; } = new ServerLog();
         public string BaseUrl { get; private set; }
@@ -110,6 +113,11 @@ namespace GameServer
             try
             {
                 string path = context.Request.Url.AbsolutePath;
+                if (RawHandlers.TryGetValue(path, out var raw))
+                {
+                    raw(context);
+                    return;
+                }
                 if (context.Request.HttpMethod == "POST" && path.StartsWith("/api/", StringComparison.OrdinalIgnoreCase))
                 {
                     string method = path.Substring("/api/".Length).Trim('/');

@@ -11,29 +11,62 @@ namespace CallaLio.Tests
         readonly PhoneFixture Fixture;
         public CashierTests(PhoneFixture fixture) { Fixture = fixture; }
 
-        /// <summary>Logs in, then taps the lobby's cashier icon.</summary>
-        Phone OpenCashier(string user = "alice123", string password = "Alice@123")
+        /// <summary>A new real-money player, so that each test starts from its own state.</summary>
+        GameServer.Player NewPlayer(double chips = 2500, int vip = 120)
         {
-            var phone = Fixture.LogIn(user, password);
+            var state = Fixture.Server.State;
+            lock (state.Lock)
+            {
+                long id = state.NextUserId();
+                var player = new GameServer.Player { UserId = id, UserName = "cash" + id, Password = "Cash@123", Email = "cash" + id + "@example.com", FirstName = "Cash", LastName = "Player", PlayerChip = chips, VIPChips = vip, IsEmailVerified = true };
+                state.Players.Add(player);
+                return player;
+            }
+        }
+
+        /// <summary>Logs the player in, then taps the lobby's cashier icon (it opens on DEPOSIT).</summary>
+        Phone OpenCashier(GameServer.Player player)
+        {
+            var phone = Fixture.LogIn(player.UserName, player.Password);
             Assert.True(phone.WaitFor(() => phone.TopPage is Views.Home.HomeLobby || phone.TopPage?.GetType().Name == "NotificationBaners"));
             if (phone.TopPage?.GetType().Name == "NotificationBaners")
                 phone.Back();
             Assert.True(phone.WaitFor(() => phone.TopPage is Views.Home.HomeLobby));
             phone.Tap("imgCashier");
-            Assert.True(phone.WaitFor(() => phone.TopPage is CashierHomePage));
+            Assert.True(phone.WaitFor(() => phone.TopPage is CashierHomePage && phone.Screen().Contains("BtnQikDeposit10000")));
+            phone.Wait(100); // the tab's one-tick show animation ends
             return phone;
         }
+
+        bool Shows(Phone phone, string text) => phone.WaitFor(() => phone.Screen().Contains(text));
 
         [Fact]
         public void OpenTheCashierAndSwitchTabs()
         {
-            var phone = OpenCashier();
-            Assert.True(phone.WaitFor(() => phone.Screen().Contains("BtnQikDeposit10000")));
+            var phone = OpenCashier(NewPlayer());
             phone.Tap("RedeemBox");
-            Assert.True(phone.WaitFor(() => phone.Screen().Contains("btnRedeemVipPoints")));
+            Assert.True(Shows(phone, "btnRedeemVipPoints"));
             var screen = phone.Screen();
             Assert.DoesNotContain("BtnQikDeposit10000", screen);
             Assert.DoesNotContain("BtnWithdraw", screen);
+        }
+    
+        [Fact]
+        public void Dashboard()
+        {
+            var player = NewPlayer(1234);
+            lock (Fixture.Server.State.Lock)
+            {
+                player.History.Add(new GameServer.CashierEvent { Type = "DEPOSIT", Amount = 700, Date = System.DateTime.UtcNow, Reference = "ORD-A" });
+                player.History.Add(new GameServer.CashierEvent { Type = "WITHDRAW", Amount = 300, Date = System.DateTime.UtcNow, Reference = "WD-B" });
+            }
+            var phone = OpenCashier(player);
+            phone.Tap("DashboardBox");
+            Assert.True(Shows(phone, "₹1234"));
+            Assert.True(Shows(phone, "WD-B"));
+            var screen = phone.Screen();
+            Assert.Contains("ORD-A", screen);
+            Assert.Contains("VIP chips: 120", screen);
         }
     }
 }
