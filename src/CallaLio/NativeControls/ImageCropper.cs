@@ -11,7 +11,14 @@ namespace CallaLio.NativeControls
     /// </summary>
     public class ImageCropper : IDisposable
     {
+        public int AspectRatioX { get; set; }
+        public int AspectRatioY { get; set; }
         public Action<string> Success { get; set; }
+
+        public void Show(Page page)
+        {
+            DependencyService.Get<IImageCropperService>()?.Show(this, page);
+        }
 
         public Task ShowCamera(Page page) => Show(() => MediaPicker.CapturePhotoAsync());
 

@@ -6,8 +6,17 @@ namespace CallaLio.UtilityClasses
     /// Sizes given in pixels of the 1080x1920 reference screen: setting one sets the element's
     /// HeightRequest or WidthRequest in device-independent units of this phone.
     /// </summary>
-    public static class BiDi
+    public class BiDi
     {
+        /// <summary>The app's shared styles for code-built views.</summary>
+        public static BiDi Instance { get; } = new BiDi();
+
+        public ResourceDictionary Resources { get; } = new ResourceDictionary
+        {
+            { "back", new Style(typeof(Image)) { Setters = { new Setter { Property = Image.SourceProperty, Value = "back.png" }, new Setter { Property = VisualElement.WidthRequestProperty, Value = 30d } } } },
+            { "warxHelp", new Style(typeof(Label)) { Setters = { new Setter { Property = Label.TextColorProperty, Value = Color.White }, new Setter { Property = Label.FontSizeProperty, Value = 16d } } } }
+        };
+
         public static readonly BindableProperty HeightProperty =
             BindableProperty.CreateAttached("Height", typeof(double), typeof(BiDi), -1d, propertyChanged: OnHeightChanged);
 
