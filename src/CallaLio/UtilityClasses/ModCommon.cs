@@ -74,12 +74,17 @@ namespace CallaLio.UtilityClasses
             string path = Path.GetRandomFileName();
             path = path.Replace(".", ""); // Remove period.
             return path;
+        }
+
         /// <summary>Whether the phone is on the internet; off a phone (no connectivity service) true.</summary>
         public static Task<bool> IsConnected()
+        {
             try
+            {
                 return Task.FromResult(Xamarin.Essentials.Connectivity.NetworkAccess == Xamarin.Essentials.NetworkAccess.Internet);
             }
             catch (Exception)
+            {
                 return Task.FromResult(true);
             }
         }
