@@ -1,13 +1,9 @@
 using CallaLio.NativeControls;
-using CallaLio.Library;
 using Newtonsoft.Json;
-using CallaLio.ModelRequest;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
-using CallaLio.ModelResponse;
 using System.Net.Http;
 using CallaLio.Models;
-using CallaLio.Services;
 using CallaLio.UtilityClasses;
 using Xamarin.Forms.Xaml;
 

@@ -1,10 +1,6 @@
-using CallaLio.Helpers;
-using CallaLio.Services;
 using CallaLio.UtilityClasses;
 using CallaLio.ViewModels.Tournament;
-using CallaLio.Views.Game;
 using CallaLio.Views.Lobby;
-using Org.Json;
 using System;
 using System.Threading.Tasks;
 using Xamarin.Essentials;
