@@ -56,5 +56,15 @@ namespace CallaLio.UtilityClasses
         public static GridLength DHistoryListRowHeight = new GridLength(App.ConvertHeightPixelsToDp(130f));
         public static double DashDateBGWidth = App.ConvertWidthPixelsToDp(200f);
         public static double DashDateBGHeight = App.ConvertHeightPixelsToDp(100f);
+        public static double RowHeight12PX => App.ConvertHeightPixelsToDp(12f);
+        public static double RowHeight40PX => App.ConvertHeightPixelsToDp(40f);
+        public static double Radiobtn1Width => App.ConvertWidthPixelsToDp(40f);
+        public static double Radiobtn1Height => App.ConvertHeightPixelsToDp(40f);
+        public static double TUserIconWidth => App.ConvertWidthPixelsToDp(40f);
+        public static double TUserIconHeight => App.ConvertHeightPixelsToDp(40f);
+        public static double CommonIconWidth => App.ConvertWidthPixelsToDp(50f);
+        public static double CommonIconHeight => App.ConvertHeightPixelsToDp(50f);
+        public static double RArrowWidth => App.ConvertWidthPixelsToDp(30f);
+        public static double RArrowHeight => App.ConvertHeightPixelsToDp(30f);
     }
 }
