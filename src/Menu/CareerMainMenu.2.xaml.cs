@@ -9,7 +9,6 @@ using RoundedBox = RoundedBoxView.Forms.Plugin.Abstractions.RoundedBoxView;
 
 namespace CallaLio.Views.Menu
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class CareerMainMenu : ContentView
     {
         private static readonly Color PanelColor = Color.FromRgb(49, 49, 49);
@@ -52,14 +51,6 @@ namespace CallaLio.Views.Menu
         private Image RB_MTTGTImage;
         private Image RB_MTTGTImage1;
 
-        /// <summary>
-        /// The whole view is built in code; the panel is a 5-row grid: cash header, cash variants,
-        /// an unused spacer row, tournament header, tournament types.
-        /// </summary>
-        public CareerMainMenu()
-        {
-            InitializeComponent();
-        }
 
         private void InitializeComponent()
         {

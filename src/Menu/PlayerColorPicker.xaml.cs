@@ -6,7 +6,6 @@ using Xamarin.Forms.Xaml;
 using CallaLio.UtilityClasses;
 using static CallaLio.ViewModels.Profile.ProfilePageViewModel;
 using CallaLio.ViewModels;
-using CallaLio.ViewModels.Menu;
 using CallaLio.ViewModels.Profile;
 
 namespace CallaLio.Views.Menu

@@ -1,4 +1,8 @@
 using CallaLio.LanguageHelpers;
+using CallaLio.ViewModels.Profile;
+using Rg.Plugins.Popup.Services;
+using System;
+using TouchEffect.EventArgs;
 using CallaLio.UtilityClasses;
 using CallaLio.Views.ActionButton;
 using CallaLio.Views.Menu;
@@ -12,6 +16,164 @@ namespace CallaLio.Views.Profile
 {
     public partial class ChatSettingPopup : Rg.Plugins.Popup.Pages.PopupPage
     {
+        private Label lblchatheader;
+        private Image ImgClosePopup;
+        private Label lblDealerchat;
+        private RoundedBox DealerChatPicker;
+        private Label lblPlayerchat;
+        private RoundedBox PlayerChatPicker;
+        private Label lblWinText;
+        private RoundedBox WinningTextPicker;
+        private Label lblfontsize;
+        private RoundedBox FontSizePicker;
+        private Image Uncheck;
+        private Image Check;
+        private Label lblDisableEmo;
+        private DealerColorPicker ColorPickerSlide1;
+        private PlayerColorPicker ColorPickerSlide2;
+        private WinningTextColorPicker ColorPickerSlide3;
+        private FontSizeSlide FontSizeSLide;
+        private Image ImgFooterBG;
+        private SubmitImage LblBack;
+        private SubmitImage lblSaveButton;
+
+        public bool IsPageOpen;
+        ProfilePageViewModel vm = new ProfilePageViewModel();
+        bool IsDisableEmoticons;
+
+        public ChatSettingPopup()
+        {
+            BindingContext = vm;
+            InitializeComponent();
+            HideAllSlides(null, null);
+            ColorPickerSlide1.DealerColorCommand += color => { vm.SelectedDealerColor = color; HideAllSlides(null, null); };
+            ColorPickerSlide2.PlayerColorCommand += color => { vm.SelectedPlayerColor = color; HideAllSlides(null, null); };
+            ColorPickerSlide3.WinningColorCommand += color => { vm.SelectedWinningTextColor = color; HideAllSlides(null, null); };
+        }
+
+        protected override void OnAppearing()
+        {
+            base.OnAppearing();
+            try
+            {
+                vm.SelectedDealerColor = Stored(SettingsImplementationChanges.DColor, vm.SelectedDealerColor);
+                vm.SelectedPlayerColor = Stored(SettingsImplementationChanges.PColor, vm.SelectedPlayerColor);
+                vm.SelectedWinningTextColor = Stored(SettingsImplementationChanges.WColor, vm.SelectedWinningTextColor);
+                vm.ChatFontSizeText = Stored(SettingsImplementationChanges.ChatFontSizeText, "Medium");
+                FontSizeSLide.FontSizeViewLoad(vm.ChatFontSizeText);
+                IsDisableEmoticons = SettingsImplementationChanges.DisableEmoticons;
+                ShowEmoticonBox();
+            }
+            catch (Exception ex)
+            {
+                ModCommon.TraceLog("Error ChatSettingPopup-OnAppearing " + ex.Message);
+            }
+        }
+
+        static string Stored(string value, string fallback) => string.IsNullOrEmpty(value) ? fallback : value;
+
+        void ShowEmoticonBox()
+        {
+            Check.Opacity = IsDisableEmoticons ? 1 : 0;
+            Uncheck.Opacity = IsDisableEmoticons ? 0 : 1;
+        }
+
+        void ShowSlide(View slide)
+        {
+            bool show = !slide.IsVisible;
+            HideAllSlides(null, null);
+            slide.IsVisible = show;
+        }
+
+        void OnDealerChatPicker(object sender, EventArgs args) => ShowSlide(ColorPickerSlide1);
+        void OnPlayerChatPicker(object sender, EventArgs args) => ShowSlide(ColorPickerSlide2);
+        void OnWinningTextPicker(object sender, EventArgs args) => ShowSlide(ColorPickerSlide3);
+        void OnFontSizePicker(object sender, EventArgs args) => ShowSlide(FontSizeSLide);
+
+        void HideAllSlides(object sender, EventArgs args)
+        {
+            ColorPickerSlide1.IsVisible = false;
+            ColorPickerSlide2.IsVisible = false;
+            ColorPickerSlide3.IsVisible = false;
+            FontSizeSLide.IsVisible = false;
+        }
+
+        void FontSizeCommand(string size)
+        {
+            vm.ChatFontSizeText = size;
+            HideAllSlides(null, null);
+        }
+
+        void OnDisableEmo(object sender, EventArgs args)
+        {
+            IsDisableEmoticons = !IsDisableEmoticons;
+            ShowEmoticonBox();
+        }
+
+        void SaveChatSetting()
+        {
+            SettingsImplementationChanges.DColor = vm.SelectedDealerColor;
+            SettingsImplementationChanges.PColor = vm.SelectedPlayerColor;
+            SettingsImplementationChanges.WColor = vm.SelectedWinningTextColor;
+            SettingsImplementationChanges.ChatFontSizeText = vm.ChatFontSizeText;
+            SettingsImplementationChanges.ChatFontSize = vm.ChatFontSizeText == "Small" ? "12" : vm.ChatFontSizeText == "Large" ? "16" : "14";
+            SettingsImplementationChanges.DisableEmoticons = IsDisableEmoticons;
+        }
+
+        void ResetSetting(object sender, EventArgs args)
+        {
+            try
+            {
+                vm.SelectedDealerColor = "#FFD700";
+                vm.SelectedPlayerColor = "#FFFFFF";
+                vm.SelectedWinningTextColor = "#32CD32";
+                vm.ChatFontSizeText = "Medium";
+                FontSizeSLide.FontSizeViewLoad(vm.ChatFontSizeText);
+                IsDisableEmoticons = false;
+                ShowEmoticonBox();
+                HideAllSlides(null, null);
+                SaveChatSetting();
+                CustomToast.ShortMessage("Chat settings Reset successfully!!!");
+            }
+            catch (Exception ex)
+            {
+                ModCommon.TraceLog("Error ChatSettingPopup-ResetSetting " + ex.Message);
+            }
+        }
+
+        void Handle_TouchCompleted(VisualElement sender, TouchCompletedEventArgs args)
+        {
+            try
+            {
+                SaveChatSetting();
+                CustomToast.ShortMessage("Chat settings saved successfully!!!");
+                if (PopupNavigation.Instance.PopupStack.Count > 0)
+                    PopupNavigation.Instance.PopAsync(true);
+            }
+            catch (Exception ex)
+            {
+                ModCommon.TraceLog("Error ChatSettingPopup-Handle_TouchCompleted " + ex.Message);
+            }
+        }
+
+        void CancelHandle_TouchCompleted(VisualElement sender, TouchCompletedEventArgs args)
+        {
+            if (PopupNavigation.Instance.PopupStack.Count > 0)
+                PopupNavigation.Instance.PopAsync(true);
+        }
+
+        void OnBtnClosePopup(object sender, EventArgs args)
+        {
+            if (PopupNavigation.Instance.PopupStack.Count > 0)
+                PopupNavigation.Instance.PopAsync(true);
+        }
+
+        protected override void OnDisappearing()
+        {
+            base.OnDisappearing();
+            IsPageOpen = false;
+        }
+
         private static string Translate(string key)
         {
             // ProvideValue gets no service provider; the cast assumes a string result.
@@ -437,7 +599,7 @@ namespace CallaLio.Views.Profile
             popupGrid.Children.Add(lblSaveButton);
 
             outerGrid.Children.Add(popupGrid);
-            mainLayout.Children.Add(outerGrid);
+            ((System.Collections.Generic.ICollection<View>)mainLayout.Children).Add(outerGrid);
             Content = mainLayout;
         }
     }

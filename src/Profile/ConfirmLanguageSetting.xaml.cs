@@ -11,7 +11,6 @@ namespace CallaLio.Views.Profile {
     using TouchEffect.EventArgs;
     using Plugin.Settings;
     using Plugin.Multilingual;
-    using CallaLio.Views.MainTable;
     using CallaLio.UtilityClasses;
 
     [XamlCompilation(XamlCompilationOptions.Compile)]

@@ -5,12 +5,13 @@ using CallaLio.LanguageHelpers;
 using CallaLio.Views.ActionButton;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
+#if PHONE_VERIFICATION_FLOW
 using Plugin.Settings;
+#endif
 using CallaLio.UtilityClasses;
 
 namespace CallaLio.Views.Profile
 {
-	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class GeneralSettingPopupPage : PopupPage
 	{
 		private Label lblGnrlSettHeader;
@@ -32,29 +33,6 @@ namespace CallaLio.Views.Profile
 		private SubmitImage LblBack;
 		private SubmitImage lblSaveButton;
 
-		public GeneralSettingPopupPage()
-		{
-			InitializeComponent();
-			// The popup closes only through Back or the close icon, never by a tap outside it.
-			CloseWhenBackgroundIsClicked = false;
-			HasKeyboardOffset = false;
-			// The alpha 153 of 255 dims the page behind to about 60%.
-			BackgroundColor = Color.FromRgba(7, 8, 10, 153);
-			// Scale 1.0 both ways means the popup does not grow or shrink; it only moves in and
-			// out from the center over 200 ms.
-			Animation = new ScaleAnimation
-			{
-				PositionIn = Rg.Plugins.Popup.Enums.MoveAnimationOptions.Center,
-				PositionOut = Rg.Plugins.Popup.Enums.MoveAnimationOptions.Center,
-				ScaleIn = 1.0,
-				ScaleOut = 1.0,
-				DurationIn = 200,
-				DurationOut = 200,
-				EasingIn = Easing.SinOut,
-				EasingOut = Easing.SinIn,
-				HasBackgroundAnimation = true
-			};
-		}
 
 		private void InitializeComponent()
 		{
@@ -217,7 +195,7 @@ namespace CallaLio.Views.Profile
 			popupGrid.Children.Add(lblSaveButton);
 
 			outerGrid.Children.Add(popupGrid);
-			mainLayout.Children.Add(outerGrid);
+			((System.Collections.Generic.ICollection<View>)mainLayout.Children).Add(outerGrid);
 			Content = mainLayout;
 		}
 
@@ -314,6 +292,7 @@ namespace CallaLio.Views.Profile
 			return button;
 		}
 
+#if PHONE_VERIFICATION_FLOW // another page's phone-verification flow (CloseAllPopup, AppSetting, Phoneverification): out of the build (README)
         /// <summary>
         /// This handler is not attached to any control in this file.
         /// </summary>
@@ -356,5 +335,6 @@ namespace CallaLio.Views.Profile
             popupresetsettingC();
             CloseAllPopup();
         }
+#endif
     }
 }

@@ -24,6 +24,25 @@ namespace CallaLio.Views.Profile
 			// resolve against vm as the page loads.
 			BindingContext = vm;
 			InitializeComponent ();
+			// The popup closes only through Back or the close icon, never by a tap outside it.
+			CloseWhenBackgroundIsClicked = false;
+			HasKeyboardOffset = false;
+			// The alpha 153 of 255 dims the page behind to about 60%.
+			BackgroundColor = Color.FromRgba(7, 8, 10, 153);
+			// Scale 1.0 both ways means the popup does not grow or shrink; it only moves in and
+			// out from the center over 200 ms.
+			Animation = new Rg.Plugins.Popup.Animations.ScaleAnimation
+			{
+				PositionIn = Rg.Plugins.Popup.Enums.MoveAnimationOptions.Center,
+				PositionOut = Rg.Plugins.Popup.Enums.MoveAnimationOptions.Center,
+				ScaleIn = 1.0,
+				ScaleOut = 1.0,
+				DurationIn = 200,
+				DurationOut = 200,
+				EasingIn = Easing.SinOut,
+				EasingOut = Easing.SinIn,
+				HasBackgroundAnimation = true
+			};
         }
         /// <summary>
         /// Runs each time the popup appears. It overwrites vm with the stored settings, so toggles

@@ -2,7 +2,6 @@ using System;
 using System.Globalization;
 using System.Threading.Tasks;
 using CallaLio.ViewModels.Profile;
-using Plugin.CurrentActivity;
 using Plugin.Multilingual;
 using TouchEffect.EventArgs;
 using Xamarin.Forms;

@@ -180,10 +180,7 @@ namespace CallaLio.Views.Profile {
             Grid.SetColumn(TableItemList, 0);
             Grid.SetColumnSpan(TableItemList, 2);
             TableItemList.FlowItemTapped += ItemTapped;
-            var tableTemplateLoader = new TableItemTemplate { root = this };
-            var tableTemplate = new DataTemplate(tableTemplateLoader.LoadDataTemplate);
-            tableTemplateLoader.parentValues = new object[] { tableTemplate, TableItemList, contentGrid, contentScroll, popupGrid, outerGrid, mainLayout, pageScroll, this };
-            TableItemList.FlowColumnTemplate = tableTemplate;
+            TableItemList.FlowColumnTemplate = CreateTableItemTemplate();
             contentGrid.Children.Add(TableItemList);
 
             var faceCardLabelBackground = new Image {

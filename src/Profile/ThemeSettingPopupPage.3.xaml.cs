@@ -1,4 +1,3 @@
-using CallaLio.A_Models.Lobby;
 using CallaLio.UtilityClasses;
 using Rg.Plugins.Popup.Pages;
 using Xamarin.Forms;
@@ -7,16 +6,8 @@ using Xamarin.Forms.Xaml;
 
 namespace CallaLio.Views.Profile
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ThemeSettingPopupPage : PopupPage
     {
-        public ThemeSettingPopupPage()
-        {
-            InitializeComponent();
-            // Replaces whatever column template the XAML gave, so the list's cells are built in
-            // code.
-            TableItemList.FlowColumnTemplate = CreateTableItemTemplate();
-        }
 
         private DataTemplate CreateTableItemTemplate()
         {

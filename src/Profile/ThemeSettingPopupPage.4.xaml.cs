@@ -6,8 +6,10 @@ namespace CallaLio.Views.Profile
 {
     public partial class ThemeSettingPopupPage : global::Rg.Plugins.Popup.Pages.PopupPage
     {
-        private sealed class FaceCardTemplate
+        private sealed class FaceCardItemTemplate
         {
+            internal ThemeSettingPopupPage root;
+            internal object[] parentValues;
             internal object LoadDataTemplate()
             {
                 // Rows 0 and 4 use the same blank spacing, so the content is padded equally above

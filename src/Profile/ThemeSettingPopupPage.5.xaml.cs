@@ -10,6 +10,8 @@ namespace CallaLio.Views.Profile
     {
         private sealed partial class BackCardItemTemplate
         {
+            internal ThemeSettingPopupPage root;
+            internal object[] parentValues;
             /// <summary>
             /// Builds a fresh grid on every call, so each row gets its own controls and bindings.
             /// </summary>

@@ -18,6 +18,18 @@ namespace CallaLio.Views.Profile
 	{
 		public bool IsPageOpen;
 
+		private Label lblThemeSettHdr;
+		private Image ImgClosePopup;
+		private Label lbltable;
+		private DLToolkit.Forms.Controls.FlowListView TableItemList;
+		private Label lblFacecard;
+		private DLToolkit.Forms.Controls.FlowListView FaceCardItemList;
+		private Label lblBackcard;
+		private DLToolkit.Forms.Controls.FlowListView BackCardItemList;
+		private Image ImgFooterBG;
+		private CallaLio.Views.ActionButton.SubmitImage LblBack;
+		private CallaLio.Views.ActionButton.SubmitImage lblSaveButton;
+
 		ProfilePageViewModel vm = new ProfilePageViewModel();
 
 		public ThemeSettingPopupPage()

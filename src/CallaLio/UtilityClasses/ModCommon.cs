@@ -39,6 +39,46 @@ namespace CallaLio.UtilityClasses
         /// <summary>The open game tables, keyed by table id.</summary>
         public static Dictionary<string, object> ActiveGameList = new Dictionary<string, object>();
 
+        public static bool IsIOSApproved = false;
+        /// <summary>The face-card deck the table draws, set from the stored CARDDECK by SetFaceCard.</summary>
+        public static string FaceCardDeck = "facecards1";
+
+        /// <summary>Takes the stored face-card deck (CARDDECK) as the deck the table draws.</summary>
+        public static void SetFaceCard()
+        {
+            try
+            {
+                string deck = SettingsImplementationChanges.CARDDECK;
+                FaceCardDeck = string.IsNullOrEmpty(deck) ? "facecards1" : deck;
+            }
+            catch (Exception ex)
+            {
+                TraceLog("Error ModCommon-SetFaceCard " + ex.Message);
+            }
+        }
+
+        /// <summary>
+        /// Drops the subscriptions to the messages the app sends with App as sender, so that no
+        /// page of a logged-out player still answers them.
+        /// </summary>
+        public static void UnsubscribeMessage()
+        {
+            try
+            {
+                var field = typeof(MessagingCenter).GetField("_subscriptions", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+                var subscriptions = field?.GetValue(MessagingCenter.Instance) as System.Collections.IDictionary;
+                if (subscriptions == null)
+                    return;
+                var keys = subscriptions.Keys.Cast<object>().Where(k => (k as Tuple<string, Type, Type>)?.Item2 == typeof(App)).ToList();
+                foreach (var key in keys)
+                    subscriptions.Remove(key);
+            }
+            catch (Exception ex)
+            {
+                TraceLog("Error ModCommon-UnsubscribeMessage " + ex.Message);
+            }
+        }
+
         public static void TraceLog(string message)
         {
             Console.WriteLine("[log] " + message);

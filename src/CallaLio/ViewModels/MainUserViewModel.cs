@@ -121,6 +121,23 @@ namespace CallaLio.ViewModels
             }
         }
 
+        public bool IsDirectLogin { get; set; }
+
+        /// <summary>
+        /// Tells the server the player leaves (web Logout); the server then drops the lobby socket.
+        /// </summary>
+        public async Task SendLogout()
+        {
+            try
+            {
+                await WebServiceCall.GetDataFromAPI("Logout", new UserRequest { UserId = UserId });
+            }
+            catch (Exception ex)
+            {
+                ModCommon.TraceLog("Error MainUserViewModel-SendLogout " + ex.Message);
+            }
+        }
+
         public void CloseSocketConnection()
         {
             if (objAsyncSocketClient != null)

@@ -1,0 +1,5 @@
+namespace CallaLio.Views.Menu
+{
+    /// <summary>A career menu choice: the game key of the chosen variant.</summary>
+    public delegate void CareerMenuDelegate(string key);
+}

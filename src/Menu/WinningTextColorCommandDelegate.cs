@@ -1,0 +1,5 @@
+namespace CallaLio.Views.Menu
+{
+    /// <summary>The chosen winning-text colour, as hex.</summary>
+    public delegate void WinningTextColorCommandDelegate(string color);
+}
