@@ -66,5 +66,32 @@ namespace CallaLio.UtilityClasses
         public static double CommonIconHeight => App.ConvertHeightPixelsToDp(50f);
         public static double RArrowWidth => App.ConvertWidthPixelsToDp(30f);
         public static double RArrowHeight => App.ConvertHeightPixelsToDp(30f);
+        #region Sizes of the settings, profile and career screens (device-independent units)
+        public static double ImgLogoWidth = 150;
+        public static double ImgLogoHeight = 60;
+        public static double RowHeight150PX = 50;
+        public static double RowHeight200PX = 67;
+        public static double SoundbtnWidth = 30;
+        public static double SoundbtnHeight = 30;
+        public static double TheameHeaderRowHeight = 30;
+        public static double TheameTableSECRowHeight = 130;
+        public static double TheameFacecardSECRowHeight = 130;
+        public static double TheameBackcardSECRowHeight = 130;
+        public static double TheameBlankRowSpacing = 5;
+        public static double TheameSpacingRowHeight = 10;
+        public static double TheameTableRowHeight = 90;
+        public static double TheameFacecardRowHeight = 90;
+        public static double TheameBackcardRowHeight = 90;
+        public static double CareerRepoRowHeight = 40;
+        #endregion
+
+        /// <summary>
+        /// Plays one of the game's sounds by its id (ENDTURN, CARDSHUFF, ...); the phone stand-in
+        /// has no speaker, so the sound is only logged.
+        /// </summary>
+        public static void PlayGameSoundEffect(string soundId)
+        {
+            ModCommon.ConsoleWriteLine("[sound] " + soundId);
+        }
     }
 }
