@@ -1,3 +1,4 @@
+using CallaLio.Models;
 using CallaLio.UtilityClasses;
 using CallaLio.Views.Lobby;
 using System;
@@ -21,6 +22,13 @@ namespace CallaLio.Views.GameTables
             try
             {
                 ModCommon.TraceLog("MultiGameTable-OnUpdateMultiTable " + tableData?.GetType().Name);
+                if (tableData is Table)
+                {
+                    // A poker ring row: the game tab shows that table's page, bound to its view model.
+                    GameTable pokerTable = new GameTable((Table)tableData);
+                    pokerTable.Content.BindingContext = pokerTable.BindingContext;
+                    Content = pokerTable.Content;
+                }
             }
             catch (Exception ex)
             {
