@@ -1,8 +1,10 @@
+using AndroidHost;
 using CallaLio.Models;
 using CallaLio.UtilityClasses;
 using CallaLio.ViewModels.GameTables;
 using CallaLio.Views.GameTables;
 using System.Linq;
+using Rg.Plugins.Popup.Services;
 using Xamarin.Forms;
 using Xunit;
 
@@ -13,6 +15,16 @@ namespace CallaLio.Tests
     {
         readonly PhoneFixture Fixture;
         public PokerTableTests(PhoneFixture fixture) { Fixture = fixture; }
+
+        /// <summary>Logs alice in and closes the notifications a real-money player sees first.</summary>
+        Phone LogIn()
+        {
+            var phone = Fixture.LogIn();
+            Assert.True(phone.WaitFor(() => phone.TopPage?.GetType().Name == "NotificationBaners"));
+            phone.Back();
+            Assert.True(phone.WaitFor(() => PopupNavigation.Instance.PopupStack.Count == 0));
+            return phone;
+        }
 
         [Fact]
         public void OpenAPokerRingTable()
@@ -29,6 +41,38 @@ namespace CallaLio.Tests
             Assert.Equal(10, cards.Count);
             Assert.All(cards, card => Assert.Equal(0, card.Opacity));
             Assert.All(cards, card => Assert.Equal(vm.TableDealCard, phone.Main.Invoke(() => (card.Source as FileImageSource)?.File)));
+        }
+
+        [Fact]
+        public void HandRankings()
+        {
+            var phone = LogIn();
+            phone.Open("HandRankingsPage");
+            var list = phone.Main.Invoke(() => (CollectionView)phone.TopPage.FindByName<CollectionView>("HandRankingList"));
+            Assert.True(phone.WaitFor(() => list.ItemsSource?.Cast<HandRanking>().Count() == 10));
+            Assert.Equal("Royal Flush", phone.Main.Invoke(() => list.ItemsSource.Cast<HandRanking>().First().HandRankingTitle));
+            phone.Tap("ImgClosePopup");
+            Assert.True(phone.WaitFor(() => PopupNavigation.Instance.PopupStack.Count == 0));
+        }
+
+        [Fact]
+        public void SitOutOnACallTimeTable()
+        {
+            var phone = LogIn();
+            SettingsImplementationChanges.IsPlayerSitOnCallTimeTable = true;
+            phone.Open("SittingOutPopup");
+            phone.Tap("Cancel");
+            Assert.False(SettingsImplementationChanges.IsPlayerSitOnCallTimeTable);
+            Assert.True(phone.WaitFor(() => PopupNavigation.Instance.PopupStack.Count == 0));
+
+            int sent = 0;
+            var subscriber = new object();
+            MessagingCenter.Subscribe<App>(subscriber, "CallTimeSitOut", sender => sent++);
+            phone.Open("SittingOutPopup");
+            phone.Tap("Sitting Out");
+            MessagingCenter.Unsubscribe<App>(subscriber, "CallTimeSitOut");
+            Assert.Equal(1, sent);
+            Assert.True(phone.WaitFor(() => PopupNavigation.Instance.PopupStack.Count == 0));
         }
     }
 }

@@ -1,5 +1,4 @@
 using CallaLio.CustomControls;
-using CallaLio.GlobalResources;
 using CallaLio.LanguageHelpers;
 using CallaLio.UtilityClasses;
 using CallaLio.Views.ActionButton;
