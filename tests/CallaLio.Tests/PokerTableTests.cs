@@ -2,7 +2,9 @@ using AndroidHost;
 using CallaLio.Models;
 using CallaLio.UtilityClasses;
 using CallaLio.ViewModels.GameTables;
+using CallaLio.Views.CocossharpGameTable.POPUPPAGES;
 using CallaLio.Views.GameTables;
+using System.Collections.ObjectModel;
 using System.Linq;
 using Rg.Plugins.Popup.Services;
 using Xamarin.Forms;
@@ -73,6 +75,36 @@ namespace CallaLio.Tests
             MessagingCenter.Unsubscribe<App>(subscriber, "CallTimeSitOut");
             Assert.Equal(1, sent);
             Assert.True(phone.WaitFor(() => PopupNavigation.Instance.PopupStack.Count == 0));
+        }
+
+        [Fact]
+        public void RealTimeResults()
+        {
+            var phone = LogIn();
+            var rows = new ObservableCollection<TableResult>
+            {
+                new TableResult { PlayerName = "alice123", BuyIn = 200, Winnings = 150 },
+                new TableResult { PlayerName = "bobsmith", BuyIn = 100, Winnings = -40 },
+            };
+            int closed = 0;
+            var page = phone.Main.Invoke(() => new PlayerRealtimeResult { objPlayerList = rows });
+            page.PopupClose += () => closed++;
+            phone.Main.Invoke(() => PopupNavigation.Instance.PushAsync(page));
+            var list = phone.Main.Invoke(() => page.FindByName<ListView>("RankDetailsLisView"));
+            phone.Main.Invoke(() => rows.Add(new TableResult { PlayerName = "carolplay", BuyIn = 50, Winnings = 0 }));
+            Label Cell(int row, int column) => phone.Main.Invoke(() => ((Grid)((ViewCell)list.TemplatedItems[row]).View).Children.OfType<Label>().ElementAt(column));
+            Assert.Equal(3, phone.Main.Invoke(() => list.TemplatedItems.Count));
+            Assert.Equal(Color.Gold, Cell(0, 0).TextColor);
+            Assert.Equal(Color.White, Cell(1, 0).TextColor);
+            Assert.Equal("₹ 200.00", Cell(0, 1).Text);
+            Assert.Equal(Color.LimeGreen, Cell(0, 2).TextColor);
+            Assert.Equal(Color.Red, Cell(1, 2).TextColor);
+            Assert.Equal("carolplay", Cell(2, 0).Text);
+
+            var strip = phone.Main.Invoke(() => ((Grid)((RelativeLayout)page.Content).Children[0]).Children.OfType<BoxView>().First());
+            phone.Main.Invoke(() => ((TapGestureRecognizer)strip.GestureRecognizers[0]).SendTapped(strip));
+            Assert.True(phone.WaitFor(() => PopupNavigation.Instance.PopupStack.Count == 0));
+            Assert.True(closed > 0);
         }
     }
 }

@@ -38,6 +38,29 @@ namespace CallaLio.UtilityClasses
         public static ObjInvokeGameTable ImplemultiTable;
         /// <summary>The open game tables, keyed by table id.</summary>
         public static Dictionary<string, object> ActiveGameList = new Dictionary<string, object>();
+        /// <summary>"Y": a top-up larger than the balance tops up the whole balance instead of being refused.</summary>
+        public static string allowBelowMinRealodCredit = "";
+
+        /// <summary>A number shortened with K, M or B: 1250 → "1.25K", 980 → "980".</summary>
+        public static string ToKMB(double num)
+        {
+            if (Math.Abs(num) >= 1000000000)
+                return (num / 1000000000).ToString("0.##", System.Globalization.CultureInfo.InvariantCulture) + "B";
+            if (Math.Abs(num) >= 1000000)
+                return (num / 1000000).ToString("0.##", System.Globalization.CultureInfo.InvariantCulture) + "M";
+            if (Math.Abs(num) >= 1000)
+                return (num / 1000).ToString("0.##", System.Globalization.CultureInfo.InvariantCulture) + "K";
+            return num.ToString("0.##", System.Globalization.CultureInfo.InvariantCulture);
+        }
+
+        /// <summary>ToKMB of a number given as text; text that is no number ("5/10") is returned as it is.</summary>
+        public static string ToValidKMB(string value)
+        {
+            double num;
+            if (double.TryParse(value, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out num))
+                return ToKMB(num);
+            return value;
+        }
 
         public static void TraceLog(string message)
         {
