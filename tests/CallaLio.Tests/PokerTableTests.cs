@@ -5,7 +5,9 @@ using CallaLio.ViewModels.GameTables;
 using CallaLio.Views.CocossharpGameTable.POPUPPAGES;
 using CallaLio.Views.GameTables;
 using System.Collections.ObjectModel;
+using System.Collections.Generic;
 using System.Linq;
+using System.Threading.Tasks;
 using Rg.Plugins.Popup.Services;
 using Xamarin.Forms;
 using Xunit;
@@ -105,6 +107,80 @@ namespace CallaLio.Tests
             phone.Main.Invoke(() => ((TapGestureRecognizer)strip.GestureRecognizers[0]).SendTapped(strip));
             Assert.True(phone.WaitFor(() => PopupNavigation.Instance.PopupStack.Count == 0));
             Assert.True(closed > 0);
+        }
+
+        /// <summary>Shows a CreditForm as a table would; the commands it raises go to sent.</summary>
+        static CreditForm ShowCreditForm(Phone phone, AskCreditData data, bool seatButton, List<string[]> sent, int timeToWait = 30)
+        {
+            return phone.Main.Invoke(() =>
+            {
+                var form = new CreditForm(timeToWait) { ObjCreditBox = data, IsSeated = !seatButton };
+                form.PopupCommand += command => { sent.Add(command); return Task.CompletedTask; };
+                form.IsShowSeatButton(seatButton);
+                PopupNavigation.Instance.PushAsync(form);
+                return form;
+            });
+        }
+
+        static AskCreditData Credit(double tableCredit = 0, double credit = 500, bool manually = true) =>
+            new AskCreditData { Min_Limit = 40, Max_Limit = 200, BigBlind = 10, Credit = credit, TableCredit = tableCredit, SeatNo = 3, IsManually = manually };
+
+        [Fact]
+        public void BuyInForASeat()
+        {
+            var phone = LogIn();
+            var sent = new List<string[]>();
+            ShowCreditForm(phone, Credit(), true, sent);
+            phone.Tap("ImgSeatOnTable");
+            Assert.Equal(new[] { "SEATONTABLE", "alice123", "40", "3" }, sent.Single());
+            Assert.Empty(PopupNavigation.Instance.PopupStack);
+
+            ShowCreditForm(phone, Credit(), true, sent);
+            phone.Tap("btnMax");
+            Assert.Equal(new[] { "SEATONTABLE", "alice123", "200", "3" }, sent.Last());
+
+            // Back abandons the seat and closes only the form, not the popup beneath it.
+            phone.Open("SittingOutPopup");
+            ShowCreditForm(phone, Credit(), true, sent);
+            phone.Back();
+            Assert.Equal(new[] { "CLOSECREDITPOPUP", "alice123", "3" }, sent.Last());
+            Assert.Equal("SittingOutPopup", phone.TopPage.GetType().Name);
+            phone.Back();
+
+            // Not opened by the player: the form counts down and closes by itself, sending nothing.
+            sent.Clear();
+            var form = ShowCreditForm(phone, Credit(manually: false), true, sent, 2);
+            Assert.Equal("2s", phone.Main.Invoke(() => form.FindByName<Label>("lblTimeSpan").Text));
+            Assert.True(phone.WaitFor(() => PopupNavigation.Instance.PopupStack.Count == 0, 4000));
+            Assert.Empty(sent);
+        }
+
+        [Fact]
+        public void TopUpWhileSeated()
+        {
+            var phone = LogIn();
+            var sent = new List<string[]>();
+            ShowCreditForm(phone, Credit(tableCredit: 100), false, sent);
+            phone.Tap("ImgConfirm");
+            Assert.Equal(new[] { "CREDIT", "alice123", "40" }, sent.Single());
+
+            ShowCreditForm(phone, Credit(tableCredit: 200), false, sent);
+            phone.Tap("ImgConfirm");
+            Assert.Equal("Cannot Buy-In any more chips.", phone.Toasts.Last());
+            phone.Back();
+
+            ShowCreditForm(phone, Credit(tableCredit: 100, credit: 0), false, sent);
+            phone.Tap("ImgConfirm");
+            Assert.Equal("Not enough Chips.", phone.Toasts.Last());
+            phone.Back();
+
+            // Min sends the slider's minimum; a second tap on the way out is dropped.
+            var form = ShowCreditForm(phone, Credit(tableCredit: 100), false, sent);
+            var btnMin = phone.Main.Invoke(() => form.FindByName<Image>("btnMin"));
+            phone.Tap("btnMin");
+            phone.Main.Invoke(() => ((TapGestureRecognizer)btnMin.GestureRecognizers[0]).SendTapped(btnMin));
+            Assert.Equal(new[] { "CREDIT", "alice123", "40" }, sent.Last());
+            Assert.Equal(2, sent.Count(c => c[0] == "CREDIT"));
         }
     }
 }

@@ -517,7 +517,8 @@ namespace CallaLio.Views.CocossharpGameTable.POPUPPAGES
             }
             catch (Exception ex) { ModCommon.TraceLog("Error TableCreditForm-OnBtnCloseSeatOnTablePopup " + ex.Message.ToString()); }
 
-            return false;
+            // The form has popped itself: true stops the popup stack from popping again.
+            return true;
         }
 
 
