@@ -27,6 +27,10 @@ namespace AndroidHost
         public readonly Dispatcher Main = new Dispatcher();
         readonly List<string> Output = new List<string>();
         Page LastTop;
+        /// <summary>Popups that close themselves with PopModalAsync, so open shows them modally.</summary>
+        static readonly string[] ShownModally = { "LobbyTableSettingsPopup" };
+        /// <summary>Popups shown as modal pages: appearing when opened, disappearing when they leave the modal stack.</summary>
+        readonly HashSet<Page> ModalPopups = new HashSet<Page>();
 
         /// <summary>Everything the phone printed: screens, toasts and device actions.</summary>
         public string[] Lines { get { lock (Output) return Output.ToArray(); } }
@@ -139,6 +143,11 @@ namespace AndroidHost
             LastTop = top;
             if (last != null && !(last is PopupPage))
                 last.SendDisappearing();
+            foreach (var closed in ModalPopups.Where(p => !Application.Current.MainPage.Navigation.ModalStack.Contains(p)).ToList())
+            {
+                ModalPopups.Remove(closed);
+                closed.SendDisappearing();
+            }
             if (top != null && !(top is PopupPage))
                 top.SendAppearing();
             Print("[screen] " + top?.GetType().Name);
@@ -306,10 +315,17 @@ namespace AndroidHost
             var type = typeof(App).Assembly.GetTypes().FirstOrDefault(t => t.Name == className && typeof(Page).IsAssignableFrom(t))
                 ?? throw new InvalidOperationException("No screen " + className);
             var page = (Page)Activator.CreateInstance(type);
-            if (page is PopupPage popup)
+            if (page is PopupPage popup && !ShownModally.Contains(className))
                 PopupNavigation.Instance.PushAsync(popup);
             else
+            {
                 Application.Current.MainPage.Navigation.PushModalAsync(page);
+                if (page is PopupPage)
+                {
+                    ModalPopups.Add(page);
+                    page.SendAppearing();
+                }
+            }
         });
 
         void Run(Action action)

@@ -3,7 +3,10 @@ using CallaLio.Models;
 using CallaLio.UtilityClasses;
 using CallaLio.ViewModels.GameTables;
 using CallaLio.Views.CocossharpGameTable.POPUPPAGES;
+using CallaLio.CustomControls;
+using CallaLio.Views.CommanPages;
 using CallaLio.Views.GameTables;
+using CallaLio.Views.GameTables.SubViews;
 using System.Collections.ObjectModel;
 using System.Collections.Generic;
 using System.Linq;
@@ -181,6 +184,56 @@ namespace CallaLio.Tests
             phone.Main.Invoke(() => ((TapGestureRecognizer)btnMin.GestureRecognizers[0]).SendTapped(btnMin));
             Assert.Equal(new[] { "CREDIT", "alice123", "40" }, sent.Last());
             Assert.Equal(2, sent.Count(c => c[0] == "CREDIT"));
+        }
+
+        [Fact]
+        public void TableSettings()
+        {
+            var phone = LogIn();
+            SettingsImplementationChanges.CARDDECK = "";
+            SettingsImplementationChanges.IsVibrationOnturn = true;
+            var messages = new List<string>();
+            var subscriber = new object();
+            MessagingCenter.Subscribe<App>(subscriber, "ChangeTableTheme", sender => messages.Add("ChangeTableTheme"));
+            MessagingCenter.Subscribe<App>(subscriber, "SETVIBRATION", sender => messages.Add("SETVIBRATION"));
+            phone.Open("LobbyTableSettingsPopup");
+            var page = (LobbyTableSettingsPopup)phone.TopPage;
+            var commands = new List<string[]>();
+            page.PopupCommand += command => { commands.Add(command); return Task.CompletedTask; };
+
+            phone.Tap("secondBetFrame");
+            phone.Main.Invoke(() => page.FindByName<CustomRangeSlider>("BetRangeSlider").RightValue = 9);
+            Assert.Equal("Pot", SettingsImplementationChanges.ActionBtnBetValueInPot2);
+            Assert.Equal("9", SettingsImplementationChanges.BetSliderUpperValue2);
+            Assert.Equal("Pot", phone.Main.Invoke(() => page.FindByName<Label>("secondBetLabel").Text));
+
+            phone.Tap("RightArrow");
+            phone.Tap("RightArrow");
+            phone.Tap("VibrationON");
+            // The tips open over the settings, and their button closes only the tips.
+            phone.Tap("CardSqueezeTips");
+            Assert.IsType<CommonInfoPage>(phone.TopPage);
+            phone.Tap("Confirm");
+            Assert.Same(page, phone.TopPage);
+
+            phone.Tap("ImgClosePopup");
+            MessagingCenter.Unsubscribe<App>(subscriber, "ChangeTableTheme");
+            MessagingCenter.Unsubscribe<App>(subscriber, "SETVIBRATION");
+            Assert.True(phone.WaitFor(() => !(phone.TopPage is LobbyTableSettingsPopup)));
+            Assert.Equal("facecards3", SettingsImplementationChanges.CARDDECK);
+            Assert.False(SettingsImplementationChanges.IsVibrationOnturn);
+            Assert.Equal(new[] { "ChangeTableTheme", "SETVIBRATION" }, messages);
+            Assert.Equal(new[] { "AUTOMUCK", "False" }, commands.Single());
+
+            // Reopened, the popup shows the stored deck and vibration, and the arrows step on from that deck.
+            phone.Open("LobbyTableSettingsPopup");
+            page = (LobbyTableSettingsPopup)phone.TopPage;
+            Assert.Equal(1, phone.Main.Invoke(() => page.FindByName<Image>("CardStyle3").Opacity));
+            Assert.Equal(1, phone.Main.Invoke(() => page.FindByName<Image>("VibrationOFF").Opacity));
+            phone.Tap("RightArrow");
+            Assert.Equal(1, phone.Main.Invoke(() => page.FindByName<Image>("CardStyle4").Opacity));
+            phone.Tap("ImgClosePopup");
+            Assert.Equal("facecards4", SettingsImplementationChanges.CARDDECK);
         }
     }
 }

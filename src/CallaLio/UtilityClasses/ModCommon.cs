@@ -41,6 +41,15 @@ namespace CallaLio.UtilityClasses
         /// <summary>"Y": a top-up larger than the balance tops up the whole balance instead of being refused.</summary>
         public static string allowBelowMinRealodCredit = "";
 
+        /// <summary>The card face set the tables draw: CARDDECK ("facecards1".."facecards4").</summary>
+        public static string FaceCardName = "facecards1";
+
+        /// <summary>Takes the chosen card deck (SettingsImplementationChanges.CARDDECK) into FaceCardName.</summary>
+        public static void SetFaceCard()
+        {
+            FaceCardName = string.IsNullOrEmpty(SettingsImplementationChanges.CARDDECK) ? "facecards1" : SettingsImplementationChanges.CARDDECK;
+        }
+
         /// <summary>A number shortened with K, M or B: 1250 → "1.25K", 980 → "980".</summary>
         public static string ToKMB(double num)
         {

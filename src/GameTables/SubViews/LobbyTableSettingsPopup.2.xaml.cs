@@ -15,6 +15,9 @@ namespace CallaLio.Views.GameTables.SubViews
         /// </summary>
         private void CardDeckValue(int Value)
         {
+            // The arrows step on from the deck shown.
+            if (Value >= 1 && Value <= 4)
+                count = Value - 1;
             if (Value == 1)
             {
                 CardStyle1.Opacity = 1.0;
@@ -131,15 +134,15 @@ namespace CallaLio.Views.GameTables.SubViews
                 try
                 {
                     string cardDeck = SettingsImplementationChanges.CARDDECK;
-                    // Any CARDDECK value other than "1" to "4" selects no deck, and the previous
-                    // selection stays.
-                    if (cardDeck == "1")
+                    // SetValues stores "facecards1" to "facecards4"; any other value selects no
+                    // deck, and the previous selection stays.
+                    if (cardDeck == "facecards1")
                         CardDeckValue(1);
-                    else if (cardDeck == "2")
+                    else if (cardDeck == "facecards2")
                         CardDeckValue(2);
-                    else if (cardDeck == "3")
+                    else if (cardDeck == "facecards3")
                         CardDeckValue(3);
-                    else if (cardDeck == "4")
+                    else if (cardDeck == "facecards4")
                         CardDeckValue(4);
                 }
                 catch (Exception) { CardDeckValue(1); }
@@ -156,6 +159,9 @@ namespace CallaLio.Views.GameTables.SubViews
                 {
                     ExactBettingValue(false);
                 }
+                ExactBettingValue(SettingsImplementationChanges.EXACTBETTING);
+                TextMessagesValue(SettingsImplementationChanges.TEXTMSG);
+                VibrationValue(SettingsImplementationChanges.IsVibrationOnturn);
             }
             catch (Exception Ex)
             {
