@@ -92,6 +92,18 @@ namespace CallaLio.UtilityClasses
         public static void PlayGameSoundEffect(string soundId)
         {
             ModCommon.ConsoleWriteLine("[sound] " + soundId);
+        public static GridLength RowHeight300PX = new GridLength(App.ConvertHeightPixelsToDp(300f));
+        public static double BtnMinMaxHeight = 40, BtnMinMaxWidth = 80;
+        public static double CardHeight = App.ConvertHeightPixelsToDp(94f), CardWidth = App.ConvertWidthPixelsToDp(64f);
+
+        /// <summary>
+        /// A design height H (pixels of the 1080x1920 design) on this screen: [0] the height in
+        /// device units, and, when isContainFontSize, [1] a font size that fits it.
+        /// </summary>
+        public static double[] GetSizeDependingOnScreenResolution(double H, bool isContainFontSize)
+        {
+            double height = App.ConvertHeightPixelsToDp((float)H);
+            return isContainFontSize ? new[] { height, height * 0.45 } : new[] { height };
         }
     }
 }

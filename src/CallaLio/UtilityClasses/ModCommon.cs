@@ -41,6 +41,38 @@ namespace CallaLio.UtilityClasses
         public static ObjInvokeGameTable ImplemultiTable;
         /// <summary>The open game tables, keyed by table id.</summary>
         public static Dictionary<string, object> ActiveGameList = new Dictionary<string, object>();
+        /// <summary>"Y": a top-up larger than the balance tops up the whole balance instead of being refused.</summary>
+        public static string allowBelowMinRealodCredit = "";
+
+        /// <summary>The card face set the tables draw: CARDDECK ("facecards1".."facecards4").</summary>
+        public static string FaceCardName = "facecards1";
+
+        /// <summary>Takes the chosen card deck (SettingsImplementationChanges.CARDDECK) into FaceCardName.</summary>
+        public static void SetFaceCard()
+        {
+            FaceCardName = string.IsNullOrEmpty(SettingsImplementationChanges.CARDDECK) ? "facecards1" : SettingsImplementationChanges.CARDDECK;
+        }
+
+        /// <summary>A number shortened with K, M or B: 1250 → "1.25K", 980 → "980".</summary>
+        public static string ToKMB(double num)
+        {
+            if (Math.Abs(num) >= 1000000000)
+                return (num / 1000000000).ToString("0.##", System.Globalization.CultureInfo.InvariantCulture) + "B";
+            if (Math.Abs(num) >= 1000000)
+                return (num / 1000000).ToString("0.##", System.Globalization.CultureInfo.InvariantCulture) + "M";
+            if (Math.Abs(num) >= 1000)
+                return (num / 1000).ToString("0.##", System.Globalization.CultureInfo.InvariantCulture) + "K";
+            return num.ToString("0.##", System.Globalization.CultureInfo.InvariantCulture);
+        }
+
+        /// <summary>ToKMB of a number given as text; text that is no number ("5/10") is returned as it is.</summary>
+        public static string ToValidKMB(string value)
+        {
+            double num;
+            if (double.TryParse(value, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out num))
+                return ToKMB(num);
+            return value;
+        }
 
         public static bool IsIOSApproved = false;
         /// <summary>The face-card deck the table draws, set from the stored CARDDECK by SetFaceCard.</summary>
