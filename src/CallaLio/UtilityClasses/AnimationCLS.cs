@@ -92,6 +92,8 @@ namespace CallaLio.UtilityClasses
         public static void PlayGameSoundEffect(string soundId)
         {
             ModCommon.ConsoleWriteLine("[sound] " + soundId);
+        }
+
         public static GridLength RowHeight300PX = new GridLength(App.ConvertHeightPixelsToDp(300f));
         public static double BtnMinMaxHeight = 40, BtnMinMaxWidth = 80;
         public static double CardHeight = App.ConvertHeightPixelsToDp(94f), CardWidth = App.ConvertWidthPixelsToDp(64f);

@@ -75,23 +75,6 @@ namespace CallaLio.UtilityClasses
         }
 
         public static bool IsIOSApproved = false;
-        /// <summary>The face-card deck the table draws, set from the stored CARDDECK by SetFaceCard.</summary>
-        public static string FaceCardDeck = "facecards1";
-
-        /// <summary>Takes the stored face-card deck (CARDDECK) as the deck the table draws.</summary>
-        public static void SetFaceCard()
-        {
-            try
-            {
-                string deck = SettingsImplementationChanges.CARDDECK;
-                FaceCardDeck = string.IsNullOrEmpty(deck) ? "facecards1" : deck;
-            }
-            catch (Exception ex)
-            {
-                TraceLog("Error ModCommon-SetFaceCard " + ex.Message);
-            }
-        }
-
         /// <summary>
         /// Drops the subscriptions to the messages the app sends with App as sender, so that no
         /// page of a logged-out player still answers them.

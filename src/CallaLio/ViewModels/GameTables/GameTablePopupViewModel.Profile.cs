@@ -12,7 +12,7 @@ namespace CallaLio.ViewModels.GameTables
     /// The table's profile popups: a player's name, id, counts, the note on them (colour, tag,
     /// mute) and a report about them.
     /// </summary>
-    public class GameTablePopupViewModel : ChangePropertyClass
+    public partial class GameTablePopupViewModel : ChangePropertyClass
     {
         public event Action ClosePopup;
 
