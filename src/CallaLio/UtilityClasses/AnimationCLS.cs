@@ -51,7 +51,7 @@ namespace CallaLio.UtilityClasses
         public static double BtnBlankHeight = App.ConvertHeightPixelsToDp(110f);
         public static double PopupClosebtnWidth = App.ConvertWidthPixelsToDp(70f);
         public static double PopupClosebtnHeight = App.ConvertHeightPixelsToDp(70f);
-        public static GridLength PopupHederHeight = new GridLength(App.ConvertHeightPixelsToDp(120f));
+        public static double PopupHederHeight = App.ConvertHeightPixelsToDp(120f);
         public static GridLength CashierHeaderRowHeight = new GridLength(App.ConvertHeightPixelsToDp(100f));
         public static GridLength DHistoryListRowHeight = new GridLength(App.ConvertHeightPixelsToDp(130f));
         public static double DashDateBGWidth = App.ConvertWidthPixelsToDp(200f);

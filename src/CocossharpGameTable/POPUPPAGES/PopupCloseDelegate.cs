@@ -3,7 +3,7 @@ using System.Threading.Tasks;
 namespace CallaLio.Views.CocossharpGameTable.POPUPPAGES
 {
     /// <summary>
-    /// Raised by a popup when it closes. A Task, so that async handlers can subscribe.
+    /// Raised by a popup when it closes.
     /// </summary>
-    public delegate Task PopupCloseDelegate();
+    public delegate void PopupCloseDelegate();
 }
