@@ -1,6 +1,8 @@
 using CallaLio.ViewModels;
 using CallaLio.Views.Lobby;
 using CallaLio.Views.LOGIN;
+using CallaLio.Models;
+using System.Collections.ObjectModel;
 using System.Globalization;
 using Xamarin.Forms;
 
@@ -39,6 +41,13 @@ namespace CallaLio
         #endregion
 
         public static CultureInfo CustCultureInfo = new CultureInfo("en-IN");
+
+        /// <summary>Scale of the popups of the game tables (the design was made for 1080x1920).</summary>
+        public static double BelriToScaleX => DisplayScaleX / DSF;
+        public static double BelriToScaleY => DisplayScaleY / DSF;
+
+        /// <summary>The cards of each open game table, for the table tabs.</summary>
+        public static ObservableCollection<PlayerCards> PlayerCardsList = new ObservableCollection<PlayerCards>();
 
         /// <summary>
         /// The player on this phone. It exists from the start with the skin id, since

@@ -1,5 +1,7 @@
+using CallaLio.Models;
 using CallaLio.UtilityClasses;
 using CallaLio.Views.Lobby;
+using CallaLio.Views.Rummy.RummyTable;
 using System;
 using Xamarin.Forms;
 
@@ -7,13 +9,20 @@ namespace CallaLio.Views.GameTables
 {
     /// <summary>
     /// The game tab: shows the tables that the lobbies open through ModCommon.ImplemultiTable.
+    /// The table shown is its current page; its view is shown on this tab.
     /// </summary>
-    public class MultiGameTable : ContentPage
+    public class MultiGameTable : ContentPage, IPageContainer<Page>
     {
+        readonly ContentView TableHost = new ContentView();
+
+        public Page CurrentPage { get; private set; }
+
         public MultiGameTable(ObjInvokeGameTable multiTable)
         {
             NavigationPage.SetHasNavigationBar(this, false);
+            Content = TableHost;
             multiTable.UpdateMultiTable += OnUpdateMultiTable;
+            MessagingCenter.Subscribe<App, string>((App)Application.Current, "CloseTab", (sender, tableId) => OnCloseTab(tableId));
         }
 
         void OnUpdateMultiTable(dynamic tableData)
@@ -21,10 +30,63 @@ namespace CallaLio.Views.GameTables
             try
             {
                 ModCommon.TraceLog("MultiGameTable-OnUpdateMultiTable " + tableData?.GetType().Name);
+                if (tableData is CreateRummyTable table)
+                {
+                    string tableId = Convert.ToString(table.TableID);
+                    RummyGameTableView view;
+                    if (ModCommon.ActiveGameList.TryGetValue(tableId, out object open) && open is RummyGameTableView openView)
+                    {
+                        view = openView;
+                    }
+                    else
+                    {
+                        view = new RummyGameTableView(table);
+                        ModCommon.ActiveGameList[tableId] = view;
+                    }
+                    Show(view);
+                }
             }
             catch (Exception ex)
             {
                 ModCommon.TraceLog("Error MultiGameTable-OnUpdateMultiTable " + ex.Message);
+            }
+        }
+
+        /// <summary>Shows a table's view on this tab and brings the tab forward.</summary>
+        void Show(ContentPage view)
+        {
+            CurrentPage = view;
+            var tableContent = view.Content;
+            TableHost.BindingContext = view.BindingContext;
+            TableHost.Content = tableContent;
+            ModCommon.IsGameTableOpen = true;
+            MessagingCenter.Send((App)Application.Current, "ShowTableGameTable", true);
+        }
+
+        /// <summary>"CloseTab": the table has been left; its view is released and the lobby shows.</summary>
+        void OnCloseTab(string tableId)
+        {
+            try
+            {
+                if (ModCommon.ActiveGameList.TryGetValue(tableId, out object open))
+                {
+                    ModCommon.ActiveGameList.Remove(tableId);
+                    if (open is RummyGameTableView view)
+                    {
+                        view.ReleaseGameTableMemory();
+                        if (CurrentPage == view)
+                        {
+                            CurrentPage = null;
+                            TableHost.Content = null;
+                        }
+                    }
+                }
+                ModCommon.IsGameTableOpen = ModCommon.ActiveGameList.Count > 0;
+                MessagingCenter.Send((App)Application.Current, "ShowTableGameTable", false);
+            }
+            catch (Exception ex)
+            {
+                ModCommon.TraceLog("Error MultiGameTable-OnCloseTab " + ex.Message);
             }
         }
     }

@@ -26,6 +26,6 @@ namespace CallaLio.Views.Lobby
             if (UpdateMultiTable != null)
                 UpdateMultiTable(tableData);
         }
-        public event NotifyChildDelegate UpdateMultiTable;
+        public event NotifyMultiTableDelegate UpdateMultiTable;
     }
 }

@@ -126,7 +126,8 @@ namespace GameServer
                     pending.Append(chars, 0, decoder.GetChars(buffer, 0, count, chars, 0));
                     string text = pending.ToString();
                     int end, start = 0;
-                    while ((end = text.IndexOf('\n', start)) >= 0)
+                    // A game table sends its "CREDITINFO!" here too, ended by "!".
+                    while ((end = text.IndexOfAny(new[] { '\n', '!' }, start)) >= 0)
                     {
                         OnLobbyCommand(connection, text.Substring(start, end - start).TrimEnd('\r'));
                         start = end + 1;

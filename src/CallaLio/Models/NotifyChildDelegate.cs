@@ -1,4 +1,9 @@
+using System.Threading.Tasks;
+
 namespace CallaLio.Models
 {
-    public delegate void NotifyChildDelegate(dynamic tableData);
+    /// <summary>
+    /// A table command for the table's views: the seat, the command and its fields.
+    /// </summary>
+    public delegate Task NotifyChildDelegate(CmdEventArgs e);
 }

@@ -64,6 +64,9 @@ namespace CallaLio.ViewModels
             set => SetProperty(ref _ProfileImageSource, value);
         }
 
+        /// <summary>The entry fee a tournament table shows when the table gives none.</summary>
+        public string HeaderEntryFee { get; set; }
+
         int _VIPChips;
         public int VIPChips
         {

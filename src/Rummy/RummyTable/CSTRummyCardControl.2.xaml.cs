@@ -43,6 +43,7 @@ namespace CallaLio.Views.Rummy.RummyTable
         public CSTRummyCardControl()
         {
             InitializeComponent();
+            InitializeHand();
         }
 
         /// <summary>

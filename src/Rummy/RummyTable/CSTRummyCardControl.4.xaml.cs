@@ -10,7 +10,6 @@ using static CallaLio.UtilityClasses.ModCommon;
 
 namespace CallaLio.Views.Rummy.RummyTable
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class CSTRummyCardControl : ContentView
     {
         /// <summary>
@@ -36,6 +35,7 @@ namespace CallaLio.Views.Rummy.RummyTable
                             VM.StkCardSETIsVisible = false;
                             UpdateButtons("", true);
                         });
+                        await AnimateCards(obj);
                         break;
                     case "JOKER":
                         try

@@ -8,7 +8,6 @@ using CallaLio.ViewModels.RummyGameTable;
 using CallaLio.UtilityClasses;
 using CallaLio.ViewModels;
 using TouchEffect;
-using CallaLio.CustomViews;
 using System.Linq.Expressions;
 using System.ComponentModel;
 using System.Collections.ObjectModel;
@@ -136,7 +135,7 @@ namespace CallaLio.Views.Rummy.RummyTable
         {
             try
             {
-                double ClickedPositionX = ContextClickPosition;
+                double ClickedPositionX = ContextClickPosition.X;
                 VM.QuickGrpLocationX = 0;
                 // SelectedCards is rebuilt from scratch on each call, so it always mirrors the
                 // IsSelectedCard flags currently in Cards.

@@ -25,7 +25,7 @@ namespace CallaLio.Views.Rummy.RummyTable
 
 				// A fresh scope per cell keeps "cardGrid" and "cardimage" from colliding with the
 				// same names registered by other cells.
-				var nameScope = new NameScope();
+				INameScope nameScope = new NameScope();
 				NameScope.SetNameScope(stackLayout, nameScope);
 
 				var dropGestureRecognizer = new DropGestureRecognizer

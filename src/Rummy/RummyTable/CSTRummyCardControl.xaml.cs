@@ -12,7 +12,6 @@ using System.Runtime.CompilerServices;
 using static CallaLio.UtilityClasses.ModCommon;
 using static CallaLio.UtilityClasses.CustomToast;
 using static CallaLio.UtilityClasses.AnimationCLS;
-using static CallaLio.ModelClasses.MResponseModelClass;
 namespace CallaLio.Views.Rummy.RummyTable
 {
     public partial class CSTRummyCardControl : ContentView

@@ -4,14 +4,10 @@ using CallaLio.UtilityClasses;
 using TouchEffect;
 using CallaLio.ViewModels.RummyGameTable;
 using Xamarin.Essentials;
-using SkiaSharp;
-using SkiaSharp.Views.Forms;
 using System.Timers;
-using ProgressRing.Forms.Plugin;
 using DLToolkit.Forms.Controls;
 using RoundedBoxView.Forms.Plugin.Abstractions;
 using CallaLio.Views.Rummy.RummyTable;
-using Lottie.Forms;
 
 namespace CallaLio.Views.Rummy.RummyTable
 {
@@ -55,12 +51,12 @@ namespace CallaLio.Views.Rummy.RummyTable
                     // This replaces the HeaderEntryFee binding set above, so Deals tables show
                     // Min_Limit instead. The "0,0" format adds group separators and always shows
                     // at least two digits: 1500 becomes "1,500" and 5 becomes "05".
-                    lblPointValue.SetBinding(Label.TextProperty, new Binding("Min_Limit", BindingMode.Default, null, null, "{0:0,0}"));
+                    lblPointValue.SetBinding(Label.TextProperty, new Binding("Minlimit", BindingMode.Default, null, null, "{0:0,0}"));
                 }
                 if (Convert.ToInt32(objTable.GameID) == (int)GameType.Pools)
                 {
                     lblGameType.Text = "Pools" + "\nRummy";
-                    lblPointValue.SetBinding(Label.TextProperty, new Binding("Min_Limit", BindingMode.Default, null, null, "{0:0,0}"));
+                    lblPointValue.SetBinding(Label.TextProperty, new Binding("Minlimit", BindingMode.Default, null, null, "{0:0,0}"));
                 }
                 if (Convert.ToInt32(objTable.GameID) == (int)GameType.Multideal)
                 {

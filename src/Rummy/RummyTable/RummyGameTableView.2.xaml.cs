@@ -20,8 +20,6 @@ using Xamarin.Forms.PlatformConfiguration;
 using Xamarin.Forms.Xaml;
 using CallaLio.Views.Chat;
 using CallaLio.Views.GameTables;
-using CallaLio.Views.PlayerSeats;
-using static Android.App.ActionBar;
 
 namespace CallaLio.Views.Rummy.RummyTable
 {

@@ -12,7 +12,6 @@ using CallaLio.Views.Rummy.SubView;
 using Rg.Plugins.Popup.Extensions;
 using Rg.Plugins.Popup.Services;
 using Xamarin.Forms;
-using XamForms.Controls;
 
 namespace CallaLio.Views.Rummy.RummyTable
 {
@@ -297,7 +296,7 @@ namespace CallaLio.Views.Rummy.RummyTable
                             {
                                 // The drop-on-next-turn choice is cleared before the results state
                                 // is replaced for the new round.
-                                await RummyCardControl.ObjCardOperations_UpdateCardsOperations(new string[] { "DROPONNEXTTURN", "No" });
+                                RummyCardControl.ObjCardOperations_UpdateCardsOperations(new string[] { "DROPONNEXTTURN", "No" });
                                 ObjWinnerViewModel = null;
                                 ObjWinnerViewModel = new RummyWinnerViewModel();
                                 ObjWinnerViewModel.PlayersWinningList = new ObservableCollection<PlayerWinningInfo>();

@@ -206,7 +206,7 @@ namespace CallaLio.Views.Rummy.RummyTable
                     #region EXITTABLE
 
                     case "EXITTABLE":
-                        OnExitTable();
+                        OnExitTable(true);
                         break;
 
                     #endregion
@@ -214,7 +214,7 @@ namespace CallaLio.Views.Rummy.RummyTable
                     #region CLOSETABLE
 
                     case "CLOSETABLE":
-                        OnExitTable();
+                        OnExitTable(true);
                         break;
 
                     #endregion
@@ -251,7 +251,7 @@ namespace CallaLio.Views.Rummy.RummyTable
                     #region REJOINNO
 
                     case "REJOINNO":
-                        OnExitTable();
+                        OnExitTable(true);
                         break;
 
                     #endregion

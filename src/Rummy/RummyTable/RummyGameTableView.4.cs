@@ -1,4 +1,3 @@
-using CallaLio.Base_Classes;
 using CallaLio.Models;
 using CallaLio.UtilityClasses;
 using CallaLio.ViewModels.RummyGameTable;
@@ -291,10 +290,14 @@ namespace CallaLio.Views.Rummy.RummyTable
                     case "THROWNCARD":
                         try
                         {
-                            // Finds the discard list for the seat in index 1. If that seat has no
-                            // entry, CurrentPlayerCardView is null, and the catch logs the error
-                            // and skips the card update below.
+                            // Finds the discard list for the seat in index 1, adding the seat's
+                            // entry on its first discard of the round.
                             var CurrentPlayerCardView = ObjAllPlayersDiscardedCard.PlayersWinningList.Where(v => v.PlayerSitNo == Convert.ToInt32(e.objCommandDetails[1])).FirstOrDefault();
+                            if (CurrentPlayerCardView == null)
+                            {
+                                CurrentPlayerCardView = new PlayerWinningInfo { PlayerSitNo = Convert.ToInt32(e.objCommandDetails[1]), PlayerName = GetPlayerComponent(Convert.ToInt32(e.objCommandDetails[1]))?.PlayerDisplayName };
+                                ObjAllPlayersDiscardedCard.PlayersWinningList.Add(CurrentPlayerCardView);
+                            }
                             if (CurrentPlayerCardView.GroupCards == null)
                                 CurrentPlayerCardView.GroupCards = new ObservableCollection<CardViewModel>();
 

@@ -12,7 +12,6 @@ using CallaLio.ViewModels;
 using CallaLio.Views;
 using CallaLio.Views.Rummy.SubView;
 
-using MR.Gestures;
 using CallaLio.Models;
 
 using Rg.Plugins.Popup.Extensions;
@@ -24,7 +23,6 @@ using Rg.Plugins.Popup.Services;
 using TouchEffect;
 using System.Windows.Input;
 using System.Net.NetworkInformation;
-using Plugin.SimpleAudioPlayer;
 using System.Security;
 using System.Runtime.ExceptionServices;
 
@@ -55,10 +53,14 @@ namespace CallaLio.Views.Rummy.RummyTable
                             // action.
                             ObjGameTablesViewModel.AbortPlayerAction(ObjGameTablesViewModel.MySeatNo);
 
-                            // First() throws if this seat is not in PlayersWinningList. The outer
-                            // catch logs that, and it happens after THROWNCARD has already been
-                            // sent.
-                            PlayerWinningInfo ObjPlayer = ObjAllPlayersDiscardedCard.PlayersWinningList.Where(w => w.SeatNumber == Convert.ToInt32(ObjGameTablesViewModel.MySeatNo)).First();
+                            // The seat's entry in PlayersWinningList is added on its first discard
+                            // of the round.
+                            PlayerWinningInfo ObjPlayer = ObjAllPlayersDiscardedCard.PlayersWinningList.Where(w => w.PlayerSitNo == Convert.ToInt32(ObjGameTablesViewModel.MySeatNo)).FirstOrDefault();
+                            if (ObjPlayer == null)
+                            {
+                                ObjPlayer = new PlayerWinningInfo { PlayerSitNo = ObjGameTablesViewModel.MySeatNo, PlayerName = GetPlayerComponent(ObjGameTablesViewModel.MySeatNo)?.PlayerDisplayName };
+                                ObjAllPlayersDiscardedCard.PlayersWinningList.Add(ObjPlayer);
+                            }
                             // The group list is created the first time a card is thrown, so later
                             // throws append to it.
                             if (ObjPlayer.GroupCards == null)
@@ -188,20 +190,14 @@ namespace CallaLio.Views.Rummy.RummyTable
                             ObjToFinishPopUp = null;
                             ObjToFinishPopUp = new ToFinishPopUp(FinishCommand);
                             ObjToFinishPopUp.iCardsImage = Cardset[1];
-                            // On YES this calls back into this method with a single "FINISH"
-                            // token. Either answer then unsubscribes and pops the dialog, so the
-                            // handler runs once for each popup.
+                            // The answer goes to OnButtonYesNoClick, which sends FINISHED on "Yes"
+                            // and puts the card back on "No". Either answer then unsubscribes, so
+                            // the handler runs once for each popup.
                             ObjToFinishPopUp.OnButtonYesOrNoClickEvent += 
-                            (sender, value) => 
+                            (answer, card) => 
                                 {
-                                    if(value.Message == "YES")
-                                    { 
-                                        // The returned task is not awaited, so the dialog closes
-                                        // without waiting for the finish command to be sent.
-                                        OnSendGroupCards(null, new string[] { "FINISH" } ); 
-                                    }
+                                    OnButtonYesNoClick(answer, card);
                                 ObjToFinishPopUp.UnSubScribleEvents();
-                                PopupNavigation.Instance.PopAsync(); 
                             };
 
                             PopupNavigation.Instance.PushAsync(ObjToFinishPopUp, true);

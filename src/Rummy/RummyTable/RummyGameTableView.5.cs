@@ -1,8 +1,4 @@
-using Android.Graphics;
 using Rg.Plugins.Popup.Extensions;
-using CallaLio.Constants;
-using CallaLio.GameServices;
-using CallaLio.GameServices.GameServiceObjects;
 using CallaLio.Models;
 using CallaLio.UtilityClasses;
 using CallaLio.ViewModels.RummyGameTable;
@@ -13,7 +9,6 @@ using System.Linq;
 using System.Threading.Tasks;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using static CallaLio.Constants.Constants.Constants;
 
 namespace CallaLio.Views.Rummy.RummyTable
 {

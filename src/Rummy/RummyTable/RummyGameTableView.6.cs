@@ -1,10 +1,6 @@
-using CallaLio.Services;
 using CallaLio.UtilityClasses;
 using CallaLio.Views.ActionButton;
-using CallaLio.Views.Multilingual;
 using CallaLio.Views.Rummy.SubView;
-using CallaLio.Views.Rummy.User;
-using Plugin.Multilingual;
 using Rg.Plugins.Popup.Services;
 using System;
 using System.Collections.Generic;
@@ -150,43 +146,43 @@ namespace CallaLio.Views.Rummy.RummyTable
                 };
                 Player1.OnSeatHereClicked += delegate (int obj, string obj2)
                 {
-                    PlayerControl_OnSeatHereClicked(obj, obj2);
+                    PlayerControl_OnSeatHereClicked(obj2, obj);
                 };
                 Player2.OnSeatHereClicked += delegate (int obj, string obj2)
                 {
-                    PlayerControl_OnSeatHereClicked(obj, obj2);
+                    PlayerControl_OnSeatHereClicked(obj2, obj);
                 };
                 Player3.OnSeatHereClicked += delegate (int obj, string obj2)
                 {
-                    PlayerControl_OnSeatHereClicked(obj, obj2);
+                    PlayerControl_OnSeatHereClicked(obj2, obj);
                 };
                 Player4.OnSeatHereClicked += delegate (int obj, string obj2)
                 {
-                    PlayerControl_OnSeatHereClicked(obj, obj2);
+                    PlayerControl_OnSeatHereClicked(obj2, obj);
                 };
                 Player5.OnSeatHereClicked += delegate (int obj, string obj2)
                 {
-                    PlayerControl_OnSeatHereClicked(obj, obj2);
+                    PlayerControl_OnSeatHereClicked(obj2, obj);
                 };
                 Player6.OnSeatHereClicked += delegate (int obj, string obj2)
                 {
-                    PlayerControl_OnSeatHereClicked(obj, obj2);
+                    PlayerControl_OnSeatHereClicked(obj2, obj);
                 };
                 Player7.OnSeatHereClicked += delegate (int obj, string obj2)
                 {
-                    PlayerControl_OnSeatHereClicked(obj, obj2);
+                    PlayerControl_OnSeatHereClicked(obj2, obj);
                 };
                 Player8.OnSeatHereClicked += delegate (int obj, string obj2)
                 {
-                    PlayerControl_OnSeatHereClicked(obj, obj2);
+                    PlayerControl_OnSeatHereClicked(obj2, obj);
                 };
                 Player9.OnSeatHereClicked += delegate (int obj, string obj2)
                 {
-                    PlayerControl_OnSeatHereClicked(obj, obj2);
+                    PlayerControl_OnSeatHereClicked(obj2, obj);
                 };
                 Player10.OnSeatHereClicked += delegate (int obj, string obj2)
                 {
-                    PlayerControl_OnSeatHereClicked(obj, obj2);
+                    PlayerControl_OnSeatHereClicked(obj2, obj);
                 };
                 PlayerControlSet.Children.Add(Player1, 0, 0);
                 PlayerControlSet.Children.Add(Player2, 0, 0);
@@ -236,7 +232,7 @@ namespace CallaLio.Views.Rummy.RummyTable
             };
             RummyCardControl.SendCardActionstoView += delegate (string[] obj)
             {
-                CardImageView_SendStringCommand(obj);
+                OnSendGroupCards(RummyCardControl, obj);
             };
             RummyCardControl.UpdateButtons += delegate (string obj, bool obj2)
             {
@@ -523,7 +519,7 @@ namespace CallaLio.Views.Rummy.RummyTable
                             {
                                 // The answer from the popup ("Yes" or otherwise) is passed on as
                                 // given, so the card control decides what each answer means.
-                                await RummyCardControl.ObjCardOperations_UpdateCardsOperations(new string[2]
+                                RummyCardControl.ObjCardOperations_UpdateCardsOperations(new string[2]
                                 {
                                     "DROPONNEXTTURN",
                                     obj1
@@ -533,7 +529,7 @@ namespace CallaLio.Views.Rummy.RummyTable
                         }
                         else
                         {
-                            await RummyCardControl.ObjCardOperations_UpdateCardsOperations(new string[2]
+                            RummyCardControl.ObjCardOperations_UpdateCardsOperations(new string[2]
                             {
                                 "DROPONNEXTTURN",
                                 "No"

@@ -1,26 +1,10 @@
-using Android.App;
-using Android.Content;
-using Android.OS;
-using Android.Views;
 using System;
 
 using Xamarin.Forms;
-using Xamarin.Forms.Platform.Android;
 
-using CallaLio.Resources;
-using CallaLio.Services.Rummy;
-using CallaLio.Services.Tourney;
 using CallaLio.UtilityClasses;
 using CallaLio.ViewModels.RummyGameTable;
 using CallaLio.Views.GameTables;
-using CallaLio.CustomAnimations;
-using CallaLio.Views.Poker.PokerTable;
-using CallaLio.Views.Poker.SubViews;
-using CallaLio.Services.Poker;
-using CallaLio.Views.Rummy.SubViews;
-using CallaLio.Services.Tourney.Coin;
-using static CallaLio.Services.Tourney.Coin.TourneyCoinModels;
-using CallaLio.Views.TourneyCoinMemu;
 
 namespace CallaLio.Views.Rummy.RummyTable
 {
@@ -42,19 +26,19 @@ namespace CallaLio.Views.Rummy.RummyTable
                 objBaseGamePlayerAllCommandAction = new BaseGameTable(Convert.ToInt32(objTable.TableID), Convert.ToString(objTable.TableName));
 
                 ObjGameTablesViewModel = new RummyGameTableViewModel(objTable);
-                ObjGameTablesViewModel.UpdateGameTable += OnSubmitCommand;
-                ObjGameTablesViewModel.UpdateGameTableMove += OnSubmitCommandMove;
-                ObjGameTablesViewModel.UpdateGameTableAllCommands += RummyGameTableView_UpdateGameTableAllCommands;
-                ObjGameTablesViewModel.UpdateGameTablePlayerCommands += ObjGameTablesViewModel_UpdateGameTablePlayerCommands;
-                ObjGameTablesViewModel.NoInternetConnection += ObjGameTablesViewModel_NoInternetConnection;
-                ObjGameTablesViewModel.IsTourneyWatcher += ObjGameTablesViewModel_IsTourneyWatcher;
+                ObjGameTablesViewModel.UpdateGameTable += ObjGameTablesViewModel_UpdateGameTable;
+                ObjGameTablesViewModel.UpdateGameTableMove += ObjGameTablesViewModel_UpdateGameTableMove;
+                ObjGameTablesViewModel.UpdateGameTableAllCommands += ObjBaseGameTableAllCommandAction_UpdatePlayerControl;
+                ObjGameTablesViewModel.UpdateGameTablePlayerCommands += ObjBaseGamePlayerAllCommandAction_UpdatePlayerControl;
+                ObjGameTablesViewModel.NoInternetConnection += (x) => ShowNoInternetView(x);
+                ObjGameTablesViewModel.IsTourneyWatcher += IsShowTournamentWatcher;
 
                 ObjGameTablesViewModel.SetDefaultSponserSize += (x) => 
                 { 
                     IsGameStarted = !x;
                     if (x)
                     {
-                        SetAnimationDuration(false);
+                        ObjGameTablesViewModel.SetAnimationDuration(false);
                     }
                     
                 };

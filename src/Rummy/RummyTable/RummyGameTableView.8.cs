@@ -1,12 +1,7 @@
-using CallaLio.Controls;
 using CallaLio.UtilityClasses;
-using CallaLio.Views.Rummy.SubViews;
 using CallaLio.ViewModels.RummyGameTable;
 using CallaLio.Views.GameTables;
 using CallaLio.Views.GameTables.SubViews;
-using Lottie.Forms;
-using RummyGin;
-using ScanbotSDK.Xamarin.Forms;
 using System;
 using static Xamarin.Essentials.Permissions;
 using Xamarin.Forms;
@@ -138,7 +133,7 @@ namespace CallaLio.Views.Rummy.RummyTable
                 Player10.SetBaseTableEvent(objBaseGameTable);
                 // Each call adds another handler, so this method must run only once per view model
                 // or each server event fires twice.
-                ObjGameTablesViewModel.ReserveAction += new Action<string[], string>(OnReserveAction1);
+                ObjGameTablesViewModel.ReserveAction += new Action<string[], string>(OnReserveAction);
                 ObjGameTablesViewModel.OpenPlayerSeatControlAction += new Action(OnOpenPlayerSeatControlAction1);
                 ObjGameTablesViewModel.MarkReserveAction += new Action<string[]>(OnMarkReserveTableAction1);
                 ObjGameTablesViewModel.SetReserveUnReserveAction += new Action<int, bool>(OnSetReserveUnReserveAction1);
@@ -146,7 +141,7 @@ namespace CallaLio.Views.Rummy.RummyTable
                 ObjGameTablesViewModel.SetPlayerChipsAction += new Action<int, double>(OnSetPlayerChipsAction1);
                 ObjGameTablesViewModel.SetPlayerSeatControlAction += new Action(OnSetPlayerSeatControlAction1);
                 ObjGameTablesViewModel.SetClearTableAction += new Action(OnClearTableAction);
-                ObjGameTablesViewModel.SetClearTableActionWithAnimation += new Action(OnClearTableActionWithAnimation);
+                ObjGameTablesViewModel.SetClearTableActionWithAnimation += new Action(OnSetClearTableActionWithAnimation);
                 ObjGameTablesViewModel.OpenCustomCreditPopup += new Action(OnOpenCustomCreditPopup);
                 ObjGameTablesViewModel.SetTableRoundAction += new Action<int, int, int, int>(OnSetTableRoundAction1);
                 ObjGameTablesViewModel.SetRITTableRoundAction += new Action<int, int, int, int>(OnSetRITTableRoundAction1);

@@ -1,6 +1,4 @@
 using System;
-using CallaLio.ContentViews.RummyTable;
-using CallaLio.Managers;
 using CallaLio.UtilityClasses;
 using CallaLio.ViewModels.RummyGameTable;
 using CallaLio.Views.Rummy.SubView;
@@ -125,11 +123,11 @@ namespace CallaLio.Views.Rummy.RummyTable
                     WidthRequest = 40,
                 };
 
-                // Passes the view model's current open-deck list to the new page when tapped, not
-                // when this method runs.
+                // Passes the players' discards as they stand when tapped, not when this method
+                // runs.
                 OpenDeckIconRecognizer.Tapped += async (s, e) =>
                 {
-                    await Navigation.PushAsync(new TableDiscardedCardsView(ObjGameTablesViewModel.lstOpenDeckList));
+                    await PopupNavigation.Instance.PushAsync(new RummyDiscardedCardsPopup(ObjAllPlayersDiscardedCard));
                 };
 
                 DiscardedCards.GestureRecognizers.Add(OpenDeckIconRecognizer);

@@ -2,11 +2,10 @@ using Rg.Plugins.Popup.Services;
 using CallaLio.Models;
 using CallaLio.UtilityClasses;
 using CallaLio.ViewModels.RummyGameTable;
-using CallaLio.Views.CocossharpGameTable.Contents;
-using CallaLio.Views.CocossharpGameTable.EffectAnimation;
 using CallaLio.Views.CocossharpGameTable.POPUPPAGES;
 using CallaLio.Views.GameTables;
 using CallaLio.Views.GameTables.SubViews;
+using CallaLio.Views.CommanPages;
 using System;
 using System.Diagnostics;
 using System.Threading.Tasks;
@@ -204,7 +203,7 @@ namespace CallaLio.Views.Rummy.RummyTable
                     Grid.SetColumn(ObjTourneyWinnerPanel, 0);
                     MainGridLayout.Children.Add(ObjTourneyWinnerPanel);
                 }
-                NoInterNetConnectionView = new CSTNoInternetView
+                NoInterNetConnectionView = new NoInternetView
                 {
                     IsVisible = false,
                     HorizontalOptions = LayoutOptions.FillAndExpand,

@@ -6,14 +6,10 @@ using System.Net;
 using System.Runtime.CompilerServices;
 using System.Threading;
 using CallaLio.Models;
-using CallaLio.Pages;
-using CallaLio.Settings;
 using CallaLio.UtilityClasses;
-using Plugin.Geolocator;
 using Rg.Plugins.Popup.Services;
 using Xamarin.Essentials;
 using Xamarin.Forms;
-using static CallaLio.UtilityClasses.SettingsImplementation;
 
 namespace CallaLio.ViewModels.RummyGameTable
 {

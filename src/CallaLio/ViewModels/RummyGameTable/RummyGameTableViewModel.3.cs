@@ -1,6 +1,4 @@
-using CallaLio.ContentPages;
 using CallaLio.Models;
-using CallaLio.Services;
 using CallaLio.UtilityClasses;
 using CallaLio.ViewModels;
 using CallaLio.Views.GameTables;

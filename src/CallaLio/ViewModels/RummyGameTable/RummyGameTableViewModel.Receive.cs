@@ -1,0 +1,98 @@
+using CallaLio.Models;
+using CallaLio.UtilityClasses;
+using System;
+using System.Threading.Tasks;
+using Xamarin.Forms;
+
+namespace CallaLio.ViewModels.RummyGameTable
+{
+    /// <summary>
+    /// The receive side of the table socket: each command is queued, then raised in order on the
+    /// UI thread unless an animation holds the queue.
+    /// </summary>
+    partial class RummyGameTableViewModel : CreateRummyTable
+    {
+        readonly object ProcessLock = new object();
+
+        async Task ObjAsyncSocketClient_CommandReceivedAsync(string command)
+        {
+            try
+            {
+                MessageQueue.Enqueue(command);
+                if (!IsAnimating)
+                    await ProcessAllCommands();
+            }
+            catch (Exception ex)
+            {
+                ModCommon.TraceLog("Error RummyGameTableViewModel-CommandReceived " + ex.Message);
+            }
+        }
+
+        /// <summary>
+        /// Splits each queued command on "|" and raises it: RUMMY and SHOWWINNER as round results,
+        /// ROUNDSTART, WINNERPOINT and GROUP both as results and to the table, the rest to the table.
+        /// </summary>
+        Task ProcessAllCommands()
+        {
+            lock (ProcessLock)
+            {
+                while (!IsAnimating && MessageQueue.TryDequeue(out string command))
+                {
+                    try
+                    {
+                        string[] cmd = command.Split('|');
+                        int seat = 0;
+                        switch (cmd[0])
+                        {
+                            case "SETDETAILS":
+                            case "SETMYASEATNUMBER":
+                            case "TURN":
+                            case "RESPCARD":
+                            case "THROWNCARD":
+                                seat = Convert.ToInt32(cmd[1]);
+                                break;
+                            case "CHAT":
+                                seat = Convert.ToInt32(cmd[2]);
+                                break;
+                        }
+                        if (cmd[0] == "SETMYASEATNUMBER")
+                            MySeatNo = seat;
+                        if (cmd[0] == "ROUNDSTART" && cmd.Length > 2)
+                            HandNumber = Convert.ToInt64(cmd[2]);
+                        bool isResult = cmd[0] == "RUMMY" || cmd[0] == "SHOWWINNER" || cmd[0] == "ROUNDSTART" || cmd[0] == "WINNERPOINT" || cmd[0] == "GROUP";
+                        bool isTable = cmd[0] != "RUMMY" && cmd[0] != "SHOWWINNER";
+                        Device.BeginInvokeOnMainThread(async () =>
+                        {
+                            try
+                            {
+                                if (isResult && WINNEROperations != null)
+                                    await WINNEROperations(cmd);
+                                if (isTable && UpdateGameTablePlayerCommands != null)
+                                    await UpdateGameTablePlayerCommands(new CmdEventArgs(seat, cmd[0], cmd));
+                            }
+                            catch (Exception ex)
+                            {
+                                ModCommon.TraceLog("Error RummyGameTableViewModel-ProcessAllCommands " + command + " " + ex.Message);
+                            }
+                        });
+                    }
+                    catch (Exception ex)
+                    {
+                        ModCommon.TraceLog("Error RummyGameTableViewModel-ProcessAllCommands " + command + " " + ex.Message);
+                    }
+                }
+            }
+            return Task.CompletedTask;
+        }
+
+        void ObjAsyncSocketClient_Disconnected()
+        {
+            NoInternetConnection?.Invoke(true);
+        }
+
+        void ObjAsyncSocketClient_OnConnected()
+        {
+            NoInternetConnection?.Invoke(false);
+        }
+    }
+}
