@@ -1,6 +1,7 @@
 using CallaLio.Models;
 using CallaLio.UtilityClasses;
 using CallaLio.Views.Lobby;
+using CallaLio.Views.Rummy.RummyTable;
 using System;
 using Xamarin.Forms;
 
@@ -8,15 +9,22 @@ namespace CallaLio.Views.GameTables
 {
     /// <summary>
     /// The game tab: shows the tables that the lobbies open through ModCommon.ImplemultiTable,
-    /// and keeps them in ModCommon.ActiveGameList by table id.
+    /// and keeps them in ModCommon.ActiveGameList by table id. The table shown is its current
+    /// page; its view is shown on this tab.
     /// </summary>
-    public class MultiGameTable : ContentPage
+    public class MultiGameTable : ContentPage, IPageContainer<Page>
     {
+        readonly ContentView TableHost = new ContentView();
+
+        public Page CurrentPage { get; private set; }
+
         public MultiGameTable(ObjInvokeGameTable multiTable)
         {
             NavigationPage.SetHasNavigationBar(this, false);
+            Content = TableHost;
             ModCommon.ActiveGameList.Clear();
             multiTable.UpdateMultiTable += OnUpdateMultiTable;
+            MessagingCenter.Subscribe<App, string>((App)Application.Current, "CloseTab", (sender, tableId) => OnCloseTab(tableId));
             MessagingCenter.Subscribe<App, string>((App)Application.Current, "CloseTableFromActiveList", (sender, tableId) =>
             {
                 ModCommon.ActiveGameList.Remove(tableId);
@@ -39,22 +47,71 @@ namespace CallaLio.Views.GameTables
         {
             try
             {
-                object table = tableData;
-                var idProperty = table.GetType().GetProperty("TableID") ?? table.GetType().GetProperty("tableid");
-                string tableId = Convert.ToString(idProperty?.GetValue(table));
-                ModCommon.ActiveGameList[tableId] = table;
-                ModCommon.TraceLog("MultiGameTable-OnUpdateMultiTable " + table.GetType().Name + " " + tableId);
-                if (tableData is Table)
+                ModCommon.TraceLog("MultiGameTable-OnUpdateMultiTable " + tableData?.GetType().Name);
+                if (tableData is CreateRummyTable table)
+                {
+                    string tableId = Convert.ToString(table.TableID);
+                    RummyGameTableView view;
+                    if (ModCommon.ActiveGameList.TryGetValue(tableId, out object open) && open is RummyGameTableView openView)
+                    {
+                        view = openView;
+                    }
+                    else
+                    {
+                        view = new RummyGameTableView(table);
+                        ModCommon.ActiveGameList[tableId] = view;
+                    }
+                    Show(view);
+                }
+                else if (tableData is Table)
                 {
                     // A poker ring row: the game tab shows that table's page, bound to its view model.
                     GameTable pokerTable = new GameTable((Table)tableData);
-                    pokerTable.Content.BindingContext = pokerTable.BindingContext;
-                    Content = pokerTable.Content;
+                    ModCommon.ActiveGameList[Convert.ToString(((Table)tableData).tableid)] = pokerTable;
+                    Show(pokerTable);
                 }
             }
             catch (Exception ex)
             {
                 ModCommon.TraceLog("Error MultiGameTable-OnUpdateMultiTable " + ex.Message);
+            }
+        }
+
+        /// <summary>Shows a table's view on this tab and brings the tab forward.</summary>
+        void Show(ContentPage view)
+        {
+            CurrentPage = view;
+            var tableContent = view.Content;
+            TableHost.BindingContext = view.BindingContext;
+            TableHost.Content = tableContent;
+            ModCommon.IsGameTableOpen = true;
+            MessagingCenter.Send((App)Application.Current, "ShowTableGameTable", true);
+        }
+
+        /// <summary>"CloseTab": the table has been left; its view is released and the lobby shows.</summary>
+        void OnCloseTab(string tableId)
+        {
+            try
+            {
+                if (ModCommon.ActiveGameList.TryGetValue(tableId, out object open))
+                {
+                    ModCommon.ActiveGameList.Remove(tableId);
+                    if (open is RummyGameTableView view)
+                    {
+                        view.ReleaseGameTableMemory();
+                        if (CurrentPage == view)
+                        {
+                            CurrentPage = null;
+                            TableHost.Content = null;
+                        }
+                    }
+                }
+                ModCommon.IsGameTableOpen = ModCommon.ActiveGameList.Count > 0;
+                MessagingCenter.Send((App)Application.Current, "ShowTableGameTable", false);
+            }
+            catch (Exception ex)
+            {
+                ModCommon.TraceLog("Error MultiGameTable-OnCloseTab " + ex.Message);
             }
         }
     }

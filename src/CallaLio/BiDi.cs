@@ -1,6 +1,6 @@
 using Xamarin.Forms;
 
-namespace CallaLio.UtilityClasses
+namespace CallaLio
 {
     /// <summary>
     /// Sizes given in pixels of the 1080x1920 reference screen: setting one sets the element's
@@ -22,6 +22,10 @@ namespace CallaLio.UtilityClasses
 
         public static readonly BindableProperty WidthProperty =
             BindableProperty.CreateAttached("Width", typeof(double), typeof(BiDi), -1d, propertyChanged: OnWidthChanged);
+
+        public static readonly BindableProperty TranslationYProperty =
+            BindableProperty.CreateAttached("TranslationY", typeof(double), typeof(BiDi), 0d,
+                propertyChanged: (bindable, oldValue, newValue) => ((VisualElement)bindable).TranslationY = (double)newValue * App.DisplayScaleY / App.DSF);
 
         public static double GetHeight(BindableObject view) => (double)view.GetValue(HeightProperty);
         public static void SetHeight(BindableObject view, double value) => view.SetValue(HeightProperty, value);
