@@ -33,7 +33,7 @@ namespace GameServer
     }
 
     /// <summary>A rummy table handed out by GetCreateRummyTable, with the players seated there.</summary>
-    public class RummyTable
+    public class LobbyRummyTable
     {
         public int TableID { get; set; }
         public string TableName { get; set; }
@@ -61,7 +61,7 @@ namespace GameServer
         public RewardSeed Reward { get; set; }
         /// <summary>Players whose level asks for the seat check at verify tables.</summary>
         public List<string> LevelHigherFromRequired { get; set; } = new List<string>();
-        public List<RummyTable> RummyTables { get; } = new List<RummyTable>();
+        public List<LobbyRummyTable> RummyTables { get; } = new List<LobbyRummyTable>();
 
         public LobbyState()
         {
@@ -71,9 +71,6 @@ namespace GameServer
 
     public partial class GameServer
     {
-        /// <summary>The rummy table socket's port, handed out as GamePort with 127.0.0.1.</summary>
-        public int RummyTablePort { get; set; }
-
         public LobbyState Lobby => State.Get<LobbyState>("lobby");
 
         void RegisterLobbyHandlers()
@@ -153,7 +150,7 @@ namespace GameServer
                 ?? matching.FirstOrDefault(t => t.Seated.Count < t.MaxPlayers);
             if (table == null)
             {
-                table = new RummyTable
+                table = new LobbyRummyTable
                 {
                     TableID = Lobby.RummyTables.Count == 0 ? 101 : Lobby.RummyTables.Max(t => t.TableID) + 1,
                     GameID = gameId, MoneyType = moneyType, MaxPlayers = maxPlayers, PoolType = poolType,
@@ -161,6 +158,8 @@ namespace GameServer
                 };
                 table.TableName = (gameId == "12" ? "Points" : gameId == "15" ? "Deals" : "Pool " + poolType) + " " + table.TableID;
                 Lobby.RummyTables.Add(table);
+                // The table socket plays it with the lobby's stake.
+                GetRummyTable(table.TableID, maxPlayers, entryFee, entryFee, pointValue, moneyType);
             }
             if (!table.Seated.Contains(player.UserId))
                 table.Seated.Add(player.UserId);
@@ -169,7 +168,7 @@ namespace GameServer
             {
                 table.TableID, table.TableName, table.GameID, table.MaxPlayers, table.MoneyType,
                 Minlimit = table.EntryFee, Maxlimit = table.EntryFee, table.PointValue,
-                GameIP = Host, GamePort = RummyTablePort
+                GameIP = Host, GamePort = RummyPort
             };
         }
 
@@ -182,7 +181,7 @@ namespace GameServer
                 tableid = t.TableID.ToString(CultureInfo.InvariantCulture),
                 t.TableID, t.TableName, t.GameID, t.MoneyType, t.MaxPlayers, t.PointValue,
                 Minlimit = t.EntryFee, Maxlimit = t.EntryFee,
-                GameIP = Host, GamePort = RummyTablePort,
+                GameIP = Host, GamePort = RummyPort,
                 DisplayTableName = t.TableName,
                 Blinds = t.PointValue,
                 TotalPlayers = t.Seated.Count + "/" + t.MaxPlayers,

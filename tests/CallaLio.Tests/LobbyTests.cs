@@ -111,7 +111,7 @@ namespace CallaLio.Tests
             phone.Tap("btnCPlayNow");
             Assert.True(phone.WaitFor(() => phone.TopPage?.GetType().Name == "MultiGameTable"));
             var table = Assert.IsType<CreateRummyTable>(ModCommon.ActiveGameList.Values.Single());
-            Assert.Equal(("127.0.0.1", Fixture.Server.RummyTablePort), (table.GameIP, table.GamePort));
+            Assert.Equal(("127.0.0.1", Fixture.Server.RummyPort), (table.GameIP, table.GamePort));
         }
     }
 }

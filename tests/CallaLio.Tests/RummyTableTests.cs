@@ -99,7 +99,7 @@ namespace CallaLio.Tests
             var table = new CreateRummyTable
             {
                 TableID = tableId, TableName = "Points " + tableId, GameID = "12", MaxPlayers = 6, MoneyType = "R",
-                GameIP = "127.0.0.1", GamePort = Server.RummyPort, PointValue = "1", Minlimit = "80", Maxlimit = "800", Chips = "800", Deck = "2"
+                GameIP = "127.0.0.1", GamePort = Server.RummyPort, PointValue = 1, Minlimit = 80, Maxlimit = 800, Chips = 800, Deck = 2
             };
             phone.Main.Invoke(() => ModCommon.ImplemultiTable.NotifyMultiGameTableControl(table));
             Assert.True(phone.WaitFor(() => phone.TopPage is RummyGameTableView && phone.Screen().Contains("Seat 6")));
