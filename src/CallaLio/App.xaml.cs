@@ -52,6 +52,19 @@ namespace CallaLio
             MainPage = new LoginPage(new MainTabPage());
         }
 
+        /// <summary>The player's name in the lobby header: the lobby opens the profile page.</summary>
+        void OnNickname_Tapped(object sender, System.EventArgs e)
+        {
+            try
+            {
+                MessagingCenter.Send((App)Current, "SETPROFILEPAGE");
+            }
+            catch (System.Exception ex)
+            {
+                CallaLio.UtilityClasses.ModCommon.TraceLog("Error App-OnNickname_Tapped " + ex.Message);
+            }
+        }
+
         /// <summary>A size in pixels of the 1080x1920 design, in device-independent units.</summary>
         public static double ConvertHeightPixelsToDp(float pixels)
         {

@@ -59,7 +59,7 @@ namespace CallaLio.Views.CommanPages
                 ImgMaintanance.IsVisible = true;
             }
         }
-        void OnBtnUpdatePopup(VisualElement sender, TouchEffect.EventArgs.TouchCompletedEventArgs args)
+        async void OnBtnUpdatePopup(VisualElement sender, TouchEffect.EventArgs.TouchCompletedEventArgs args)
         {
             try
             {
@@ -76,7 +76,7 @@ namespace CallaLio.Views.CommanPages
                     // download link is opened.
                     try
                     {
-                        App.objMainUserViewModel.SendLogout();
+                        await App.objMainUserViewModel.SendLogout();
                         ModCommon.UnsubscribeMessage();
                     }
                     catch (Exception ex)
@@ -115,7 +115,7 @@ namespace CallaLio.Views.CommanPages
             {
                 try
                 {
-                    // Unlike the update path, logout is awaited here, so the close is queued only
+                    // As on the update path, logout is awaited, so the close is queued only
                     // after logout completes or throws.
                     await App.objMainUserViewModel.SendLogout();
                     ModCommon.UnsubscribeMessage();

@@ -1,6 +1,8 @@
 using CallaLio.UtilityClasses;
 using CallaLio.Views.Home;
+using CallaLio.Views.Profile;
 using System;
+using System.Linq;
 using Xamarin.Forms;
 
 namespace CallaLio.Views.Lobby
@@ -13,6 +15,25 @@ namespace CallaLio.Views.Lobby
         public MainLobby() : base(new HomeLobby())
         {
             SetHasNavigationBar(this, false);
+            MessagingCenter.Subscribe<App>((App)Application.Current, "SETPROFILEPAGE", (sender) =>
+            {
+                Device.BeginInvokeOnMainThread(() =>
+                {
+                    try
+                    {
+                        // No second profile page when one is already the top modal.
+                        if (Navigation.ModalStack.Count == 0 || Navigation.ModalStack.Last().GetType() != typeof(ProfilePage))
+                        {
+                            App.objMainUserViewModel.isBackBtnVisible = true;
+                            Navigation.PushModalAsync(new ProfilePage());
+                        }
+                    }
+                    catch (Exception ex)
+                    {
+                        ModCommon.TraceLog("Error MainLobby-SETPROFILEPAGE " + ex.Message);
+                    }
+                });
+            });
             MessagingCenter.Subscribe<App>((App)Application.Current, "SETCASHGAMEPAGE", (sender) =>
             {
                 Device.BeginInvokeOnMainThread(async () =>

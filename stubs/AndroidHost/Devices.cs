@@ -14,4 +14,14 @@ namespace AndroidHost
         public void Landscape() => Phone.Current.Print("[orientation] landscape");
         public void Portrait() => Phone.Current.Print("[orientation] portrait");
     }
+
+    /// <summary>Ends the app: prints it; the shell then exits, a test only sees the line.</summary>
+    class HostCloseApplication : ICloseApplication
+    {
+        public void closeApplication()
+        {
+            Phone.Current.Print("[app] closed");
+            Phone.Current.AppClosed?.Invoke();
+        }
+    }
 }

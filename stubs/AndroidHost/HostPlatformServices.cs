@@ -92,7 +92,7 @@ namespace AndroidHost
                 return new MemoryStream(await client.GetByteArrayAsync(uri, cancellationToken));
         }
         public IIsolatedStorageFile GetUserStoreForApplication() => throw new NotSupportedException("No isolated storage on the stand-in phone");
-        public void OpenUriAction(Uri uri) => Console.WriteLine("[browser] " + uri);
+        public void OpenUriAction(Uri uri) => Phone.Current.Print("[open] " + uri);
         public void StartTimer(TimeSpan interval, Func<bool> callback)
         {
             Timer timer = null;

@@ -30,6 +30,8 @@ namespace AndroidHost
 
         /// <summary>Everything the phone printed: screens, toasts and device actions.</summary>
         public string[] Lines { get { lock (Output) return Output.ToArray(); } }
+        /// <summary>Run when the app closes itself (the shell exits).</summary>
+        public Action AppClosed;
         public string[] Toasts => Lines.Where(l => l.StartsWith("[toast] ")).Select(l => l.Substring(8)).ToArray();
 
         Phone()
@@ -40,6 +42,7 @@ namespace AndroidHost
             DependencyService.Register<ISystemResourcesProvider, HostSystemResources>();
             DependencyService.Register<CallaLio.Models.IToastMessage, HostToast>();
             DependencyService.Register<CallaLio.Models.IOrientationService, HostOrientation>();
+            DependencyService.Register<CallaLio.Models.ICloseApplication, HostCloseApplication>();
             SetScreenMetrics();
             new Timer(_ => Main.Post(__ => CheckScreen(), null), null, 50, 50);
         }
@@ -213,6 +216,11 @@ namespace AndroidHost
             var byName = page.FindByName<Element>(key);
             if (byName != null)
                 return byName;
+            // A name inside a shown sub-view with its own XAML (a menu, a picker slide).
+            var inner = Visible(page).OfType<Layout>().Select(v => NameScope.GetNameScope(v)?.FindByName(key) as Element)
+                .FirstOrDefault(e => e != null && (!(e is VisualElement v) || v.IsVisible));
+            if (inner != null)
+                return inner;
             return Visible(page).FirstOrDefault(e => TextOf(e) == key || (e as TouchView)?.ClassId == key)
                 ?? throw new InvalidOperationException("No element " + key + " on " + page.GetType().Name);
         }
@@ -241,6 +249,18 @@ namespace AndroidHost
                     {
                         tap.SendTapped(view);
                         return;
+                    }
+                    // A finger on a text also lands on a tap area laid over it in the same grid cell.
+                    if (view.Parent is Grid grid)
+                    {
+                        var over = grid.Children.Skip(grid.Children.IndexOf(view) + 1).Where(c => c.IsVisible && Covers(c, view))
+                            .Select(c => (c, t: c.GestureRecognizers.OfType<TapGestureRecognizer>().FirstOrDefault()))
+                            .LastOrDefault(x => x.t != null);
+                        if (over.t != null)
+                        {
+                            over.t.SendTapped(over.c);
+                            return;
+                        }
                     }
                 }
             }
@@ -278,6 +298,10 @@ namespace AndroidHost
             throw new InvalidOperationException(key + " has no rows");
         });
 
+        static bool Covers(View area, View view) =>
+            Grid.GetRow(area) <= Grid.GetRow(view) && Grid.GetRow(view) < Grid.GetRow(area) + Grid.GetRowSpan(area)
+            && Grid.GetColumn(area) <= Grid.GetColumn(view) && Grid.GetColumn(view) < Grid.GetColumn(area) + Grid.GetColumnSpan(area);
+
         static object Item(IEnumerable items, int index) => items.Cast<object>().ElementAt(index);
 
         public void Back() => Run(() =>
@@ -301,11 +325,12 @@ namespace AndroidHost
         });
 
         /// <summary>Pushes a screen whose opener is not in the first commit, as a modal page.</summary>
-        public void Open(string className) => Run(() =>
+        public void Open(string className, string word = null) => Run(() =>
         {
             var type = typeof(App).Assembly.GetTypes().FirstOrDefault(t => t.Name == className && typeof(Page).IsAssignableFrom(t))
                 ?? throw new InvalidOperationException("No screen " + className);
-            var page = (Page)Activator.CreateInstance(type);
+            // A word after the class name goes to its one-string constructor (UpdateAppVersion UPDATE).
+            var page = (Page)(word == null ? Activator.CreateInstance(type) : Activator.CreateInstance(type, word));
             if (page is PopupPage popup)
                 PopupNavigation.Instance.PushAsync(popup);
             else

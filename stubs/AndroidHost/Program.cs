@@ -10,6 +10,7 @@ namespace AndroidHost
         {
             string server = args.Length > 1 && args[0] == "--server" ? args[1] : "http://127.0.0.1:5080";
             var phone = Phone.Start(server);
+            phone.AppClosed = () => Environment.Exit(0);
             string line;
             while ((line = Console.ReadLine()) != null)
             {
@@ -26,9 +27,9 @@ namespace AndroidHost
                         case "pick": phone.Pick(words[1], int.Parse(words[2])); break;
                         case "back": phone.Back(); break;
                         case "wait": phone.Wait(int.Parse(words[1])); break;
-                        case "open": phone.Open(words[1]); break;
+                        case "open": phone.Open(words[1], words.Length > 2 ? words[2] : null); break;
                         case "quit": return 0;
-                        default: Console.WriteLine("[host] commands: screen, tap X, type X TEXT, pick X N, back, wait MS, open Class, quit"); break;
+                        default: Console.WriteLine("[host] commands: screen, tap X, type X TEXT, pick X N, back, wait MS, open Class [WORD], quit"); break;
                     }
                 }
                 catch (Exception ex)
