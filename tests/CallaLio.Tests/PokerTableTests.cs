@@ -235,5 +235,52 @@ namespace CallaLio.Tests
             phone.Tap("ImgClosePopup");
             Assert.Equal("facecards4", SettingsImplementationChanges.CARDDECK);
         }
+
+        static PlayerHandHistory ShowHandHistory(Phone phone, string gameId, string blinds, params int[] hands) => phone.Main.Invoke(() =>
+        {
+            var page = new PlayerHandHistory { HandGameId = gameId, Blinds = blinds };
+            page.objHandHistoryList = new ObservableCollection<object>(hands.Select(hand => new HandHistoryItem { HandNumber = hand, PlayerName = "alice123", HHCurentHandGameID = int.Parse(gameId) }));
+            return page;
+        });
+
+        static string Text(Phone phone, Page page, string field) =>
+            phone.Main.Invoke(() => ((Label)page.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(page)).Text);
+
+        static List<HandHistoryStep> Steps(Phone phone, Page page) => phone.Main.Invoke(() =>
+            ((ListView)page.GetType().GetField("LastHandDetailsListView", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(page)).TemplatedItems
+            .Select(cell => (HandHDetails)cell.BindingContext).Select(step => new HandHistoryStep(step.GameStatus, step.ActionValues)).ToList());
+
+        record HandHistoryStep(string GameStatus, string ActionValues);
+
+        [Fact]
+        public void HandHistory()
+        {
+            var phone = LogIn();
+            var page = ShowHandHistory(phone, "12", "5/10", 5003, 5002);
+            phone.Main.Invoke(() => PopupNavigation.Instance.PushAsync(page));
+            Assert.True(phone.WaitFor(() => Text(phone, page, "lblHandNumber") == "Hand Id : 5003"));
+            Assert.Equal(6, Steps(phone, page).Count);
+            Assert.Equal("Royal Flush", Steps(phone, page).Last().ActionValues);
+            Assert.Equal("Blinds:5/10", Text(phone, page, "lblHandBlinds"));
+            Assert.False(string.IsNullOrEmpty(Text(phone, page, "lblHandStartTime")));
+
+            phone.Tap("Hand History");
+            phone.Pick("HandHistoryListview", 1);
+            Assert.True(phone.WaitFor(() => Text(phone, page, "lblHandNumber") == "Hand Id : 5002"));
+            Assert.Equal("Full House", Steps(phone, page).Last().ActionValues);
+            phone.Back();
+
+            // A tournament hand comes from the tournament's own method.
+            page = ShowHandHistory(phone, "21", "50/100", 7001);
+            phone.Main.Invoke(() => { page.IsTourney = true; page.TourneyId = "301"; PopupNavigation.Instance.PushAsync(page); });
+            Assert.True(phone.WaitFor(() => Steps(phone, page).Count == 6));
+            Assert.Contains(Fixture.Server.Log, line => line.Contains("GetTourneyHandDetailsData 7001 ok"));
+            Assert.Contains("Tour ID:301", phone.Screen());
+            phone.Back();
+
+            page = ShowHandHistory(phone, "12", "5/10");
+            phone.Main.Invoke(() => PopupNavigation.Instance.PushAsync(page));
+            Assert.Contains("No Hands Played", phone.Screen());
+        }
     }
 }

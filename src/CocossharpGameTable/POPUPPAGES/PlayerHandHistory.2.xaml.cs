@@ -1,6 +1,5 @@
-using CallaLio.Commands;
 using CallaLio.CommonMethods;
-using CallaLio.UserControls;
+using CallaLio.LanguageHelpers;
 using CallaLio.UtilityClasses;
 using CallaLio.Views.ActionButton;
 using CallaLio.Views.CommanPages;
@@ -16,7 +15,6 @@ using RoundedBox = RoundedBoxView.Forms.Plugin.Abstractions.RoundedBoxView;
 
 namespace CallaLio.Views.CocossharpGameTable.POPUPPAGES
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class PlayerHandHistory : PopupPage, IDisposable
     {
         /// <summary>
@@ -334,7 +332,7 @@ namespace CallaLio.Views.CocossharpGameTable.POPUPPAGES
             panelGrid.Children.Add(PageLoader);
 
             outerGrid.Children.Add(panelGrid);
-            mainLayout.Children.Add(outerGrid);
+            ((System.Collections.Generic.ICollection<View>)mainLayout.Children).Add(outerGrid);
             Content = mainLayout;
         }
 
@@ -345,7 +343,7 @@ namespace CallaLio.Views.CocossharpGameTable.POPUPPAGES
         void StartLoader()
         {
             PageLoader.IsVisible = true;
-            CommanFunction.ActivityIndicatorLoader(PageLoader, true, AppResources.Resource.loadingplease_wait);
+            CommanFunction.ActivityIndicatorLoader(PageLoader, true, AppResources.loadingplease_wait);
         }
         #endregion
     }

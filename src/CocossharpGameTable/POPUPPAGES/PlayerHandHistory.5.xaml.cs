@@ -1,7 +1,5 @@
 using System;
-using CallaLio.LocalString;
 using CallaLio.UtilityClasses;
-using CallaLio.UtilityClasses.CommonHelpers;
 using CallaLio.ViewModels;
 using Rg.Plugins.Popup.Pages;
 using Rg.Plugins.Popup.Services;
@@ -10,29 +8,8 @@ using Xamarin.Forms.Xaml;
 
 namespace CallaLio.Views.CocossharpGameTable.POPUPPAGES
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class PlayerHandHistory : PopupPage, IDisposable
     {
-        public PlayerHandHistory()
-        {
-            // Any failure here is logged and swallowed, so the popup can still open with its title
-            // text unset.
-            try
-            {
-                InitializeComponent();
-                // ScreenName must be set before TrackPage, which reads it.
-                App.ScreenName = GetType().Name;
-                AppAnalytics.TrackPage(App.ScreenName);
-                lblTitle.Text = LocalisedString.HandHistory;
-            }
-            catch (Exception ex)
-            {
-                CommonHelpers.ApptoCenterService.LogEventException(ex);
-                System.Diagnostics.Debug.WriteLine("PLAYERHAND HISTORY:CONSTRUCTOR: " + ex.Message);
-            }
-
-        }
-
         public DataTemplate GetLoadDataTemplate()
         {
 

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Net.Http;
 using System.Net.Http.Headers;
-using CallaLio.Services;
 using Newtonsoft.Json;
 using Rg.Plugins.Popup.Pages;
 using Xamarin.Essentials;
@@ -11,7 +10,6 @@ using Xamarin.Forms.Xaml;
 
 namespace CallaLio.Views.CocossharpGameTable.POPUPPAGES
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class PlayerHandHistory : PopupPage, IDisposable
     {
     }
