@@ -1,6 +1,9 @@
 using CallaLio.UtilityClasses;
+using CallaLio.Views.CocossharpGameTable.POPUPPAGES;
 using CallaLio.Views.Home;
+using Rg.Plugins.Popup.Services;
 using System;
+using System.Linq;
 using Xamarin.Forms;
 
 namespace CallaLio.Views.Lobby
@@ -25,6 +28,22 @@ namespace CallaLio.Views.Lobby
                     catch (Exception ex)
                     {
                         ModCommon.TraceLog("Error MainLobby-SETCASHGAMEPAGE " + ex.Message);
+                    }
+                });
+            });
+            // The side menu's Replayer row: the hand picker, unless it is on top already.
+            MessagingCenter.Subscribe<App, string[]>((App)Application.Current, "OPENVISUALIZERFILTER", (sender, args) =>
+            {
+                Device.BeginInvokeOnMainThread(async () =>
+                {
+                    try
+                    {
+                        if (!(PopupNavigation.Instance.PopupStack.LastOrDefault() is SelectHandForVisualizer))
+                            await PopupNavigation.Instance.PushAsync(new SelectHandForVisualizer());
+                    }
+                    catch (Exception ex)
+                    {
+                        ModCommon.TraceLog("Error MainLobby-OPENVISUALIZERFILTER " + ex.Message);
                     }
                 });
             });

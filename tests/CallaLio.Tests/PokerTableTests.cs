@@ -282,5 +282,54 @@ namespace CallaLio.Tests
             phone.Main.Invoke(() => PopupNavigation.Instance.PushAsync(page));
             Assert.Contains("No Hands Played", phone.Screen());
         }
+
+        [Fact]
+        public void PickAHandToReplay()
+        {
+            var phone = LogIn();
+            phone.Main.Invoke(() => MessagingCenter.Send((App)Application.Current, "OPENVISUALIZERFILTER", new[] { "0" }));
+            Assert.True(phone.WaitFor(() => phone.TopPage is SelectHandForVisualizer));
+            var picker = phone.TopPage;
+
+            // From: the calendar opens on today; yesterday brings in yesterday's hand.
+            var fromDate = phone.Main.Invoke(() => picker.LogicalChildrenOf<BoxView>().First(box => box.GestureRecognizers.Count > 0 && Grid.GetColumn(box) == 0 && Grid.GetColumnSpan(box) == 3));
+            phone.Main.Invoke(() => ((TapGestureRecognizer)fromDate.GestureRecognizers[0]).SendTapped(fromDate));
+            var calendar = phone.Main.Invoke(() => picker.LogicalChildrenOf<XamForms.Controls.Calendar>().Single());
+            Assert.True(calendar.IsVisible);
+            Assert.Equal(System.DateTime.Today, calendar.SelectedDate);
+            phone.Main.Invoke(() => calendar.SendDateClicked(System.DateTime.Today.AddDays(-1)));
+            Assert.Contains(System.DateTime.Today.AddDays(-1).ToString("yyyy-MM-dd"), phone.Screen());
+
+            // The Won filter is the image showing "VisualizerWonOff".
+            var won = phone.Main.Invoke(() => picker.LogicalChildrenOf<Image>().First(image => (image.Source as FileImageSource)?.File == "VisualizerWonOff"));
+            phone.Main.Invoke(() => ((TapGestureRecognizer)won.GestureRecognizers[0]).SendTapped(won));
+            Assert.Equal("VisualizerWonOn", phone.Main.Invoke(() => (won.Source as FileImageSource)?.File));
+            phone.Tap("btnSearch");
+            var list = phone.Main.Invoke(() => (ListView)picker.GetType().GetField("HandDetailList", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(picker));
+            Assert.True(phone.WaitFor(() => list.ItemsSource != null));
+            var hands = phone.Main.Invoke(() => list.TemplatedItems.Select(cell => (VisualizerHand)cell.BindingContext).ToList());
+            Assert.Equal(new[] { 5003, 5001 }, hands.Select(hand => hand.HandID));
+
+            phone.Pick("HandDetailList", 0);
+            Assert.True(phone.WaitFor(() => phone.TopPage is PlayerHandHistory));
+            var history = phone.TopPage;
+            Assert.True(phone.WaitFor(() => Text(phone, history, "lblHandNumber") == "Hand Id : 5003"));
+            Assert.Equal("Royal Flush", Steps(phone, history).Last().ActionValues);
+        }
+    }
+
+    static class ElementTree
+    {
+        /// <summary>Every element of the kind under this one.</summary>
+        public static IEnumerable<T> LogicalChildrenOf<T>(this Element root) where T : Element
+        {
+            foreach (var child in ((IElementController)root).LogicalChildren)
+            {
+                if (child is T match)
+                    yield return match;
+                foreach (var inner in child.LogicalChildrenOf<T>())
+                    yield return inner;
+            }
+        }
     }
 }

@@ -21,6 +21,7 @@ namespace CallaLio.Views.CocossharpGameTable.POPUPPAGES
         public SelectHandForVisualizer()
         {
             InitializeComponent();
+            BindingContext = vm;
         }
 
         /// <summary>
@@ -463,7 +464,7 @@ namespace CallaLio.Views.CocossharpGameTable.POPUPPAGES
             CalendarCtrl.SetValue(CalendarView.WeekdaysTextColorProperty, Color.White);
             CalendarCtrl.SetValue(CalendarView.WeekdaysBackgroundColorProperty, Color.FromHex("#212029"));
             CalendarCtrl.SetValue(CalendarView.WeekdaysFontSizeProperty, 12d);
-            CalendarCtrl.SetValue(Layout.PaddingProperty, new Thickness(0));
+            CalendarCtrl.SetValue(Xamarin.Forms.Layout.PaddingProperty, new Thickness(0));
             CalendarCtrl.SetValue(CalendarView.DatesBackgroundColorOutsideMonthProperty, Color.FromHex("#212029"));
             CalendarCtrl.SetValue(CalendarView.TitleLabelTextColorProperty, Color.White);
             CalendarCtrl.SetValue(CalendarView.TitleLabelFontSizeProperty, 14d);
@@ -498,7 +499,7 @@ namespace CallaLio.Views.CocossharpGameTable.POPUPPAGES
 
             panelGrid.Children.Add(contentGrid);
             mainGrid.Children.Add(panelGrid);
-            relativeLayout.Children.Add(mainGrid);
+            ((System.Collections.Generic.ICollection<View>)relativeLayout.Children).Add(mainGrid);
             Content = relativeLayout;
         }
     }
