@@ -107,7 +107,7 @@ namespace CallaLio.Tests
                 phone.Tap("lblSaveButton");
                 Assert.True(phone.WaitFor(() => themeChanges == 1));
                 Assert.Equal("GameTable2", Settings.TABLENAME);
-                Assert.Equal("facecards3", ModCommon.FaceCardDeck);
+                Assert.Equal("facecards3", ModCommon.FaceCardName);
             }
             finally
             {

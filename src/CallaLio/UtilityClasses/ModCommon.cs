@@ -96,16 +96,15 @@ namespace CallaLio.UtilityClasses
                 TraceLog("Error ModCommon-UnsubscribeMessage " + ex.Message);
             }
         }
-        /// <summary>The card deck's image prefix; a card's image is "{deck}_{n}.png".</summary>
-        public static string CARDDECK = "facecards1";
+
         public static bool IsChatBan = false;
         public static string BlockTableChat = "N";
         public static string AllowWatcherChat = "Y";
 
-        /// <summary>The image of rummy card n: "{deck}_{n}.png" (the deck name has no "_").</summary>
+        /// <summary>The image of rummy card n in the chosen deck: "{deck}_{n}.png" (the deck name has no "_").</summary>
         public static string GetRummyDeckCard(int cardNo)
         {
-            string deck = string.IsNullOrEmpty(CARDDECK) ? "facecards1" : CARDDECK.Replace("_", "");
+            string deck = string.IsNullOrEmpty(FaceCardName) ? "facecards1" : FaceCardName.Replace("_", "");
             return deck + "_" + cardNo + ".png";
         }
 
