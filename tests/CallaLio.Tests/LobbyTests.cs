@@ -109,9 +109,10 @@ namespace CallaLio.Tests
             vm = Vm(phone);
             Assert.True(phone.WaitFor(() => vm.PointsSliderMaxValue > 0));
             phone.Tap("btnCPlayNow");
-            Assert.True(phone.WaitFor(() => phone.TopPage?.GetType().Name == "MultiGameTable"));
-            var table = Assert.IsType<CreateRummyTable>(ModCommon.ActiveGameList.Values.Single());
-            Assert.Equal(("127.0.0.1", Fixture.Server.RummyPort), (table.GameIP, table.GamePort));
+            // The table opens on the game tab and joins GameServer's table socket.
+            Assert.True(phone.WaitFor(() => phone.TopPage?.GetType().Name == "RummyGameTableView"));
+            Assert.Single(ModCommon.ActiveGameList);
+            Assert.True(phone.WaitFor(() => Fixture.Server.Log.Contains("rummy JOINTBL alice123")));
         }
     }
 }

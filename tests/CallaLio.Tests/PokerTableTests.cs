@@ -40,8 +40,10 @@ namespace CallaLio.Tests
             var row = new Table { tableid = 12, TableName = "Ring 12", Blinds = "5/10" };
             phone.Main.Invoke(() => ModCommon.ImplemultiTable.NotifyMultiGameTableControl(row));
 
-            var multi = phone.Main.Invoke(() => ((TabbedPage)Application.Current.MainPage).Children.OfType<MultiGameTable>().Single());
-            var grid = phone.Main.Invoke(() => multi.Content as Grid);
+            Assert.True(phone.WaitFor(() => phone.TopPage?.GetType().Name == "NotificationBaners"));
+            phone.Back();
+            Assert.True(phone.WaitFor(() => phone.TopPage is GameTable));
+            var grid = phone.Main.Invoke(() => ((GameTable)phone.TopPage).Content as Grid);
             var vm = phone.Main.Invoke(() => (GameTablesViewModel)grid.BindingContext);
             Assert.Equal(12, vm.tableid);
             var cards = phone.Main.Invoke(() => grid.Children.OfType<Image>().ToList());

@@ -14,7 +14,7 @@ namespace CallaLio.UtilityClasses
         {
             string text = value?.ToString() ?? "";
             if (double.TryParse(text, NumberStyles.Any, CultureInfo.InvariantCulture, out double amount))
-                text = amount.ToString("#,0.##", CultureInfo.InvariantCulture);
+                text = amount.ToString("#,0.00", CultureInfo.InvariantCulture);
             return Convert(parameter) + text;
         }
 
