@@ -3,7 +3,9 @@ using CallaLio.Views.Lobby;
 using CallaLio.ViewModels.Lobby;
 using CallaLio.Models;
 using CallaLio.UtilityClasses;
+using System.Collections.Generic;
 using System.Linq;
+using Xamarin.Forms;
 using System.Reflection;
 using Xunit;
 
@@ -112,6 +114,35 @@ namespace CallaLio.Tests
             Assert.True(phone.WaitFor(() => phone.TopPage?.GetType().Name == "MultiGameTable"));
             var table = Assert.IsType<CreateRummyTable>(ModCommon.ActiveGameList.Values.Single());
             Assert.Equal(("127.0.0.1", Fixture.Server.RummyTablePort), (table.GameIP, table.GamePort));
+        }
+
+        /// <summary>The ring tables GameTableList shows now.</summary>
+        static List<RingGameTable> Rows(AndroidHost.Phone phone) => phone.Main.Invoke(() =>
+            ((phone.TopPage as NewGameLobby)?.FindByName<ListView>("GameTableList").ItemsSource as IEnumerable<RingGameTable>)?.ToList() ?? new List<RingGameTable>());
+
+        /// <summary>Logs in and opens the poker ring list, loaded.</summary>
+        AndroidHost.Phone RingList(string user = "alice123", string password = "Alice@123")
+        {
+            var phone = Home(user, password);
+            phone.Tap("Cash");
+            Assert.True(Shows<NewGameLobby>(phone));
+            var vm = Vm(phone);
+            Assert.True(phone.WaitFor(() => !vm.IsBusy));
+            phone.Tap("ImgTabAll");
+            Assert.True(phone.WaitFor(() => Rows(phone).Count == Fixture.Server.Lobby.RingTables.Count(t =>
+                (!LobbyFilters.b_HideEmptyTbl || t.AvlPlayers > 0) && (!LobbyFilters.b_HideFullTbl || t.AvlPlayers < t.Maxplayers))));
+            return phone;
+        }
+
+        [Fact]
+        public void PokerRingListByGameType()
+        {
+            var phone = RingList();
+            phone.Tap("ImgTabPLO");
+            Assert.True(phone.WaitFor(() => Rows(phone).Count == Fixture.Server.Lobby.RingTables.Count(t => t.GameID == "OH")));
+            Assert.All(Rows(phone), r => Assert.Equal("OH", r.GameID));
+            phone.Tap("ImgTab7Card");
+            Assert.True(phone.WaitFor(() => phone.Screen().Contains("ImgNoDataFound")));
         }
     }
 }

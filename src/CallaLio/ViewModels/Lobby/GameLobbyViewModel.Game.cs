@@ -126,10 +126,29 @@ namespace CallaLio.ViewModels.Lobby
         #endregion
 
         #region Poker
+        /// <summary>The game-type tab shown selected is the one the lobby filter holds.</summary>
+        public GameLobbyViewModel()
+        {
+            string type = LobbyFilters.GameType;
+            BtnAllSelected = type == "AT";
+            BtnTexasSelected = type == "TX";
+            BtnPLOSelected = type == "OH";
+            BtnHiLoSelected = type == "HILO";
+            Btn5CardsSelected = type == "5CARD";
+            Btn6CardsSelected = type == "6CARD";
+            Btn7CardsSelected = type == "7CARD";
+            ImageAllSource = BtnAllSelected ? "GameLobbyBtnAllOn" : "GameLobbyBtnAllOff";
+            ImageTexasSource = BtnTexasSelected ? "GameLobbyBtnNLHOn" : "GameLobbyBtnNLHOff";
+            ImagePLOSource = BtnPLOSelected ? "GameLobbyBtnPLO4On" : "GameLobbyBtnPLO4Off";
+            ImageHILOSource = BtnHiLoSelected ? "GameLobbyBtnHILOOn" : "GameLobbyBtnHILOOff";
+            Image5CardsSource = Btn5CardsSelected ? "GameLobbyBtn5CardsOn" : "GameLobbyBtn5CardsOff";
+            Image6CardsSource = Btn6CardsSelected ? "GameLobbyBtn6CardsOn" : "GameLobbyBtn6CardsOff";
+            Image7CardsSource = Btn7CardsSelected ? "GameLobbyBtn7CardsOn" : "GameLobbyBtn7CardsOff";
+        }
+
         bool _IsVisibleGestureAnimation, _IsShowNoDataFoundIcon, _IsFilterVisible, _IsMenuVisible, _IsIPhoneMenuVisible, _IsLegendinfoVisible;
-        bool _BtnAllSelected = true, _BtnTexasSelected, _BtnPLOSelected, _BtnHiLoSelected, _Btn5CardsSelected, _Btn6CardsSelected, _Btn7CardsSelected, _BtnFilterSelected;
-        string _ImageAllSource = "GameLobbyBtnAllOn", _ImageTexasSource = "GameLobbyBtnNLHOff", _ImagePLOSource = "GameLobbyBtnPLO4Off", _ImageHILOSource = "GameLobbyBtnHILOOff",
-            _Image5CardsSource = "GameLobbyBtn5CardsOff", _Image6CardsSource = "GameLobbyBtn6CardsOff", _Image7CardsSource = "GameLobbyBtn7CardsOff";
+        bool _BtnAllSelected, _BtnTexasSelected, _BtnPLOSelected, _BtnHiLoSelected, _Btn5CardsSelected, _Btn6CardsSelected, _Btn7CardsSelected, _BtnFilterSelected;
+        string _ImageAllSource, _ImageTexasSource, _ImagePLOSource, _ImageHILOSource, _Image5CardsSource, _Image6CardsSource, _Image7CardsSource;
         string _Password;
 
         public bool IsVisibleGestureAnimation { get => _IsVisibleGestureAnimation; set => SetProperty(ref _IsVisibleGestureAnimation, value); }
