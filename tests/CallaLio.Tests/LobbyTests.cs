@@ -144,5 +144,25 @@ namespace CallaLio.Tests
             phone.Tap("ImgTab7Card");
             Assert.True(phone.WaitFor(() => phone.Screen().Contains("ImgNoDataFound")));
         }
+
+        [Fact]
+        public void PokerFilterPanel()
+        {
+            var phone = RingList();
+            phone.Tap("ImgTabFilter");
+            Assert.Contains("HideEmptyTbl", phone.Screen());
+            try
+            {
+                phone.Tap("HideEmptyTbl");
+                Assert.True(phone.WaitFor(() => Rows(phone).Count == Fixture.Server.Lobby.RingTables.Count(t => t.AvlPlayers > 0)));
+                phone.Tap("BtnApplyFilter");
+                Assert.True(phone.WaitFor(() => phone.Toasts.LastOrDefault() == "Game lobby settings set successfully!!!"));
+                Assert.DoesNotContain("HideEmptyTbl", phone.Screen());
+            }
+            finally
+            {
+                LobbyFilters.b_HideEmptyTbl = false;
+            }
+        }
     }
 }
