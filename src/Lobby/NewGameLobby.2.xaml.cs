@@ -351,13 +351,13 @@ namespace CallaLio.Views.Lobby
                 {
                     isBlindsAscDscClicked = true;
                     GameTableList.ItemsSource = null;
-                    GameTableList.ItemsSource = ObjLobbyTables.RingGameTables.OrderBy(x => Convert.ToDouble(x.Max_Limit)).ToList();
+                    GameTableList.ItemsSource = ObjLobbyTables.RingGameTables.OrderBy(x => Convert.ToDouble(x.Blinds)).ToList();
                 }
                 else
                 {
                     isBlindsAscDscClicked = false;
                     GameTableList.ItemsSource = null;
-                    GameTableList.ItemsSource = ObjLobbyTables.RingGameTables.OrderByDescending(x => Convert.ToDouble(x.Max_Limit)).ToList();
+                    GameTableList.ItemsSource = ObjLobbyTables.RingGameTables.OrderByDescending(x => Convert.ToDouble(x.Blinds)).ToList();
                 }
             }
             catch (Exception)

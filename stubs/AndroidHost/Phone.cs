@@ -280,6 +280,24 @@ namespace AndroidHost
 
         static object Item(IEnumerable items, int index) => items.Cast<object>().ElementAt(index);
 
+        /// <summary>A two-finger pinch on X, from start to end, sent to the nearest pinch gesture.</summary>
+        public void Pinch(string key) => Run(() =>
+        {
+            for (var target = Find(key); target != null && !(target is Page); target = target.Parent)
+            {
+                var pinch = (target as View)?.GestureRecognizers.OfType<PinchGestureRecognizer>().FirstOrDefault();
+                if (pinch != null)
+                {
+                    IPinchGestureController controller = pinch;
+                    controller.SendPinchStarted(target, new Point(0.5, 0.5));
+                    controller.SendPinch(target, 0.5, new Point(0.5, 0.5));
+                    controller.SendPinchEnded(target);
+                    return;
+                }
+            }
+            throw new InvalidOperationException(key + " can't be pinched");
+        });
+
         public void Back() => Run(() =>
         {
             var top = FindTop();

@@ -25,6 +25,7 @@ namespace AndroidHost
                         case "type": phone.Type(words[1], words.Length > 2 ? words[2] : ""); break;
                         case "pick": phone.Pick(words[1], int.Parse(words[2])); break;
                         case "back": phone.Back(); break;
+                        case "pinch": phone.Pinch(words[1]); break;
                         case "wait": phone.Wait(int.Parse(words[1])); break;
                         case "open": phone.Open(words[1]); break;
                         case "quit": return 0;

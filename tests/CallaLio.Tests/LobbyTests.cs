@@ -164,5 +164,21 @@ namespace CallaLio.Tests
                 LobbyFilters.b_HideEmptyTbl = false;
             }
         }
+
+        [Fact]
+        public void PokerSortAndLayout()
+        {
+            var phone = RingList();
+            var tables = Fixture.Server.Lobby.RingTables;
+            phone.Tap("lblBuyInHeader");
+            Assert.Equal(tables.Select(t => t.Max_Limit).OrderBy(x => x), Rows(phone).Select(r => r.Max_Limit));
+            phone.Tap("lblBuyInHeader");
+            Assert.Equal(tables.Select(t => t.Max_Limit).OrderByDescending(x => x), Rows(phone).Select(r => r.Max_Limit));
+            phone.Tap("lblBlindsHeader");
+            Assert.Equal(tables.Select(t => t.Blinds).OrderBy(x => x), Rows(phone).Select(r => r.Blinds));
+            phone.Pinch("GameTableList");
+            var grid = phone.Main.Invoke(() => phone.TopPage.FindByName<DLToolkit.Forms.Controls.FlowListView>("GameTableList2"));
+            Assert.True(phone.Main.Invoke(() => grid.IsVisible && grid.FlowItemsSource.Count == tables.Count));
+        }
     }
 }
