@@ -13,6 +13,7 @@ namespace CallaLio.Views.GameTables
     {
         public MultiGameTable(ObjInvokeGameTable multiTable)
         {
+            Title = "Game";
             NavigationPage.SetHasNavigationBar(this, false);
             ModCommon.ActiveGameList.Clear();
             multiTable.UpdateMultiTable += OnUpdateMultiTable;

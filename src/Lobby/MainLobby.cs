@@ -6,21 +6,28 @@ using Xamarin.Forms;
 namespace CallaLio.Views.Lobby
 {
     /// <summary>
-    /// The lobby tab: the home page, and the game lobby pushed on it when a game is chosen.
+    /// The lobby tab: "Home" (HomeLobby, and the game lobby pushed on it when a game is chosen).
     /// </summary>
-    public class MainLobby : NavigationPage
+    public class MainLobby : TabbedPage
     {
-        public MainLobby() : base(new HomeLobby())
+        readonly NavigationPage home = new NavigationPage(new HomeLobby()) { Title = "Home" };
+
+        public MainLobby()
         {
-            SetHasNavigationBar(this, false);
+            Title = "Lobby";
+            NavigationPage.SetHasNavigationBar(this, false);
+            Children.Add(home);
             MessagingCenter.Subscribe<App>((App)Application.Current, "SETCASHGAMEPAGE", (sender) =>
             {
                 Device.BeginInvokeOnMainThread(async () =>
                 {
                     try
                     {
-                        await Navigation.PopToRootAsync();
-                        await PushAsync(new NewGameLobby());
+                        CurrentPage = home;
+                        if (home.CurrentPage is NewGameLobby)
+                            return;
+                        await home.PopToRootAsync();
+                        await home.PushAsync(new NewGameLobby());
                     }
                     catch (Exception ex)
                     {

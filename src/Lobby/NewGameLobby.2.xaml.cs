@@ -75,6 +75,7 @@ namespace CallaLio.Views.Lobby
                         ModCommon.MYLATITUDE = "0.0";
                         ModCommon.MYLONGITUDE = "0.0";
                         vm.IsBusy = false;
+                        IsTapped = false;
                         return;
                     }
                 }
@@ -141,14 +142,7 @@ namespace CallaLio.Views.Lobby
                             }
                             else
                             {
-                                if (ModCommon.IS_LEVEL_HIGHER_FROM_REQUIRED && ObjLobbyData?.IS_VERIFY_POP == true)
-                                {
-                                    ObjLobbyData?.GotoTable(result, true);
-                                }
-                                else
-                                {
-                                    ObjLobbyData?.GoToTable();
-                                }
+                                OpenSelectedTable();
                             }
                         }
                     }

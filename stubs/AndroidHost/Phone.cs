@@ -219,6 +219,8 @@ namespace AndroidHost
 
         public void Tap(string key) => Run(() =>
         {
+            if (SelectTab(Application.Current?.MainPage, key))
+                return;
             var element = Find(key);
             switch (element)
             {
@@ -246,6 +248,23 @@ namespace AndroidHost
             }
             throw new InvalidOperationException(key + " can't be tapped");
         });
+
+        /// <summary>A tap on a tab's title: selects that tab, and the tabs that hold it.</summary>
+        static bool SelectTab(Page page, string title)
+        {
+            if (page is TabbedPage tabs)
+            {
+                foreach (var child in tabs.Children)
+                {
+                    if (child.Title == title || SelectTab(child, title))
+                    {
+                        tabs.CurrentPage = child;
+                        return true;
+                    }
+                }
+            }
+            return false;
+        }
 
         public void Type(string key, string text) => Run(() =>
         {

@@ -180,5 +180,41 @@ namespace CallaLio.Tests
             var grid = phone.Main.Invoke(() => phone.TopPage.FindByName<DLToolkit.Forms.Controls.FlowListView>("GameTableList2"));
             Assert.True(phone.Main.Invoke(() => grid.IsVisible && grid.FlowItemsSource.Count == tables.Count));
         }
+
+        /// <summary>Picks the ring table of that name in GameTableList.</summary>
+        static void PickTable(AndroidHost.Phone phone, string name) =>
+            phone.Pick("GameTableList", Rows(phone).FindIndex(r => r.TableName == name));
+
+        [Fact]
+        public void PokerOpenATable()
+        {
+            // Job 5's seat first: a rummy table.
+            var phone = Home();
+            phone.Tap("Real Money");
+            Assert.True(Shows<NewGameLobby>(phone));
+            Assert.True(phone.WaitFor(() => Vm(phone).PointsSliderMaxValue > 0));
+            phone.Tap("btnCPlayNow");
+            Assert.True(phone.WaitFor(() => phone.TopPage?.GetType().Name == "MultiGameTable"));
+            phone.Tap("Home");
+            phone.Back();
+            Assert.True(Shows<HomeLobby>(phone));
+            phone.Tap("Cash");
+            Assert.True(Shows<NewGameLobby>(phone));
+            Assert.True(phone.WaitFor(() => Rows(phone).Count > 0));
+
+            PickTable(phone, "Verified Only");
+            Assert.True(phone.WaitFor(() => phone.Toasts.LastOrDefault() == "You are already seated on another table !!!"));
+            foreach (var name in new[] { "Mumbai Hold'em", "Delhi Hold'em", "Goa Omaha" })
+            {
+                PickTable(phone, name);
+                Assert.True(phone.WaitFor(() => phone.TopPage?.GetType().Name == "MultiGameTable"));
+                phone.Tap("Home");
+                Assert.True(Shows<NewGameLobby>(phone));
+            }
+            Assert.Equal(4, ModCommon.ActiveGameList.Count);
+            PickTable(phone, "Pune Hi-Lo");
+            Assert.True(phone.WaitFor(() => phone.Toasts.LastOrDefault() == "You can play 4 tables at a time!!!"));
+            Assert.IsType<NewGameLobby>(phone.TopPage);
+        }
     }
 }
