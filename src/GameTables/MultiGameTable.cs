@@ -16,6 +16,7 @@ namespace CallaLio.Views.GameTables
             Title = "Game";
             NavigationPage.SetHasNavigationBar(this, false);
             ModCommon.ActiveGameList.Clear();
+            ModCommon.IsGameTableOpen = false;
             multiTable.UpdateMultiTable += OnUpdateMultiTable;
             MessagingCenter.Subscribe<App, string>((App)Application.Current, "CloseTableFromActiveList", (sender, tableId) =>
             {

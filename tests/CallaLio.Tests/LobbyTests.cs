@@ -216,5 +216,20 @@ namespace CallaLio.Tests
             Assert.True(phone.WaitFor(() => phone.Toasts.LastOrDefault() == "You can play 4 tables at a time!!!"));
             Assert.IsType<NewGameLobby>(phone.TopPage);
         }
+
+        [Fact]
+        public void PasswordProtectedTable()
+        {
+            var phone = RingList();
+            PickTable(phone, "Private Room");
+            Assert.True(phone.WaitFor(() => phone.TopPage is PasswordProtectedPanel));
+            phone.Type("Password", "guess");
+            phone.Tap("ImgOK");
+            Assert.True(phone.WaitFor(() => phone.Toasts.LastOrDefault() == "Invalid Password !!!"));
+            Assert.DoesNotContain("guess", phone.Screen());
+            phone.Type("Password", Fixture.Server.Lobby.RingTables.Single(t => t.TableName == "Private Room").Password);
+            phone.Tap("ImgOK");
+            Assert.True(phone.WaitFor(() => phone.TopPage?.GetType().Name == "MultiGameTable"));
+        }
     }
 }
