@@ -14,4 +14,16 @@ namespace AndroidHost
         public void Landscape() => Phone.Current.Print("[orientation] landscape");
         public void Portrait() => Phone.Current.Print("[orientation] portrait");
     }
+
+    /// <summary>The phone's location service: off until the app turns it on.</summary>
+    class HostGps : IGPSPermission
+    {
+        public static bool LocationEnabled;
+        public bool IsLocationEnabled() => LocationEnabled;
+        public void EnableGPS()
+        {
+            LocationEnabled = true;
+            Phone.Current.Print("[gps] location service on");
+        }
+    }
 }

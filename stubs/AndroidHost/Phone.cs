@@ -40,6 +40,7 @@ namespace AndroidHost
             DependencyService.Register<ISystemResourcesProvider, HostSystemResources>();
             DependencyService.Register<CallaLio.Models.IToastMessage, HostToast>();
             DependencyService.Register<CallaLio.Models.IOrientationService, HostOrientation>();
+            DependencyService.Register<CallaLio.Models.IGPSPermission, HostGps>();
             SetScreenMetrics();
             new Timer(_ => Main.Post(__ => CheckScreen(), null), null, 50, 50);
         }

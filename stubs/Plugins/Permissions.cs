@@ -1,5 +1,6 @@
 // Stand-in for the Plugin.Permissions package (not served here): runtime permission checks. This stand-in
-// phone has every permission the app asks for, so each answers Granted.
+// phone has every permission the app asks for, so each answers Granted, except the location status,
+// which a host or test may set (CrossPermissions.LocationStatus).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -37,13 +38,16 @@ namespace Plugin.Permissions
         static readonly Lazy<IPermissions> _current = new Lazy<IPermissions>(() => new GrantedPermissions());
 
         public static IPermissions Current => _current.Value;
+
+        /// <summary>What the phone answers for Location; Granted unless set otherwise.</summary>
+        public static PermissionStatus LocationStatus { get; set; } = PermissionStatus.Granted;
     }
 
     class GrantedPermissions : IPermissions
     {
         public Task<PermissionStatus> CheckPermissionStatusAsync(Permission permission)
         {
-            return Task.FromResult(PermissionStatus.Granted);
+            return Task.FromResult(permission == Permission.Location ? CrossPermissions.LocationStatus : PermissionStatus.Granted);
         }
 
         public Task<bool> ShouldShowRequestPermissionRationaleAsync(Permission permission)
@@ -54,7 +58,7 @@ namespace Plugin.Permissions
 
         public Task<Dictionary<Permission, PermissionStatus>> RequestPermissionsAsync(params Permission[] permissions)
         {
-            var results = (permissions ?? new Permission[0]).Distinct().ToDictionary(p => p, p => PermissionStatus.Granted);
+            var results = (permissions ?? new Permission[0]).Distinct().ToDictionary(p => p, p => p == Permission.Location ? CrossPermissions.LocationStatus : PermissionStatus.Granted);
             return Task.FromResult(results);
         }
     }

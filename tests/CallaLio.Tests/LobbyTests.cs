@@ -231,5 +231,19 @@ namespace CallaLio.Tests
             phone.Tap("ImgOK");
             Assert.True(phone.WaitFor(() => phone.TopPage?.GetType().Name == "MultiGameTable"));
         }
+
+        [Fact]
+        public void GpsTable()
+        {
+            var phone = RingList();
+            PickTable(phone, "Local GPS Table");
+            Assert.True(phone.WaitFor(() => phone.TopPage?.GetType().Name == "GPSPopup"));
+            Assert.Contains("Please Turn On Location Service", phone.Screen());
+            phone.Tap("Don't Allow");
+            Assert.True(phone.WaitFor(() => phone.Toasts.LastOrDefault() == "Need GPS Service To Play on this table"));
+            Assert.True(Shows<NewGameLobby>(phone));
+            PickTable(phone, "Mumbai Hold'em");
+            Assert.True(phone.WaitFor(() => phone.TopPage?.GetType().Name == "MultiGameTable"));
+        }
     }
 }
