@@ -6,7 +6,8 @@ using Xamarin.Forms;
 namespace CallaLio.Views.Lobby
 {
     /// <summary>
-    /// The lobby tab: "Home" (HomeLobby, and the game lobby pushed on it when a game is chosen).
+    /// The lobby tab: "Home" (HomeLobby, and the game lobby pushed on it when a game is chosen) and
+    /// "Active" (the player's tables).
     /// </summary>
     public class MainLobby : TabbedPage
     {
@@ -17,6 +18,7 @@ namespace CallaLio.Views.Lobby
             Title = "Lobby";
             NavigationPage.SetHasNavigationBar(this, false);
             Children.Add(home);
+            Children.Add(new ActiveTablePage { Title = "Active" });
             MessagingCenter.Subscribe<App>((App)Application.Current, "SETCASHGAMEPAGE", (sender) =>
             {
                 Device.BeginInvokeOnMainThread(async () =>

@@ -245,5 +245,52 @@ namespace CallaLio.Tests
             PickTable(phone, "Mumbai Hold'em");
             Assert.True(phone.WaitFor(() => phone.TopPage?.GetType().Name == "MultiGameTable"));
         }
+
+        /// <summary>Opens a rummy table with Play Now, as job 5 does; returns it.</summary>
+        CreateRummyTable PlayRummy(AndroidHost.Phone phone)
+        {
+            phone.Tap("Real Money");
+            Assert.True(Shows<NewGameLobby>(phone));
+            Assert.True(phone.WaitFor(() => Vm(phone).PointsSliderMaxValue > 0));
+            phone.Tap("btnCPlayNow");
+            Assert.True(phone.WaitFor(() => phone.TopPage?.GetType().Name == "MultiGameTable"));
+            return ModCommon.ActiveGameList.Values.OfType<CreateRummyTable>().Last();
+        }
+
+        static IList<GameLobbyViewModel.ActiveTableTabModel> Tiles(AndroidHost.Phone phone) => phone.Main.Invoke(() =>
+            (IList<GameLobbyViewModel.ActiveTableTabModel>)phone.TopPage.FindByName<DLToolkit.Forms.Controls.FlowListView>("ActiveTableList").FlowItemsSource);
+
+        [Fact]
+        public void ActiveTables()
+        {
+            var phone = Home();
+            var table = PlayRummy(phone);
+            phone.Tap("Active");
+            Assert.True(Shows<ActiveTablePage>(phone));
+            Assert.True(phone.WaitFor(() => Tiles(phone)?.Any(t => t.TableID == table.TableID) == true));
+
+            string closed = null;
+            var app = (CallaLio.App)Application.Current;
+            MessagingCenter.Subscribe<CallaLio.App, string>(this, "CloseTableFromActiveList", (sender, id) => closed = id);
+            try
+            {
+                phone.Main.Invoke(() => MessagingCenter.Send(app, "AddTourneyWatcherTables", new TournamentInfo { Tournamentid = "12", tableid = "3", TournamentName = "Sunday Special" }));
+                phone.Tap("lblWatcherTab");
+                Assert.True(phone.WaitFor(() => Tiles(phone)?.Count == 1));
+                phone.Main.Invoke(() =>
+                {
+                    var list = phone.TopPage.FindByName<ListView>("ActiveTableList");
+                    var row = (ViewCell)((ITemplatedItemsView<Cell>)list).TemplatedItems[0];
+                    var close = ((Layout<View>)((Layout<View>)row.View).Children[0]).Children.OfType<BoxView>().Single(b => b.GestureRecognizers.Count > 0);
+                    close.GestureRecognizers.OfType<TapGestureRecognizer>().Single().SendTapped(close);
+                });
+                Assert.Equal("12-3", closed);
+                Assert.Empty(Tiles(phone));
+            }
+            finally
+            {
+                MessagingCenter.Unsubscribe<CallaLio.App, string>(this, "CloseTableFromActiveList");
+            }
+        }
     }
 }

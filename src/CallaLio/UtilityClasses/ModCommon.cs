@@ -77,6 +77,24 @@ namespace CallaLio.UtilityClasses
             }
         }
 
+        /// <summary>Covers the screen with a loading popup while a table opens; ClosePopupPage removes it.</summary>
+        public static async Task ShowGamePageLoading()
+        {
+            try
+            {
+                var cover = new Rg.Plugins.Popup.Pages.PopupPage
+                {
+                    CloseWhenBackgroundIsClicked = false,
+                    Content = new ActivityIndicator { IsRunning = true, Color = Color.White, HorizontalOptions = LayoutOptions.Center, VerticalOptions = LayoutOptions.Center }
+                };
+                await PopupNavigation.Instance.PushAsync(cover);
+            }
+            catch (Exception ex)
+            {
+                TraceLog("Error ModCommon-ShowGamePageLoading " + ex.Message);
+            }
+        }
+
         public static async Task ClosePopupPage()
         {
             try
