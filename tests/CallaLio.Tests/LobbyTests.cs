@@ -292,5 +292,18 @@ namespace CallaLio.Tests
                 MessagingCenter.Unsubscribe<CallaLio.App, string>(this, "CloseTableFromActiveList");
             }
         }
+
+        [Fact]
+        public void OpenFromTheActiveList()
+        {
+            var phone = Home();
+            var table = PlayRummy(phone);
+            phone.Tap("Active");
+            Assert.True(Shows<ActiveTablePage>(phone));
+            Assert.True(phone.WaitFor(() => Tiles(phone)?.Any(t => t.TableID == table.TableID) == true));
+            phone.Pick("ActiveTableList", Tiles(phone).ToList().FindIndex(t => t.TableID == table.TableID));
+            Assert.True(phone.WaitFor(() => phone.TopPage?.GetType().Name == "MultiGameTable"));
+            Assert.Empty(Rg.Plugins.Popup.Services.PopupNavigation.Instance.PopupStack);
+        }
     }
 }
