@@ -20,9 +20,11 @@ namespace CallaLio.Views.GameTables
 
         public MultiGameTable(ObjInvokeGameTable multiTable)
         {
+            Title = "Game";
             NavigationPage.SetHasNavigationBar(this, false);
             Content = TableHost;
             ModCommon.ActiveGameList.Clear();
+            ModCommon.IsGameTableOpen = false;
             multiTable.UpdateMultiTable += OnUpdateMultiTable;
             MessagingCenter.Subscribe<App, string>((App)Application.Current, "CloseTab", (sender, tableId) => OnCloseTab(tableId));
             MessagingCenter.Subscribe<App, string>((App)Application.Current, "CloseTableFromActiveList", (sender, tableId) =>

@@ -10,13 +10,19 @@ using Xamarin.Forms;
 namespace CallaLio.Views.Lobby
 {
     /// <summary>
-    /// The lobby tab: the home page, and the game lobby pushed on it when a game is chosen.
+    /// The lobby tab: "Home" (HomeLobby, and the game lobby pushed on it when a game is chosen) and
+    /// "Active" (the player's tables).
     /// </summary>
-    public class MainLobby : NavigationPage
+    public class MainLobby : TabbedPage
     {
-        public MainLobby() : base(new HomeLobby())
+        readonly NavigationPage home = new NavigationPage(new HomeLobby()) { Title = "Home" };
+
+        public MainLobby()
         {
-            SetHasNavigationBar(this, false);
+            Title = "Lobby";
+            NavigationPage.SetHasNavigationBar(this, false);
+            Children.Add(home);
+            Children.Add(new ActiveTablePage { Title = "Active" });
             MessagingCenter.Subscribe<App>((App)Application.Current, "SETPROFILEPAGE", (sender) =>
             {
                 Device.BeginInvokeOnMainThread(() =>
@@ -42,8 +48,11 @@ namespace CallaLio.Views.Lobby
                 {
                     try
                     {
-                        await Navigation.PopToRootAsync();
-                        await PushAsync(new NewGameLobby());
+                        CurrentPage = home;
+                        if (home.CurrentPage is NewGameLobby)
+                            return;
+                        await home.PopToRootAsync();
+                        await home.PushAsync(new NewGameLobby());
                     }
                     catch (Exception ex)
                     {

@@ -75,6 +75,7 @@ namespace CallaLio.Views.Lobby
                         ModCommon.MYLATITUDE = "0.0";
                         ModCommon.MYLONGITUDE = "0.0";
                         vm.IsBusy = false;
+                        IsTapped = false;
                         return;
                     }
                 }
@@ -141,14 +142,7 @@ namespace CallaLio.Views.Lobby
                             }
                             else
                             {
-                                if (ModCommon.IS_LEVEL_HIGHER_FROM_REQUIRED && ObjLobbyData?.IS_VERIFY_POP == true)
-                                {
-                                    ObjLobbyData?.GotoTable(result, true);
-                                }
-                                else
-                                {
-                                    ObjLobbyData?.GoToTable();
-                                }
+                                OpenSelectedTable();
                             }
                         }
                     }
@@ -351,13 +345,13 @@ namespace CallaLio.Views.Lobby
                 {
                     isBlindsAscDscClicked = true;
                     GameTableList.ItemsSource = null;
-                    GameTableList.ItemsSource = ObjLobbyTables.RingGameTables.OrderBy(x => Convert.ToDouble(x.Max_Limit)).ToList();
+                    GameTableList.ItemsSource = ObjLobbyTables.RingGameTables.OrderBy(x => Convert.ToDouble(x.Blinds)).ToList();
                 }
                 else
                 {
                     isBlindsAscDscClicked = false;
                     GameTableList.ItemsSource = null;
-                    GameTableList.ItemsSource = ObjLobbyTables.RingGameTables.OrderByDescending(x => Convert.ToDouble(x.Max_Limit)).ToList();
+                    GameTableList.ItemsSource = ObjLobbyTables.RingGameTables.OrderByDescending(x => Convert.ToDouble(x.Blinds)).ToList();
                 }
             }
             catch (Exception)

@@ -24,4 +24,16 @@ namespace AndroidHost
             Phone.Current.AppClosed?.Invoke();
         }
     }
+
+    /// <summary>The phone's location service: off until the app turns it on.</summary>
+    class HostGps : IGPSPermission
+    {
+        public static bool LocationEnabled;
+        public bool IsLocationEnabled() => LocationEnabled;
+        public void EnableGPS()
+        {
+            LocationEnabled = true;
+            Phone.Current.Print("[gps] location service on");
+        }
+    }
 }

@@ -47,6 +47,7 @@ namespace AndroidHost
             DependencyService.Register<CallaLio.Models.IToastMessage, HostToast>();
             DependencyService.Register<CallaLio.Models.IOrientationService, HostOrientation>();
             DependencyService.Register<CallaLio.Models.ICloseApplication, HostCloseApplication>();
+            DependencyService.Register<CallaLio.Models.IGPSPermission, HostGps>();
             SetScreenMetrics();
             new Timer(_ => Main.Post(__ => CheckScreen(), null), null, 50, 50);
         }
@@ -245,6 +246,8 @@ namespace AndroidHost
 
         public void Tap(string key) => Run(() =>
         {
+            if (SelectTab(Application.Current?.MainPage, key))
+                return;
             var element = Find(key);
             switch (element)
             {
@@ -290,6 +293,23 @@ namespace AndroidHost
             throw new InvalidOperationException(key + " can't be tapped");
         });
 
+        /// <summary>A tap on a tab's title: selects that tab, and the tabs that hold it.</summary>
+        static bool SelectTab(Page page, string title)
+        {
+            if (page is TabbedPage tabs)
+            {
+                foreach (var child in tabs.Children)
+                {
+                    if (child.Title == title || SelectTab(child, title))
+                    {
+                        tabs.CurrentPage = child;
+                        return true;
+                    }
+                }
+            }
+            return false;
+        }
+
         public void Type(string key, string text) => Run(() =>
         {
             var element = Find(key);
@@ -326,6 +346,24 @@ namespace AndroidHost
             && Grid.GetColumn(area) <= Grid.GetColumn(view) && Grid.GetColumn(view) < Grid.GetColumn(area) + Grid.GetColumnSpan(area);
 
         static object Item(IEnumerable items, int index) => items.Cast<object>().ElementAt(index);
+
+        /// <summary>A two-finger pinch on X, from start to end, sent to the nearest pinch gesture.</summary>
+        public void Pinch(string key) => Run(() =>
+        {
+            for (var target = Find(key); target != null && !(target is Page); target = target.Parent)
+            {
+                var pinch = (target as View)?.GestureRecognizers.OfType<PinchGestureRecognizer>().FirstOrDefault();
+                if (pinch != null)
+                {
+                    IPinchGestureController controller = pinch;
+                    controller.SendPinchStarted(target, new Point(0.5, 0.5));
+                    controller.SendPinch(target, 0.5, new Point(0.5, 0.5));
+                    controller.SendPinchEnded(target);
+                    return;
+                }
+            }
+            throw new InvalidOperationException(key + " can't be pinched");
+        });
 
         public void Back() => Run(() =>
         {

@@ -1,5 +1,6 @@
 // Stand-in for the Plugin.Permissions package (not served here): runtime permission checks. This stand-in
-// phone has every permission the app asks for, so each answers Granted.
+// phone has every permission the app asks for, so each answers Granted, except the location status,
+// which a host or test may set (CrossPermissions.LocationStatus).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -37,14 +38,18 @@ namespace Plugin.Permissions
         static readonly Lazy<IPermissions> _current = new Lazy<IPermissions>(() => new GrantedPermissions());
 
         public static IPermissions Current => _current.Value;
+
+        /// <summary>What the phone answers for Location; Granted unless set otherwise.</summary>
+        public static PermissionStatus LocationStatus { get; set; } = PermissionStatus.Granted;
     }
 
     class GrantedPermissions : IPermissions
     {
         public Task<PermissionStatus> CheckPermissionStatusAsync(Permission permission)
         {
-            Console.WriteLine("[permission] " + permission + " granted");
-            return Task.FromResult(PermissionStatus.Granted);
+            var status = permission == Permission.Location ? CrossPermissions.LocationStatus : PermissionStatus.Granted;
+            Console.WriteLine("[permission] " + permission + " " + status);
+            return Task.FromResult(status);
         }
 
         public Task<bool> ShouldShowRequestPermissionRationaleAsync(Permission permission)
@@ -55,8 +60,8 @@ namespace Plugin.Permissions
 
         public Task<Dictionary<Permission, PermissionStatus>> RequestPermissionsAsync(params Permission[] permissions)
         {
-            Console.WriteLine("[permission] request " + string.Join(", ", permissions ?? new Permission[0]) + ": granted");
-            var results = (permissions ?? new Permission[0]).Distinct().ToDictionary(p => p, p => PermissionStatus.Granted);
+            Console.WriteLine("[permission] request " + string.Join(", ", permissions ?? new Permission[0]));
+            var results = (permissions ?? new Permission[0]).Distinct().ToDictionary(p => p, p => p == Permission.Location ? CrossPermissions.LocationStatus : PermissionStatus.Granted);
             return Task.FromResult(results);
         }
     }

@@ -3,7 +3,9 @@ using CallaLio.Views.Lobby;
 using CallaLio.ViewModels.Lobby;
 using CallaLio.Models;
 using CallaLio.UtilityClasses;
+using System.Collections.Generic;
 using System.Linq;
+using Xamarin.Forms;
 using System.Reflection;
 using Xunit;
 
@@ -113,6 +115,196 @@ namespace CallaLio.Tests
             Assert.True(phone.WaitFor(() => phone.TopPage?.GetType().Name == "RummyGameTableView"));
             Assert.Single(ModCommon.ActiveGameList);
             Assert.True(phone.WaitFor(() => Fixture.Server.Log.Contains("rummy JOINTBL alice123")));
+        }
+
+        /// <summary>The ring tables GameTableList shows now.</summary>
+        static List<RingGameTable> Rows(AndroidHost.Phone phone) => phone.Main.Invoke(() =>
+            ((phone.TopPage as NewGameLobby)?.FindByName<ListView>("GameTableList").ItemsSource as IEnumerable<RingGameTable>)?.ToList() ?? new List<RingGameTable>());
+
+        /// <summary>Logs in and opens the poker ring list, loaded.</summary>
+        AndroidHost.Phone RingList(string user = "alice123", string password = "Alice@123")
+        {
+            var phone = Home(user, password);
+            phone.Tap("Cash");
+            Assert.True(Shows<NewGameLobby>(phone));
+            var vm = Vm(phone);
+            Assert.True(phone.WaitFor(() => !vm.IsBusy));
+            phone.Tap("ImgTabAll");
+            Assert.True(phone.WaitFor(() => Rows(phone).Count == Fixture.Server.Lobby.RingTables.Count(t =>
+                (!LobbyFilters.b_HideEmptyTbl || t.AvlPlayers > 0) && (!LobbyFilters.b_HideFullTbl || t.AvlPlayers < t.Maxplayers))));
+            return phone;
+        }
+
+        [Fact]
+        public void PokerRingListByGameType()
+        {
+            var phone = RingList();
+            phone.Tap("ImgTabPLO");
+            Assert.True(phone.WaitFor(() => Rows(phone).Count == Fixture.Server.Lobby.RingTables.Count(t => t.GameID == "OH")));
+            Assert.All(Rows(phone), r => Assert.Equal("OH", r.GameID));
+            phone.Tap("ImgTab7Card");
+            Assert.True(phone.WaitFor(() => phone.Screen().Contains("ImgNoDataFound")));
+        }
+
+        [Fact]
+        public void PokerFilterPanel()
+        {
+            var phone = RingList();
+            phone.Tap("ImgTabFilter");
+            Assert.Contains("HideEmptyTbl", phone.Screen());
+            try
+            {
+                phone.Tap("HideEmptyTbl");
+                Assert.True(phone.WaitFor(() => Rows(phone).Count == Fixture.Server.Lobby.RingTables.Count(t => t.AvlPlayers > 0)));
+                phone.Tap("BtnApplyFilter");
+                Assert.True(phone.WaitFor(() => phone.Toasts.LastOrDefault() == "Game lobby settings set successfully!!!"));
+                Assert.DoesNotContain("HideEmptyTbl", phone.Screen());
+            }
+            finally
+            {
+                LobbyFilters.b_HideEmptyTbl = false;
+            }
+        }
+
+        [Fact]
+        public void PokerSortAndLayout()
+        {
+            var phone = RingList();
+            var tables = Fixture.Server.Lobby.RingTables;
+            phone.Tap("lblBuyInHeader");
+            Assert.Equal(tables.Select(t => t.Max_Limit).OrderBy(x => x), Rows(phone).Select(r => r.Max_Limit));
+            phone.Tap("lblBuyInHeader");
+            Assert.Equal(tables.Select(t => t.Max_Limit).OrderByDescending(x => x), Rows(phone).Select(r => r.Max_Limit));
+            phone.Tap("lblBlindsHeader");
+            Assert.Equal(tables.Select(t => t.Blinds).OrderBy(x => x), Rows(phone).Select(r => r.Blinds));
+            phone.Pinch("GameTableList");
+            var grid = phone.Main.Invoke(() => phone.TopPage.FindByName<DLToolkit.Forms.Controls.FlowListView>("GameTableList2"));
+            Assert.True(phone.Main.Invoke(() => grid.IsVisible && grid.FlowItemsSource.Count == tables.Count));
+        }
+
+        /// <summary>Picks the ring table of that name in GameTableList.</summary>
+        static void PickTable(AndroidHost.Phone phone, string name) =>
+            phone.Pick("GameTableList", Rows(phone).FindIndex(r => r.TableName == name));
+
+        [Fact]
+        public void PokerOpenATable()
+        {
+            // Job 5's seat first: a rummy table.
+            var phone = Home();
+            phone.Tap("Real Money");
+            Assert.True(Shows<NewGameLobby>(phone));
+            Assert.True(phone.WaitFor(() => Vm(phone).PointsSliderMaxValue > 0));
+            phone.Tap("btnCPlayNow");
+            Assert.True(phone.WaitFor(() => phone.TopPage?.GetType().Name == "MultiGameTable"));
+            phone.Tap("Home");
+            phone.Back();
+            Assert.True(Shows<HomeLobby>(phone));
+            phone.Tap("Cash");
+            Assert.True(Shows<NewGameLobby>(phone));
+            Assert.True(phone.WaitFor(() => Rows(phone).Count > 0));
+
+            PickTable(phone, "Verified Only");
+            Assert.True(phone.WaitFor(() => phone.Toasts.LastOrDefault() == "You are already seated on another table !!!"));
+            foreach (var name in new[] { "Mumbai Hold'em", "Delhi Hold'em", "Goa Omaha" })
+            {
+                PickTable(phone, name);
+                Assert.True(phone.WaitFor(() => phone.TopPage?.GetType().Name == "MultiGameTable"));
+                phone.Tap("Home");
+                Assert.True(Shows<NewGameLobby>(phone));
+            }
+            Assert.Equal(4, ModCommon.ActiveGameList.Count);
+            PickTable(phone, "Pune Hi-Lo");
+            Assert.True(phone.WaitFor(() => phone.Toasts.LastOrDefault() == "You can play 4 tables at a time!!!"));
+            Assert.IsType<NewGameLobby>(phone.TopPage);
+        }
+
+        [Fact]
+        public void PasswordProtectedTable()
+        {
+            var phone = RingList();
+            PickTable(phone, "Private Room");
+            Assert.True(phone.WaitFor(() => phone.TopPage is PasswordProtectedPanel));
+            phone.Type("Password", "guess");
+            phone.Tap("ImgOK");
+            Assert.True(phone.WaitFor(() => phone.Toasts.LastOrDefault() == "Invalid Password !!!"));
+            Assert.DoesNotContain("guess", phone.Screen());
+            phone.Type("Password", Fixture.Server.Lobby.RingTables.Single(t => t.TableName == "Private Room").Password);
+            phone.Tap("ImgOK");
+            Assert.True(phone.WaitFor(() => phone.TopPage?.GetType().Name == "MultiGameTable"));
+        }
+
+        [Fact]
+        public void GpsTable()
+        {
+            var phone = RingList();
+            PickTable(phone, "Local GPS Table");
+            Assert.True(phone.WaitFor(() => phone.TopPage?.GetType().Name == "GPSPopup"));
+            Assert.Contains("Please Turn On Location Service", phone.Screen());
+            phone.Tap("Don't Allow");
+            Assert.True(phone.WaitFor(() => phone.Toasts.LastOrDefault() == "Need GPS Service To Play on this table"));
+            Assert.True(Shows<NewGameLobby>(phone));
+            PickTable(phone, "Mumbai Hold'em");
+            Assert.True(phone.WaitFor(() => phone.TopPage?.GetType().Name == "MultiGameTable"));
+        }
+
+        /// <summary>Opens a rummy table with Play Now, as job 5 does; returns it.</summary>
+        CreateRummyTable PlayRummy(AndroidHost.Phone phone)
+        {
+            phone.Tap("Real Money");
+            Assert.True(Shows<NewGameLobby>(phone));
+            Assert.True(phone.WaitFor(() => Vm(phone).PointsSliderMaxValue > 0));
+            phone.Tap("btnCPlayNow");
+            Assert.True(phone.WaitFor(() => phone.TopPage?.GetType().Name == "MultiGameTable"));
+            return ModCommon.ActiveGameList.Values.OfType<CreateRummyTable>().Last();
+        }
+
+        static IList<GameLobbyViewModel.ActiveTableTabModel> Tiles(AndroidHost.Phone phone) => phone.Main.Invoke(() =>
+            (IList<GameLobbyViewModel.ActiveTableTabModel>)phone.TopPage.FindByName<DLToolkit.Forms.Controls.FlowListView>("ActiveTableList").FlowItemsSource);
+
+        [Fact]
+        public void ActiveTables()
+        {
+            var phone = Home();
+            var table = PlayRummy(phone);
+            phone.Tap("Active");
+            Assert.True(Shows<ActiveTablePage>(phone));
+            Assert.True(phone.WaitFor(() => Tiles(phone)?.Any(t => t.TableID == table.TableID) == true));
+
+            string closed = null;
+            var app = (CallaLio.App)Application.Current;
+            MessagingCenter.Subscribe<CallaLio.App, string>(this, "CloseTableFromActiveList", (sender, id) => closed = id);
+            try
+            {
+                phone.Main.Invoke(() => MessagingCenter.Send(app, "AddTourneyWatcherTables", new TournamentInfo { Tournamentid = "12", tableid = "3", TournamentName = "Sunday Special" }));
+                phone.Tap("lblWatcherTab");
+                Assert.True(phone.WaitFor(() => Tiles(phone)?.Count == 1));
+                phone.Main.Invoke(() =>
+                {
+                    var list = phone.TopPage.FindByName<ListView>("ActiveTableList");
+                    var row = (ViewCell)((ITemplatedItemsView<Cell>)list).TemplatedItems[0];
+                    var close = ((Layout<View>)((Layout<View>)row.View).Children[0]).Children.OfType<BoxView>().Single(b => b.GestureRecognizers.Count > 0);
+                    close.GestureRecognizers.OfType<TapGestureRecognizer>().Single().SendTapped(close);
+                });
+                Assert.Equal("12-3", closed);
+                Assert.Empty(Tiles(phone));
+            }
+            finally
+            {
+                MessagingCenter.Unsubscribe<CallaLio.App, string>(this, "CloseTableFromActiveList");
+            }
+        }
+
+        [Fact]
+        public void OpenFromTheActiveList()
+        {
+            var phone = Home();
+            var table = PlayRummy(phone);
+            phone.Tap("Active");
+            Assert.True(Shows<ActiveTablePage>(phone));
+            Assert.True(phone.WaitFor(() => Tiles(phone)?.Any(t => t.TableID == table.TableID) == true));
+            phone.Pick("ActiveTableList", Tiles(phone).ToList().FindIndex(t => t.TableID == table.TableID));
+            Assert.True(phone.WaitFor(() => phone.TopPage?.GetType().Name == "MultiGameTable"));
+            Assert.Empty(Rg.Plugins.Popup.Services.PopupNavigation.Instance.PopupStack);
         }
     }
 }
