@@ -12,7 +12,6 @@ using static CallaLio.UtilityClasses.AnimationCLS;
 using CallaLio.UtilityClasses;
 using Constraint = Xamarin.Forms.Constraint;
 using CallaLio.Models;
-using Plugin.SimpleAudioPlayer;
 
 namespace CallaLio.Views.GlobalTournaments
 {
@@ -182,8 +181,8 @@ namespace CallaLio.Views.GlobalTournaments
                         GameID = item.GameID,
                         TableID = Convert.ToInt32(item.TableID),
                         MaxPlayers = 6F,
-                        GameIP = "203.0.113.10",
-                        GamePort = 9598,
+                        GameIP = ModCommon.QuickJoinGameIP,
+                        GamePort = ModCommon.TourneyGamePort,
                         MoneyType = "R",
                         TournamentName = item.TableName
                     };

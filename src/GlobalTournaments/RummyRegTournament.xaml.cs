@@ -4,8 +4,6 @@ using System.Linq;
 using System.Net.Http;
 using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
-using CallaLio.BaseClasses;
-using CallaLio.BaseClassses;
 using CallaLio.Models;
 using CallaLio.UtilityClasses;
 using CallaLio.ViewModels.Lobby;

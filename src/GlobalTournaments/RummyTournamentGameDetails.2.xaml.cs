@@ -1,10 +1,8 @@
 using CallaLio.LanguageHelpers;
 using CallaLio.NativeControls;
-using CallaLio.Services;
 using CallaLio.UtilityClasses;
 using CallaLio.ViewModels.Lobby;
 using CallaLio.Views.ActionButton;
-using CallaLio.Views.Pages.Lobby;
 using Rg.Plugins.Popup.Extensions;
 using Rg.Plugins.Popup.Services;
 using Xamarin.Essentials;
@@ -13,7 +11,6 @@ using Xamarin.Forms.Xaml;
 
 namespace CallaLio.Views.GlobalTournaments
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class RummyTournamentGameDetails : ContentPage
     {
         /// <summary>
@@ -538,7 +535,7 @@ namespace CallaLio.Views.GlobalTournaments
             RummyObserveTableButton.SetValue(SubmitImage.PressedScaleProperty, 0.9);
             mainGrid.Children.Add(RummyObserveTableButton);
 
-            mainLayout.Children.Add(mainGrid);
+            ((System.Collections.Generic.ICollection<View>)mainLayout.Children).Add(mainGrid);
             Content = mainLayout;
         }
     }

@@ -3,9 +3,7 @@ using Rg.Plugins.Popup.Extensions;
 using System;
 using Xamarin.Forms;
 using Xamarin.Essentials;
-using CallaLio.Controls;
 using CallaLio.NativeControls;
-using Plugin.SimpleAudioPlayer;
 using Xamarin.Forms.Xaml;
 
 namespace CallaLio.Views.GlobalTournaments

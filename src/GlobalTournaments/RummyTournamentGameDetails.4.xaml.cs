@@ -1,4 +1,5 @@
 using CallaLio.NativeControls;
+using CallaLio.UtilityClasses;
 using Xamarin.Forms;
 namespace CallaLio.Views.GlobalTournaments
 {

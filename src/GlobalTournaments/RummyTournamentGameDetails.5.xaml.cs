@@ -1,23 +1,13 @@
-using CallaLio.Models.Tournaments;
 using CallaLio.NativeControls;
-using CallaLio.Resources;
-using CallaLio.ViewModels.GlobalTournament;
-using CallaLio.Views.NavigationPages;
+using CallaLio.UtilityClasses;
 using Rg.Plugins.Popup.Services;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 namespace CallaLio.Views.GlobalTournaments
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class RummyTournamentGameDetails : ContentPage
     {
-        public RummyTournamentGameDetails()
-        {
-            InitializeComponent();
-           
-        }
-
         /// <summary>
         /// Builds the template for one player row: a fixed 115-unit-high row of three near-equal
         /// columns over a dark band, wrapped in a RippleViewCell.

@@ -1,5 +1,3 @@
-using Plugin.Share;
-using Plugin.Share.Abstractions;
 using System;
 using System.Threading.Tasks;
 using Xamarin.Forms;
@@ -17,7 +15,7 @@ namespace CallaLio.Views.GlobalTournaments
         RummyUnRegTournament ObjRummyUnregTournament;
         RummyRegTournament ObjRummyRegTournament;
         bool IsTapped;
-        object RummyTourneyUpdatedData;
+        dynamic RummyTourneyUpdatedData;
         /// <summary>
         /// Takes the tournament as dynamic, so the members read below are bound at run time; a
         /// missing member throws here, outside any try block, and the page is not built.
@@ -39,9 +37,6 @@ namespace CallaLio.Views.GlobalTournaments
             TournamentStatus();
         }
 
-        protected override async void OnAppearing()
-        {
-        }
         /// <summary>
         /// PopModalAsync is not awaited, so the catch only sees errors thrown before the returned
         /// task; errors that come later go unlogged.

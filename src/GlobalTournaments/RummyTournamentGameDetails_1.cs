@@ -1,6 +1,7 @@
 using System;
 using CallaLio.Models;
 using CallaLio.UtilityClasses;
+using Xamarin.Forms;
 
 namespace CallaLio.Views.GlobalTournaments
 {
@@ -70,8 +71,8 @@ namespace CallaLio.Views.GlobalTournaments
 							GameID = "17",
 							TableID = Convert.ToInt32(RummyTourneyUpdatedData.TableId),
 							MaxPlayers = 6,
-							GameIP = "203.0.113.48",
-							GamePort = 9598,
+							GameIP = ModCommon.TourneyGameIP,
+							GamePort = ModCommon.TourneyGamePort,
 							MoneyType = Convert.ToString(RummyTourneyUpdatedData.MoneyType),
 							TournamentEntryFee = Convert.ToString(RummyTourneyUpdatedData.EntryFee),
 							TournamentName = Convert.ToString(RummyTourneyUpdatedData.TournamentName),

@@ -1,5 +1,4 @@
 using CallaLio.Models;
-using CallaLio.UserSession;
 using CallaLio.UtilityClasses;
 using CallaLio.WebCall;
 using Newtonsoft.Json;

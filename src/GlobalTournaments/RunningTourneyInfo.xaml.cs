@@ -6,8 +6,8 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using CallaLio.ViewModels.Tournament;
 using CallaLio.Models;
-using CallaLio.Services;
 using CallaLio.Views.CocossharpGameTable;
+using POPUPPAGES = CallaLio.Views.CocossharpGameTable.POPUPPAGES;
 using Rg.Plugins.Popup.Services;
 
 namespace CallaLio.Views.GlobalTournaments

@@ -1,6 +1,5 @@
 using CallaLio.Models;
 using CallaLio.UtilityClasses;
-using CallaLio.ViewModel;
 using CallaLio.WebCall;
 using Newtonsoft.Json;
 using Rg.Plugins.Popup.Pages;

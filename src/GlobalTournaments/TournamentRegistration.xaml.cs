@@ -1,4 +1,3 @@
-using CallaLio.App_Code;
 using CallaLio.LanguageHelpers;
 using CallaLio.UtilityClasses;
 using CallaLio.ViewModels.Lobby;

@@ -28,6 +28,21 @@ namespace CallaLio.Views.Lobby
                     }
                 });
             });
+            MessagingCenter.Subscribe<App>((App)Application.Current, "SETTURNIESPAGE", (sender) =>
+            {
+                Device.BeginInvokeOnMainThread(async () =>
+                {
+                    try
+                    {
+                        await Navigation.PopToRootAsync();
+                        await PushAsync(new NewTourneyLobby());
+                    }
+                    catch (Exception ex)
+                    {
+                        ModCommon.TraceLog("Error MainLobby-SETTURNIESPAGE " + ex.Message);
+                    }
+                });
+            });
         }
     }
 }

@@ -3,7 +3,6 @@ using CallaLio.UtilityClasses;
 using MR.Gestures;
 using System;
 using Xamarin.Forms;
-using static CallaLio.UtilityClasses.ModConstant;
 
 namespace CallaLio.Views.Lobby
 {

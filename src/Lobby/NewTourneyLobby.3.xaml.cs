@@ -1,23 +1,15 @@
 using System;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using static Android.OS.Build;
 using CallaLio.NativeControls;
 using Xamarin.Essentials;
-using static CallaLio.APIParser.APIParseManager;
 using Rg.Plugins;
 using CallaLio.UtilityClasses;
 
 namespace CallaLio.Views.Lobby
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class NewTourneyLobby : ContentPage, IDisposable
     {
-        public NewTourneyLobby()
-        {
-            InitializeComponent();
-        }
-
         // Builds one tournament row of the lobby list.
         private object CreateTourneyRowCell()
         {

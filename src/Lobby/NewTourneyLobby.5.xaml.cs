@@ -1,22 +1,15 @@
 using System;
-using CallaLio.Control;
 using CallaLio.UtilityClasses;
 using CallaLio.ViewModels;
 using CallaLio.Views;
-using CallaLio.Views.Football;
 using RoundedBoxView.Forms.Plugin.Abstractions;
 using Rg.Plugins.Popup.Services;
-using SkiaSharp;
-using SkiaSharp.Views.Forms;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 namespace CallaLio.Views.Lobby
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class NewTourneyLobby : ContentPage, IDisposable
     {
-        ShowBackAnimation ShowAnimation = null;
-
         // Builds one tournament entry of the lobby list.
         private View LoadTourneyItemTemplate()
         {

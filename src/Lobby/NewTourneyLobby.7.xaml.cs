@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using Xamarin.Essentials;
 using CallaLio.NativeControls;
+using CallaLio.UtilityClasses;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

@@ -293,7 +293,7 @@ namespace CallaLio.Views.Lobby
 				TourneyList1.SetValue(Xamarin.Forms.ListView.SeparatorColorProperty, Xamarin.Forms.Color.Transparent);
 				TourneyList1.SetValue(Xamarin.Forms.ListView.HasUnevenRowsProperty, true);
 				TourneyList1.SetValue(Xamarin.Forms.View.MarginProperty, new global::Xamarin.Forms.Thickness(0d, 0d, 0d, -2d));
-				TourneyList1.SetValue(Xamarin.Forms.ItemsView<Xamarin.Forms.Cell>.ItemTemplateProperty, new global::Xamarin.Forms.DataTemplate(() => new global::CallaLio.Views.LobbyTourneyCell()));
+				TourneyList1.SetValue(Xamarin.Forms.ItemsView<Xamarin.Forms.Cell>.ItemTemplateProperty, new global::Xamarin.Forms.DataTemplate(CreateTourneyRowCell));
 				gridPokerTournament.Children.Add(TourneyList1);
 				TourneyList2.SetValue(Xamarin.Forms.VisualElement.BackgroundColorProperty, Xamarin.Forms.Color.Transparent);
 				TourneyList2.SetValue(Xamarin.Forms.Grid.RowProperty, 2);
@@ -307,7 +307,7 @@ namespace CallaLio.Views.Lobby
 				TourneyList2.SetValue(Xamarin.Forms.ListView.IsPullToRefreshEnabledProperty, true);
 				TourneyList2.SetBinding(Xamarin.Forms.ListView.IsRefreshingProperty, new global::Xamarin.Forms.Binding("IsRefreshing"));
 				TourneyList2.SetBinding(Xamarin.Forms.ListView.RefreshCommandProperty, new global::Xamarin.Forms.Binding("RefreshCommand"));
-				TourneyList2.SetValue(DLToolkit.Forms.Controls.FlowListView.FlowColumnTemplateProperty, new global::Xamarin.Forms.DataTemplate(() => new global::CallaLio.Views.LobbyTourneyBlockCell()));
+				TourneyList2.SetValue(DLToolkit.Forms.Controls.FlowListView.FlowColumnTemplateProperty, new global::Xamarin.Forms.DataTemplate(LoadTourneyItemTemplate));
 				gridPokerTournament.Children.Add(TourneyList2);
 				ActPageLoder.SetValue(Xamarin.Forms.Grid.RowProperty, 0);
 				ActPageLoder.SetValue(Xamarin.Forms.Grid.RowSpanProperty, 3);
@@ -360,7 +360,7 @@ namespace CallaLio.Views.Lobby
 				IconSwipeDownGesture.SetValue(Xamarin.Forms.View.HorizontalOptionsProperty, Xamarin.Forms.LayoutOptions.Center);
 				IconSwipeDownGesture.SetValue(Xamarin.Forms.View.VerticalOptionsProperty, Xamarin.Forms.LayoutOptions.Center);
 				gridPokerTournament.Children.Add(IconSwipeDownGesture);
-				rl.Children.Add(gridPokerTournament);
+				((System.Collections.Generic.ICollection<View>)rl.Children).Add(gridPokerTournament);
 				gridRummyTournament.SetValue(Xamarin.Forms.Grid.ColumnSpacingProperty, 0d);
 				gridRummyTournament.SetValue(Xamarin.Forms.Grid.RowSpacingProperty, 0d);
 				gridRummyTournament.SetValue(Xamarin.Forms.Grid.RowProperty, 1);
@@ -496,7 +496,7 @@ namespace CallaLio.Views.Lobby
 				RummyTourneyList.SetValue(Xamarin.Forms.ListView.SeparatorColorProperty, Xamarin.Forms.Color.Transparent);
 				RummyTourneyList.SetValue(Xamarin.Forms.ListView.HasUnevenRowsProperty, true);
 				RummyTourneyList.SetValue(Xamarin.Forms.View.MarginProperty, new global::Xamarin.Forms.Thickness(0d, 0d, 0d, -2d));
-				RummyTourneyList.SetValue(Xamarin.Forms.ItemsView<Xamarin.Forms.Cell>.ItemTemplateProperty, new global::Xamarin.Forms.DataTemplate(() => new global::CallaLio.Views.RummyTourneyLobbyCell()));
+				RummyTourneyList.SetValue(Xamarin.Forms.ItemsView<Xamarin.Forms.Cell>.ItemTemplateProperty, new global::Xamarin.Forms.DataTemplate(new lf { parentValues = new object[] { this } }.LoadDataTemplate));
 				gridRummyTournament.Children.Add(RummyTourneyList);
 				RummyActPageLoder.SetValue(Xamarin.Forms.Grid.RowProperty, 0);
 				RummyActPageLoder.SetValue(Xamarin.Forms.Grid.RowSpanProperty, 3);
@@ -508,7 +508,7 @@ namespace CallaLio.Views.Lobby
 				RummyActPageLoder.SetBinding(Xamarin.Forms.ActivityIndicator.IsRunningProperty, new global::Xamarin.Forms.Binding("IsBusy"));
 				RummyActPageLoder.SetBinding(Xamarin.Forms.VisualElement.IsVisibleProperty, new global::Xamarin.Forms.Binding("IsBusy"));
 				gridRummyTournament.Children.Add(RummyActPageLoder);
-				rl.Children.Add(gridRummyTournament);
+				((System.Collections.Generic.ICollection<View>)rl.Children).Add(gridRummyTournament);
 			}
 
 		}

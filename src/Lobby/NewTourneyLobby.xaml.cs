@@ -1,7 +1,5 @@
-using CallaLio.Effects;
 using CallaLio.Models;
 using CallaLio.UtilityClasses;
-using CallaLio.ViewModels.Game;
 using CallaLio.ViewModels.Tournament;
 using CallaLio.Views.Menu;
 using Rg.Plugins.Popup.Services;
@@ -20,7 +18,6 @@ namespace CallaLio.Views.Lobby
         private TourneyViewModel vm = new TourneyViewModel();
 
         private MTTTables ObjLobbyTables;
-        private SNGTables ObjLobbySNGTables;
         private SharedTimer TournamentListTimer;
 
         private bool IsTapped;
@@ -413,14 +410,15 @@ namespace CallaLio.Views.Lobby
                     try
                     {
                         // While the filter panel is open, the tap only closes the panel and
-                        // applies the filters, and no details page opens. The early return leaves
-                        // vm.IsBusy set to true, so only IsTapped is reset here.
+                        // applies the filters, and no details page opens. The early return resets
+                        // IsTapped and vm.IsBusy, so no spinner stays over the list.
                         if (TourneyFilterOption.IsVisible)
                         {
                             TourneyFilterOption.IsVisible = false;
                             TournamentFilters.ApplyFilters();
 
                             IsTapped = false;
+                            vm.IsBusy = false;
                             return;
                         }
                     }

@@ -27,6 +27,7 @@ namespace AndroidHost
         public readonly Dispatcher Main = new Dispatcher();
         readonly List<string> Output = new List<string>();
         Page LastTop;
+        readonly Timer ScreenTimer;
 
         /// <summary>Everything the phone printed: screens, toasts and device actions.</summary>
         public string[] Lines { get { lock (Output) return Output.ToArray(); } }
@@ -41,7 +42,8 @@ namespace AndroidHost
             DependencyService.Register<CallaLio.Models.IToastMessage, HostToast>();
             DependencyService.Register<CallaLio.Models.IOrientationService, HostOrientation>();
             SetScreenMetrics();
-            new Timer(_ => Main.Post(__ => CheckScreen(), null), null, 50, 50);
+            // Kept in a field: an unreferenced timer is collected and the screen stops being watched.
+            ScreenTimer = new Timer(_ => Main.Post(__ => CheckScreen(), null), null, 50, 50);
         }
 
         /// <summary>The App statics that MainActivity computes, for a 1080x1920 phone of density 3.</summary>
@@ -93,6 +95,7 @@ namespace AndroidHost
                 // A new start is a new process: the last app's subscribers are gone.
                 typeof(MessagingCenter).GetMethod("ClearSubscribers", BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public).Invoke(null, null);
                 ModCommon.BaseURL = baseUrl;
+                ModCommon.TourneyGameIP = ModCommon.QuickJoinGameIP = new Uri(baseUrl).Host;
                 ModCommon.GetMyIPAddress();
                 var app = new App();
                 app.SendStart();
@@ -301,16 +304,30 @@ namespace AndroidHost
         });
 
         /// <summary>Pushes a screen whose opener is not in the first commit, as a modal page.</summary>
-        public void Open(string className) => Run(() =>
+        /// <param name="id">An id the screen's opener would hand it (e.g. a tournament id): the
+        /// constructor's one argument, else set on its TourID.</param>
+        public void Open(string className, string id = null) => Run(() =>
         {
             var type = typeof(App).Assembly.GetTypes().FirstOrDefault(t => t.Name == className && typeof(Page).IsAssignableFrom(t))
                 ?? throw new InvalidOperationException("No screen " + className);
-            var page = (Page)Activator.CreateInstance(type);
+            var withId = id == null ? null : type.GetConstructors().FirstOrDefault(c => c.GetParameters().Length == 1);
+            var page = (Page)(withId != null ? withId.Invoke(new[] { IdArgument(id, withId.GetParameters()[0].ParameterType) }) : Activator.CreateInstance(type));
+            var tourId = id == null || withId != null ? null : type.GetField("TourID");
+            if (tourId != null)
+                tourId.SetValue(page, Convert.ChangeType(id, tourId.FieldType));
             if (page is PopupPage popup)
                 PopupNavigation.Instance.PushAsync(popup);
             else
                 Application.Current.MainPage.Navigation.PushModalAsync(page);
         });
+
+        /// <summary>The id as the parameter's type; for an object parameter, a number when it is one.</summary>
+        static object IdArgument(string id, Type type)
+        {
+            if (type == typeof(object))
+                return int.TryParse(id, out int number) ? number : (object)id;
+            return Convert.ChangeType(id, type);
+        }
 
         void Run(Action action)
         {

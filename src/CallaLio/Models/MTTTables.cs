@@ -8,5 +8,7 @@ namespace CallaLio.Models
     public class MTTTables
     {
         public List<object> Tables { get; set; } = new List<object>();
+        /// <summary>The poker tournaments of the lobby (GetAllMTTTables).</summary>
+        public List<MTTGameTable> MTTGameTables { get; set; }
     }
 }

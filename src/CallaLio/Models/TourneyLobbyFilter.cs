@@ -1,12 +1,12 @@
 namespace CallaLio.Models
 {
     /// <summary>
-    /// The request of the tournament web calls: a tournament, the player and the game type.
+    /// The request of the poker tournament web calls: a tournament, the player and the game type.
     /// </summary>
     public class TourneyLobbyFilter
     {
         public string TourId { get; set; }
-        public string UserId { get; set; }
+        public long UserId { get; set; }
         public string GameType { get; set; }
     }
 }

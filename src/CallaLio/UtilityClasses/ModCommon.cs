@@ -1,7 +1,9 @@
+using CallaLio.Models;
 using CallaLio.Views.Lobby;
 using Rg.Plugins.Popup.Services;
 using System;
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
@@ -38,6 +40,15 @@ namespace CallaLio.UtilityClasses
         public static ObjInvokeGameTable ImplemultiTable;
         /// <summary>The open game tables, keyed by table id.</summary>
         public static Dictionary<string, object> ActiveGameList = new Dictionary<string, object>();
+        /// <summary>The game server of the rummy tournament tables (Take Seat); the start and the tests point it at this machine.</summary>
+        public static string TourneyGameIP = "203.0.113.48";
+        /// <summary>The game server of the quick-join tournament tables; the start and the tests point it at this machine.</summary>
+        public static string QuickJoinGameIP = "203.0.113.10";
+        public static int TourneyGamePort = 9598;
+        /// <summary>The player's running rummy tournaments, for the quick-join popup.</summary>
+        public static ObservableCollection<RunningTourneyItem> RummyRunningTourneyList = new ObservableCollection<RunningTourneyItem>();
+        /// <summary>The player's running poker tournaments, for the quick-join popup.</summary>
+        public static ObservableCollection<RunningTourneyItem> RunningTourneyList = new ObservableCollection<RunningTourneyItem>();
 
         public static void TraceLog(string message)
         {

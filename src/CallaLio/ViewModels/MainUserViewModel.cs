@@ -56,6 +56,26 @@ namespace CallaLio.ViewModels
             set => SetProperty(ref _PlayerPlayChip, value);
         }
 
+        string _TournamentState;
+        /// <summary>The state of the open rummy tournament, shown on its status button (Register, Unregister, Take Seat, ...).</summary>
+        public string TournamentState
+        {
+            get => _TournamentState;
+            set => SetProperty(ref _TournamentState, value);
+        }
+
+        /// <summary>The tournament row last opened from the tourney lobby.</summary>
+        public object TourListData { get; set; }
+        /// <summary>The tournament the player is unregistering from.</summary>
+        public object TourInfo { get; set; }
+
+        double _PlayerTourneyChips;
+        public double PlayerTourneyChips
+        {
+            get => _PlayerTourneyChips;
+            set => SetProperty(ref _PlayerTourneyChips, value);
+        }
+
         int _VIPChips;
         public int VIPChips
         {
