@@ -8,8 +8,8 @@ namespace CallaLio.Views.GlobalTournaments
 	public partial class RummyTournamentGameDetails : global::Xamarin.Forms.ContentPage
 	{
 		/// <summary>
-		/// Handles the status button for every tournament state. The balance checks run first and
-		/// only gate the Register popup; the Unregister and Take Seat blocks below are checked
+		/// Handles the status button for every tournament state. The balance checks run only for
+		/// Register and gate its popup; the Unregister and Take Seat blocks below are checked
 		/// afterwards on their own.
 		/// </summary>
 		private async void OnBtnTournamentStatus(global::Xamarin.Forms.VisualElement sender, TouchEffect.EventArgs.TouchCompletedEventArgs args)
@@ -19,9 +19,9 @@ namespace CallaLio.Views.GlobalTournaments
 				await RummyObserveTableButton.ScaleTo(0.6, 100, null);
 				await RummyObserveTableButton.ScaleTo(1, 100, null);
 
-				// A zero or negative balance is rejected before parsing, so a zero entry fee still
-				// needs a positive balance.
-				if (App.objMainUserViewModel.PlayerChip > 0)
+				// Only for Register: a zero or negative balance is rejected before parsing, so a
+				// zero entry fee still needs a positive balance.
+				if (App.objMainUserViewModel.TournamentState == "Register" && App.objMainUserViewModel.PlayerChip > 0)
 				{
 					if (float.TryParse(vm.entryFee, out var fee))
 					{
@@ -43,14 +43,14 @@ namespace CallaLio.Views.GlobalTournaments
 						CustomToast.ShortMessage("Invalid entry fee format.");
 					}
 				}
-				else
+				else if (App.objMainUserViewModel.TournamentState == "Register")
 				{
 					CustomToast.ShortMessage("Not enough balance.");
 				}
 
 
-				// Runs even after a low-balance toast, so a player can always unregister whatever
-				// their chip count.
+				// The balance checks above skip this state, so a player can always unregister
+				// whatever their chip count.
 				if (App.objMainUserViewModel.TournamentState == "Unregister")
 				{
 					App.objMainUserViewModel.TourInfo = App.objMainUserViewModel.TourListData;

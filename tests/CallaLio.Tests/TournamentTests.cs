@@ -34,7 +34,12 @@ namespace CallaLio.Tests
             return phone;
         }
 
-        static T Named<T>(Phone phone, string name) where T : Element => phone.Main.Invoke(() => phone.TopPage.FindByName<T>(name));
+        /// <summary>A named view of the page on top: by its name scope, else by its field (pages built in code).</summary>
+        static T Named<T>(Phone phone, string name) where T : Element => phone.Main.Invoke(() =>
+        {
+            var page = phone.TopPage;
+            return page.FindByName<T>(name) ?? (T)page.GetType().GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public)?.GetValue(page);
+        });
 
         static object[] Rows(Phone phone, string list) => phone.Main.Invoke(() => ((Named<ListView>(phone, list).ItemsSource as IEnumerable) ?? new object[0]).Cast<object>().ToArray());
 
@@ -94,6 +99,126 @@ namespace CallaLio.Tests
             {
                 ModCommon.ActiveGameList.Clear();
             }
+        }
+
+        /// <summary>From Home to a rummy tournament's details, on the lobby's tab (ALL, FREE or CASH).</summary>
+        Phone OpenRummyTourney(string tab, string id, string user = "alice123", string password = "Alice@123")
+        {
+            var phone = LogInAndTap("btnRummyTourney", user, password);
+            Assert.True(phone.WaitFor(() => Rows(phone, "RummyTourneyList").Length > 0));
+            phone.Tap(tab);
+            // The tab's list is in when its rows are those of the tab (ALL: every tournament).
+            Assert.True(phone.WaitFor(() => Rows(phone, "RummyTourneyList").Cast<RummyTournamentList>().Select(r => r.EntryFee == "0.00" ? "FREE" : "CASH").Distinct().SequenceEqual(new[] { tab }) || (tab == "ALL" && Rows(phone, "RummyTourneyList").Length == Fixture.Server.State.RummyTourneys.Count)));
+            PickTourney(phone, id);
+            Assert.True(phone.WaitFor(() => phone.TopPage is RummyTournamentGameDetails && phone.Screen().Contains("Tournament ID : " + id)));
+            // The Details tab loads first; the other tabs load once it is in.
+            Assert.True(phone.WaitFor(() => Rows(phone, "RummyTourneyDetailsList").Length > 0));
+            return phone;
+        }
+
+        static void PickTourney(Phone phone, string id)
+        {
+            int row = -1;
+            Assert.True(phone.WaitFor(() => (row = System.Array.FindIndex(Rows(phone, "RummyTourneyList"), r => ((RummyTournamentList)r).TournamentId == id)) >= 0));
+            phone.Pick("RummyTourneyList", row);
+        }
+
+        string StatusButton(Phone phone) => App.objMainUserViewModel.TournamentState;
+
+        [Fact]
+        public void RummyTournamentDetails()
+        {
+            var phone = OpenRummyTourney("CASH", "102");
+            Assert.Equal("Register", StatusButton(phone));
+            Assert.Contains("Register", phone.Screen());
+
+            phone.Tap("TableRummylbl");
+            Assert.True(phone.WaitFor(() => Rows(phone, "RummyTourneyPlayersList").Cast<RummyTourneyPlayersList>().Select(p => p.PlayerName).SequenceEqual(new[] { "carolplay" })));
+            phone.Tap("RewardsRummyTxt");
+            Assert.True(phone.WaitFor(() => Rows(phone, "RummyTourneyPrizesList").Length == 3));
+        }
+
+        [Fact]
+        public void RegisterRummy()
+        {
+            var phone = OpenRummyTourney("CASH", "102");
+            double before = Fixture.Server.State.FindPlayer("alice123").PlayerChip;
+            phone.Tap("Register");
+            Assert.True(phone.WaitFor(() => phone.TopPage is RummyRegTournament));
+            phone.Tap("Ok");
+            Assert.True(phone.WaitFor(() => StatusButton(phone) == "Unregister" && phone.TopPage is RummyTournamentGameDetails));
+            Assert.Equal(before - 100, Fixture.Server.State.FindPlayer("alice123").PlayerChip);
+            Assert.Contains("alice123", Fixture.Server.State.FindRummyTourney("102").Players);
+        }
+
+        [Fact]
+        public void RegisterRummyWithNoBalanceToasts()
+        {
+            var player = Fixture.Server.State.FindPlayer("alice123");
+            double balance = player.PlayerChip;
+            player.PlayerChip = 0;
+            try
+            {
+                var phone = OpenRummyTourney("CASH", "102");
+                phone.Tap("Register");
+                Assert.True(phone.WaitFor(() => phone.Toasts.LastOrDefault() == "Not enough balance."));
+                Assert.True(phone.TopPage is RummyTournamentGameDetails);
+            }
+            finally
+            {
+                player.PlayerChip = balance;
+            }
+        }
+
+        [Fact]
+        public void RegisterRummyRefusedByTheServerStaysRegister()
+        {
+            var phone = OpenRummyTourney("CASH", "102");
+            // The tournament fills up before the player confirms.
+            lock (Fixture.Server.State.Lock)
+                Fixture.Server.State.FindRummyTourney("102").Players.AddRange(new[] { "p1", "p2", "p3", "p4", "p5" });
+            phone.Tap("Register");
+            Assert.True(phone.WaitFor(() => phone.TopPage is RummyRegTournament));
+            phone.Tap("Ok");
+            Assert.True(phone.WaitFor(() => phone.TopPage is RummyTournamentGameDetails));
+            phone.Wait(800);
+            Assert.Equal("Register", StatusButton(phone));
+            Assert.DoesNotContain("alice123", Fixture.Server.State.FindRummyTourney("102").Players);
+        }
+
+        [Fact]
+        public void UnregisterRummy()
+        {
+            var phone = OpenRummyTourney("CASH", "102");
+            lock (Fixture.Server.State.Lock)
+                Fixture.Server.State.FindRummyTourney("102").Players.Add("alice123");
+            // Back to the lobby and in again: the lobby now shows the player joined.
+            phone.Back();
+            Assert.True(phone.WaitFor(() => phone.TopPage is NewTourneyLobby));
+            phone.Wait(300);
+            PickTourney(phone, "102");
+            Assert.True(phone.WaitFor(() => phone.TopPage is RummyTournamentGameDetails && StatusButton(phone) == "Unregister"));
+            double before = Fixture.Server.State.FindPlayer("alice123").PlayerChip;
+            phone.Tap("Unregister");
+            Assert.True(phone.WaitFor(() => phone.TopPage is RummyUnRegTournament));
+            phone.Tap("Ok");
+            Assert.True(phone.WaitFor(() => StatusButton(phone) == "Register"));
+            Assert.Equal(before + 100, Fixture.Server.State.FindPlayer("alice123").PlayerChip);
+        }
+
+        [Fact]
+        public void TakeASeat()
+        {
+            var phone = OpenRummyTourney("ALL", "103");
+            Assert.Equal("Take Seat", StatusButton(phone));
+            CreateRummyTable table = null;
+            ModCommon.ImplemultiTable.UpdateMultiTable += t => table = t as CreateRummyTable;
+            int toasts = phone.Toasts.Length;
+            phone.Tap("Take Seat");
+            Assert.True(phone.WaitFor(() => table != null && !(phone.TopPage is RummyTournamentGameDetails)));
+            Assert.Equal(("103", 9103, "17", "127.0.0.1", "R"), (table.TournamentId, table.TableID, table.GameID, table.GameIP, table.MoneyType));
+            // No balance toast on the way to the table.
+            Assert.Equal(toasts, phone.Toasts.Length);
         }
     }
 }
