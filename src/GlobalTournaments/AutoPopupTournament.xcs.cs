@@ -21,19 +21,21 @@ namespace CallaLio.Views.GlobalTournaments
         public bool IsPageOpen;
         ViewModels.CommanPages.CommonPagesViewModel vm = new ViewModels.CommanPages.CommonPagesViewModel();
         public string GameId;
+        Task RummyTourneyListLoad;
         public AutoPopupTournament()
         {
-            // The rummy list is requested before the view is built. BindRunningTourneyList later
-            // reads it from ModCommon on appearing.
-            vm.GetRummyTourneyList();
+            // The rummy list is requested before the view is built. OnAppearing awaits it before
+            // BindRunningTourneyList reads it from ModCommon.
+            RummyTourneyListLoad = vm.GetRummyTourneyList();
             InitializeComponent();
         }
 
-        protected override void OnAppearing()
+        protected override async void OnAppearing()
         {
             try
             {
                 base.OnAppearing();
+                await RummyTourneyListLoad;
                 BindRunningTourneyList();
             }
             catch (Exception ex)
@@ -229,10 +231,10 @@ namespace CallaLio.Views.GlobalTournaments
         {
             try
             {
-                // The check uses >=, so a join is refused when it would bring the open count up to
-                // the limit itself. With a limit of 4 and 2 games active, joining 2 is refused and
-                // only 1 is let through.
-                if ((ModCommon.ActiveGameList.Count + tableCount) >= ModCommon.MaxTableOpenCount)
+                // The check uses >, so a join that brings the open count up to the limit itself is
+                // let through. With a limit of 4 and 2 games active, joining 2 is allowed and 3 is
+                // refused.
+                if ((ModCommon.ActiveGameList.Count + tableCount) > ModCommon.MaxTableOpenCount)
                 {
                     return false;
                 }

@@ -227,6 +227,7 @@ namespace GameServer
         {
             var tourney = State.FindPokerTourney((string)request["TourId"]);
             var player = PlayerOf(request);
+            Write("GetRegAllowedStatus " + (string)request["TourId"] + " " + player?.UserName);
             if (tourney == null || player == null)
                 return new { REGALWD = "N", MinLimit = "0" };
             return new

@@ -220,5 +220,102 @@ namespace CallaLio.Tests
             // No balance toast on the way to the table.
             Assert.Equal(toasts, phone.Toasts.Length);
         }
+
+        /// <summary>Logs in and opens a screen that nothing in the app opens, with a tournament id.</summary>
+        Phone OpenWithId(string screen, string id)
+        {
+            var phone = LogInAndTap(null);
+            phone.Open(screen, id);
+            Assert.True(phone.WaitFor(() => phone.TopPage?.GetType().Name == screen));
+            return phone;
+        }
+
+        /// <summary>Waits until the screen has asked the server whether the player may register.</summary>
+        void WaitForRegStatus(Phone phone, string id)
+        {
+            Assert.True(phone.WaitFor(() => Fixture.Server.Log.Contains("GetRegAllowedStatus " + id + " alice123")));
+            phone.Wait(200);
+        }
+
+        [Fact]
+        public void ConfirmAPokerRegistration()
+        {
+            var alice = Fixture.Server.State.FindPlayer("alice123");
+            Fixture.Server.Log.Clear();
+            var phone = OpenWithId("TournamentAlert", "201");
+            double before = alice.PlayerChip;
+            WaitForRegStatus(phone, "201");
+            phone.Tap("BtnWithdrawMoney");
+            Assert.True(phone.WaitFor(() => Fixture.Server.State.FindPokerTourney("201").IsRegistered("alice123") && !(phone.TopPage is TournamentAlert)));
+            Assert.Equal(before - 100, alice.PlayerChip);
+
+            Fixture.Server.Log.Clear();
+            phone.Open("TournamentAlert", "201");
+            WaitForRegStatus(phone, "201");
+            phone.Tap("BtnWithdrawMoney");
+            Assert.True(phone.WaitFor(() => phone.Toasts.LastOrDefault() == "You are already Registered for this tournament"));
+        }
+
+        [Fact]
+        public void PayAndRegister()
+        {
+            Fixture.Server.Log.Clear();
+            var phone = OpenWithId("TournamentRegistration", "201");
+            WaitForRegStatus(phone, "201");
+            Assert.Contains("₹ 100", phone.Screen());
+            phone.Tap("BtnOk");
+            Assert.True(phone.WaitFor(() => Fixture.Server.State.FindPokerTourney("201").IsRegistered("alice123") && !(phone.TopPage is TournamentRegistration)));
+        }
+
+        [Fact]
+        public void UnregisterPoker()
+        {
+            var alice = Fixture.Server.State.FindPlayer("alice123");
+            var phone = OpenWithId("UnregisterTournament", "201");
+            lock (Fixture.Server.State.Lock)
+                Fixture.Server.State.FindPokerTourney("201").Registered.Add("alice123");
+            double before = alice.PlayerChip;
+            phone.Tap("lblBtnConfirm");
+            Assert.True(phone.WaitFor(() => !Fixture.Server.State.FindPokerTourney("201").IsRegistered("alice123")));
+            Assert.Equal(before + 100, alice.PlayerChip);
+        }
+
+        [Fact]
+        public void BountyInfo()
+        {
+            var phone = OpenWithId("BountyTournamentInfo", "203");
+            Assert.True(phone.WaitFor(() => Named<Label>(phone, "LblBountyPool").IsVisible));
+            Assert.False(Named<Label>(phone, "LblBountyPlayer").IsVisible);
+            Assert.Contains("KNOCKOUT", phone.Screen());
+        }
+
+        [Fact]
+        public void RunningTournamentResult()
+        {
+            var phone = OpenWithId("RunningTourneyInfo", "202");
+            Assert.True(phone.WaitFor(() => Rows(phone, "EntryListView").Cast<TourneyPlayerData>().Select(p => p.Players).SequenceEqual(new[] { "bobsmith", "alice123", "carolplay" })));
+        }
+
+        [Fact]
+        public void QuickJoinRunningTournaments()
+        {
+            var phone = OpenWithId("AutoPopupTournament", null);
+            Assert.True(phone.WaitFor(() => Rows(phone, "ActiveTourneyList").Length == 1));
+            CreateRummyTable table = null;
+            ModCommon.ImplemultiTable.UpdateMultiTable += t => table = t as CreateRummyTable;
+            phone.Tap("ImgJoin");
+            Assert.True(phone.WaitFor(() => table != null && !(phone.TopPage is AutoPopupTournament)));
+            Assert.Equal(("103", 9103, "127.0.0.1", "R"), (table.TournamentId, table.TableID, table.GameIP, table.MoneyType));
+        }
+
+        [Fact]
+        public void QuickJoinWithNoneTickedToasts()
+        {
+            var phone = OpenWithId("AutoPopupTournament", null);
+            Assert.True(phone.WaitFor(() => Rows(phone, "ActiveTourneyList").Length == 1));
+            phone.Pick("ActiveTourneyList", 0);
+            phone.Tap("ImgJoin");
+            Assert.True(phone.WaitFor(() => phone.Toasts.LastOrDefault() == "Please select tournament to join!"));
+        }
     }
 }
