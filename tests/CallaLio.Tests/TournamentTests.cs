@@ -317,5 +317,28 @@ namespace CallaLio.Tests
             phone.Tap("ImgJoin");
             Assert.True(phone.WaitFor(() => phone.Toasts.LastOrDefault() == "Please select tournament to join!"));
         }
+
+        [Fact]
+        public void QuickJoinLetsAPokerTableReachTheLimit()
+        {
+            var phone = LogInAndTap(null, "carolplay", "Carol!2024");
+            ModCommon.RunningTourneyList.Add(new RunningTourneyItem { IsTourneyChecked = true, GameID = "2", TournamentId = "202", TournamentName = "Omaha Open" });
+            for (int i = 1; i < ModCommon.MaxTableOpenCount; i++)
+                ModCommon.ActiveGameList["open-" + i] = new object();
+            try
+            {
+                object opened = null;
+                ModCommon.ImplemultiTable.UpdateMultiTable += t => opened = t;
+                phone.Open("AutoPopupTournament");
+                Assert.True(phone.WaitFor(() => Rows(phone, "ActiveTourneyList").Length == 1));
+                phone.Tap("ImgJoin");
+                Assert.True(phone.WaitFor(() => opened is TourneyTableData table && table.Tournamentid == 202 && table.tableid == 1));
+            }
+            finally
+            {
+                ModCommon.ActiveGameList.Clear();
+                ModCommon.RunningTourneyList.Clear();
+            }
+        }
     }
 }
