@@ -60,6 +60,22 @@ namespace CallaLio.Views.Lobby
                     }
                 });
             });
+            MessagingCenter.Subscribe<App>((App)Application.Current, "SETTURNIESPAGE", (sender) =>
+            {
+                Device.BeginInvokeOnMainThread(async () =>
+                {
+                    try
+                    {
+                        CurrentPage = home;
+                        await home.PopToRootAsync();
+                        await home.PushAsync(new NewTourneyLobby());
+                    }
+                    catch (Exception ex)
+                    {
+                        ModCommon.TraceLog("Error MainLobby-SETTURNIESPAGE " + ex.Message);
+                    }
+                });
+            });
             // The side menu's Replayer row: the hand picker, unless it is on top already.
             MessagingCenter.Subscribe<App, string[]>((App)Application.Current, "OPENVISUALIZERFILTER", (sender, args) =>
             {

@@ -1,8 +1,10 @@
+using CallaLio.Models;
 using CallaLio.Views.Lobby;
 using Rg.Plugins.Popup.Services;
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Collections.ObjectModel;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
@@ -107,6 +109,16 @@ namespace CallaLio.UtilityClasses
             string deck = string.IsNullOrEmpty(FaceCardName) ? "facecards1" : FaceCardName.Replace("_", "");
             return deck + "_" + cardNo + ".png";
         }
+
+        /// <summary>The game server of the rummy tournament tables (Take Seat); the start and the tests point it at this machine.</summary>
+        public static string TourneyGameIP = "203.0.113.48";
+        /// <summary>The game server of the quick-join tournament tables; the start and the tests point it at this machine.</summary>
+        public static string QuickJoinGameIP = "203.0.113.10";
+        public static int TourneyGamePort = 9598;
+        /// <summary>The player's running rummy tournaments, for the quick-join popup.</summary>
+        public static ObservableCollection<RunningTourneyItem> RummyRunningTourneyList = new ObservableCollection<RunningTourneyItem>();
+        /// <summary>The player's running poker tournaments, for the quick-join popup.</summary>
+        public static ObservableCollection<RunningTourneyItem> RunningTourneyList = new ObservableCollection<RunningTourneyItem>();
 
         public static void TraceLog(string message)
         {
