@@ -143,11 +143,6 @@ namespace CallaLio.UtilityClasses
         }
         public static double RowHeight90PX => App.ConvertHeightPixelsToDp(90f);
         public static double Height500PX => App.ConvertHeightPixelsToDp(500f);
-        public static double PopupHederHeight => App.ConvertHeightPixelsToDp(110f);
-        public static double PopupClosebtnWidth => App.ConvertWidthPixelsToDp(70f);
-        public static double PopupClosebtnHeight => App.ConvertHeightPixelsToDp(70f);
-        public static double BtnBlankWidth => App.ConvertWidthPixelsToDp(250f);
-        public static double BtnBlankHeight => App.ConvertHeightPixelsToDp(90f);
         public static double BtnWidth200 => App.ConvertWidthPixelsToDp(200f);
         public static double BtnHeight80 => App.ConvertHeightPixelsToDp(80f);
         public static double BtnWidth500 => App.ConvertWidthPixelsToDp(500f);
@@ -163,15 +158,11 @@ namespace CallaLio.UtilityClasses
         public static ImageSource Tourneyrowbg = ImageSource.FromFile("Tourneyrowbg.png");
         public static ImageSource Image_SNG = ImageSource.FromFile("Image_SNG.png");
         public static ImageSource Image_LateReg = ImageSource.FromFile("Image_LateReg.png");
-        public static ImageSource Image_Private = ImageSource.FromFile("Image_Private.png");
-        public static ImageSource Image_Turbo = ImageSource.FromFile("Image_Turbo.png");
-        public static ImageSource Image_Fast = ImageSource.FromFile("Image_Fast.png");
         public static ImageSource Image_Reentry = ImageSource.FromFile("Image_Reentry.png");
         public static ImageSource Image_Bounty = ImageSource.FromFile("Image_Bounty.png");
         public static ImageSource Image_DoubleUp = ImageSource.FromFile("Image_DoubleUp.png");
         public static ImageSource Image_Cup = ImageSource.FromFile("Image_Cup.png");
         public static ImageSource Image_User = ImageSource.FromFile("Image_User.png");
-        public static ImageSource Image_User1 = ImageSource.FromFile("Image_User1.png");
         public static ImageSource Image_Clock = ImageSource.FromFile("Image_Clock.png");
         public static ImageSource Image_TourneyR = ImageSource.FromFile("Image_TourneyR.png");
         public static ImageSource Image_TourneyA = ImageSource.FromFile("Image_TourneyA.png");

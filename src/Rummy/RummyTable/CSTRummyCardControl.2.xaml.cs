@@ -1,4 +1,5 @@
 using CallaLio.Models;
+using CallaLio.UtilityClasses;
 using Newtonsoft.Json;
 using System;
 using Xamarin.Forms;
