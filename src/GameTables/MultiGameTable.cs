@@ -15,6 +15,8 @@ namespace CallaLio.Views.GameTables
     public class MultiGameTable : ContentPage, IPageContainer<Page>
     {
         readonly ContentView TableHost = new ContentView();
+        /// <summary>The open tables' views, by table id.</summary>
+        readonly System.Collections.Generic.Dictionary<string, ContentPage> TableViews = new System.Collections.Generic.Dictionary<string, ContentPage>();
 
         public Page CurrentPage { get; private set; }
 
@@ -54,22 +56,25 @@ namespace CallaLio.Views.GameTables
                 {
                     string tableId = Convert.ToString(table.TableID);
                     RummyGameTableView view;
-                    if (ModCommon.ActiveGameList.TryGetValue(tableId, out object open) && open is RummyGameTableView openView)
+                    if (TableViews.TryGetValue(tableId, out ContentPage open) && open is RummyGameTableView openView)
                     {
                         view = openView;
                     }
                     else
                     {
                         view = new RummyGameTableView(table);
-                        ModCommon.ActiveGameList[tableId] = view;
+                        TableViews[tableId] = view;
                     }
+                    ModCommon.ActiveGameList[tableId] = table;
                     Show(view);
                 }
                 else if (tableData is Table)
                 {
                     // A poker ring row: the game tab shows that table's page, bound to its view model.
-                    GameTable pokerTable = new GameTable((Table)tableData);
-                    ModCommon.ActiveGameList[Convert.ToString(((Table)tableData).tableid)] = pokerTable;
+                    string tableId = Convert.ToString(((Table)tableData).tableid);
+                    if (!TableViews.TryGetValue(tableId, out ContentPage pokerTable))
+                        TableViews[tableId] = pokerTable = new GameTable((Table)tableData);
+                    ModCommon.ActiveGameList[tableId] = tableData;
                     Show(pokerTable);
                 }
             }
@@ -95,9 +100,10 @@ namespace CallaLio.Views.GameTables
         {
             try
             {
-                if (ModCommon.ActiveGameList.TryGetValue(tableId, out object open))
+                ModCommon.ActiveGameList.Remove(tableId);
+                if (TableViews.TryGetValue(tableId, out ContentPage open))
                 {
-                    ModCommon.ActiveGameList.Remove(tableId);
+                    TableViews.Remove(tableId);
                     if (open is RummyGameTableView view)
                     {
                         view.ReleaseGameTableMemory();

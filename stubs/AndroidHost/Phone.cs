@@ -27,6 +27,7 @@ namespace AndroidHost
         public readonly Dispatcher Main = new Dispatcher();
         readonly List<string> Output = new List<string>();
         Page LastTop;
+        List<Page> LastChain = new List<Page>();
         /// <summary>Popups that close themselves with PopModalAsync, so open shows them modally.</summary>
         static readonly string[] ShownModally = { "LobbyTableSettingsPopup" };
         /// <summary>Popups shown as modal pages: appearing when opened, disappearing when they leave the modal stack.</summary>
@@ -100,6 +101,7 @@ namespace AndroidHost
                 while (PopupNavigation.Instance.PopupStack.Count > 0)
                     PopupNavigation.Instance.PopAsync(false);
                 phone.LastTop = null;
+                phone.LastChain = new List<Page>();
                 // A new start is a new process: the last app's subscribers are gone.
                 typeof(MessagingCenter).GetMethod("ClearSubscribers", BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public).Invoke(null, null);
                 ModCommon.BaseURL = baseUrl;
@@ -143,21 +145,44 @@ namespace AndroidHost
         /// <summary>Prints a line when the page on top changes, and sends it appearing, as the phone's screen would.</summary>
         void CheckScreen()
         {
-            var top = FindTop();
-            if (top == LastTop)
-                return;
-            var last = LastTop;
-            LastTop = top;
-            if (last != null && !(last is PopupPage))
-                last.SendDisappearing();
+            // Appearing goes, as on the phone, to the outermost page that changed; a container
+            // hands it on to its current page.
+            var chain = PageChain();
+            int same = 0;
+            while (same < chain.Count && same < LastChain.Count && chain[same] == LastChain[same])
+                same++;
+            if (same < LastChain.Count && !(LastChain[same] is PopupPage))
+                LastChain[same].SendDisappearing();
             foreach (var closed in ModalPopups.Where(p => !Application.Current.MainPage.Navigation.ModalStack.Contains(p)).ToList())
             {
                 ModalPopups.Remove(closed);
                 closed.SendDisappearing();
             }
-            if (top != null && !(top is PopupPage))
-                top.SendAppearing();
+            if (same < chain.Count && !(chain[same] is PopupPage))
+                chain[same].SendAppearing();
+            LastChain = chain;
+            var top = FindTop();
+            if (top == LastTop)
+                return;
+            LastTop = top;
             Print("[screen] " + top?.GetType().Name);
+        }
+
+        /// <summary>The main page or the top modal page, and the current page of each container in it.</summary>
+        static List<Page> PageChain()
+        {
+            var chain = new List<Page>();
+            var main = Application.Current?.MainPage;
+            if (main == null)
+                return chain;
+            var modals = main.Navigation.ModalStack;
+            for (var page = modals.Count > 0 ? modals[modals.Count - 1] : main; page != null; page = (page as IPageContainer<Page>)?.CurrentPage)
+            {
+                if (chain.Contains(page))
+                    break;
+                chain.Add(page);
+            }
+            return chain;
         }
 
         #region The touch screen

@@ -112,7 +112,7 @@ namespace CallaLio.Tests
             Assert.True(phone.WaitFor(() => vm.PointsSliderMaxValue > 0));
             phone.Tap("btnCPlayNow");
             // The table opens on the game tab and joins GameServer's table socket.
-            Assert.True(phone.WaitFor(() => phone.TopPage?.GetType().Name == "RummyGameTableView"));
+            Assert.True(phone.WaitFor(() => OnTable(phone)));
             Assert.Single(ModCommon.ActiveGameList);
             Assert.True(phone.WaitFor(() => Fixture.Server.Log.Contains("rummy JOINTBL alice123")));
         }
@@ -195,7 +195,7 @@ namespace CallaLio.Tests
             Assert.True(Shows<NewGameLobby>(phone));
             Assert.True(phone.WaitFor(() => Vm(phone).PointsSliderMaxValue > 0));
             phone.Tap("btnCPlayNow");
-            Assert.True(phone.WaitFor(() => phone.TopPage?.GetType().Name == "MultiGameTable"));
+            Assert.True(phone.WaitFor(() => OnTable(phone)));
             phone.Tap("Home");
             phone.Back();
             Assert.True(Shows<HomeLobby>(phone));
@@ -208,7 +208,7 @@ namespace CallaLio.Tests
             foreach (var name in new[] { "Mumbai Hold'em", "Delhi Hold'em", "Goa Omaha" })
             {
                 PickTable(phone, name);
-                Assert.True(phone.WaitFor(() => phone.TopPage?.GetType().Name == "MultiGameTable"));
+                Assert.True(phone.WaitFor(() => OnTable(phone)));
                 phone.Tap("Home");
                 Assert.True(Shows<NewGameLobby>(phone));
             }
@@ -230,7 +230,7 @@ namespace CallaLio.Tests
             Assert.DoesNotContain("guess", phone.Screen());
             phone.Type("Password", Fixture.Server.Lobby.RingTables.Single(t => t.TableName == "Private Room").Password);
             phone.Tap("ImgOK");
-            Assert.True(phone.WaitFor(() => phone.TopPage?.GetType().Name == "MultiGameTable"));
+            Assert.True(phone.WaitFor(() => OnTable(phone)));
         }
 
         [Fact]
@@ -244,8 +244,11 @@ namespace CallaLio.Tests
             Assert.True(phone.WaitFor(() => phone.Toasts.LastOrDefault() == "Need GPS Service To Play on this table"));
             Assert.True(Shows<NewGameLobby>(phone));
             PickTable(phone, "Mumbai Hold'em");
-            Assert.True(phone.WaitFor(() => phone.TopPage?.GetType().Name == "MultiGameTable"));
+            Assert.True(phone.WaitFor(() => OnTable(phone)));
         }
+
+        /// <summary>A table's page shows on the game tab.</summary>
+        static bool OnTable(AndroidHost.Phone phone) => phone.TopPage is CallaLio.Views.Rummy.RummyTable.RummyGameTableView || phone.TopPage is CallaLio.Views.GameTables.GameTable;
 
         /// <summary>Opens a rummy table with Play Now, as job 5 does; returns it.</summary>
         CreateRummyTable PlayRummy(AndroidHost.Phone phone)
@@ -254,7 +257,7 @@ namespace CallaLio.Tests
             Assert.True(Shows<NewGameLobby>(phone));
             Assert.True(phone.WaitFor(() => Vm(phone).PointsSliderMaxValue > 0));
             phone.Tap("btnCPlayNow");
-            Assert.True(phone.WaitFor(() => phone.TopPage?.GetType().Name == "MultiGameTable"));
+            Assert.True(phone.WaitFor(() => OnTable(phone)));
             return ModCommon.ActiveGameList.Values.OfType<CreateRummyTable>().Last();
         }
 
@@ -303,7 +306,7 @@ namespace CallaLio.Tests
             Assert.True(Shows<ActiveTablePage>(phone));
             Assert.True(phone.WaitFor(() => Tiles(phone)?.Any(t => t.TableID == table.TableID) == true));
             phone.Pick("ActiveTableList", Tiles(phone).ToList().FindIndex(t => t.TableID == table.TableID));
-            Assert.True(phone.WaitFor(() => phone.TopPage?.GetType().Name == "MultiGameTable"));
+            Assert.True(phone.WaitFor(() => OnTable(phone)));
             Assert.Empty(Rg.Plugins.Popup.Services.PopupNavigation.Instance.PopupStack);
         }
     }

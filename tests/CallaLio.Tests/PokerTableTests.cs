@@ -37,7 +37,7 @@ namespace CallaLio.Tests
         public void OpenAPokerRingTable()
         {
             var phone = Fixture.LogIn();
-            var row = new Table { tableid = 12, TableName = "Ring 12", Blinds = "5/10" };
+            var row = new Table { tableid = 12, TableName = "Ring 12", Blinds = 10 };
             phone.Main.Invoke(() => ModCommon.ImplemultiTable.NotifyMultiGameTableControl(row));
 
             Assert.True(phone.WaitFor(() => phone.TopPage?.GetType().Name == "NotificationBaners"));

@@ -7,10 +7,10 @@ namespace CallaLio.Models
     public class Table : ChangePropertyClass
     {
         public long tableid { get; set; }
-        public int GameID { get; set; }
+        public string GameID { get; set; }
         public string TableName { get; set; }
         public string ColorCode { get; set; }
-        public string Blinds { get; set; }
+        public double Blinds { get; set; }
         public string MinMax { get; set; }
         public double Max_Limit { get; set; }
         public int Maxplayers { get; set; }

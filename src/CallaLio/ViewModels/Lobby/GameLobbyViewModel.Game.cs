@@ -199,7 +199,7 @@ namespace CallaLio.ViewModels.Lobby
         }
 
         /// <summary>How many seats the player holds at tables other than tableid.</summary>
-        public async Task<TableActiveStatus> GetTablesGamePlayCheck(string tableid)
+        public async Task<TableActiveStatus> GetTablesGamePlayCheck(long tableid)
         {
             try
             {
