@@ -21,6 +21,9 @@ namespace CallaLio.Views.GameTables
         {
             NavigationPage.SetHasNavigationBar(this, false);
             Content = TableHost;
+            // A new game tab has no table open.
+            ModCommon.ActiveGameList.Clear();
+            ModCommon.IsGameTableOpen = false;
             multiTable.UpdateMultiTable += OnUpdateMultiTable;
             MessagingCenter.Subscribe<App, string>((App)Application.Current, "CloseTab", (sender, tableId) => OnCloseTab(tableId));
         }

@@ -273,7 +273,8 @@ namespace AndroidHost
                     list.NotifyRowTapped(index, null);
                     return;
                 case Picker picker: picker.SelectedIndex = index; return;
-                case CollectionView collection: collection.SelectedItem = Item(collection.ItemsSource, index); return;
+                // A grouped list's rows are the items of its groups, in order.
+                case CollectionView collection: collection.SelectedItem = Item(collection.IsGrouped ? collection.ItemsSource.Cast<IEnumerable>().SelectMany(g => g.Cast<object>()) : collection.ItemsSource, index); return;
             }
             throw new InvalidOperationException(key + " has no rows");
         });

@@ -2,12 +2,15 @@ using AndroidHost;
 using CallaLio.Models;
 using CallaLio.UtilityClasses;
 using CallaLio.Views.Rummy.RummyTable;
+using CallaLio.Views.Rummy.SubView;
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Net.Sockets;
 using System.Text;
 using System.Threading;
+using Xamarin.Forms;
 using Xunit;
 
 namespace CallaLio.Tests
@@ -92,8 +95,8 @@ namespace CallaLio.Tests
         {
             var phone = Fixture.LogIn();
             // A real-money player sees the notifications first; back closes them.
-            if (phone.WaitFor(() => phone.TopPage?.GetType().Name == "NotificationBaners", 2000))
-                phone.Back();
+            Assert.True(phone.WaitFor(() => phone.TopPage?.GetType().Name == "NotificationBaners", 10000));
+            phone.Back();
             int tableId = Interlocked.Increment(ref NextTableId);
             Server.GetRummyTable(tableId);
             var table = new CreateRummyTable
@@ -106,6 +109,45 @@ namespace CallaLio.Tests
             return (phone, tableId);
         }
 
+        /// <summary>A deal: the joker, seat 1's and seat 2's hands, the open card, then the rest.</summary>
+        static List<int> MakeDeal(int joker, int[] first, int[] second, int open, params int[] closedTop)
+        {
+            var rest = Enumerable.Range(0, 52).Concat(Enumerable.Range(0, 52)).Concat(new[] { 52, 52 }).ToList();
+            var top = new[] { joker }.Concat(first).Concat(second).Concat(new[] { open }).Concat(closedTop).ToList();
+            foreach (int card in top)
+                rest.Remove(card);
+            return top.Concat(rest).ToList();
+        }
+
+        // Kings are wild (joker 12). Seat 1 holds four runs; seat 2 too; the open card is a king.
+        static readonly int[] Runs1 = { 0, 1, 2, 16, 17, 18, 32, 33, 34, 48, 49, 50, 51 };
+        static readonly int[] Runs2 = { 3, 4, 5, 19, 20, 21, 35, 36, 37, 40, 41, 42, 43 };
+        static List<int> RunsDeal() => MakeDeal(12, Runs1, Runs2, 25, 6, 7, 8);
+
+        /// <summary>Alice at her seat, bob (a socket client) at his, and the round dealt.</summary>
+        (Phone, int, TableClient) SeatBoth(int aliceSeat, int bobSeat)
+        {
+            var (phone, tableId) = OpenTable();
+            Server.State.Rummy.Deal = RunsDeal();
+            phone.Tap("Seat " + aliceSeat);
+            var bob = new TableClient(Server.RummyPort, "bobsmith", tableId);
+            bob.WaitFor("SETDETAILS|6");
+            bob.Send($"SEATRESERVEDREQ|bobsmith|{bobSeat}|{tableId}");
+            bob.WaitFor("TURN|");
+            Assert.True(phone.WaitFor(() => phone.TopPage is RummyGameTableView && HandCount(phone) == 13));
+            return (phone, tableId, bob);
+        }
+
+        /// <summary>The table on the game tab, whatever popup is over it.</summary>
+        static Page Table() => ((IPageContainer<Page>)((TabbedPage)Application.Current.MainPage).Children[1]).CurrentPage;
+
+        static IEnumerable<object> Hand(Phone phone) =>
+            ((CollectionView)Table().FindByName("ListItems")).ItemsSource.Cast<IEnumerable>().SelectMany(g => g.Cast<object>()).ToList();
+
+        static int HandCount(Phone phone) => phone.Main.Invoke(() => Hand(phone).Count());
+
+        GameServer.RummySeat SeatOf(int tableId, string user) => Server.State.RummyTables[tableId].Seats.First(s => s.Player?.UserName == user);
+
         [Fact]
         public void OpenATable()
         {
@@ -116,6 +158,186 @@ namespace CallaLio.Tests
                 Assert.Contains("Seat " + seat, screen);
             Assert.True(ModCommon.IsGameTableOpen);
             Assert.Contains("Points\nRummy", screen);
+            phone.Tap("InfoIcon");
+            Assert.True(phone.WaitFor(() => phone.TopPage is RummyGameTableInfoPopUp));
+            Assert.Contains("Min - Max : 80 - 800", phone.Screen());
+        }
+
+        [Fact]
+        public void Sit()
+        {
+            var (phone, tableId) = OpenTable();
+            phone.Tap("Seat 3");
+            Assert.True(phone.WaitFor(() => Server.State.FindPlayer("alice123").PlayerChip == 1700 && !phone.Screen().Contains("Seat 3")));
+            Assert.Equal(800, SeatOf(tableId, "alice123").Credit);
+            phone.Tap("Seat 4");
+            Assert.True(phone.WaitFor(() => phone.Toasts.LastOrDefault() == "You are already on table"));
+        }
+
+        [Fact]
+        public void SitWithAShortBalanceIsRefused()
+        {
+            Server.State.FindPlayer("alice123").PlayerChip = 50;
+            var (phone, tableId) = OpenTable();
+            phone.Tap("Seat 1");
+            Assert.True(phone.WaitFor(() => phone.Toasts.LastOrDefault() == "Not enough Chips."));
+            Assert.All(Server.State.RummyTables[tableId].Seats, s => Assert.True(s.IsFree));
+        }
+
+        [Fact]
+        public void Deal()
+        {
+            // Bob holds seat 1, so the first turn is his.
+            var (phone, tableId, bob) = SeatBoth(2, 1);
+            using (bob)
+            {
+                Assert.Equal("CARDS|" + string.Join(":", Runs1), bob.WaitFor("CARDS|"));
+                Assert.Equal("TURN|1", bob.WaitFor("TURN|"));
+                phone.Tap("FramecloseTap");
+                bob.Send("REQCARD|1|C");
+                Assert.Equal("RESPCARD|1|C|6", bob.WaitFor("RESPCARD|"));
+                Assert.Equal(13, SeatOf(tableId, "alice123").Hand.Count);
+                Assert.Equal(13, HandCount(phone));
+            }
+        }
+
+        [Fact]
+        public void Draw()
+        {
+            var (phone, tableId, bob) = SeatBoth(1, 2);
+            using (bob)
+            {
+                phone.Tap("FrameOpenDeck");
+                Assert.True(phone.WaitFor(() => phone.Toasts.LastOrDefault() == "You Can't Pick the Joker Card"));
+                phone.Tap("FramecloseTap");
+                Assert.True(phone.WaitFor(() => HandCount(phone) == 14));
+                Assert.Equal("RESPCARD|1|C|", bob.WaitFor("RESPCARD|"));
+                phone.Tap("FramecloseTap");
+                Assert.True(phone.WaitFor(() => phone.Toasts.LastOrDefault() == "Please DISCARD one card !!!"));
+            }
+        }
+
+        [Fact]
+        public void Discard()
+        {
+            var (phone, tableId, bob) = SeatBoth(1, 2);
+            using (bob)
+            {
+                phone.Tap("FramecloseTap");
+                Assert.True(phone.WaitFor(() => HandCount(phone) == 14));
+                phone.Pick("ListItems", 13);
+                Assert.True(phone.WaitFor(() => phone.Screen().Contains("DISCARD")));
+                phone.Tap("DISCARD");
+                Assert.Equal("THROWNCARD|1|6", bob.WaitFor("THROWNCARD|"));
+                Assert.Equal("TURN|2", bob.WaitFor("TURN|2"));
+                // Bob's discard shows on alice's open deck.
+                bob.Send("REQCARD|2|C");
+                bob.WaitFor("RESPCARD|2");
+                bob.Send("THROWNCARD|2|3");
+                Assert.True(phone.WaitFor(() => ((Table().FindByName("FrameOpenDeck") as Frame).Content as Image).Source is FileImageSource f && f.File == ModCommon.GetRummyDeckCard(3)));
+            }
+        }
+
+        [Fact]
+        public void Group()
+        {
+            var (phone, tableId, bob) = SeatBoth(1, 2);
+            using (bob)
+            {
+                phone.Pick("ListItems", 0);
+                phone.Pick("ListItems", 3);
+                Assert.True(phone.WaitFor(() => phone.Screen().Contains("QUICK GROUP")));
+                phone.Tap("QUICK GROUP");
+                Assert.True(phone.WaitFor(() => SeatOf(tableId, "alice123").Groups.Any(g => g.OrderBy(c => c).SequenceEqual(new[] { 0, 16 }))));
+                Assert.Equal(5, SeatOf(tableId, "alice123").Groups.Count);
+            }
+        }
+
+        [Fact]
+        public void FinishAndDeclare()
+        {
+            var (phone, tableId, bob) = SeatBoth(1, 2);
+            using (bob)
+            {
+                phone.Tap("FramecloseTap");
+                Assert.True(phone.WaitFor(() => HandCount(phone) == 14));
+                phone.Pick("ListItems", 13);
+                phone.Tap("FINISH");
+                Assert.True(phone.WaitFor(() => phone.TopPage is ToFinishPopUp));
+                phone.Tap("Yes");
+                Assert.True(phone.WaitFor(() => phone.Screen().Contains("DECLARE")));
+                phone.Tap("DECLARE");
+                Assert.True(phone.WaitFor(() => phone.TopPage is ToFinishPopUp));
+                phone.Tap("Yes");
+                Assert.Equal("ARRANGECARDS|1|6|alice123|False", bob.WaitFor("ARRANGECARDS|"));
+                bob.Send("DECLARE|2|0|3,4,5|19,20,21|35,36,37|40,41,42,43");
+                Assert.Equal("WINNERPOINT|0|1", bob.WaitFor("WINNERPOINT|"));
+                Assert.True(phone.WaitFor(() => phone.TopPage is WINNERPopUpPage));
+            }
+        }
+
+        [Fact]
+        public void AWrongDeclarationScores80()
+        {
+            var (phone, tableId, bob) = SeatBoth(2, 1);
+            using (bob)
+            {
+                bob.Send("REQCARD|1|C");
+                bob.WaitFor("RESPCARD|");
+                bob.Send("FINISHED|1|6");
+                bob.Send("DECLARE|1|0|0,1,2,16,17,18|32,33,34|48,49,50,51");
+                Assert.Equal("WINNERPOINT|80|2", bob.WaitFor("WINNERPOINT|"));
+                Assert.Equal(880, SeatOf(tableId, "alice123").Credit);
+                Assert.True(phone.WaitFor(() => phone.TopPage is WINNERPopUpPage));
+            }
+        }
+
+        [Fact]
+        public void Drop()
+        {
+            var (phone, tableId, bob) = SeatBoth(1, 2);
+            using (bob)
+            {
+                phone.Tap("DROP");
+                Assert.True(phone.WaitFor(() => phone.TopPage is ToFinishPopUp));
+                phone.Tap("Yes");
+                Assert.StartsWith("RUMMY|1|alice123|20|-20|", bob.WaitFor("RUMMY|1"));
+                Assert.Equal(780, SeatOf(tableId, "alice123").Credit);
+                Assert.True(phone.WaitFor(() => phone.TopPage is WINNERPopUpPage));
+            }
+        }
+
+        [Fact]
+        public void Score()
+        {
+            var (phone, tableId, bob) = SeatBoth(1, 2);
+            using (bob)
+            {
+                phone.Tap("FramecloseTap");
+                Assert.True(phone.WaitFor(() => HandCount(phone) == 14));
+                bob.Send("DROP|2|3,4,5");
+                Assert.True(phone.WaitFor(() => phone.TopPage is WINNERPopUpPage, 8000));
+                var rows = phone.Main.Invoke(() => ((ListView)phone.TopPage.FindByName("WinnerListview")).ItemsSource.Cast<CallaLio.ViewModels.RummyGameTable.PlayerWinningInfo>().ToList());
+                Assert.Equal(new[] { "ImgRummyWinner.png", "LOST" }, rows.OrderBy(r => r.PlayerSitNo).Select(r => r.Result));
+                Assert.Equal(20, rows.First(r => r.PlayerSitNo == 1).Winning);
+                // Bob paid his 20 points at 1 a point.
+                Assert.Equal(820, SeatOf(tableId, "alice123").Credit);
+                Assert.Equal(780, SeatOf(tableId, "bobsmith").Credit);
+            }
+        }
+
+        [Fact]
+        public void Leave()
+        {
+            var (phone, tableId) = OpenTable();
+            phone.Tap("Seat 1");
+            Assert.True(phone.WaitFor(() => Server.State.FindPlayer("alice123").PlayerChip == 1700));
+            phone.Tap("CLOSE");
+            Assert.True(phone.WaitFor(() => phone.Screen().Contains("Exit")));
+            phone.Tap("Exit");
+            Assert.True(phone.WaitFor(() => phone.TopPage is CallaLio.Views.Home.HomeLobby && phone.Screen().Contains("₹ 2500")));
+            Assert.False(ModCommon.IsGameTableOpen);
+            Assert.Equal(2500, Server.State.FindPlayer("alice123").PlayerChip);
         }
     }
 }

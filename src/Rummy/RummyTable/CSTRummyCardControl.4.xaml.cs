@@ -36,6 +36,9 @@ namespace CallaLio.Views.Rummy.RummyTable
                             UpdateButtons("", true);
                         });
                         await AnimateCards(obj);
+                        // The table and the hand hidden for the deal show again once it is dealt.
+                        VM.IsVisibleMainGrid = true;
+                        VM.StkCardSETIsVisible = true;
                         break;
                     case "JOKER":
                         try

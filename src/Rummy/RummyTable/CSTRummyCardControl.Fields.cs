@@ -3,6 +3,7 @@ using CallaLio.ViewModels.RummyGameTable;
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using System.Linq;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
 
@@ -75,8 +76,10 @@ namespace CallaLio.Views.Rummy.RummyTable
 
             ListItems.SelectionChanged += (s, e) =>
             {
-                if (e.CurrentSelection.Count == 0)
+                if (!(e.CurrentSelection.FirstOrDefault() is CardViewModel card))
                     return;
+                card.IsSelectedCard = !card.IsSelectedCard;
+                card.SelectedImageOpacity = card.IsSelectedCard ? 0.85 : 1;
                 QuickGroupORDiscardButton();
                 // Picking the same card again puts it back, so the list keeps no selection.
                 ListItems.SelectedItem = null;

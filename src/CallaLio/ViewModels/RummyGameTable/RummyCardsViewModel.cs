@@ -32,19 +32,11 @@ namespace CallaLio.ViewModels.RummyGameTable
         }
 
         object _SelectedCard;
-        /// <summary>A card picked in the hand: picking it again puts it back.</summary>
+        /// <summary>The card last picked in the hand (the control marks it picked or puts it back).</summary>
         public object SelectedCard
         {
             get => _SelectedCard;
-            set
-            {
-                if (value is CardViewModel card)
-                {
-                    card.IsSelectedCard = !card.IsSelectedCard;
-                    card.SelectedImageOpacity = card.IsSelectedCard ? 0.85 : 1;
-                }
-                SetProperty(ref _SelectedCard, value);
-            }
+            set => SetProperty(ref _SelectedCard, value);
         }
 
         public CardViewModel FinishedCard { get; set; }
