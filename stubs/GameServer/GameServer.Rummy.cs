@@ -38,13 +38,13 @@ namespace GameServer
         }
 
         /// <summary>The table with this id, made with the usual points-rummy limits on first use.</summary>
-        public RummyTable GetRummyTable(int tableId, int maxPlayers = 6, double minlimit = 80, double maxlimit = 800, double pointValue = 1, string moneyType = "R")
+        public RummyTableGame GetRummyTable(int tableId, int maxPlayers = 6, double minlimit = 80, double maxlimit = 800, double pointValue = 1, string moneyType = "R")
         {
             lock (State.Lock)
             {
                 if (!State.RummyTables.TryGetValue(tableId, out var table))
                 {
-                    table = new RummyTable
+                    table = new RummyTableGame
                     {
                         TableID = tableId,
                         TableName = "Points " + tableId,
@@ -60,25 +60,6 @@ namespace GameServer
                 return table;
             }
         }
-
-        /// <summary>The table as the lobby hands it out (GetCreateRummyTable): the app's CreateRummyTable.</summary>
-        public object RummyTableData(RummyTable table) => new
-        {
-            table.TableID,
-            table.TableName,
-            table.GameID,
-            MaxPlayers = table.MaxPlayers,
-            table.MoneyType,
-            GameIP = Host,
-            GamePort = RummyPort,
-            PointValue = table.PointValue.ToString(Inv),
-            Minlimit = table.Minlimit.ToString(Inv),
-            Maxlimit = table.Maxlimit.ToString(Inv),
-            Chips = table.Maxlimit.ToString(Inv),
-            Deck = "2",
-            NoOfDeals = 0,
-            MySeatNo = -1,
-        };
 
         #region Socket
         void StartRummy()
@@ -163,7 +144,7 @@ namespace GameServer
             }
         }
 
-        static void SendAll(RummyTable table, string command)
+        static void SendAll(RummyTableGame table, string command)
         {
             foreach (var connection in table.Connections.ToList())
                 connection.Send(command);
@@ -178,9 +159,9 @@ namespace GameServer
             SendToLobby(player.UserName, string.Format(Inv, "CREDITINFO\t{0}\t{1}", player.PlayerChip, player.PlayerPlayChip));
         }
 
-        static double Balance(RummyTable table, Player player) => table.MoneyType == "R" ? player.PlayerChip : player.PlayerPlayChip;
+        static double Balance(RummyTableGame table, Player player) => table.MoneyType == "R" ? player.PlayerChip : player.PlayerPlayChip;
 
-        static void AddBalance(RummyTable table, Player player, double amount)
+        static void AddBalance(RummyTableGame table, Player player, double amount)
         {
             if (table.MoneyType == "R")
                 player.PlayerChip = Math.Round(player.PlayerChip + amount, 2);
@@ -291,7 +272,7 @@ namespace GameServer
         #endregion
 
         #region The round
-        void MaybeStartRound(RummyTable table)
+        void MaybeStartRound(RummyTableGame table)
         {
             if (table.RoundRunning || table.Starting || table.Seated.Count(s => s.Credit > 0) < 2)
                 return;
@@ -326,7 +307,7 @@ namespace GameServer
             return deck;
         }
 
-        void Deal(RummyTable table)
+        void Deal(RummyTableGame table)
         {
             table.Starting = false;
             var players = table.Seated.Where(s => s.Credit > 0).ToList();
@@ -365,14 +346,14 @@ namespace GameServer
             Write("rummy deal table " + table.TableID + " joker " + table.Joker + " turn " + first.SeatNo);
         }
 
-        void GiveTurn(RummyTable table, RummySeat seat)
+        void GiveTurn(RummyTableGame table, RummySeat seat)
         {
             table.Turn = seat.SeatNo;
             seat.Drawn = false;
             SendAll(table, "TURN|" + seat.SeatNo);
         }
 
-        void NextTurn(RummyTable table)
+        void NextTurn(RummyTableGame table)
         {
             var active = table.Active.ToList();
             if (active.Count == 0)
@@ -550,7 +531,7 @@ namespace GameServer
         }
 
         /// <summary>20 points before the player's first draw, 40 after; one player left wins.</summary>
-        void DropSeat(RummyTable table, RummySeat seat)
+        void DropSeat(RummyTableGame table, RummySeat seat)
         {
             seat.Dropped = true;
             Charge(table, seat, seat.DrewThisRound ? 40 : 20);
@@ -576,7 +557,7 @@ namespace GameServer
         }
 
         /// <summary>A loser pays points × PointValue (at most his table credit) into the pot.</summary>
-        void Charge(RummyTable table, RummySeat seat, int points)
+        void Charge(RummyTableGame table, RummySeat seat, int points)
         {
             seat.Points = Math.Min(points, 80);
             double amount = Math.Min(seat.Credit, Math.Round(seat.Points * table.PointValue, 2));
@@ -585,7 +566,7 @@ namespace GameServer
             table.Pot += amount;
         }
 
-        void EndRound(RummyTable table, RummySeat winner)
+        void EndRound(RummyTableGame table, RummySeat winner)
         {
             table.RoundRunning = false;
             winner.Points = 0;
@@ -688,7 +669,7 @@ namespace GameServer
         public TcpClient Tcp { get; }
         public string UserName { get; set; }
         public Player Player { get; set; }
-        public RummyTable Table { get; set; }
+        public RummyTableGame Table { get; set; }
         readonly object sendLock = new object();
 
         public RummyConnection(TcpClient tcp)

@@ -20,7 +20,7 @@ namespace GameServer
             }
 
             using var server = GameServer.Start(httpPort, lobbyPort);
-            Console.WriteLine("GameServer listening on " + server.BaseUrl + ", lobby " + server.LobbyPort);
+            Console.WriteLine("GameServer listening on " + server.BaseUrl + ", lobby " + server.LobbyPort + ", rummy tables " + server.RummyPort);
 
             var stop = new ManualResetEvent(false);
             Console.CancelKeyPress += (sender, e) => { e.Cancel = true; stop.Set(); };

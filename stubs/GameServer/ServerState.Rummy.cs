@@ -23,7 +23,7 @@ namespace GameServer
     }
 
     /// <summary>A rummy table and the round that runs on it.</summary>
-    public class RummyTable
+    public class RummyTableGame
     {
         public int TableID { get; set; }
         public string TableName { get; set; }
@@ -72,7 +72,7 @@ namespace GameServer
 
     public partial class ServerState
     {
-        public Dictionary<int, RummyTable> RummyTables { get; } = new Dictionary<int, RummyTable>();
+        public Dictionary<int, RummyTableGame> RummyTables { get; } = new Dictionary<int, RummyTableGame>();
         public RummyOptions Rummy { get; } = new RummyOptions();
     }
 }

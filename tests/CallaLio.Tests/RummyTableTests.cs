@@ -308,6 +308,40 @@ namespace CallaLio.Tests
         }
 
         [Fact]
+        public void ADropAfterADrawScores40()
+        {
+            var (phone, tableId, bob) = SeatBoth(2, 1);
+            using (bob)
+            {
+                bob.Send("REQCARD|1|C");
+                bob.WaitFor("RESPCARD|");
+                bob.Send("DROP|1|0,1,2");
+                Assert.StartsWith("RUMMY|1|bobsmith|40|-40|", bob.WaitFor("RUMMY|1"));
+                Assert.Equal(840, SeatOf(tableId, "alice123").Credit);
+                Assert.True(phone.WaitFor(() => phone.TopPage is WINNERPopUpPage));
+            }
+        }
+
+        [Fact]
+        public void ADropOffTurnIsSentAtTheNextTurn()
+        {
+            var (phone, tableId, bob) = SeatBoth(2, 1);
+            using (bob)
+            {
+                phone.Tap("DROP");
+                Assert.True(phone.WaitFor(() => phone.TopPage is ToFinishPopUp));
+                phone.Tap("Yes");
+                Thread.Sleep(300);
+                Assert.False(SeatOf(tableId, "alice123").Dropped);
+                bob.Send("REQCARD|1|C");
+                bob.WaitFor("RESPCARD|");
+                bob.Send("THROWNCARD|1|6");
+                Assert.StartsWith("RUMMY|2|alice123|20|-20|", bob.WaitFor("RUMMY|2"));
+                Assert.True(phone.WaitFor(() => phone.TopPage is WINNERPopUpPage));
+            }
+        }
+
+        [Fact]
         public void Score()
         {
             var (phone, tableId, bob) = SeatBoth(1, 2);
