@@ -28,7 +28,7 @@ namespace GameServer
             RummyHandlers["REQCARD"] = RequestCard;
             RummyHandlers["THROWNCARD"] = ThrowCard;
             RummyHandlers["GROUP"] = (c, f) => KeepGroups(c, SeatOf(c, f.ElementAtOrDefault(2)), f.Skip(3));
-            RummyHandlers["PREFINISHED"] = (c, f) => Write("rummy PREFINISHED seat " + f.ElementAtOrDefault(1) + " card " + f.ElementAtOrDefault(2));
+            RummyHandlers["PREFINISHED"] = PreFinished;
             RummyHandlers["FINISHED"] = Finished;
             RummyHandlers["DECLARE"] = Declare;
             RummyHandlers["DROP"] = Drop;
@@ -398,6 +398,7 @@ namespace GameServer
             }
             seat.Hand.Add(card);
             seat.Drawn = seat.DrewThisRound = true;
+            seat.PreFinishCard = -1;
             foreach (var other in table.Connections.ToList())
                 other.Send(string.Format("RESPCARD|{0}|{1}|{2}", seat.SeatNo, f[2], other == connection || f[2] == "O" ? card.ToString(Inv) : ""));
         }
@@ -428,8 +429,12 @@ namespace GameServer
             try
             {
                 var groups = groupFields.Where(g => g.Length > 0).Select(Cards).Where(g => g.Count > 0).ToList();
-                if (SameCards(groups.SelectMany(g => g), seat.Hand))
+                var cards = groups.SelectMany(g => g).ToList();
+                if (SameCards(cards, seat.Hand))
                     seat.Groups = groups;
+                // After PREFINISHED the hand is grouped without the card that finishes it.
+                else if (seat.PreFinishCard >= 0 && SameCards(cards.Append(seat.PreFinishCard), seat.Hand))
+                    seat.Groups = groups.Append(new List<int> { seat.PreFinishCard }).ToList();
                 else
                     Write("rummy GROUP seat " + seat.SeatNo + " not the hand, ignored");
             }
@@ -440,6 +445,15 @@ namespace GameServer
         }
 
         static bool SameCards(IEnumerable<int> a, IEnumerable<int> b) => a.OrderBy(c => c).SequenceEqual(b.OrderBy(c => c));
+
+        // PREFINISHED|{seat}|{card}: the card the player is about to finish with.
+        void PreFinished(RummyConnection connection, string[] f)
+        {
+            var seat = SeatOf(connection, f[1]);
+            if (seat != null && int.TryParse(f[2], out int card) && seat.Hand.Count == 14 && seat.Hand.Contains(card))
+                seat.PreFinishCard = card;
+            Write("rummy PREFINISHED seat " + f[1] + " card " + f[2]);
+        }
 
         // FINISHED|{seat}|{card}
         void Finished(RummyConnection connection, string[] f)
@@ -453,9 +467,11 @@ namespace GameServer
             }
             table.Finisher = seat.SeatNo;
             table.FinishCard = card;
+            seat.PreFinishCard = -1;
             foreach (var group in seat.Groups)
                 if (group.Remove(card))
                     break;
+            seat.Groups.RemoveAll(g => g.Count == 0);
             Write("rummy FINISHED seat " + seat.SeatNo + " card " + card);
         }
 

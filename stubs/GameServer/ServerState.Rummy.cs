@@ -19,6 +19,8 @@ namespace GameServer
         public List<List<int>> Groups { get; set; } = new List<List<int>>();
         public int Points { get; set; }
         public double Amount { get; set; }
+        /// <summary>The card named by PREFINISHED, or -1.</summary>
+        public int PreFinishCard { get; set; } = -1;
         public bool IsFree => Player == null;
     }
 

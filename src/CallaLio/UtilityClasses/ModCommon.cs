@@ -38,16 +38,18 @@ namespace CallaLio.UtilityClasses
         public static ObjInvokeGameTable ImplemultiTable;
         /// <summary>The open game tables, keyed by table id.</summary>
         public static Dictionary<string, object> ActiveGameList = new Dictionary<string, object>();
-        /// <summary>The card deck's image prefix; a card's image is "{deck}_{n}.png".</summary>
-        public static string CARDDECK = "facecards1";
         public static bool IsChatBan = false;
         public static string BlockTableChat = "N";
         public static string AllowWatcherChat = "Y";
 
-        /// <summary>The image of rummy card n: "{deck}_{n}.png" (the deck name has no "_").</summary>
+        /// <summary>
+        /// The image of rummy card n: "{deck}_{n}.png", the deck being the CARDDECK setting or
+        /// "facecards1" (with no "_", since the table reads n back by splitting on it).
+        /// </summary>
         public static string GetRummyDeckCard(int cardNo)
         {
-            string deck = string.IsNullOrEmpty(CARDDECK) ? "facecards1" : CARDDECK.Replace("_", "");
+            string deck = SettingsImplementationChanges.CARDDECK;
+            deck = string.IsNullOrEmpty(deck) ? "facecards1" : deck.Replace("_", "");
             return deck + "_" + cardNo + ".png";
         }
 
