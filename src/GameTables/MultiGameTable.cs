@@ -25,6 +25,7 @@ namespace CallaLio.Views.GameTables
             Title = "Game";
             NavigationPage.SetHasNavigationBar(this, false);
             Content = TableHost;
+            // A new game tab has no table open.
             ModCommon.ActiveGameList.Clear();
             ModCommon.IsGameTableOpen = false;
             multiTable.UpdateMultiTable += OnUpdateMultiTable;

@@ -28,7 +28,7 @@ namespace GameServer
             RummyHandlers["REQCARD"] = RequestCard;
             RummyHandlers["THROWNCARD"] = ThrowCard;
             RummyHandlers["GROUP"] = (c, f) => KeepGroups(c, SeatOf(c, f.ElementAtOrDefault(2)), f.Skip(3));
-            RummyHandlers["PREFINISHED"] = (c, f) => Write("rummy PREFINISHED seat " + f.ElementAtOrDefault(1) + " card " + f.ElementAtOrDefault(2));
+            RummyHandlers["PREFINISHED"] = PreFinished;
             RummyHandlers["FINISHED"] = Finished;
             RummyHandlers["DECLARE"] = Declare;
             RummyHandlers["DROP"] = Drop;
@@ -38,13 +38,13 @@ namespace GameServer
         }
 
         /// <summary>The table with this id, made with the usual points-rummy limits on first use.</summary>
-        public RummyTable GetRummyTable(int tableId, int maxPlayers = 6, double minlimit = 80, double maxlimit = 800, double pointValue = 1, string moneyType = "R")
+        public RummyTableGame GetRummyTable(int tableId, int maxPlayers = 6, double minlimit = 80, double maxlimit = 800, double pointValue = 1, string moneyType = "R")
         {
             lock (State.Lock)
             {
                 if (!State.RummyTables.TryGetValue(tableId, out var table))
                 {
-                    table = new RummyTable
+                    table = new RummyTableGame
                     {
                         TableID = tableId,
                         TableName = "Points " + tableId,
@@ -60,25 +60,6 @@ namespace GameServer
                 return table;
             }
         }
-
-        /// <summary>The table as the lobby hands it out (GetCreateRummyTable): the app's CreateRummyTable.</summary>
-        public object RummyTableData(RummyTable table) => new
-        {
-            table.TableID,
-            table.TableName,
-            table.GameID,
-            MaxPlayers = table.MaxPlayers,
-            table.MoneyType,
-            GameIP = Host,
-            GamePort = RummyPort,
-            PointValue = table.PointValue.ToString(Inv),
-            Minlimit = table.Minlimit.ToString(Inv),
-            Maxlimit = table.Maxlimit.ToString(Inv),
-            Chips = table.Maxlimit.ToString(Inv),
-            Deck = "2",
-            NoOfDeals = 0,
-            MySeatNo = -1,
-        };
 
         #region Socket
         void StartRummy()
@@ -163,7 +144,7 @@ namespace GameServer
             }
         }
 
-        static void SendAll(RummyTable table, string command)
+        static void SendAll(RummyTableGame table, string command)
         {
             foreach (var connection in table.Connections.ToList())
                 connection.Send(command);
@@ -178,9 +159,9 @@ namespace GameServer
             SendToLobby(player.UserName, string.Format(Inv, "CREDITINFO\t{0}\t{1}", player.PlayerChip, player.PlayerPlayChip));
         }
 
-        static double Balance(RummyTable table, Player player) => table.MoneyType == "R" ? player.PlayerChip : player.PlayerPlayChip;
+        static double Balance(RummyTableGame table, Player player) => table.MoneyType == "R" ? player.PlayerChip : player.PlayerPlayChip;
 
-        static void AddBalance(RummyTable table, Player player, double amount)
+        static void AddBalance(RummyTableGame table, Player player, double amount)
         {
             if (table.MoneyType == "R")
                 player.PlayerChip = Math.Round(player.PlayerChip + amount, 2);
@@ -291,7 +272,7 @@ namespace GameServer
         #endregion
 
         #region The round
-        void MaybeStartRound(RummyTable table)
+        void MaybeStartRound(RummyTableGame table)
         {
             if (table.RoundRunning || table.Starting || table.Seated.Count(s => s.Credit > 0) < 2)
                 return;
@@ -326,7 +307,7 @@ namespace GameServer
             return deck;
         }
 
-        void Deal(RummyTable table)
+        void Deal(RummyTableGame table)
         {
             table.Starting = false;
             var players = table.Seated.Where(s => s.Credit > 0).ToList();
@@ -365,14 +346,14 @@ namespace GameServer
             Write("rummy deal table " + table.TableID + " joker " + table.Joker + " turn " + first.SeatNo);
         }
 
-        void GiveTurn(RummyTable table, RummySeat seat)
+        void GiveTurn(RummyTableGame table, RummySeat seat)
         {
             table.Turn = seat.SeatNo;
             seat.Drawn = false;
             SendAll(table, "TURN|" + seat.SeatNo);
         }
 
-        void NextTurn(RummyTable table)
+        void NextTurn(RummyTableGame table)
         {
             var active = table.Active.ToList();
             if (active.Count == 0)
@@ -417,6 +398,7 @@ namespace GameServer
             }
             seat.Hand.Add(card);
             seat.Drawn = seat.DrewThisRound = true;
+            seat.PreFinishCard = -1;
             foreach (var other in table.Connections.ToList())
                 other.Send(string.Format("RESPCARD|{0}|{1}|{2}", seat.SeatNo, f[2], other == connection || f[2] == "O" ? card.ToString(Inv) : ""));
         }
@@ -447,8 +429,12 @@ namespace GameServer
             try
             {
                 var groups = groupFields.Where(g => g.Length > 0).Select(Cards).Where(g => g.Count > 0).ToList();
-                if (SameCards(groups.SelectMany(g => g), seat.Hand))
+                var cards = groups.SelectMany(g => g).ToList();
+                if (SameCards(cards, seat.Hand))
                     seat.Groups = groups;
+                // After PREFINISHED the hand is grouped without the card that finishes it.
+                else if (seat.PreFinishCard >= 0 && SameCards(cards.Append(seat.PreFinishCard), seat.Hand))
+                    seat.Groups = groups.Append(new List<int> { seat.PreFinishCard }).ToList();
                 else
                     Write("rummy GROUP seat " + seat.SeatNo + " not the hand, ignored");
             }
@@ -459,6 +445,15 @@ namespace GameServer
         }
 
         static bool SameCards(IEnumerable<int> a, IEnumerable<int> b) => a.OrderBy(c => c).SequenceEqual(b.OrderBy(c => c));
+
+        // PREFINISHED|{seat}|{card}: the card the player is about to finish with.
+        void PreFinished(RummyConnection connection, string[] f)
+        {
+            var seat = SeatOf(connection, f[1]);
+            if (seat != null && int.TryParse(f[2], out int card) && seat.Hand.Count == 14 && seat.Hand.Contains(card))
+                seat.PreFinishCard = card;
+            Write("rummy PREFINISHED seat " + f[1] + " card " + f[2]);
+        }
 
         // FINISHED|{seat}|{card}
         void Finished(RummyConnection connection, string[] f)
@@ -472,9 +467,11 @@ namespace GameServer
             }
             table.Finisher = seat.SeatNo;
             table.FinishCard = card;
+            seat.PreFinishCard = -1;
             foreach (var group in seat.Groups)
                 if (group.Remove(card))
                     break;
+            seat.Groups.RemoveAll(g => g.Count == 0);
             Write("rummy FINISHED seat " + seat.SeatNo + " card " + card);
         }
 
@@ -550,7 +547,7 @@ namespace GameServer
         }
 
         /// <summary>20 points before the player's first draw, 40 after; one player left wins.</summary>
-        void DropSeat(RummyTable table, RummySeat seat)
+        void DropSeat(RummyTableGame table, RummySeat seat)
         {
             seat.Dropped = true;
             Charge(table, seat, seat.DrewThisRound ? 40 : 20);
@@ -576,7 +573,7 @@ namespace GameServer
         }
 
         /// <summary>A loser pays points × PointValue (at most his table credit) into the pot.</summary>
-        void Charge(RummyTable table, RummySeat seat, int points)
+        void Charge(RummyTableGame table, RummySeat seat, int points)
         {
             seat.Points = Math.Min(points, 80);
             double amount = Math.Min(seat.Credit, Math.Round(seat.Points * table.PointValue, 2));
@@ -585,7 +582,7 @@ namespace GameServer
             table.Pot += amount;
         }
 
-        void EndRound(RummyTable table, RummySeat winner)
+        void EndRound(RummyTableGame table, RummySeat winner)
         {
             table.RoundRunning = false;
             winner.Points = 0;
@@ -688,7 +685,7 @@ namespace GameServer
         public TcpClient Tcp { get; }
         public string UserName { get; set; }
         public Player Player { get; set; }
-        public RummyTable Table { get; set; }
+        public RummyTableGame Table { get; set; }
         readonly object sendLock = new object();
 
         public RummyConnection(TcpClient tcp)

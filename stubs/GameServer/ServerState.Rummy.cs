@@ -19,11 +19,13 @@ namespace GameServer
         public List<List<int>> Groups { get; set; } = new List<List<int>>();
         public int Points { get; set; }
         public double Amount { get; set; }
+        /// <summary>The card named by PREFINISHED, or -1.</summary>
+        public int PreFinishCard { get; set; } = -1;
         public bool IsFree => Player == null;
     }
 
     /// <summary>A rummy table and the round that runs on it.</summary>
-    public class RummyTable
+    public class RummyTableGame
     {
         public int TableID { get; set; }
         public string TableName { get; set; }
@@ -72,7 +74,7 @@ namespace GameServer
 
     public partial class ServerState
     {
-        public Dictionary<int, RummyTable> RummyTables { get; } = new Dictionary<int, RummyTable>();
+        public Dictionary<int, RummyTableGame> RummyTables { get; } = new Dictionary<int, RummyTableGame>();
         public RummyOptions Rummy { get; } = new RummyOptions();
     }
 }

@@ -103,10 +103,14 @@ namespace CallaLio.UtilityClasses
         public static string BlockTableChat = "N";
         public static string AllowWatcherChat = "Y";
 
-        /// <summary>The image of rummy card n in the chosen deck: "{deck}_{n}.png" (the deck name has no "_").</summary>
+        /// <summary>
+        /// The image of rummy card n: "{deck}_{n}.png", the deck being the CARDDECK setting or
+        /// "facecards1" (with no "_", since the table reads n back by splitting on it).
+        /// </summary>
         public static string GetRummyDeckCard(int cardNo)
         {
-            string deck = string.IsNullOrEmpty(FaceCardName) ? "facecards1" : FaceCardName.Replace("_", "");
+            string deck = SettingsImplementationChanges.CARDDECK;
+            deck = string.IsNullOrEmpty(deck) ? "facecards1" : deck.Replace("_", "");
             return deck + "_" + cardNo + ".png";
         }
 
