@@ -68,5 +68,28 @@ namespace CallaLio.Tests
             Assert.Contains("ORD-A", screen);
             Assert.Contains("VIP chips: 120", screen);
         }
+    
+        [Fact]
+        public void Deposit()
+        {
+            var player = NewPlayer(2500);
+            var phone = OpenCashier(player);
+            phone.Tap("BtnDeposit");
+            Assert.True(Shows(phone, "Please enter a valid amount"));
+
+            phone.Tap("BtnQikDeposit10000");
+            phone.Tap("BtnDeposit");
+            Assert.True(phone.WaitFor(() => phone.TopPage is Views.CommanPages.DepositWebView));
+            string orderId = player.Orders.Single().OrderId;
+            Assert.True(Shows(phone, "/Gateway/Pay?OrderId=" + orderId));
+            Assert.Equal(2500, player.PlayerChip);
+
+            Assert.True(Fixture.Server.PayOrder(orderId));
+            phone.Tap("ImgClosePopup");
+            Assert.True(phone.WaitFor(() => phone.TopPage is CashierHomePage));
+            phone.Tap("DashboardBox");
+            Assert.True(Shows(phone, "₹12500"));
+            Assert.True(Shows(phone, orderId));
+        }
     }
 }
