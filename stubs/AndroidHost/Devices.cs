@@ -14,4 +14,19 @@ namespace AndroidHost
         public void Landscape() => Phone.Current.Print("[orientation] landscape");
         public void Portrait() => Phone.Current.Print("[orientation] portrait");
     }
+
+    /// <summary>The picture picker and cropper: gives a small image file.</summary>
+    class HostImageCropper : CallaLio.NativeControls.IImageCropperService
+    {
+        public void Show(CallaLio.NativeControls.ImageCropper cropper, Xamarin.Forms.Page page)
+        {
+            string path = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "cropped_document.png");
+            System.IO.File.WriteAllBytes(path, SmallImage);
+            Phone.Current.Print("[cropper] " + path);
+            cropper.Success?.Invoke(path);
+        }
+
+        /// <summary>A 1x1 PNG.</summary>
+        public static readonly byte[] SmallImage = System.Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAADUlEQVR42mP8z8BQDwAEhQGAhKmMIQAAAABJRU5ErkJggg==");
+    }
 }

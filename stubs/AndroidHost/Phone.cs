@@ -40,6 +40,7 @@ namespace AndroidHost
             DependencyService.Register<ISystemResourcesProvider, HostSystemResources>();
             DependencyService.Register<CallaLio.Models.IToastMessage, HostToast>();
             DependencyService.Register<CallaLio.Models.IOrientationService, HostOrientation>();
+            DependencyService.Register<CallaLio.NativeControls.IImageCropperService, HostImageCropper>();
             SetScreenMetrics();
             new Timer(_ => Main.Post(__ => CheckScreen(), null), null, 50, 50);
         }
@@ -282,6 +283,13 @@ namespace AndroidHost
                     return;
                 case Picker picker: picker.SelectedIndex = index; return;
                 case CollectionView collection: collection.SelectedItem = Item(collection.ItemsSource, index); return;
+            }
+            // A control that holds a list (a dropdown menu): its list.
+            var inner = Visible(element).OfType<ListView>().FirstOrDefault();
+            if (inner != null)
+            {
+                inner.NotifyRowTapped(index, null);
+                return;
             }
             throw new InvalidOperationException(key + " has no rows");
         });

@@ -91,5 +91,41 @@ namespace CallaLio.Tests
             Assert.True(Shows(phone, "₹12500"));
             Assert.True(Shows(phone, orderId));
         }
+    
+        /// <summary>On ADD BANK: picks the bank of that row and saves the account.</summary>
+        static void SaveBank(Phone phone, int bankRow, string account, string ifsc)
+        {
+            phone.Tap("AddBankBox");
+            Assert.True(phone.WaitFor(() => phone.Screen().Contains("BtnSaveBank") && !phone.Screen().Contains("BtnQikDeposit10000")));
+            phone.Wait(100);
+            phone.Pick("DroupDownBanks", bankRow);
+            phone.Type("txtAccountNumber", account);
+            phone.Type("txtIFSCCode", ifsc);
+            phone.Type("txtBankFirstName", "Cash");
+            phone.Type("txtBankLastName", "Player");
+            phone.Tap("imgBankDoc");
+            phone.Tap("BtnSaveBank");
+        }
+
+        [Fact]
+        public void AddABankAccount()
+        {
+            var player = NewPlayer();
+            var phone = OpenCashier(player);
+            SaveBank(phone, 1, "12345678901", "HDFC0001234");
+            Assert.True(Shows(phone, "Bank account saved"));
+            Assert.True(player.BankAccounts.Single().HasDocument);
+
+            SaveBank(phone, 1, "12345678901", "HDFC0001234");
+            Assert.True(Shows(phone, "Bank account already exists"));
+            SaveBank(phone, 1, "999", "HDFC01");
+            Assert.True(Shows(phone, "Please enter a valid IFSC code"));
+
+            phone.Tap("WithdrawBox");
+            Assert.True(Shows(phone, "BtnWithdraw"));
+            phone.Tap("lblWithdrawBank");
+            Assert.True(Shows(phone, "HDFC Bank - 12345678901"));
+            Assert.Single(player.BankAccounts);
+        }
     }
 }
