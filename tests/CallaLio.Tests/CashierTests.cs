@@ -127,5 +127,53 @@ namespace CallaLio.Tests
             Assert.True(Shows(phone, "HDFC Bank - 12345678901"));
             Assert.Single(player.BankAccounts);
         }
+    
+        /// <summary>A player with a saved account, on the WITHDRAW tab with that account chosen.</summary>
+        Phone OpenWithdraw(GameServer.Player player)
+        {
+            lock (Fixture.Server.State.Lock)
+                player.BankAccounts.Add(new GameServer.SavedBankAccount { Id = 9000 + (int)player.UserId, BankID = "2", BankName = "HDFC Bank", AccountNumber = "5550001", IFSCCode = "HDFC0000001", FirstName = "Cash", LastName = "Player" });
+            var phone = OpenCashier(player);
+            phone.Tap("WithdrawBox");
+            Assert.True(Shows(phone, "BtnWithdraw"));
+            phone.Wait(100);
+            phone.Pick("DroupDownWithdrawBanks", 0);
+            Assert.True(Shows(phone, "lblWithdrawAccountNo: 5550001"));
+            return phone;
+        }
+
+        [Fact]
+        public void WithdrawWithItsBreakdown()
+        {
+            var player = NewPlayer(2500);
+            var phone = OpenWithdraw(player);
+            phone.Type("txtWithdrawAmount", "500");
+            phone.Type("txtWithdrawPassword", "Wrong@1");
+            phone.Tap("BtnWithdraw");
+            Assert.True(Shows(phone, "Invalid password"));
+
+            phone.Type("txtWithdrawPassword", player.Password);
+            phone.Tap("BtnWithdraw");
+            Assert.True(phone.WaitFor(() => phone.TopPage is WithdrawConfirmPopup));
+            Assert.True(Shows(phone, "TDS Amount : 150"));
+            Assert.Contains("Eligible Withdraw Amount: 350", phone.Screen());
+            phone.Tap("BtnYes");
+            Assert.True(phone.WaitFor(() => phone.TopPage is CashierHomePage));
+            Assert.True(Shows(phone, "₹2000"));
+            Assert.Equal(2000, player.PlayerChip);
+            Assert.Equal("PENDING", player.Withdrawals.Single().Status);
+            Assert.True(Shows(phone, "BtnPendingRequest"));
+        }
+
+        [Fact]
+        public void WithdrawConfirmRefusesNothingEligible()
+        {
+            var phone = OpenCashier(NewPlayer());
+            phone.Main.Invoke(() => Rg.Plugins.Popup.Services.PopupNavigation.Instance.PushAsync(new WithdrawConfirmPopup(new Models.WithdrawConditionsData { WithdrawAmount = "100", ActualWithdraw = "0", TotalWithdrawal = "100", TotalDeposit = "0" })));
+            Assert.True(phone.WaitFor(() => phone.TopPage is WithdrawConfirmPopup));
+            phone.Tap("BtnYes");
+            Assert.True(phone.WaitFor(() => phone.Toasts.LastOrDefault() == "Eligible withdraw amount must be greater than zero!!"));
+            Assert.True(phone.TopPage is WithdrawConfirmPopup);
+        }
     }
 }
