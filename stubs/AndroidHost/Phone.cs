@@ -222,7 +222,7 @@ namespace AndroidHost
             var byName = page.FindByName<Element>(key);
             if (byName != null)
                 return byName;
-            return Visible(page).FirstOrDefault(e => TextOf(e) == key || (e as TouchView)?.ClassId == key)
+            return Visible(page).FirstOrDefault(e => TextOf(e) == key || (e as TouchView)?.ClassId == key || ((e as Image)?.Source as FileImageSource)?.File == key)
                 ?? throw new InvalidOperationException("No element " + key + " on " + page.GetType().Name);
         }
 

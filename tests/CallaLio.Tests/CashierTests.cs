@@ -175,5 +175,33 @@ namespace CallaLio.Tests
             Assert.True(phone.WaitFor(() => phone.Toasts.LastOrDefault() == "Eligible withdraw amount must be greater than zero!!"));
             Assert.True(phone.TopPage is WithdrawConfirmPopup);
         }
+    
+        [Fact]
+        public void CancelAPendingWithdrawal()
+        {
+            var player = NewPlayer(2000);
+            lock (Fixture.Server.State.Lock)
+                player.Withdrawals.Add(new GameServer.WithdrawalRequest { RequestId = 777, TransId = "WD777", Amount = 500, Date = System.DateTime.UtcNow, Status = "PENDING" });
+            var phone = OpenWithdraw(player);
+            Assert.True(Shows(phone, "BtnPendingRequest"));
+            phone.Tap("BtnPendingRequest");
+            Assert.True(phone.WaitFor(() => phone.TopPage is CancelWithdrawRequest));
+            phone.Tap("Icon_CancelPendingReq.png");
+            Assert.True(phone.WaitFor(() => phone.TopPage is Views.CommanPages.ConfirmationPage));
+            phone.Tap("ImgYes");
+            Assert.True(phone.WaitFor(() => phone.Toasts.LastOrDefault() == "Withdrawal Request cancelled."));
+            Assert.True(phone.WaitFor(() => phone.TopPage is CashierHomePage));
+            Assert.True(Shows(phone, "₹2500"));
+            Assert.Equal("CANCELLED", player.Withdrawals.Single().Status);
+
+            var stale = new Models.PlayerPendingTransactions { ObjPendingTransactions = new[] { new Models.PendingTransList { RequestId = 777, TransId = "WD777", Amount = 500, Status = "PENDING" } } };
+            phone.Main.Invoke(() => Rg.Plugins.Popup.Services.PopupNavigation.Instance.PushAsync(new CancelWithdrawRequest(stale)));
+            Assert.True(phone.WaitFor(() => phone.TopPage is CancelWithdrawRequest));
+            phone.Tap("Icon_CancelPendingReq.png");
+            Assert.True(phone.WaitFor(() => phone.TopPage is Views.CommanPages.ConfirmationPage));
+            phone.Tap("ImgYes");
+            Assert.True(phone.WaitFor(() => phone.Toasts.LastOrDefault() == "Something went wrong, Please try again!!"));
+            Assert.Equal(2500, player.PlayerChip);
+        }
     }
 }
