@@ -203,5 +203,25 @@ namespace CallaLio.Tests
             Assert.True(phone.WaitFor(() => phone.Toasts.LastOrDefault() == "Something went wrong, Please try again!!"));
             Assert.Equal(2500, player.PlayerChip);
         }
+    
+        [Fact]
+        public void VipRedeem()
+        {
+            var player = NewPlayer(2500, 120);
+            var phone = OpenCashier(player);
+            phone.Tap("RedeemBox");
+            Assert.True(Shows(phone, "Your VIP points can be redeemed"));
+            phone.Tap("btnRedeemVipPoints");
+            Assert.True(Shows(phone, "Redeemed 12 credits"));
+            Assert.True(Shows(phone, "₹2512"));
+            Assert.Equal(0, player.VIPChips);
+
+            phone = OpenCashier(NewPlayer(2500, 99));
+            phone.Tap("RedeemBox");
+            Assert.True(Shows(phone, "btnRedeemVipPoints"));
+            Assert.DoesNotContain("Your VIP points can be redeemed", phone.Screen());
+            phone.Tap("btnRedeemVipPoints");
+            Assert.True(Shows(phone, "Not enough VIP points to redeem"));
+        }
     }
 }
