@@ -4,10 +4,7 @@ using System.Threading;
 using DLToolkit.Forms.Controls;
 using Rg.Plugins.Popup.Enums;
 using Rg.Plugins.Popup.Pages;
-using Plugin.Multilingual;
 using Rg.Plugins.Popup.Animations;
-using Rg.Plugins.Popup.Animations.Base;
-using Rg.Plugins.Popup.Converters.TypeConverters;
 using CallaLio.ApiList;
 using Xamarin.Essentials;
 using CallaLio.LanguageHelpers;
@@ -24,7 +21,6 @@ using Newtonsoft.Json;
 using CallaLio.Models;
 using Xamarin.Forms.Internals;
 using CallaLio.UtilityClasses;
-using CallaLio.DB;
 using CallaLio.NativeControls;
 using Newtonsoft.Json.Linq;
 
@@ -62,7 +58,7 @@ namespace CallaLio.Views.Cashier
             // The submit label is disabled while the close call runs and enabled again right after
             // it.
             LblSubmitButton.IsEnabled = false;
-            Dependency.Get<ILoginPage>().Close(this);
+            await Rg.Plugins.Popup.Services.PopupNavigation.Instance.RemovePageAsync(this);
             LblSubmitButton.IsEnabled = true;
         }
         private async void OnESubmitButton(object sender, EventArgs e)
@@ -288,7 +284,7 @@ namespace CallaLio.Views.Cashier
             promptConfig.SetMessage(stringBuilder.ToString());
             promptConfig.CancelText = lblCancel.Text;
             promptConfig.OkText = lblAccept.Text;
-            // Accept and cancel both reset the slot to the "AddFiles" placeholder image.
+            // Accept resets the slot to the "AddFiles" placeholder image; cancel keeps the picture.
             promptConfig.OnAction = async args =>
             {
 
@@ -296,14 +292,10 @@ namespace CallaLio.Views.Cashier
                 {
                     KYCDocument1.Source = "AddFiles";
                 }
-                else
-                {
-                    KYCDocument1.Source = "AddFiles";
-                }
                 // Clears the captured config reference once the prompt has been answered.
                 promptConfig = null;
             };
-            await Shell.Current.ShowPopupAsync(new PromptView(promptConfig));
+            await Rg.Plugins.Popup.Services.PopupNavigation.Instance.PushAsync(new PromptView(promptConfig));
         }
 
         private async void OnDelete2Click(object sender, EventArgs e)
@@ -322,13 +314,9 @@ namespace CallaLio.Views.Cashier
                 {
                     KYCDocument2.Source = "AddFiles";
                 }
-                else
-                {
-                    KYCDocument2.Source = "AddFiles";
-                }
                 promptConfig = null;
             };
-            await Shell.Current.ShowPopupAsync(new PromptView(promptConfig));
+            await Rg.Plugins.Popup.Services.PopupNavigation.Instance.PushAsync(new PromptView(promptConfig));
         }
         private async void OnSubmitButton(object sender, EventArgs e)
         {

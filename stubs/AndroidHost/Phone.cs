@@ -93,6 +93,7 @@ namespace AndroidHost
                 phone.LastTop = null;
                 // A new start is a new process: the last app's subscribers are gone.
                 typeof(MessagingCenter).GetMethod("ClearSubscribers", BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public).Invoke(null, null);
+                phone.ListenForDialogs();
                 ModCommon.BaseURL = baseUrl;
                 ModCommon.GetMyIPAddress();
                 var app = new App();
@@ -142,8 +143,52 @@ namespace AndroidHost
                 last.SendDisappearing();
             if (top != null && !(top is PopupPage))
                 top.SendAppearing();
+            // A shown page may show dialogs (action sheets, alerts).
+            if (top != null)
+                typeof(VisualElement).GetProperty("IsPlatformEnabled", BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(top, true);
             Print("[screen] " + top?.GetType().Name);
         }
+
+        #region Dialogs
+        ActionSheetArguments PendingSheet;
+        string[] SheetChoices;
+        AlertArguments PendingAlert;
+
+        /// <summary>Action sheets and alerts print their choices, numbered; `pick dialog N` answers.</summary>
+        void ListenForDialogs()
+        {
+            MessagingCenter.Subscribe<Page, ActionSheetArguments>(this, "Xamarin.ShowActionSheet", (page, args) =>
+            {
+                PendingSheet = args;
+                SheetChoices = (args.Buttons ?? Enumerable.Empty<string>()).Concat(new[] { args.Destruction, args.Cancel }).Where(c => c != null).ToArray();
+                Print("[actionsheet] " + args.Title + ": " + string.Join(" | ", SheetChoices.Select((c, i) => i + " " + c)));
+            });
+            MessagingCenter.Subscribe<Page, AlertArguments>(this, "Xamarin.SendAlert", (page, args) =>
+            {
+                PendingAlert = args;
+                Print("[alert] " + args.Title + ": " + args.Message + " (0 " + args.Accept + (args.Cancel != null ? " | 1 " + args.Cancel : "") + ")");
+            });
+        }
+
+        bool AnswerDialog(int index)
+        {
+            if (PendingSheet != null)
+            {
+                var sheet = PendingSheet;
+                PendingSheet = null;
+                sheet.SetResult(SheetChoices[index]);
+                return true;
+            }
+            if (PendingAlert != null)
+            {
+                var alert = PendingAlert;
+                PendingAlert = null;
+                alert.SetResult(index == 0);
+                return true;
+            }
+            return false;
+        }
+        #endregion
 
         #region The touch screen
         public string Screen() => Main.Invoke(() =>
@@ -274,6 +319,12 @@ namespace AndroidHost
 
         public void Pick(string key, int index) => Run(() =>
         {
+            if (key == "dialog")
+            {
+                if (!AnswerDialog(index))
+                    throw new InvalidOperationException("No dialog is shown");
+                return;
+            }
             var element = Find(key);
             switch (element)
             {

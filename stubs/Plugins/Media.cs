@@ -1,5 +1,5 @@
 // Stand-in for the Xam.Plugin.Media package (not served here): camera and photo gallery access. This
-// stand-in phone has neither, so it reports both unsupported and a capture or pick gives no file.
+// stand-in phone has no camera; its gallery holds one small picture, which a pick gives.
 using System;
 using System.IO;
 using System.Threading.Tasks;
@@ -67,12 +67,18 @@ namespace Plugin.Media
 
         public bool IsTakePhotoSupported => false;
 
-        public bool IsPickPhotoSupported => false;
+        public bool IsPickPhotoSupported => true;
 
         /// <summary>No camera: the same as a user who backed out.</summary>
         public Task<MediaFile> TakePhotoAsync(StoreCameraMediaOptions options) => Task.FromResult<MediaFile>(null);
 
-        /// <summary>No gallery: the same as a user who backed out.</summary>
-        public Task<MediaFile> PickPhotoAsync() => Task.FromResult<MediaFile>(null);
+        /// <summary>The gallery's one picture: a 1x1 PNG.</summary>
+        public Task<MediaFile> PickPhotoAsync()
+        {
+            byte[] picture = Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAADUlEQVR42mP8z8BQDwAEhQGAhKmMIQAAAABJRU5ErkJggg==");
+            string path = Path.Combine(Path.GetTempPath(), "gallery_picture.png");
+            File.WriteAllBytes(path, picture);
+            return Task.FromResult(new MediaFile(path, () => new MemoryStream(picture)));
+        }
     }
 }

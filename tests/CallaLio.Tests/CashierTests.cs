@@ -223,5 +223,50 @@ namespace CallaLio.Tests
             phone.Tap("btnRedeemVipPoints");
             Assert.True(Shows(phone, "Not enough VIP points to redeem"));
         }
+    
+        /// <summary>Taps a KYC slot and picks the gallery in its action sheet.</summary>
+        static void PickFromGallery(Phone phone, string slot)
+        {
+            int sheets = phone.Lines.Count(l => l.StartsWith("[actionsheet]"));
+            phone.Tap(slot);
+            Assert.True(phone.WaitFor(() => phone.Lines.Count(l => l.StartsWith("[actionsheet]")) > sheets));
+            phone.Pick("dialog", 1);
+            var image = (Xamarin.Forms.Image)typeof(UploadKYCDocument).GetField(slot, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(phone.TopPage);
+            Assert.True(phone.WaitFor(() => image.Source is Xamarin.Forms.StreamImageSource, 3000));
+        }
+
+        [Fact]
+        public void Kyc()
+        {
+            var player = NewPlayer();
+            var phone = OpenCashier(player);
+            phone.Tap("KYCDocumentBox");
+            Assert.True(Shows(phone, "KYC: NOT SUBMITTED"));
+            phone.Type("txtPANCardNumber", "ABCDE123");
+            phone.Type("txtAdharCardNumber", "123456789012");
+            phone.Type("txtKycFirstName", "Cash");
+            phone.Type("txtKycLastName", "Player");
+            phone.Tap("BtnSaveKyc");
+            Assert.True(Shows(phone, "Please enter a valid PAN card number"));
+            phone.Type("txtPANCardNumber", "ABCDE1234F");
+            phone.Tap("BtnSaveKyc");
+            Assert.True(Shows(phone, "KYC: PENDING"));
+            Assert.Equal("ABCDE1234F", player.Kyc.PAN);
+
+            var other = NewPlayer();
+            phone = Fixture.LogIn(other.UserName, other.Password);
+            phone.Open("UploadKYCDocument");
+            Assert.True(phone.WaitFor(() => phone.TopPage is UploadKYCDocument));
+            PickFromGallery(phone, "KYCDocument1");
+            PickFromGallery(phone, "KYCDocument2");
+            phone.Type("lblPanNo", "FGHIJ5678K");
+            phone.Type("lblAdharNo", "987654321098");
+            phone.Type("txt_FirstName", "Other");
+            phone.Type("txt_LastName", "Player");
+            phone.Tap("LblSubmitButton");
+            Assert.True(phone.WaitFor(() => other.Kyc.Status == "PENDING"));
+            Assert.Equal("FGHIJ5678K", other.Kyc.PAN);
+            Assert.Equal("987654321098", other.Kyc.Aadhaar);
+        }
     }
 }

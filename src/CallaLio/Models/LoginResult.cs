@@ -15,5 +15,6 @@ namespace CallaLio.Models
         public bool IsPlayMoneyUser { get; set; }
         public string LobbyIP { get; set; }
         public int LobbyPort { get; set; }
+        public string PlayerToken { get; set; }
     }
 }

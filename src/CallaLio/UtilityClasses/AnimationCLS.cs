@@ -1,3 +1,4 @@
+using System.Threading.Tasks;
 using Xamarin.Forms;
 
 namespace CallaLio.UtilityClasses
@@ -22,5 +23,15 @@ namespace CallaLio.UtilityClasses
         public static GridLength DHistoryListRowHeight = new GridLength(App.ConvertHeightPixelsToDp(130f));
         public static double DashDateBGWidth = App.ConvertWidthPixelsToDp(200f);
         public static double DashDateBGHeight = App.ConvertHeightPixelsToDp(100f);
+
+        /// <summary>A tapped view shrinks a little and comes back, as a press.</summary>
+        public static async Task AnimationDoubleClickForTapGesture(View view)
+        {
+            if (view == null)
+                return;
+            view.Scale = 0.9;
+            await Task.Delay(100);
+            view.Scale = 1;
+        }
     }
 }

@@ -77,6 +77,8 @@ namespace CallaLio.ViewModels
             if (result.Status != "1")
                 return result.Status;
             UserId = result.UserId;
+            Application.Current.Properties[Constant.StoragePath.PLAYERID] = UserId;
+            Plugin.Settings.CrossSettings.Current.AddOrUpdateValue(Constant.StoragePath.PlayerToken, result.PlayerToken ?? Constant.StoragePath.EmptyString);
             UserEmail = result.UserEmail;
             Password = password;
             PlayerChip = result.PlayerChip;
