@@ -207,6 +207,8 @@ namespace AndroidHost
             return text.ToString();
         });
 
+        static readonly System.Runtime.CompilerServices.ConditionalWeakTable<Cell, object> Appeared = new System.Runtime.CompilerServices.ConditionalWeakTable<Cell, object>();
+
         static IEnumerable<Element> Visible(Element root)
         {
             foreach (var child in ((IElementController)root).LogicalChildren.ToList())
@@ -221,8 +223,14 @@ namespace AndroidHost
                 yield break;
             // A list's rows, as the screen would draw them.
             if (root is ListView list && list.ItemsSource != null)
-                foreach (var cell in ((ITemplatedItemsView<Cell>)list).TemplatedItems.Cast<Cell>().Except(((IElementController)list).LogicalChildren))
+                foreach (Cell cell in ((ITemplatedItemsView<Cell>)list).TemplatedItems.Cast<Cell>().Except(((IElementController)list).LogicalChildren))
                 {
+                    // A row drawn for the first time appears, as the phone's list raises it.
+                    if (!Appeared.TryGetValue(cell, out _))
+                    {
+                        Appeared.Add(cell, null);
+                        ((IListViewController)list).SendCellAppearing(cell);
+                    }
                     yield return cell;
                     foreach (var inner in Visible(cell))
                         yield return inner;

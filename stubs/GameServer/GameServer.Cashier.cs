@@ -66,9 +66,12 @@ namespace GameServer
                 KYCStatus = p.Kyc.Status, KYCNote = p.Kyc.Note, PANCardNumber = p.Kyc.PAN, AdharCardNumber = p.Kyc.Aadhaar, p.Kyc.FirstName, p.Kyc.LastName
             });
             Handlers["SaveKYCDocument"] = body => Cashier(body, p => SaveKyc(p, (string)body["PANCardNumber"], (string)body["AdharCardNumber"], (string)body["FirstName"], (string)body["LastName"]));
-            Handlers["GetPlayerMessages"] = body => Cashier(body, p => p.Messages.AsEnumerable().Reverse()
-                .Skip((int?)body["StartIndex"] ?? 0).Take((int?)body["PageSize"] ?? 20)
-                .Select(m => new { m.Subject, m.Message, MessageDate = m.Date.ToString(TimeFormat, CultureInfo.InvariantCulture) }).ToList());
+            Handlers["GetPlayerMessages"] = body => Cashier(body, p =>
+            {
+                Write("GetPlayerMessages " + p.UserName + " from " + body["StartIndex"]);
+                return p.Messages.AsEnumerable().Reverse().Skip((int?)body["StartIndex"] ?? 0).Take((int?)body["PageSize"] ?? 20)
+                    .Select(m => new { m.Subject, m.Message, MessageDate = m.Date.ToString(TimeFormat, CultureInfo.InvariantCulture) }).ToList();
+            });
             Handlers["ChangeEmailAddress"] = body => Cashier(body, p =>
             {
                 string email = ((string)body["EmailId"])?.Trim();

@@ -268,5 +268,22 @@ namespace CallaLio.Tests
             Assert.Equal("FGHIJ5678K", other.Kyc.PAN);
             Assert.Equal("987654321098", other.Kyc.Aadhaar);
         }
+    
+        [Fact]
+        public void Messages()
+        {
+            var player = NewPlayer();
+            lock (Fixture.Server.State.Lock)
+                for (int i = 1; i <= 25; i++)
+                    player.Messages.Add(new GameServer.CashierMessage { Subject = "Msg " + i, Message = "Text " + i, Date = System.DateTime.UtcNow });
+            var phone = OpenCashier(player);
+            phone.Tap("MessagesBox");
+            Assert.True(phone.WaitFor(() => phone.TopPage is Controls.xPopup));
+            Assert.True(Shows(phone, "Msg 6\n"));
+            Assert.True(Shows(phone, "Msg 1\n"));
+            Assert.True(Fixture.Server.Log.Contains("GetPlayerMessages " + player.UserName + " from 0"));
+            Assert.True(Fixture.Server.Log.Contains("GetPlayerMessages " + player.UserName + " from 20"));
+            Assert.Equal(25, phone.Screen().Split('\n').Count(l => l.Contains(": Msg ")));
+        }
     }
 }
