@@ -285,5 +285,22 @@ namespace CallaLio.Tests
             Assert.True(Fixture.Server.Log.Contains("GetPlayerMessages " + player.UserName + " from 20"));
             Assert.Equal(25, phone.Screen().Split('\n').Count(l => l.Contains(": Msg ")));
         }
+    
+        [Fact]
+        public void ChangeEmail()
+        {
+            var player = NewPlayer();
+            var phone = OpenCashier(player);
+            phone.Tap("DashboardBox");
+            Assert.True(Shows(phone, "lblEmailId: " + player.Email));
+            phone.Type("txtNewEmailId", "alice123@example.com");
+            phone.Tap("BtnChangeEmail");
+            Assert.True(Shows(phone, "Email already exists!!!"));
+            phone.Type("txtNewEmailId", "new" + player.UserName + "@example.com");
+            phone.Tap("BtnChangeEmail");
+            Assert.True(Shows(phone, "Email id changed"));
+            Assert.Equal("new" + player.UserName + "@example.com", player.Email);
+            Assert.False(player.IsEmailVerified);
+        }
     }
 }
