@@ -1,7 +1,3 @@
-using CallaLio.Helpers.Common;
-using CallaLio.Services.Model;
-using CallaLio.Services.RestApi;
-using CallaLio.Views.Popups;
 using Newtonsoft.Json;
 using Rg.Plugins.Popup.Pages;
 using Rg.Plugins.Popup.Services;

@@ -223,7 +223,7 @@ namespace AndroidHost
                 yield break;
             // A list's rows, as the screen would draw them.
             if (root is ListView list && list.ItemsSource != null)
-                foreach (Cell cell in ((ITemplatedItemsView<Cell>)list).TemplatedItems.Cast<Cell>().Except(((IElementController)list).LogicalChildren))
+                foreach (Cell cell in ((ITemplatedItemsView<Cell>)list).TemplatedItems.Cast<Cell>().Except(((IElementController)list).LogicalChildren).ToList())
                 {
                     // A row drawn for the first time appears, as the phone's list raises it.
                     if (!Appeared.TryGetValue(cell, out _))

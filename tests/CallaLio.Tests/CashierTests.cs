@@ -64,9 +64,8 @@ namespace CallaLio.Tests
             phone.Tap("DashboardBox");
             Assert.True(Shows(phone, "₹1234"));
             Assert.True(Shows(phone, "WD-B"));
-            var screen = phone.Screen();
-            Assert.Contains("ORD-A", screen);
-            Assert.Contains("VIP chips: 120", screen);
+            Assert.True(Shows(phone, "ORD-A"));
+            Assert.True(Shows(phone, "VIP chips: 120"));
         }
     
         [Fact]
@@ -301,6 +300,40 @@ namespace CallaLio.Tests
             Assert.True(Shows(phone, "Email id changed"));
             Assert.Equal("new" + player.UserName + "@example.com", player.Email);
             Assert.False(player.IsEmailVerified);
+        }
+    
+        [Fact]
+        public void PopupsNothingOpens()
+        {
+            var player = NewPlayer();
+            lock (Fixture.Server.State.Lock)
+                player.BankAccounts.Add(new GameServer.SavedBankAccount { Id = 1, BankID = "2", BankName = "HDFC Bank", AccountNumber = "5550001", IFSCCode = "HDFC0000001", FirstName = "Cash", LastName = "Player" });
+            var phone = Fixture.LogIn(player.UserName, player.Password);
+            var popups = Rg.Plugins.Popup.Services.PopupNavigation.Instance;
+
+            phone.Main.Invoke(() => popups.PushAsync(new CashierDepositNotePopup("CallFromWithdrawNote")));
+            Assert.True(Shows(phone, "WithdrawNoteGrid"));
+            Assert.DoesNotContain("NoteGrid\n", phone.Screen().Replace("WithdrawNoteGrid", ""));
+            phone.Tap("ImgClosePopup");
+            Assert.True(phone.WaitFor(() => !(phone.TopPage is CashierDepositNotePopup)));
+
+            bool closed = false;
+            var gateway = phone.Main.Invoke(() => new ClosePaymentGatewayPopup { IsPageOpen = true });
+            gateway.PopupClose += () => closed = true;
+            phone.Main.Invoke(() => popups.PushAsync(gateway));
+            Assert.True(phone.WaitFor(() => phone.TopPage == gateway));
+            phone.Tap("BtnYes");
+            Assert.True(phone.WaitFor(() => closed && phone.TopPage != gateway));
+
+            System.Collections.Generic.List<string> chosen = null;
+            var banks = phone.Main.Invoke(() => new BankListForWithdrawPopup(new[] { new ViewModels.Cashier.CashierViewModel.AllBanks { MyBankName = "HDFC Bank", BankID = "2" } }));
+            banks.WithdrawBankMenuCommand += list => chosen = list;
+            phone.Main.Invoke(() => popups.PushAsync(banks));
+            Assert.True(phone.WaitFor(() => phone.TopPage == banks));
+            phone.Pick("BankListView", 0);
+            Assert.True(phone.WaitFor(() => chosen != null));
+            Assert.Equal(new[] { "HDFC Bank", "2", "5550001", "Cash Player" }, chosen);
+            Assert.True(phone.WaitFor(() => phone.TopPage != banks));
         }
     }
 }
