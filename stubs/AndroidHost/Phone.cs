@@ -375,12 +375,13 @@ namespace AndroidHost
                 Print("[host] back leaves the app");
         });
 
-        /// <summary>Pushes a screen whose opener is not in the first commit, as a modal page.</summary>
-        public void Open(string className) => Run(() =>
+        /// <summary>Pushes a screen whose opener is not in the first commit, as a modal page; a text is
+        /// passed to a constructor that takes one string.</summary>
+        public void Open(string className, string argument = null) => Run(() =>
         {
             var type = typeof(App).Assembly.GetTypes().FirstOrDefault(t => t.Name == className && typeof(Page).IsAssignableFrom(t))
                 ?? throw new InvalidOperationException("No screen " + className);
-            var page = (Page)Activator.CreateInstance(type);
+            var page = (Page)(argument == null ? Activator.CreateInstance(type) : Activator.CreateInstance(type, argument));
             if (page is PopupPage popup)
                 PopupNavigation.Instance.PushAsync(popup);
             else

@@ -26,9 +26,9 @@ namespace AndroidHost
                         case "pick": phone.Pick(words[1], int.Parse(words[2])); break;
                         case "back": phone.Back(); break;
                         case "wait": phone.Wait(int.Parse(words[1])); break;
-                        case "open": phone.Open(words[1]); break;
+                        case "open": phone.Open(words[1], words.Length > 2 ? words[2] : null); break;
                         case "quit": return 0;
-                        default: Console.WriteLine("[host] commands: screen, tap X, type X TEXT, pick X N, back, wait MS, open Class, quit"); break;
+                        default: Console.WriteLine("[host] commands: screen, tap X, type X TEXT, pick X N, back, wait MS, open Class [TEXT], quit"); break;
                     }
                 }
                 catch (Exception ex)

@@ -15,6 +15,12 @@ namespace GameServer
 
         void RegisterCashierHandlers()
         {
+            foreach (var seed in State.Cashier.BankAccounts)
+                State.FindPlayer(seed["UserName"])?.BankAccounts.Add(new SavedBankAccount
+                {
+                    Id = ++State.NextCashierId, BankID = seed["BankID"], BankName = seed["BankName"], AccountNumber = seed["AccountNumber"],
+                    IFSCCode = seed["IFSCCode"], FirstName = seed["FirstName"], LastName = seed["LastName"]
+                });
             // The login also hands out the token that the KYC upload's Basic auth carries.
             if (Handlers.TryGetValue("PlayerLogin", out var login))
                 Handlers["PlayerLogin"] = body =>

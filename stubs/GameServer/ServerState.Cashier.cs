@@ -90,6 +90,8 @@ namespace GameServer
         public List<Dictionary<string, string>> Banks { get; set; }
         public List<RedeemSlab> RedeemSlabs { get; set; }
         public List<string> PromoCodes { get; set; }
+        /// <summary>Accounts saved before the start, with the UserName of their player.</summary>
+        public List<Dictionary<string, string>> BankAccounts { get; set; }
     }
 
     public partial class ServerState
