@@ -211,7 +211,7 @@ namespace GameServer
                 ActualWithdraw = amount - tds - charge,
                 WagerCharge = charge,
                 AccumWagere = player.Wager,
-                ExpectedVIPPoint = Math.Floor(player.Wager / 100),
+                ExpectedVIPPoint = player.Wager / 100,
                 AccumVIP = player.VIPChips,
                 TDSAmount = tds,
                 TotalWithdrawal = totalWithdrawal,

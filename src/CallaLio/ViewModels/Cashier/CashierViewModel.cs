@@ -66,7 +66,6 @@ namespace CallaLio.ViewModels.Cashier
         string _WithdrawAmount; public string WithdrawAmount { get => _WithdrawAmount; set => SetProperty(ref _WithdrawAmount, value); }
         string _Password; public string Password { get => _Password; set => SetProperty(ref _Password, value); }
         string _WithdrawAccountNo; public string WithdrawAccountNo { get => _WithdrawAccountNo; set => SetProperty(ref _WithdrawAccountNo, value); }
-        string _WithdrawAcctNo; public string WithdrawAcctNo { get => _WithdrawAcctNo; set => SetProperty(ref _WithdrawAcctNo, value); }
         string _WithdrawSelBankID; public string WithdrawSelBankID { get => _WithdrawSelBankID; set => SetProperty(ref _WithdrawSelBankID, value); }
         string _WithdrawSelBankName = "Select Bank"; public string WithdrawSelBankName { get => _WithdrawSelBankName; set => SetProperty(ref _WithdrawSelBankName, value); }
         string _WithdrawDocumentID; public string WithdrawDocumentID { get => _WithdrawDocumentID; set => SetProperty(ref _WithdrawDocumentID, value); }
@@ -95,17 +94,6 @@ namespace CallaLio.ViewModels.Cashier
         string _AddBankLastName; public string AddBankLastName { get => _AddBankLastName; set => SetProperty(ref _AddBankLastName, value); }
         string _BankAccountStatusMsg; public string BankAccountStatusMsg { get => _BankAccountStatusMsg; set => SetProperty(ref _BankAccountStatusMsg, value); }
         bool _IsVerifiedBankAccount; public bool IsVerifiedBankAccount { get => _IsVerifiedBankAccount; set => SetProperty(ref _IsVerifiedBankAccount, value); }
-        public object SelectedBank { get; set; }
-        public string SelectedBankName { get; set; }
-        public int BankIndex { get; set; }
-        public string BankName { get; set; }
-        public string AccountName { get; set; }
-        public string AccountNumber { get; set; }
-        public string IFSCCode { get; set; }
-        public string BranchName { get; set; }
-        public string UserCity { get; set; }
-        public string AccountType { get; set; }
-        public string ShowBankAddress { get; set; }
         ImageSource _BankDocImg = "AddFiles.png"; public ImageSource BankDocImg { get => _BankDocImg; set => SetProperty(ref _BankDocImg, value); }
         string _BankDocPathName; public string BankDocPathName { get => _BankDocPathName; set => SetProperty(ref _BankDocPathName, value); }
         public byte[] BankDocImageArray { get; set; }
