@@ -50,6 +50,7 @@ namespace AndroidHost
             DependencyService.Register<CallaLio.Models.IOrientationService, HostOrientation>();
             DependencyService.Register<CallaLio.Models.ICloseApplication, HostCloseApplication>();
             DependencyService.Register<CallaLio.Models.IGPSPermission, HostGps>();
+            DependencyService.Register<CallaLio.NativeControls.IImageCropperService, HostImageCropper>();
             SetScreenMetrics();
             // Kept in a field: an unreferenced timer is collected and the screen stops being watched.
             ScreenTimer = new Timer(_ => Main.Post(__ => CheckScreen(), null), null, 50, 50);
@@ -104,6 +105,7 @@ namespace AndroidHost
                 phone.LastChain = new List<Page>();
                 // A new start is a new process: the last app's subscribers are gone.
                 typeof(MessagingCenter).GetMethod("ClearSubscribers", BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public).Invoke(null, null);
+                phone.ListenForDialogs();
                 ModCommon.BaseURL = baseUrl;
                 ModCommon.TourneyGameIP = ModCommon.QuickJoinGameIP = new Uri(baseUrl).Host;
                 ModCommon.GetMyIPAddress();
@@ -165,6 +167,9 @@ namespace AndroidHost
             if (top == LastTop)
                 return;
             LastTop = top;
+            // A shown page may show dialogs (action sheets, alerts).
+            if (top != null)
+                typeof(VisualElement).GetProperty("IsPlatformEnabled", BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(top, true);
             Print("[screen] " + top?.GetType().Name);
         }
 
@@ -185,6 +190,47 @@ namespace AndroidHost
             return chain;
         }
 
+        #region Dialogs
+        ActionSheetArguments PendingSheet;
+        string[] SheetChoices;
+        AlertArguments PendingAlert;
+
+        /// <summary>Action sheets and alerts print their choices, numbered; `pick dialog N` answers.</summary>
+        void ListenForDialogs()
+        {
+            MessagingCenter.Subscribe<Page, ActionSheetArguments>(this, "Xamarin.ShowActionSheet", (page, args) =>
+            {
+                PendingSheet = args;
+                SheetChoices = (args.Buttons ?? Enumerable.Empty<string>()).Concat(new[] { args.Destruction, args.Cancel }).Where(c => c != null).ToArray();
+                Print("[actionsheet] " + args.Title + ": " + string.Join(" | ", SheetChoices.Select((c, i) => i + " " + c)));
+            });
+            MessagingCenter.Subscribe<Page, AlertArguments>(this, "Xamarin.SendAlert", (page, args) =>
+            {
+                PendingAlert = args;
+                Print("[alert] " + args.Title + ": " + args.Message + " (0 " + args.Accept + (args.Cancel != null ? " | 1 " + args.Cancel : "") + ")");
+            });
+        }
+
+        bool AnswerDialog(int index)
+        {
+            if (PendingSheet != null)
+            {
+                var sheet = PendingSheet;
+                PendingSheet = null;
+                sheet.SetResult(SheetChoices[index]);
+                return true;
+            }
+            if (PendingAlert != null)
+            {
+                var alert = PendingAlert;
+                PendingAlert = null;
+                alert.SetResult(index == 0);
+                return true;
+            }
+            return false;
+        }
+        #endregion
+
         #region The touch screen
         public string Screen() => Main.Invoke(() =>
         {
@@ -202,6 +248,8 @@ namespace AndroidHost
             return text.ToString();
         });
 
+        static readonly System.Runtime.CompilerServices.ConditionalWeakTable<Cell, object> Appeared = new System.Runtime.CompilerServices.ConditionalWeakTable<Cell, object>();
+
         static IEnumerable<Element> Visible(Element root)
         {
             foreach (var child in ((IElementController)root).LogicalChildren.ToList())
@@ -216,8 +264,14 @@ namespace AndroidHost
                 yield break;
             // A list's rows, as the screen would draw them.
             if (root is ListView list && list.ItemsSource != null)
-                foreach (var cell in ((ITemplatedItemsView<Cell>)list).TemplatedItems.Cast<Cell>().Except(((IElementController)list).LogicalChildren))
+                foreach (Cell cell in ((ITemplatedItemsView<Cell>)list).TemplatedItems.Cast<Cell>().Except(((IElementController)list).LogicalChildren).ToList())
                 {
+                    // A row drawn for the first time appears, as the phone's list raises it.
+                    if (!Appeared.TryGetValue(cell, out _))
+                    {
+                        Appeared.Add(cell, null);
+                        ((IListViewController)list).SendCellAppearing(cell);
+                    }
                     yield return cell;
                     foreach (var inner in Visible(cell))
                         yield return inner;
@@ -267,7 +321,7 @@ namespace AndroidHost
                 .FirstOrDefault(e => e != null && (!(e is VisualElement v) || v.IsVisible));
             if (inner != null)
                 return inner;
-            return Visible(page).FirstOrDefault(e => TextOf(e) == key || (e as TouchView)?.ClassId == key)
+            return Visible(page).FirstOrDefault(e => TextOf(e) == key || (e as TouchView)?.ClassId == key || ((e as Image)?.Source as FileImageSource)?.File == key)
                 ?? Visible(page).OfType<Label>().SelectMany(l => l.FormattedText?.Spans ?? Enumerable.Empty<Span>()).FirstOrDefault(s => s.Text?.Trim() == key.Trim())
                 ?? throw new InvalidOperationException("No element " + key + " on " + page.GetType().Name);
         }
@@ -356,6 +410,12 @@ namespace AndroidHost
 
         public void Pick(string key, int index) => Run(() =>
         {
+            if (key == "dialog")
+            {
+                if (!AnswerDialog(index))
+                    throw new InvalidOperationException("No dialog is shown");
+                return;
+            }
             var element = Find(key);
             switch (element)
             {
@@ -366,6 +426,13 @@ namespace AndroidHost
                 case Picker picker: picker.SelectedIndex = index; return;
                 // A grouped list's rows are the items of its groups, in order.
                 case CollectionView collection: collection.SelectedItem = Item(collection.IsGrouped ? collection.ItemsSource.Cast<IEnumerable>().SelectMany(g => g.Cast<object>()) : collection.ItemsSource, index); return;
+            }
+            // A control that holds a list (a dropdown menu): its list.
+            var inner = Visible(element).OfType<ListView>().FirstOrDefault();
+            if (inner != null)
+            {
+                inner.NotifyRowTapped(index, null);
+                return;
             }
             throw new InvalidOperationException(key + " has no rows");
         });

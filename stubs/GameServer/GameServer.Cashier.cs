@@ -15,6 +15,12 @@ namespace GameServer
 
         void RegisterCashierHandlers()
         {
+            foreach (var seed in State.Cashier.BankAccounts)
+                State.FindPlayer(seed["UserName"])?.BankAccounts.Add(new SavedBankAccount
+                {
+                    Id = ++State.NextCashierId, BankID = seed["BankID"], BankName = seed["BankName"], AccountNumber = seed["AccountNumber"],
+                    IFSCCode = seed["IFSCCode"], FirstName = seed["FirstName"], LastName = seed["LastName"]
+                });
             // The login also hands out the token that the KYC upload's Basic auth carries.
             if (Handlers.TryGetValue("PlayerLogin", out var login))
                 Handlers["PlayerLogin"] = body =>
@@ -66,9 +72,12 @@ namespace GameServer
                 KYCStatus = p.Kyc.Status, KYCNote = p.Kyc.Note, PANCardNumber = p.Kyc.PAN, AdharCardNumber = p.Kyc.Aadhaar, p.Kyc.FirstName, p.Kyc.LastName
             });
             Handlers["SaveKYCDocument"] = body => Cashier(body, p => SaveKyc(p, (string)body["PANCardNumber"], (string)body["AdharCardNumber"], (string)body["FirstName"], (string)body["LastName"]));
-            Handlers["GetPlayerMessages"] = body => Cashier(body, p => p.Messages.AsEnumerable().Reverse()
-                .Skip((int?)body["StartIndex"] ?? 0).Take((int?)body["PageSize"] ?? 20)
-                .Select(m => new { m.Subject, m.Message, MessageDate = m.Date.ToString(TimeFormat, CultureInfo.InvariantCulture) }).ToList());
+            Handlers["GetPlayerMessages"] = body => Cashier(body, p =>
+            {
+                Write("GetPlayerMessages " + p.UserName + " from " + body["StartIndex"]);
+                return p.Messages.AsEnumerable().Reverse().Skip((int?)body["StartIndex"] ?? 0).Take((int?)body["PageSize"] ?? 20)
+                    .Select(m => new { m.Subject, m.Message, MessageDate = m.Date.ToString(TimeFormat, CultureInfo.InvariantCulture) }).ToList();
+            });
             Handlers["ChangeEmailAddress"] = body => Cashier(body, p =>
             {
                 string email = ((string)body["EmailId"])?.Trim();
@@ -202,7 +211,7 @@ namespace GameServer
                 ActualWithdraw = amount - tds - charge,
                 WagerCharge = charge,
                 AccumWagere = player.Wager,
-                ExpectedVIPPoint = Math.Floor(player.Wager / 100),
+                ExpectedVIPPoint = player.Wager / 100,
                 AccumVIP = player.VIPChips,
                 TDSAmount = tds,
                 TotalWithdrawal = totalWithdrawal,

@@ -16,5 +16,6 @@ namespace CallaLio.Models
         public string LobbyIP { get; set; }
         public int LobbyPort { get; set; }
         public bool IS_LEVEL_HIGHER_FROM_REQUIRED { get; set; }
+        public string PlayerToken { get; set; }
     }
 }

@@ -1,3 +1,4 @@
+using System.Linq;
 using Xamarin.Forms;
 
 namespace CallaLio.NativeControls
@@ -28,6 +29,24 @@ namespace CallaLio.NativeControls
         {
             get => (bool)GetValue(IsCustomtPasswordProperty);
             set => SetValue(IsCustomtPasswordProperty, value);
+        }
+
+        public static readonly BindableProperty IsOnlyNumbersProperty =
+            BindableProperty.Create(nameof(IsOnlyNumbers), typeof(bool), typeof(NativeEntry), false);
+
+        public bool IsOnlyNumbers
+        {
+            get => (bool)GetValue(IsOnlyNumbersProperty);
+            set => SetValue(IsOnlyNumbersProperty, value);
+        }
+
+        public NativeEntry()
+        {
+            TextChanged += (sender, e) =>
+            {
+                if (IsOnlyNumbers && e.NewTextValue != null && !e.NewTextValue.All(char.IsDigit))
+                    Text = e.OldTextValue;
+            };
         }
 
         public bool IsPlayerEntry { get; set; }

@@ -1,6 +1,7 @@
 using CallaLio.Models;
 using System;
 using System.Collections.Generic;
+using System.Threading.Tasks;
 using Xamarin.Forms;
 
 namespace CallaLio.UtilityClasses
@@ -166,5 +167,15 @@ namespace CallaLio.UtilityClasses
         public static ImageSource Image_Clock = ImageSource.FromFile("Image_Clock.png");
         public static ImageSource Image_TourneyR = ImageSource.FromFile("Image_TourneyR.png");
         public static ImageSource Image_TourneyA = ImageSource.FromFile("Image_TourneyA.png");
+
+        /// <summary>A tapped view shrinks a little and comes back, as a press.</summary>
+        public static async Task AnimationDoubleClickForTapGesture(View view)
+        {
+            if (view == null)
+                return;
+            view.Scale = 0.9;
+            await Task.Delay(100);
+            view.Scale = 1;
+        }
     }
 }
