@@ -17,7 +17,7 @@ namespace CallaLio.Views.Chat
         private readonly MainChatViewModel vm = new MainChatViewModel();
         private string outgoingText = string.Empty;
         public bool IsPageOpen = false;
-        System.Runtime.InteropServices.SafeHandle handle = new Microsoft.Win32.SafeHandles.SafeFileHandle(IntPtr.Zero, true);
+        System.Runtime.InteropServices.SafeHandle handle = new Microsoft.Win32.SafeHandles.SafeFileHandle(IntPtr.Zero, false);
         private double MaxScreenHeight = 0.0;
         private int MaxMsgCount = 0;
 

@@ -92,7 +92,6 @@ namespace CallaLio.Views.GameTables
             var tableContent = view.Content;
             TableHost.BindingContext = view.BindingContext;
             TableHost.Content = tableContent;
-            ModCommon.IsGameTableOpen = true;
             MessagingCenter.Send((App)Application.Current, "ShowTableGameTable", true);
         }
 
@@ -101,21 +100,18 @@ namespace CallaLio.Views.GameTables
         {
             try
             {
+                // Only a table this tab shows is closed here.
+                if (!TableViews.TryGetValue(tableId, out ContentPage open))
+                    return;
                 ModCommon.ActiveGameList.Remove(tableId);
-                if (TableViews.TryGetValue(tableId, out ContentPage open))
+                TableViews.Remove(tableId);
+                if (open is RummyGameTableView view)
+                    view.ReleaseGameTableMemory();
+                if (CurrentPage == open)
                 {
-                    TableViews.Remove(tableId);
-                    if (open is RummyGameTableView view)
-                    {
-                        view.ReleaseGameTableMemory();
-                        if (CurrentPage == view)
-                        {
-                            CurrentPage = null;
-                            TableHost.Content = null;
-                        }
-                    }
+                    CurrentPage = null;
+                    TableHost.Content = null;
                 }
-                ModCommon.IsGameTableOpen = ModCommon.ActiveGameList.Count > 0;
                 MessagingCenter.Send((App)Application.Current, "ShowTableGameTable", false);
             }
             catch (Exception ex)

@@ -115,7 +115,7 @@ namespace CallaLio.Views.GlobalTournaments
         #region < IDisposable >
 
         private global::System.Runtime.InteropServices.SafeHandle handle =
-            new global::Microsoft.Win32.SafeHandles.SafeFileHandle(IntPtr.Zero, true);
+            new global::Microsoft.Win32.SafeHandles.SafeFileHandle(IntPtr.Zero, false);
         private bool disposed;
         ~RunningTourneyInfo()
         {

@@ -15,7 +15,7 @@ namespace CallaLio.Views.GlobalTournaments
     {
         TournamentViewModel tvm;
         bool IsTapped;
-        SafeHandle handle = new SafeFileHandle(IntPtr.Zero, true);
+        SafeHandle handle = new SafeFileHandle(IntPtr.Zero, false);
         bool disposed = false;
         SharedTimer TournamentLobbyRefreshTimer;
 

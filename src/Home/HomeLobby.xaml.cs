@@ -428,9 +428,10 @@ namespace CallaLio.Views.Home
         private bool disposed = false;
 
         /// <summary>
-        /// Wraps a zero handle, so disposing it releases no real OS resource.
+        /// Wraps a zero handle it does not own, so disposing it releases no real OS resource (on
+        /// Linux and Android, owning it would close file descriptor 0).
         /// </summary>
-        private SafeHandle handle = new SafeFileHandle(IntPtr.Zero, true);
+        private SafeHandle handle = new SafeFileHandle(IntPtr.Zero, false);
 
         // Finalizer
         ~HomeLobby()

@@ -317,7 +317,7 @@ namespace CallaLio.Views.Lobby
 
         #region IDisposable Support
         private bool disposed = false;
-        System.Runtime.InteropServices.SafeHandle handle = new Microsoft.Win32.SafeHandles.SafeFileHandle(IntPtr.Zero, true);
+        System.Runtime.InteropServices.SafeHandle handle = new Microsoft.Win32.SafeHandles.SafeFileHandle(IntPtr.Zero, false);
 
         public void Dispose()
         {

@@ -18,7 +18,7 @@ namespace CallaLio.Views.Lobby
         LobbyTables ObjLobbyTables;
         bool isBuyInAscDscClicked, isBlindsAscDscClicked;
         bool disposed;
-        System.Runtime.InteropServices.SafeHandle handle = new Microsoft.Win32.SafeHandles.SafeFileHandle(IntPtr.Zero, true);
+        System.Runtime.InteropServices.SafeHandle handle = new Microsoft.Win32.SafeHandles.SafeFileHandle(IntPtr.Zero, false);
 
         /// <summary>
         /// Rummy mode opens on the tab HomeLobby chose (IsPractice or IsCash, cleared here) with

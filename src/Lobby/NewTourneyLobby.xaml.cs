@@ -22,7 +22,7 @@ namespace CallaLio.Views.Lobby
 
         private bool IsTapped;
         private bool disposed = false;
-        private System.Runtime.InteropServices.SafeHandle handle = new Microsoft.Win32.SafeHandles.SafeFileHandle(IntPtr.Zero, true);
+        private System.Runtime.InteropServices.SafeHandle handle = new Microsoft.Win32.SafeHandles.SafeFileHandle(IntPtr.Zero, false);
 
         public NewTourneyLobby()
         {

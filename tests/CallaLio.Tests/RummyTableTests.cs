@@ -156,7 +156,7 @@ namespace CallaLio.Tests
             var screen = phone.Screen();
             for (int seat = 1; seat <= 6; seat++)
                 Assert.Contains("Seat " + seat, screen);
-            Assert.True(ModCommon.IsGameTableOpen);
+            Assert.True(phone.WaitFor(() => ModCommon.IsGameTableOpen));
             Assert.Contains("Points\nRummy", screen);
             phone.Tap("InfoIcon");
             Assert.True(phone.WaitFor(() => phone.TopPage is RummyGameTableInfoPopUp));

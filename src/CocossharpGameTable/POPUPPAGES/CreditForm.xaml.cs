@@ -533,7 +533,7 @@ namespace CallaLio.Views.CocossharpGameTable.POPUPPAGES
             this.Dispose(true);
             GC.SuppressFinalize(this);
         }
-        readonly SafeHandle handle = new SafeFileHandle(IntPtr.Zero, true);
+        readonly SafeHandle handle = new SafeFileHandle(IntPtr.Zero, false);
         bool disposed;
         /// <summary>
         /// When disposing is true, the handle field is released exactly once.

@@ -362,7 +362,7 @@ namespace CallaLio.Views.CocossharpGameTable.POPUPPAGES
         private bool disposed = false;
 
         // Create a SafeHandle, instead of using IntPtr.
-        SafeHandle handle = new SafeFileHandle(IntPtr.Zero, true);
+        SafeHandle handle = new SafeFileHandle(IntPtr.Zero, false);
 
         /// <summary>
         /// Releases only the placeholder handle. The finalizer also calls this public overload, so

@@ -31,7 +31,7 @@ namespace CallaLio.Views.CocossharpGameTable.POPUPPAGES
         public bool IsTourney = false;
         HandHistoryDetails HandData;
 
-        SafeHandle handle = new Microsoft.Win32.SafeHandles.SafeFileHandle(IntPtr.Zero, true);
+        SafeHandle handle = new Microsoft.Win32.SafeHandles.SafeFileHandle(IntPtr.Zero, false);
         bool disposed;
 
         #region BASE Method

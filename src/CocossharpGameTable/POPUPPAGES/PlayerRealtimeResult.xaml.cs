@@ -27,7 +27,7 @@ namespace CallaLio.Views.CocossharpGameTable.POPUPPAGES
         private bool disposed = false;
 
         // Instantiate a SafeHandle instance.
-        private SafeHandle handle = new SafeFileHandle(IntPtr.Zero, true);
+        private SafeHandle handle = new SafeFileHandle(IntPtr.Zero, false);
 
         public PlayerRealtimeResult()
         {

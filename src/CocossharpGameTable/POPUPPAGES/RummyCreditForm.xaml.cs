@@ -427,7 +427,7 @@ namespace CallaLio.Views.CocossharpGameTable.POPUPPAGES
         private bool disposed;
 
         private readonly System.Runtime.InteropServices.SafeHandle handle = new Microsoft.Win32.SafeHandles.SafeFileHandle(
-            IntPtr.Zero, true);
+            IntPtr.Zero, false);
         /// <summary>
         ///     Destructor
         /// </summary>

@@ -500,7 +500,7 @@ namespace CallaLio.Views.CocossharpGameTable.POPUPPAGES
             GC.SuppressFinalize(this);
         }
         private bool disposed;
-        readonly System.Runtime.InteropServices.SafeHandle handle = new Microsoft.Win32.SafeHandles.SafeFileHandle(IntPtr.Zero, true);
+        readonly System.Runtime.InteropServices.SafeHandle handle = new Microsoft.Win32.SafeHandles.SafeFileHandle(IntPtr.Zero, false);
         protected virtual void Dispose(bool disposing)
         {
             // Repeat calls do nothing after the first.

@@ -29,7 +29,7 @@ namespace CallaLio.Views.CocossharpGameTable.POPUPPAGES
         public event PopupCommandDelegate PopupCommand;
 
         private GameTablePopupViewModel vm = new GameTablePopupViewModel();
-        private SafeHandle handle = new SafeFileHandle(IntPtr.Zero, true);
+        private SafeHandle handle = new SafeFileHandle(IntPtr.Zero, false);
 
         public ShowOwnProfileData()
         {

@@ -39,7 +39,7 @@ namespace CallaLio.Views.Rummy.RummyTable
 
         CreateRummyTable objTable;
         bool IsTourney, IsBack, IsReleaseMemory, IsGameStarted, CreditPopupManually, disposed;
-        SafeHandle handle = new SafeFileHandle(IntPtr.Zero, true);
+        SafeHandle handle = new SafeFileHandle(IntPtr.Zero, false);
         PlayerCards ObjPlayerCards;
         AskCreditData ObjCreditData = new AskCreditData();
         TableActionControl ActionControl = new TableActionControl();
