@@ -169,27 +169,27 @@ namespace GameServer
         }
     }
 
-    /// <summary>One client on the lobby socket, tied to a player by its LOGIN command.</summary>
-    public class LobbyConnection
+    /// <summary>One client of a text socket: its player, and its commands out, each ended by the socket's terminator.</summary>
+    public class TextConnection
     {
         public TcpClient Tcp { get; }
         public string UserName { get; set; }
-        public string SkinId { get; set; }
-        /// <summary>The player named by LOGIN, or null.</summary>
         public Player Player { get; set; }
+        readonly string terminator;
         readonly object sendLock = new object();
 
-        public LobbyConnection(TcpClient tcp)
+        public TextConnection(TcpClient tcp, string terminator)
         {
             Tcp = tcp;
             Tcp.NoDelay = true;
             Tcp.SendTimeout = 5000;
+            this.terminator = terminator;
         }
 
-        /// <summary>Sends one command; the "\n" is added. False if the connection is gone.</summary>
+        /// <summary>Sends one command; the terminator is added. False if the connection is gone.</summary>
         public bool Send(string line)
         {
-            byte[] bytes = Encoding.UTF8.GetBytes(line + "\n");
+            byte[] bytes = Encoding.UTF8.GetBytes(line + terminator);
             try
             {
                 lock (sendLock)
@@ -205,6 +205,16 @@ namespace GameServer
         public void Close()
         {
             try { Tcp.Close(); } catch { }
+        }
+    }
+
+    /// <summary>One client on the lobby socket, tied to a player by its LOGIN command.</summary>
+    public class LobbyConnection : TextConnection
+    {
+        public string SkinId { get; set; }
+
+        public LobbyConnection(TcpClient tcp) : base(tcp, "\n")
+        {
         }
     }
 }

@@ -680,40 +680,12 @@ namespace GameServer
     }
 
     /// <summary>One client on the rummy table socket.</summary>
-    public class RummyConnection
+    public class RummyConnection : TextConnection
     {
-        public TcpClient Tcp { get; }
-        public string UserName { get; set; }
-        public Player Player { get; set; }
         public RummyTableGame Table { get; set; }
-        readonly object sendLock = new object();
 
-        public RummyConnection(TcpClient tcp)
+        public RummyConnection(TcpClient tcp) : base(tcp, "!")
         {
-            Tcp = tcp;
-            Tcp.NoDelay = true;
-            Tcp.SendTimeout = 5000;
-        }
-
-        /// <summary>Sends one command; the "!" is added.</summary>
-        public bool Send(string command)
-        {
-            byte[] bytes = Encoding.UTF8.GetBytes(command + "!");
-            try
-            {
-                lock (sendLock)
-                    Tcp.GetStream().Write(bytes, 0, bytes.Length);
-                return true;
-            }
-            catch (Exception)
-            {
-                return false;
-            }
-        }
-
-        public void Close()
-        {
-            try { Tcp.Close(); } catch { }
         }
     }
 }
