@@ -113,27 +113,10 @@ namespace GameServer
 
         async Task LobbyReadLoop(LobbyConnection connection)
         {
-            var buffer = new byte[4096];
-            var chars = new char[Encoding.UTF8.GetMaxCharCount(buffer.Length)];
-            var decoder = Encoding.UTF8.GetDecoder(); // keeps a character split over two packets
-            var pending = new StringBuilder();
             try
             {
-                var stream = connection.Tcp.GetStream();
-                int count;
-                while ((count = await stream.ReadAsync(buffer, stopping.Token)) > 0)
-                {
-                    pending.Append(chars, 0, decoder.GetChars(buffer, 0, count, chars, 0));
-                    string text = pending.ToString();
-                    int end, start = 0;
-                    // A game table sends its "CREDITINFO!" here too, ended by "!".
-                    while ((end = text.IndexOfAny(new[] { '\n', '!' }, start)) >= 0)
-                    {
-                        OnLobbyCommand(connection, text.Substring(start, end - start).TrimEnd('\r'));
-                        start = end + 1;
-                    }
-                    pending.Remove(0, start);
-                }
+                // A game table sends its "CREDITINFO!" here too, ended by "!".
+                await connection.ReadCommands(new[] { '\n', '!' }, line => OnLobbyCommand(connection, line.TrimEnd('\r')), stopping.Token);
             }
             catch (Exception) when (stopping.IsCancellationRequested) { }
             catch (Exception ex) { Write("lobby connection " + connection.UserName + " error " + ex.Message); }
@@ -199,6 +182,29 @@ namespace GameServer
             catch (Exception)
             {
                 return false;
+            }
+        }
+
+        /// <summary>Reads commands until the client leaves, handing on each without its terminator.</summary>
+        public async Task ReadCommands(char[] terminators, Action<string> onCommand, CancellationToken token)
+        {
+            var buffer = new byte[4096];
+            var chars = new char[Encoding.UTF8.GetMaxCharCount(buffer.Length)];
+            var decoder = Encoding.UTF8.GetDecoder(); // keeps a character split over two packets
+            var pending = new StringBuilder();
+            var stream = Tcp.GetStream();
+            int count;
+            while ((count = await stream.ReadAsync(buffer, token)) > 0)
+            {
+                pending.Append(chars, 0, decoder.GetChars(buffer, 0, count, chars, 0));
+                string text = pending.ToString();
+                int end, start = 0;
+                while ((end = text.IndexOfAny(terminators, start)) >= 0)
+                {
+                    onCommand(text.Substring(start, end - start));
+                    start = end + 1;
+                }
+                pending.Remove(0, start);
             }
         }
 

@@ -89,26 +89,9 @@ namespace GameServer
 
         async Task RummyReadLoop(RummyConnection connection)
         {
-            var buffer = new byte[4096];
-            var chars = new char[Encoding.UTF8.GetMaxCharCount(buffer.Length)];
-            var decoder = Encoding.UTF8.GetDecoder();
-            var pending = new StringBuilder();
             try
             {
-                var stream = connection.Tcp.GetStream();
-                int count;
-                while ((count = await stream.ReadAsync(buffer, stopping.Token)) > 0)
-                {
-                    pending.Append(chars, 0, decoder.GetChars(buffer, 0, count, chars, 0));
-                    string text = pending.ToString();
-                    int end, start = 0;
-                    while ((end = text.IndexOf('!', start)) >= 0)
-                    {
-                        OnRummyCommand(connection, text.Substring(start, end - start));
-                        start = end + 1;
-                    }
-                    pending.Remove(0, start);
-                }
+                await connection.ReadCommands(new[] { '!' }, command => OnRummyCommand(connection, command), stopping.Token);
             }
             catch (Exception) when (stopping.IsCancellationRequested) { }
             catch (Exception ex) { Write("rummy connection " + connection.UserName + " error " + ex.Message); }
