@@ -60,5 +60,11 @@ namespace CallaLio.Views.Lobby
         {
             SetTab((string)((TappedEventArgs)e).Parameter);
         }
+
+        /// <summary>The iPhone menu's entries close it.</summary>
+        void OnIPhoneMenuClicked(bool IsShow)
+        {
+            vm.IsIPhoneMenuVisible = IsShow;
+        }
     }
 }

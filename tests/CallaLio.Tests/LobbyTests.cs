@@ -309,5 +309,38 @@ namespace CallaLio.Tests
             Assert.True(phone.WaitFor(() => OnTable(phone)));
             Assert.Empty(Rg.Plugins.Popup.Services.PopupNavigation.Instance.PopupStack);
         }
+
+        /// <summary>Opens the game lobby and shows the iPhone menu (nothing in the first commit shows it).</summary>
+        AndroidHost.Phone IPhoneMenu()
+        {
+            var phone = Home();
+            phone.Tap("Practice");
+            Assert.True(Shows<NewGameLobby>(phone));
+            var vm = Vm(phone);
+            phone.Main.Invoke(() => vm.IsIPhoneMenuVisible = true);
+            return phone;
+        }
+
+        [Fact]
+        public void IPhoneMenuReloadChips()
+        {
+            var phone = IPhoneMenu();
+            Fixture.Server.State.FindPlayer("alice123").PlayerPlayChip = 12;
+            phone.Main.Invoke(() => App.objMainUserViewModel.PlayerPlayChip = 12);
+            phone.Tap("icon_dashboard");
+            Assert.True(phone.WaitFor(() => App.objMainUserViewModel.PlayerPlayChip == 10000));
+            Assert.Contains("Chips reload successfully", phone.Toasts);
+            Assert.False(Vm(phone).IsIPhoneMenuVisible);
+        }
+
+        [Fact]
+        public void IPhoneMenuLogout()
+        {
+            var phone = IPhoneMenu();
+            var vm = Vm(phone);
+            phone.Tap("Logout");
+            Assert.True(phone.WaitFor(() => phone.TopPage?.GetType().Name == "SwitchAccountPopup"));
+            Assert.True(phone.WaitFor(() => !vm.IsIPhoneMenuVisible));
+        }
     }
 }
