@@ -91,8 +91,9 @@ namespace AndroidHost
             App.DRummyScaleY = height + (height * 31) / 100;
         }
 
-        /// <summary>Starts the app against the game server at baseUrl, as the phone's launcher would.</summary>
-        public static Phone Start(string baseUrl)
+        /// <summary>Starts the app against the game server at baseUrl, whose rummy table socket is on
+        /// rummyPort, as the phone's launcher would.</summary>
+        public static Phone Start(string baseUrl, int rummyPort)
         {
             if (Current == null)
                 Current = new Phone();
@@ -108,6 +109,7 @@ namespace AndroidHost
                 phone.ListenForDialogs();
                 ModCommon.BaseURL = baseUrl;
                 ModCommon.TourneyGameIP = ModCommon.QuickJoinGameIP = new Uri(baseUrl).Host;
+                ModCommon.TourneyGamePort = rummyPort;
                 ModCommon.GetMyIPAddress();
                 var app = new App();
                 app.SendStart();

@@ -8,8 +8,15 @@ namespace AndroidHost
     {
         static int Main(string[] args)
         {
-            string server = args.Length > 1 && args[0] == "--server" ? args[1] : "http://127.0.0.1:5080";
-            var phone = Phone.Start(server);
+            // AndroidHost [--server URL] [--rummy PORT]: the game server and its rummy table socket.
+            string server = "http://127.0.0.1:5080";
+            int rummyPort = 5082;
+            for (int i = 0; i + 1 < args.Length; i += 2)
+            {
+                if (args[i] == "--server") server = args[i + 1];
+                else if (args[i] == "--rummy") rummyPort = int.Parse(args[i + 1]);
+            }
+            var phone = Phone.Start(server, rummyPort);
             phone.AppClosed = () => Environment.Exit(0);
             string line;
             while ((line = Console.ReadLine()) != null)

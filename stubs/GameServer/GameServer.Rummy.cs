@@ -34,7 +34,6 @@ namespace GameServer
             RummyHandlers["DROP"] = Drop;
             RummyHandlers["CHAT"] = Chat;
             RummyHandlers["LOGGEDOUTPLAYER"] = LoggedOut;
-            StartRummy();
         }
 
         /// <summary>The table with this id, made with the usual points-rummy limits on first use.</summary>
@@ -62,9 +61,9 @@ namespace GameServer
         }
 
         #region Socket
-        void StartRummy()
+        void StartRummy(int port)
         {
-            rummy = new TcpListener(IPAddress.Parse(Host), 0);
+            rummy = new TcpListener(IPAddress.Parse(Host), port);
             rummy.Start();
             RummyPort = ((IPEndPoint)rummy.LocalEndpoint).Port;
             Task.Run(RummyAcceptLoop);
@@ -183,12 +182,15 @@ namespace GameServer
         #endregion
 
         #region Join and seats
-        // JOINTBL|{email}|{TableID}|{GameID}|{MoneyType}|{ip}
+        // JOINTBL|{email}|{TableID}|{GameID}|{MoneyType}|{ip, or the TournamentId for GameID 17}
         void JoinTable(RummyConnection connection, string[] f)
         {
             connection.UserName = f[1];
             connection.Player = State.FindPlayer(f[1]) ?? State.Players.FirstOrDefault(p => string.Equals(p.Email, f[1], StringComparison.OrdinalIgnoreCase));
-            var table = GetRummyTable(int.Parse(f[2], Inv));
+            int tableId = int.Parse(f[2], Inv);
+            var table = f.ElementAtOrDefault(3) == "17" ? TourneyTable(connection, tableId, f.ElementAtOrDefault(5)) : GetRummyTable(tableId);
+            if (table == null)
+                return;
             connection.Table?.Connections.Remove(connection);
             connection.Table = table;
             table.Connections.Add(connection);
@@ -200,6 +202,8 @@ namespace GameServer
             {
                 mine.Connection = connection;
                 connection.Send("SETMYASEATNUMBER|" + mine.SeatNo);
+                if (table.GameID == "17")
+                    MaybeStartRound(table);
             }
             if (table.RoundRunning)
             {
@@ -211,6 +215,31 @@ namespace GameServer
             }
         }
 
+        /// <summary>A tournament's table (GameID 17): only a player joined to that tournament takes
+        /// a seat, at its TableId, with the tournament's chips; null for anyone else.</summary>
+        RummyTableGame TourneyTable(RummyConnection connection, int tableId, string tournamentId)
+        {
+            var tourney = State.FindRummyTourney(tournamentId);
+            var player = connection.Player;
+            if (tourney == null || tourney.TableId != tableId || player == null || !tourney.Joined(player.UserName))
+            {
+                Write("rummy JOINTBL " + connection.UserName + " table " + tableId + " tournament " + tournamentId + " refused");
+                return null;
+            }
+            var table = GetRummyTable(tableId, tourney.MaxPlayer, moneyType: tourney.MoneyType);
+            table.GameID = "17";
+            table.TableName = tourney.TableName;
+            var seat = table.Seated.FirstOrDefault(s => s.Player == player) ?? table.Seats.FirstOrDefault(s => s.IsFree);
+            if (seat == null || !seat.IsFree)
+                return table;
+            seat.Player = player;
+            seat.Credit = tourney.SeatChips;
+            seat.InRound = seat.Dropped = seat.Declared = false;
+            Write("rummy JOINTBL " + player.UserName + " tournament " + tournamentId + " seat " + seat.SeatNo);
+            SendAll(table, Details(seat));
+            return table;
+        }
+
         // SEATRESERVEDREQ|{email}|{seat}|{TableID}
         void ReserveSeat(RummyConnection connection, string[] f)
         {
@@ -219,7 +248,8 @@ namespace GameServer
             if (table == null || player == null)
                 return;
             var seat = table.Seat(int.Parse(f[2], Inv));
-            if (seat == null || !seat.IsFree || table.Seated.Any(s => s.Player == player) || Balance(table, player) < table.Minlimit)
+            // A tournament's seats are taken by its JOINTBL only.
+            if (seat == null || !seat.IsFree || table.Seated.Any(s => s.Player == player) || Balance(table, player) < table.Minlimit || table.GameID == "17")
             {
                 Write("rummy SEATRESERVEDREQ " + player.UserName + " seat " + f[2] + " refused");
                 if (seat != null)
@@ -253,7 +283,9 @@ namespace GameServer
             if (table.RoundRunning && seat.InRound && !seat.Dropped && !seat.Declared)
                 DropSeat(table, seat);
             var player = seat.Player;
-            AddBalance(table, player, seat.Credit);
+            // A tournament's chips are not money.
+            if (table.GameID != "17")
+                AddBalance(table, player, seat.Credit);
             Write("rummy LOGGEDOUTPLAYER " + player.UserName + " returns " + seat.Credit.ToString(Inv));
             seat.Player = null;
             seat.Connection = null;

@@ -23,6 +23,8 @@ namespace GameServer
         public int TableId { get; set; }
         public string MoneyType { get; set; }
         public string BuyInType { get; set; }
+        /// <summary>The chips each player starts at the tournament's table with.</summary>
+        public double SeatChips { get; set; } = 1000;
         public List<string> Players { get; set; } = new List<string>();
         public List<JObject> Prizes { get; set; } = new List<JObject>();
 

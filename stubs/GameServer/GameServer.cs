@@ -44,13 +44,14 @@ namespace GameServer
         }
 
         /// <summary>Makes a server and starts it on 127.0.0.1; a port of 0 picks a free one.</summary>
-        public static GameServer Start(int httpPort = 0, int lobbyPort = 0)
+        public static GameServer Start(int httpPort = 0, int lobbyPort = 0, int rummyPort = 0)
         {
             var server = new GameServer();
             try
             {
                 server.StartHttp(httpPort);
                 server.StartLobby(lobbyPort);
+                server.StartRummy(rummyPort);
             }
             catch
             {

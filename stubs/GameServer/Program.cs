@@ -3,23 +3,24 @@ namespace GameServer
 {
     public static class Program
     {
-        /// <summary>GameServer [--http PORT] [--lobby PORT]; runs until killed or Ctrl+C.
+        /// <summary>GameServer [--http PORT] [--lobby PORT] [--rummy PORT]; runs until killed or Ctrl+C.
         /// A stdin line "admin TEXT" sends an admin message to the lobby.</summary>
         public static int Main(string[] args)
         {
-            int httpPort = 5080, lobbyPort = 5081;
+            int httpPort = 5080, lobbyPort = 5081, rummyPort = 5082;
             for (int i = 0; i < args.Length; i++)
             {
                 if (args[i] == "--http" && i + 1 < args.Length && int.TryParse(args[i + 1], out httpPort)) i++;
                 else if (args[i] == "--lobby" && i + 1 < args.Length && int.TryParse(args[i + 1], out lobbyPort)) i++;
+                else if (args[i] == "--rummy" && i + 1 < args.Length && int.TryParse(args[i + 1], out rummyPort)) i++;
                 else
                 {
-                    Console.Error.WriteLine("usage: GameServer [--http PORT] [--lobby PORT]");
+                    Console.Error.WriteLine("usage: GameServer [--http PORT] [--lobby PORT] [--rummy PORT]");
                     return 2;
                 }
             }
 
-            using var server = GameServer.Start(httpPort, lobbyPort);
+            using var server = GameServer.Start(httpPort, lobbyPort, rummyPort);
             Console.WriteLine("GameServer listening on " + server.BaseUrl + ", lobby " + server.LobbyPort + ", rummy tables " + server.RummyPort);
 
             var stop = new ManualResetEvent(false);

@@ -15,7 +15,7 @@ namespace CallaLio.Tests
         /// <summary>Starts the app on its login screen.</summary>
         public Phone StartApp()
         {
-            var phone = Phone.Start(Server.BaseUrl);
+            var phone = Phone.Start(Server.BaseUrl, Server.RummyPort);
             Assert.True(phone.WaitFor(() => phone.TopPage?.GetType().Name == "LoginPage"));
             return phone;
         }

@@ -206,9 +206,18 @@ namespace CallaLio.Tests
             Assert.Equal(before + 100, Fixture.Server.State.FindPlayer("alice123").PlayerChip);
         }
 
+        /// <summary>The seat of the player at GameServer's table of that id, if any.</summary>
+        GameServer.RummySeat SeatAt(int tableId, string user)
+        {
+            lock (Fixture.Server.State.Lock)
+                return Fixture.Server.State.RummyTables.TryGetValue(tableId, out var t) ? t.Seated.FirstOrDefault(s => s.Player.UserName == user) : null;
+        }
+
         [Fact]
         public void TakeASeat()
         {
+            lock (Fixture.Server.State.Lock)
+                Fixture.Server.State.RummyTables.Remove(9103);
             var phone = OpenRummyTourney("ALL", "103");
             Assert.Equal("Take Seat", StatusButton(phone));
             CreateRummyTable table = null;
@@ -216,9 +225,24 @@ namespace CallaLio.Tests
             int toasts = phone.Toasts.Length;
             phone.Tap("Take Seat");
             Assert.True(phone.WaitFor(() => table != null && !(phone.TopPage is RummyTournamentGameDetails)));
-            Assert.Equal(("103", 9103, "17", "127.0.0.1", "R"), (table.TournamentId, table.TableID, table.GameID, table.GameIP, table.MoneyType));
+            Assert.Equal(("103", 9103, "17", "127.0.0.1", "R", Fixture.Server.RummyPort), (table.TournamentId, table.TableID, table.GameID, table.GameIP, table.MoneyType, table.GamePort));
             // No balance toast on the way to the table.
             Assert.Equal(toasts, phone.Toasts.Length);
+            Assert.True(phone.WaitFor(() => SeatAt(9103, "alice123")?.Credit == 1000));
+        }
+
+        [Fact]
+        public void TakeASeatRefusedOnceNoLongerJoined()
+        {
+            lock (Fixture.Server.State.Lock)
+                Fixture.Server.State.RummyTables.Remove(9103);
+            var phone = OpenRummyTourney("ALL", "103");
+            Assert.Equal("Take Seat", StatusButton(phone));
+            lock (Fixture.Server.State.Lock)
+                Fixture.Server.State.FindRummyTourney("103").Players.Remove("alice123");
+            phone.Tap("Take Seat");
+            Assert.True(phone.WaitFor(() => Fixture.Server.Log.Contains("table 9103 tournament 103 refused")));
+            Assert.Null(SeatAt(9103, "alice123"));
         }
 
         /// <summary>Logs in and opens a screen that nothing in the app opens, with a tournament id.</summary>
