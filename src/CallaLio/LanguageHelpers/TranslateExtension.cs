@@ -14,7 +14,8 @@ namespace CallaLio.LanguageHelpers
     [ContentProperty("Text")]
     public class TranslateExtension : IMarkupExtension
     {
-        static readonly ResourceManager Resources = new ResourceManager("CallaLio.Resources.AppResources", typeof(TranslateExtension).GetTypeInfo().Assembly);
+        // The XAML names some keys in two cases (LblCancel, lblCancel).
+        static readonly ResourceManager Resources = new ResourceManager("CallaLio.Resources.AppResources", typeof(TranslateExtension).GetTypeInfo().Assembly) { IgnoreCase = true };
 
         public string Text { get; set; }
 
