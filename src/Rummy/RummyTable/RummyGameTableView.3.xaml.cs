@@ -159,11 +159,9 @@ namespace CallaLio.Views.Rummy.RummyTable
                     case "SEATONTABLE":
                         try
                         {
-                            // The format has nine placeholders but only six arguments are passed.
-                            // string.Format throws a FormatException for {6} to {8}, so this catch
-                            // handles it; the order of the arguments given is email, parameter 3,
-                            // game id, table id, parameter 2 and money type.
-                            ObjGameTablesViewModel.objAsyncSocketClient.SendCommand.Execute(string.Format("LOGIN|{0}|{1}|{2}|{3}|{4}|{5}|{6}|{7}|{8}!",
+                            // The arguments are email, parameter 3 (the seat), game id, table id,
+                            // parameter 2 (the amount) and money type.
+                            ObjGameTablesViewModel.objAsyncSocketClient.SendCommand.Execute(string.Format("LOGIN|{0}|{1}|{2}|{3}|{4}|{5}!",
                                                                                             App.objMainUserViewModel.UserEmail,
                                                                                             objCommandParameter[3],
                                                                                             ObjGameTablesViewModel.GameID,

@@ -56,6 +56,7 @@ namespace CallaLio.Views.Rummy.RummyTable
 
 
                 this.SetTableTheme();
+                MessagingCenter.Subscribe<App>(this, "ChangeTableTheme", (sender) => SetTableTheme());
 
 
                 this.objBaseGameTableAction?.NotifyPlayerControl(0, "HIDECONTROL", new string[] { "" });

@@ -7,6 +7,7 @@ using CallaLio.Views.CocossharpGameTable.POPUPPAGES;
 using CallaLio.Views.CommanPages;
 using CallaLio.Views.GameTables;
 using CallaLio.Views.GameTables.SubViews;
+using CallaLio.Views.Menu;
 using CallaLio.Views.Rummy.SubView;
 using Microsoft.Win32.SafeHandles;
 using Rg.Plugins.Popup.Services;
@@ -53,7 +54,8 @@ namespace CallaLio.Views.Rummy.RummyTable
         TapGestureRecognizer InfoIconRecognizer = new TapGestureRecognizer();
         TapGestureRecognizer ChatIconRecognizer = new TapGestureRecognizer();
         TapGestureRecognizer OpenDeckIconRecognizer = new TapGestureRecognizer();
-        View objMenuOption, objLobbyMenuOption;
+        GameTableMenuOption objMenuOption;
+        MenuOption objLobbyMenuOption;
         Image EmojiMover1, EmojiMover2, EmojiMover3, EmojiMover4, EmojiMover5, EmojiMover6, EmojiMover7, EmojiMover8, EmojiMover9, EmojiMover10, DealerBtn;
 
         CSTRummyMultiTableTabBar RummyMultiTableTabBarView;
@@ -111,7 +113,11 @@ namespace CallaLio.Views.Rummy.RummyTable
         {
             try
             {
-                await PopupNavigation.Instance.PushAsync(ObjChatBox);
+                if (!ObjChatBox.IsPageOpen)
+                {
+                    ObjChatBox.IsPageOpen = true;
+                    await PopupNavigation.Instance.PushAsync(ObjChatBox);
+                }
             }
             catch (Exception ex)
             {
@@ -139,7 +145,25 @@ namespace CallaLio.Views.Rummy.RummyTable
         void OnSetPlayerCardsAnimationAction1(string[] cards) { }
         void OnSetPlayerChipsAction1(int seat, double chips) { }
         void OnSetPlayerSeatControlAction1() { }
-        void OnOpenCustomCreditPopup() { }
+        /// <summary>As OnTopUp, for the seat being reserved: no table credit yet, and the seat button shown.</summary>
+        void OnOpenCustomCreditPopup()
+        {
+            try
+            {
+                ObjCreditData.Min_Limit = Convert.ToDouble(objTable.Minlimit);
+                ObjCreditData.Max_Limit = Convert.ToDouble(objTable.Maxlimit);
+                ObjCreditData.Credit = ObjGameTablesViewModel.MoneyType == "R" ? App.objMainUserViewModel.PlayerChip : App.objMainUserViewModel.PlayerPlayChip;
+                ObjCreditData.IsManually = CreditPopupManually;
+                ObjCreditData.TableCredit = 0;
+                ObjCreditData.SeatNo = ObjGameTablesViewModel.SeatNoForReserve;
+                ObjCreditData.BigBlind = Convert.ToDouble(objTable.Minlimit);
+                OpenCreditPopup(ObjCreditData, true, 30);
+            }
+            catch (Exception ex)
+            {
+                ModCommon.TraceLog("Error OnOpenCustomCreditPopup " + ex.Message);
+            }
+        }
         void OnSetTableRoundAction1(int a, int b, int c, int d) { }
         void OnSetRITTableRoundAction1(int a, int b, int c, int d) { }
         void OnSetDrawCommunityCards(int a, int b, int c, int d, int e) { }

@@ -111,6 +111,22 @@ namespace CallaLio.Views.Rummy.RummyTable
                 Grid.SetColumn(IconChat, 0);
                 MainGridLayout.Children.Add(IconChat);
 
+                IconMenu = new Image
+                {
+                    Source = "menuontable.png",
+                    WidthRequest = App.ConvertHeightPixelsToDp(90),
+                    HeightRequest = App.ConvertWidthPixelsToDp(90),
+                    HorizontalOptions = LayoutOptions.End,
+                    VerticalOptions = LayoutOptions.StartAndExpand,
+                    TranslationX = App.ConvertHeightPixelsToDp(-405),
+                    TranslationY = App.ConvertWidthPixelsToDp(20)
+                };
+                IconMenu.GestureRecognizers.Add(new TapGestureRecognizer { Command = new Command(() => OnMenuPopupClick(true)) });
+                Grid.SetRow(IconMenu, 0);
+                Grid.SetRowSpan(IconMenu, 3);
+                Grid.SetColumn(IconMenu, 0);
+                MainGridLayout.Children.Add(IconMenu);
+
                 DiscardedCards = new Image
                 {
                     Source = "slider_btn_2.png",

@@ -6,6 +6,7 @@ using CallaLio.Views.CocossharpGameTable.POPUPPAGES;
 using CallaLio.Views.GameTables;
 using CallaLio.Views.GameTables.SubViews;
 using CallaLio.Views.CommanPages;
+using CallaLio.Views.Menu;
 using System;
 using System.Diagnostics;
 using System.Threading.Tasks;
@@ -165,7 +166,23 @@ namespace CallaLio.Views.Rummy.RummyTable
                 Grid.SetRow(ObjCloseGameTableView, 0);
                 Grid.SetRowSpan(ObjCloseGameTableView, 2);
                 Grid.SetColumn(ObjCloseGameTableView, 0);
+                ObjCloseGameTableView.PopupCommand += obj => All_PopupCommand(obj);
                 MainGridLayout.Children.Add(ObjCloseGameTableView);
+
+                objMenuOption = new GameTableMenuOption(objTable) { IsVisible = false };
+                objMenuOption.OnMenuClicked += OnMenuPopupClick;
+                objMenuOption.TopUpClicked += OnTopUp;
+                Grid.SetRow(objMenuOption, 0);
+                Grid.SetRowSpan(objMenuOption, 2);
+                Grid.SetColumn(objMenuOption, 0);
+                MainGridLayout.Children.Add(objMenuOption);
+
+                objLobbyMenuOption = new MenuOption { IsVisible = false };
+                objLobbyMenuOption.OnMenuClicked += v => objLobbyMenuOption.IsVisible = v;
+                Grid.SetRow(objLobbyMenuOption, 0);
+                Grid.SetRowSpan(objLobbyMenuOption, 2);
+                Grid.SetColumn(objLobbyMenuOption, 0);
+                MainGridLayout.Children.Add(objLobbyMenuOption);
                 if (IsTourney)
                 {
                     TourneyAddOnRebuy = new TourneyAddOnRebuyView
@@ -177,6 +194,7 @@ namespace CallaLio.Views.Rummy.RummyTable
                     Grid.SetRow(TourneyAddOnRebuy, 0);
                     Grid.SetRowSpan(TourneyAddOnRebuy, 2);
                     Grid.SetColumn(TourneyAddOnRebuy, 0);
+                    TourneyAddOnRebuy.PopupCommand += obj => All_PopupCommand(obj);
                     MainGridLayout.Children.Add(TourneyAddOnRebuy);
 
                     TourneyDealView = new TourneyDealDetailsView
@@ -188,6 +206,7 @@ namespace CallaLio.Views.Rummy.RummyTable
                     Grid.SetRow(TourneyDealView, 0);
                     Grid.SetRowSpan(TourneyDealView, 2);
                     Grid.SetColumn(TourneyDealView, 0);
+                    TourneyDealView.PopupCommand += obj => All_PopupCommand(obj);
                     MainGridLayout.Children.Add(TourneyDealView);
 
                     ObjTourneyWinnerPanel = new TourneyWinnerPanel
@@ -230,9 +249,9 @@ namespace CallaLio.Views.Rummy.RummyTable
             {
                 // A null setting is not equal to "", so a null name is assigned as it is instead
                 // of using the default.
-                if (SettingsImplementationChanges.RUMMYTABLEBGIMAGE != "")
+                if (SettingsImplementationChanges.TABLENAME != "")
                 {
-                    ObjGameTablesViewModel.TableBackground = SettingsImplementationChanges.RUMMYTABLEBGIMAGE;                   
+                    ObjGameTablesViewModel.TableBackground = SettingsImplementationChanges.TABLENAME;                   
                 }
                 else
                 {
