@@ -3,6 +3,9 @@ using CallaLio.Models;
 using CallaLio.UtilityClasses;
 using CallaLio.Views.Home;
 using CallaLio.Views.Menu;
+using CallaLio.Views.Rummy.RummyTable;
+using CallaLio.ViewModels.RummyGameTable;
+using System.Reflection;
 using System.Collections;
 using System.Linq;
 using Xamarin.Forms;
@@ -236,6 +239,34 @@ namespace CallaLio.Tests
             phone.Tap("My Bonuses");
             Assert.DoesNotContain("AvailableBonusList", phone.Screen());
             Assert.Contains("MyBonusList", phone.Screen());
+        }
+
+        static T TableField<T>(Phone phone, string name) => phone.Main.Invoke(() =>
+            (T)typeof(RummyGameTableView).GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(phone.TopPage));
+
+        [Fact]
+        public void TableMenuIconShowsTheLobbyMenuAndSettingsHidesIt()
+        {
+            var (phone, _) = RummyTableTests.OpenTable(Fixture, "13");
+            var menu = TableField<View>(phone, "objLobbyMenuOption");
+            phone.Tap("IconMenu");
+            Assert.True(phone.WaitFor(() => menu.IsVisible));
+            phone.Tap("Settings");
+            Assert.True(Top(phone, "SettingPopup"));
+            Assert.True(phone.WaitFor(() => !menu.IsVisible));
+        }
+
+        [Fact]
+        public void TableTakesTheThemeSavedInThemeSettings()
+        {
+            Settings.TABLENAME = "GameTable1";
+            var (phone, _) = RummyTableTests.OpenTable(Fixture);
+            var vm = phone.Main.Invoke(() => (RummyGameTableViewModel)phone.TopPage.BindingContext);
+            Assert.Equal("GameTable1", vm.TableBackground);
+            phone.Open("ThemeSettingPopupPage");
+            phone.Pick("TableItemList", 1);
+            phone.Tap("lblSaveButton");
+            Assert.True(phone.WaitFor(() => vm.TableBackground == "GameTable2"));
         }
     }
 }

@@ -90,9 +90,12 @@ namespace CallaLio.Tests
             Server.State.FindPlayer("bobsmith").PlayerChip = 1000;
         }
 
+        (Phone, int) OpenTable() => OpenTable(Fixture);
+
         /// <summary>Logs alice in and opens a new table as the lobby's Play Now does.</summary>
-        (Phone, int) OpenTable()
+        internal static (Phone, int) OpenTable(PhoneFixture Fixture, string gameId = "12")
         {
+            var Server = Fixture.Server;
             var phone = Fixture.LogIn();
             // A real-money player sees the notifications first; back closes them.
             Assert.True(phone.WaitFor(() => phone.TopPage?.GetType().Name == "NotificationBaners", 10000));
@@ -101,11 +104,11 @@ namespace CallaLio.Tests
             Server.GetRummyTable(tableId);
             var table = new CreateRummyTable
             {
-                TableID = tableId, TableName = "Points " + tableId, GameID = "12", MaxPlayers = 6, MoneyType = "R",
+                TableID = tableId, TableName = "Points " + tableId, GameID = gameId, MaxPlayers = 6, MoneyType = "R",
                 GameIP = "127.0.0.1", GamePort = Server.RummyPort, PointValue = 1, Minlimit = 80, Maxlimit = 800, Chips = 800, Deck = 2
             };
             phone.Main.Invoke(() => ModCommon.ImplemultiTable.NotifyMultiGameTableControl(table));
-            Assert.True(phone.WaitFor(() => phone.TopPage is RummyGameTableView && phone.Screen().Contains("Seat 6")));
+            Assert.True(phone.WaitFor(() => phone.TopPage is RummyGameTableView && phone.Screen().Contains(gameId == "12" ? "Seat 6" : "lblTableId: " + tableId)));
             return (phone, tableId);
         }
 

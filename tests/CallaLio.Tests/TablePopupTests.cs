@@ -6,6 +6,7 @@ using CallaLio.Views.Chat;
 using CallaLio.Views.CocossharpGameTable.POPUPPAGES;
 using CallaLio.Views.CommanPages;
 using CallaLio.Views.GameTables.SubViews;
+using CallaLio.Views.Rummy.RummyTable;
 using CallaLio.Views.Rummy.SubView;
 using Rg.Plugins.Popup.Pages;
 using Rg.Plugins.Popup.Services;
@@ -366,6 +367,72 @@ namespace CallaLio.Tests
             TapHandler(phone, cover, "OnGridTap");
             Assert.True(phone.WaitFor(() => !IsShown(cover) && !IsShown(loading)));
             ModCommon.IsGameTableOpen = false;
+        }
+
+        /// <summary>The opened table page and one of its fields.</summary>
+        static T TableField<T>(Phone phone, string name) => phone.Main.Invoke(() =>
+            (T)typeof(RummyGameTableView).GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(((IPageContainer<Page>)((TabbedPage)Application.Current.MainPage).Children[1]).CurrentPage));
+
+        (Phone, int) SitAtTable()
+        {
+            var (phone, tableId) = RummyTableTests.OpenTable(Fixture);
+            Fixture.Server.State.FindPlayer("alice123").PlayerChip = 2500;
+            phone.Tap("Seat 3");
+            Assert.True(phone.WaitFor(() => !phone.Screen().Contains("Seat 3")));
+            return (phone, tableId);
+        }
+
+        [Fact]
+        public void TableChatIconOpensTheChatBoxOnce()
+        {
+            var (phone, _) = RummyTableTests.OpenTable(Fixture);
+            var icon = TableField<Image>(phone, "IconChat");
+            phone.Tap("IconChat");
+            Assert.True(phone.WaitFor(() => phone.TopPage is ChatBox));
+            phone.Main.Invoke(() => icon.GestureRecognizers.OfType<TapGestureRecognizer>().First().SendTapped(icon));
+            phone.Wait(150);
+            Assert.Equal(1, phone.Main.Invoke(() => PopupNavigation.Instance.PopupStack.OfType<ChatBox>().Count()));
+            phone.Back();
+            Assert.True(phone.WaitFor(() => phone.TopPage is RummyGameTableView));
+            phone.Tap("IconChat");
+            Assert.True(phone.WaitFor(() => phone.TopPage is ChatBox));
+            phone.Back();
+        }
+
+        [Fact]
+        public void TableCloseViewOkLeavesTheTable()
+        {
+            var (phone, tableId) = SitAtTable();
+            var close = TableField<CloseGameTableView>(phone, "ObjCloseGameTableView");
+            phone.Main.Invoke(() => close.IsVisible = true);
+            phone.Tap("ImgExit");
+            Assert.True(phone.WaitFor(() => Fixture.Server.State.FindPlayer("alice123").PlayerChip == 2500));
+            Assert.All(Fixture.Server.State.RummyTables[tableId].Seats, seat => Assert.True(seat.IsFree));
+        }
+
+        [Fact]
+        public void TableMenuIconTogglesTheMenuAndTopUpOpensTheCreditForm()
+        {
+            var (phone, _) = SitAtTable();
+            var menu = TableField<View>(phone, "objMenuOption");
+            phone.Tap("IconMenu");
+            Assert.True(phone.WaitFor(() => menu.IsVisible));
+            phone.Tap("BoxViewTopUP");
+            Assert.True(phone.WaitFor(() => !menu.IsVisible));
+            Assert.True(phone.WaitFor(() => phone.TopPage is RummyCreditForm, 5000));
+            phone.Back();
+        }
+
+        [Fact]
+        public void TableSeatBuyInSendsLogin()
+        {
+            var (phone, tableId) = RummyTableTests.OpenTable(Fixture);
+            var vm = TableField<RummyGameTableViewModel>(phone, "ObjGameTablesViewModel");
+            Assert.True(phone.WaitFor(() => ModCommon.IsGameTableOpen));
+            phone.Main.Invoke(() => { vm.SeatNoForReserve = 3; vm.OpenCustomCreditPopup(); });
+            Assert.True(phone.WaitFor(() => phone.TopPage is RummyCreditForm && phone.Screen().Contains("lblCurrentSlidervalue: 80")));
+            phone.Tap("ImgSeatOnTable");
+            Assert.True(phone.WaitFor(() => Fixture.Server.Log.ToArray().Any(l => l.Contains($"LOGIN|alice123|3|12|{tableId}|80|R"))));
         }
     }
 }
