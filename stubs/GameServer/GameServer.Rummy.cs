@@ -34,6 +34,7 @@ namespace GameServer
             RummyHandlers["DROP"] = Drop;
             RummyHandlers["CHAT"] = Chat;
             RummyHandlers["LOGGEDOUTPLAYER"] = LoggedOut;
+            RummyHandlers["RELOADCREDIT"] = ReloadCredit;
             StartRummy();
         }
 
@@ -237,6 +238,25 @@ namespace GameServer
             SendAll(table, Details(seat));
             SendBalance(player);
             MaybeStartRound(table);
+        }
+
+        // RELOADCREDIT|{email}|{amount}|{TableID}|BACK|{email}|{TableID}: the seated player's top-up,
+        // from the balance if it covers it.
+        void ReloadCredit(RummyConnection connection, string[] f)
+        {
+            var table = connection.Table;
+            var seat = table?.Seated.FirstOrDefault(s => s.Player == connection.Player);
+            double amount = double.TryParse(f.ElementAtOrDefault(2), NumberStyles.Any, Inv, out double a) ? a : 0;
+            if (seat == null || amount <= 0 || amount > Balance(table, seat.Player))
+            {
+                Write("rummy RELOADCREDIT " + connection.UserName + " " + f.ElementAtOrDefault(2) + " refused");
+                return;
+            }
+            AddBalance(table, seat.Player, -amount);
+            seat.Credit += amount;
+            Write("rummy RELOADCREDIT " + connection.UserName + " " + amount.ToString(Inv));
+            SendAll(table, Details(seat));
+            SendBalance(seat.Player);
         }
 
         // LOGGEDOUTPLAYER|{email}

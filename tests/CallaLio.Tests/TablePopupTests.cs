@@ -411,16 +411,18 @@ namespace CallaLio.Tests
         }
 
         [Fact]
-        public void TableMenuIconTogglesTheMenuAndTopUpOpensTheCreditForm()
+        public void TableMenuIconTogglesTheMenuAndTopUpAddsToTheSeat()
         {
-            var (phone, _) = SitAtTable();
+            var (phone, tableId) = SitAtTable();
             var menu = TableField<View>(phone, "objMenuOption");
             phone.Tap("IconMenu");
             Assert.True(phone.WaitFor(() => menu.IsVisible));
             phone.Tap("BoxViewTopUP");
             Assert.True(phone.WaitFor(() => !menu.IsVisible));
-            Assert.True(phone.WaitFor(() => phone.TopPage is RummyCreditForm, 5000));
-            phone.Back();
+            Assert.True(phone.WaitFor(() => phone.TopPage is RummyCreditForm && phone.Screen().Contains("lblCurrentSlidervalue: 80"), 5000));
+            phone.Tap("ImgConfirm");
+            Assert.True(phone.WaitFor(() => Fixture.Server.State.RummyTables[tableId].Seats[2].Credit == 880 && phone.TopPage is RummyGameTableView));
+            Assert.Equal(1620, Fixture.Server.State.FindPlayer("alice123").PlayerChip);
         }
 
         [Fact]
