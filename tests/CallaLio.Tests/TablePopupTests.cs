@@ -436,5 +436,16 @@ namespace CallaLio.Tests
             phone.Tap("ImgSeatOnTable");
             Assert.True(phone.WaitFor(() => Fixture.Server.Log.ToArray().Any(l => l.Contains($"LOGIN|alice123|3|12|{tableId}|80|R"))));
         }
+
+        [Fact]
+        public void TourneyTableDealRejectReachesTheServer()
+        {
+            var (phone, _) = RummyTableTests.OpenTable(Fixture, "17");
+            var deal = TableField<TourneyDealDetailsView>(phone, "TourneyDealView");
+            phone.Main.Invoke(() => { deal.LoadTourneyDealInfo("1]alice123-500|2]bobsmith-300", 30, 0); deal.IsVisible = true; });
+            phone.Wait(100);
+            phone.Tap("ImgReject");
+            Assert.True(phone.WaitFor(() => Fixture.Server.Log.ToArray().Any(l => l.EndsWith("alice123: ICMDECLINED|false|ICM|false"))));
+        }
     }
 }
