@@ -331,7 +331,8 @@ namespace CallaLio.Tests
             var (phone, tableId, bob) = SeatBoth(2, 1);
             using (bob)
             {
-                phone.Tap("DROP");
+                // Off turn, the buttons are laid out again as the first turn arrives: tap DROP once it stays.
+                Assert.True(phone.WaitFor(() => { try { phone.Tap("DROP"); return true; } catch (InvalidOperationException) { return false; } }));
                 Assert.True(phone.WaitFor(() => phone.TopPage is ToFinishPopUp));
                 phone.Tap("Yes");
                 Thread.Sleep(300);
@@ -368,7 +369,8 @@ namespace CallaLio.Tests
         {
             var (phone, tableId) = OpenTable();
             phone.Tap("Seat 1");
-            Assert.True(phone.WaitFor(() => Server.State.FindPlayer("alice123").PlayerChip == 1700));
+            // Seated on the server, and on the table once its seat shows her.
+            Assert.True(phone.WaitFor(() => Server.State.FindPlayer("alice123").PlayerChip == 1700 && !phone.Screen().Contains("Seat 1")));
             phone.Tap("CLOSE");
             Assert.True(phone.WaitFor(() => phone.Screen().Contains("Exit")));
             phone.Tap("Exit");
