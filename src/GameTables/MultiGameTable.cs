@@ -78,6 +78,16 @@ namespace CallaLio.Views.GameTables
                     ModCommon.ActiveGameList[tableId] = tableData;
                     Show(pokerTable);
                 }
+                else if (tableData is TourneyTableData)
+                {
+                    // A poker tournament's table, keyed "<Tournamentid>-<tableid>" as ActiveTablePage closes it.
+                    var row = (TourneyTableData)tableData;
+                    string tableId = row.Tournamentid + "-" + row.tableid;
+                    if (!TableViews.TryGetValue(tableId, out ContentPage pokerTable))
+                        TableViews[tableId] = pokerTable = new GameTable(new Table { tableid = row.tableid, TableName = row.TableName, GameID = row.GameType });
+                    ModCommon.ActiveGameList[tableId] = tableData;
+                    Show(pokerTable);
+                }
             }
             catch (Exception ex)
             {

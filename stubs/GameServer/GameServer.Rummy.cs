@@ -625,6 +625,11 @@ namespace GameServer
             winner.Credit = Math.Round(winner.Credit + table.Pot, 2);
             Write("rummy round won by seat " + winner.SeatNo + " amount " + table.Pot.ToString(Inv));
             var players = table.Seats.Where(s => s.InRound && !s.IsFree).ToList();
+            // A real-money round (not a tournament's chips) adds each player's stake, the 80 points
+            // at most that a loser pays, to his Wager.
+            if (table.MoneyType == "R" && table.GameID != "17")
+                foreach (var seat in players)
+                    seat.Player.Wager += Math.Round(80 * table.PointValue, 2);
             foreach (var seat in players)
             {
                 var groups = seat.Groups.Count > 0 ? seat.Groups : new List<List<int>> { seat.Hand };

@@ -165,6 +165,32 @@ namespace CallaLio.Tests
         }
 
         [Fact]
+        public void TheBreakdownsWagerFollowsPlay()
+        {
+            var player = NewPlayer(2500);
+            var other = NewPlayer(2500);
+            // One real-money round at a points table (a point a rupee): the other player drops.
+            int tableId = 7000 + (int)player.UserId;
+            Fixture.Server.State.Rummy.CountdownMs = 200;
+            using (var mine = new TableClient(Fixture.Server.RummyPort, player.UserName, tableId))
+            using (var theirs = new TableClient(Fixture.Server.RummyPort, other.UserName, tableId))
+            {
+                mine.Send($"SEATRESERVEDREQ|{player.UserName}|1|{tableId}");
+                theirs.Send($"SEATRESERVEDREQ|{other.UserName}|2|{tableId}");
+                theirs.WaitFor("TURN|");
+                theirs.Send("DROP|2|0");
+                mine.WaitFor("WINNERPOINT|");
+            }
+            var phone = OpenWithdraw(player);
+            phone.Type("txtWithdrawAmount", "500");
+            phone.Type("txtWithdrawPassword", player.Password);
+            phone.Tap("BtnWithdraw");
+            Assert.True(phone.WaitFor(() => phone.TopPage is WithdrawConfirmPopup));
+            Assert.True(Shows(phone, "Accumulated Wager : 80"));
+            Assert.Contains("Expected VIP Point : 0.8", phone.Screen());
+        }
+
+        [Fact]
         public void WithdrawConfirmRefusesNothingEligible()
         {
             var phone = OpenCashier(NewPlayer());

@@ -56,6 +56,7 @@ namespace CallaLio.Tests
         {
             var phone = Fixture.LogIn();
             Assert.True(phone.WaitFor(() => phone.TopPage?.GetType().Name == "NotificationBaners"));
+            Assert.Contains("lblNotifiHeader: Notifications", phone.Screen());
             phone.Tap("ImgClosePopup");
             Assert.True(Shows<HomeLobby>(phone));
             Assert.Contains(Fixture.Server.BaseUrl + "/APP/mobile/topbanner-android.asp", phone.Screen());
@@ -272,13 +273,19 @@ namespace CallaLio.Tests
             phone.Tap("Active");
             Assert.True(Shows<ActiveTablePage>(phone));
             Assert.True(phone.WaitFor(() => Tiles(phone)?.Any(t => t.TableID == table.TableID) == true));
+        }
 
+        [Fact]
+        public void CloseAWatchedTable()
+        {
+            var phone = Home();
+            phone.Tap("Active");
+            Assert.True(Shows<ActiveTablePage>(phone));
             string closed = null;
-            var app = (CallaLio.App)Application.Current;
             MessagingCenter.Subscribe<CallaLio.App, string>(this, "CloseTableFromActiveList", (sender, id) => closed = id);
             try
             {
-                phone.Main.Invoke(() => MessagingCenter.Send(app, "AddTourneyWatcherTables", new TournamentInfo { Tournamentid = "12", tableid = "3", TournamentName = "Sunday Special" }));
+                phone.Main.Invoke(() => MessagingCenter.Send((CallaLio.App)Application.Current, "AddTourneyWatcherTables", new TournamentInfo { Tournamentid = "12", tableid = "3", TournamentName = "Sunday Special" }));
                 phone.Tap("lblWatcherTab");
                 Assert.True(phone.WaitFor(() => Tiles(phone)?.Count == 1));
                 phone.Main.Invoke(() =>
@@ -289,7 +296,9 @@ namespace CallaLio.Tests
                     close.GestureRecognizers.OfType<TapGestureRecognizer>().Single().SendTapped(close);
                 });
                 Assert.Equal("12-3", closed);
-                Assert.Empty(Tiles(phone));
+                // The list is shown again, without the tile, and the loader hides.
+                Assert.True(phone.WaitFor(() => Tiles(phone)?.Count == 0 && !Vm(phone).IsBusy));
+                Assert.DoesNotContain("LoginPageLoder", phone.Screen());
             }
             finally
             {

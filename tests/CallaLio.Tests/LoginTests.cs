@@ -25,7 +25,7 @@ namespace CallaLio.Tests
             Assert.True(phone.WaitFor(() => phone.TopPage is HomeLobby));
             var screen = phone.Screen();
             Assert.Contains("bobsmith", screen);
-            Assert.Contains("₹ 321.5", screen);
+            Assert.Contains("₹ 321.50", screen);
         }
 
         [Fact]

@@ -173,7 +173,7 @@ namespace CallaLio.Tests
             Fixture.Server.State.FindPlayer("alice123").PlayerChip = 777;
             phone.Tap("alice123");
             Assert.True(Top(phone, "ProfilePage"));
-            Assert.True(phone.WaitFor(() => phone.Screen().Contains("₹ 777")));
+            Assert.True(phone.WaitFor(() => phone.Screen().Contains("₹ 777.00")));
             phone.Tap("lblContact");
             Assert.True(Top(phone, "ContactPopup"));
             phone.Tap("lblPokerEmail");

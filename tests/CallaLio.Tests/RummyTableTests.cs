@@ -374,7 +374,7 @@ namespace CallaLio.Tests
             phone.Tap("CLOSE");
             Assert.True(phone.WaitFor(() => phone.Screen().Contains("Exit")));
             phone.Tap("Exit");
-            Assert.True(phone.WaitFor(() => phone.TopPage is CallaLio.Views.Home.HomeLobby && phone.Screen().Contains("₹ 2500")));
+            Assert.True(phone.WaitFor(() => phone.TopPage is CallaLio.Views.Home.HomeLobby && phone.Screen().Contains("₹ 2,500.00")));
             Assert.False(ModCommon.IsGameTableOpen);
             Assert.Equal(2500, Server.State.FindPlayer("alice123").PlayerChip);
         }

@@ -66,18 +66,15 @@ namespace CallaLio.Tests
         }
 
         [Fact]
-        public void PokerTournamentDetails()
+        public void PokerTournamentTableOpensOnTheGameTab()
         {
             var phone = LogInAndTap("btnPokerTourney");
             Assert.True(phone.WaitFor(() => Rows(phone, "TourneyList1").Length > 0));
             phone.Pick("TourneyList1", 0);
             Assert.True(phone.WaitFor(() => phone.TopPage is TournamentGameDetails && Rows(phone, "TourneyDetailsListView").Length == 2));
-
-            object opened = null;
-            ModCommon.ImplemultiTable.UpdateMultiTable += table => opened = table;
             phone.Pick("TourneyDetailsListView", 1);
-            Assert.True(phone.WaitFor(() => opened is TourneyTableData row && row.Tournamentid == 202 && row.tableid == 2 && row.IsPlayerSeated));
-            Assert.True(phone.WaitFor(() => !(phone.TopPage is TournamentGameDetails)));
+            Assert.True(phone.WaitFor(() => phone.TopPage is CallaLio.Views.GameTables.GameTable table && ((CallaLio.ViewModels.GameTables.GameTablesViewModel)table.BindingContext).TableName == "Omaha Open 2"));
+            Assert.True(ModCommon.ActiveGameList["202-2"] is TourneyTableData row && row.IsPlayerSeated);
         }
 
         [Fact]
@@ -289,6 +286,17 @@ namespace CallaLio.Tests
             Assert.Contains("₹ 100", phone.Screen());
             phone.Tap("BtnOk");
             Assert.True(phone.WaitFor(() => Fixture.Server.State.FindPokerTourney("201").IsRegistered("alice123") && !(phone.TopPage is TournamentRegistration)));
+        }
+
+        [Fact]
+        public void TheBalanceShowsWithOneSign()
+        {
+            Fixture.Server.State.FindPlayer("alice123").PlayerChip = 2500;
+            var phone = LogInAndTap(null);
+            // The lobby's header, then the registration's balance, both through the currency converter.
+            Assert.Contains(": ₹ 2,500.00\n", phone.Screen());
+            phone.Open("TournamentRegistration", "201");
+            Assert.True(phone.WaitFor(() => phone.TopPage is TournamentRegistration && phone.Screen().Contains(": ₹ 2,500.00\n")));
         }
 
         [Fact]

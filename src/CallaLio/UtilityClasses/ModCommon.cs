@@ -21,8 +21,8 @@ namespace CallaLio.UtilityClasses
     {
         /// <summary>The web server; the start and the tests point it at this machine.</summary>
         public static string BaseURL = "https://www.callalio.example";
-        public static string UpdateURL = BaseURL + "/APP";
-        public static string IOSDownloadLink = BaseURL + "/APP/ios";
+        public static string UpdateURL => BaseURL + "/APP";
+        public static string IOSDownloadLink => BaseURL + "/APP/ios";
         public static string CurrentVersion = "1.0";
         public static string CurrentDevice = Device.RuntimePlatform == Device.iOS ? "iOS" : "ANDROID";
         public static string MyIPAddress = "";
@@ -176,12 +176,7 @@ namespace CallaLio.UtilityClasses
         {
             try
             {
-                var cover = new Rg.Plugins.Popup.Pages.PopupPage
-                {
-                    CloseWhenBackgroundIsClicked = false,
-                    Content = new ActivityIndicator { IsRunning = true, Color = Color.White, HorizontalOptions = LayoutOptions.Center, VerticalOptions = LayoutOptions.Center }
-                };
-                await PopupNavigation.Instance.PushAsync(cover);
+                await PopupNavigation.Instance.PushAsync(new Views.CommanPages.GamePageLoadingPopup());
             }
             catch (Exception ex)
             {

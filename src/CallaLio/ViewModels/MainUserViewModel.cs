@@ -48,7 +48,7 @@ namespace CallaLio.ViewModels
             }
         }
 
-        public string PlayerChipDisplay => "₹ " + PlayerChip.ToString("0.##", CultureInfo.InvariantCulture);
+        public string PlayerChipDisplay => PlayerChip.ToString("0.##", CultureInfo.InvariantCulture);
 
         double _PlayerPlayChip;
         public double PlayerPlayChip

@@ -139,6 +139,7 @@ namespace CallaLio.ViewModels.Lobby
         {
             WatcherItems.Remove(model);
             Items.Remove(model);
+            UpdateActiveTableLobby?.Invoke();
         }
     }
 }
