@@ -1,6 +1,7 @@
 // Stand-in for the Android phone (not a product): plays MainActivity.OnCreate's part (the
 // screen metrics, then new App()) and the touch screen, on headless Xamarin.Forms.
 using CallaLio;
+using CallaLio.CustomControls;
 using CallaLio.UtilityClasses;
 using DLToolkit.Forms.Controls;
 using Rg.Plugins.Popup.Pages;
@@ -16,6 +17,8 @@ using System.Threading.Tasks;
 using TouchEffect;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
+using Xamarin.RangeSlider.Forms;
+using Calendar = XamForms.Controls.Calendar;
 
 namespace AndroidHost
 {
@@ -38,6 +41,8 @@ namespace AndroidHost
         public string[] Lines { get { lock (Output) return Output.ToArray(); } }
         /// <summary>Run when the app closes itself (the shell exits).</summary>
         public Action AppClosed;
+        /// <summary>The phone's network: on; a test may turn it off.</summary>
+        public bool Online = true;
         public string[] Toasts => Lines.Where(l => l.StartsWith("[toast] ")).Select(l => l.Substring(8)).ToArray();
 
         Phone()
@@ -51,6 +56,7 @@ namespace AndroidHost
             DependencyService.Register<CallaLio.Models.ICloseApplication, HostCloseApplication>();
             DependencyService.Register<CallaLio.Models.IGPSPermission, HostGps>();
             DependencyService.Register<CallaLio.NativeControls.IImageCropperService, HostImageCropper>();
+            Xamarin.Essentials.Platform.Init(new HostEssentials());
             SetScreenMetrics();
             // Kept in a field: an unreferenced timer is collected and the screen stops being watched.
             ScreenTimer = new Timer(_ => Main.Post(__ => CheckScreen(), null), null, 50, 50);
@@ -112,6 +118,13 @@ namespace AndroidHost
                 ModCommon.TourneyGamePort = rummyPort;
                 ModCommon.GetMyIPAddress();
                 var app = new App();
+                // As on Android, a new main page starts with no modal pages above it.
+                app.PropertyChanged += (sender, e) =>
+                {
+                    if (e.PropertyName == nameof(Application.MainPage))
+                        while (app.MainPage.Navigation.ModalStack.Count > 0)
+                            app.MainPage.Navigation.PopModalAsync(false);
+                };
                 app.SendStart();
                 phone.CheckScreen();
             });
@@ -301,31 +314,48 @@ namespace AndroidHost
                 case CheckBox check: return check.IsChecked ? "checked" : "unchecked";
                 case WebView web: return (web.Source as UrlWebViewSource)?.Url;
                 case Picker picker: return picker.SelectedItem?.ToString();
+                case Slider slider: return slider.Value.ToString();
+                case RangeSlider range: return range.UpperValue.ToString();
+                case CustomRangeSlider custom: return custom.RightValue.ToString();
+                case Calendar calendar: return ShownMonth(calendar).ToString("MMMM yyyy");
             }
             return null;
         }
 
-        /// <summary>An element of the page on top, by its x:Name or its visible text.</summary>
+        /// <summary>A shown element of the page on top, by its x:Name or its visible text.</summary>
         Element Find(string key)
         {
             var page = FindTop() ?? throw new InvalidOperationException("No page is shown");
             for (var type = page.GetType(); type != null && type != typeof(Page); type = type.BaseType)
             {
                 var field = type.GetField(key, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.DeclaredOnly);
-                if (field != null && field.GetValue(page) is Element named)
+                if (field != null && field.GetValue(page) is Element named && Shown(named))
                     return named;
             }
             var byName = page.FindByName<Element>(key);
-            if (byName != null)
+            if (byName != null && Shown(byName))
                 return byName;
             // A name inside a shown sub-view with its own XAML (a menu, a picker slide).
             var inner = Visible(page).OfType<Layout>().Select(v => NameScope.GetNameScope(v)?.FindByName(key) as Element)
-                .FirstOrDefault(e => e != null && (!(e is VisualElement v) || v.IsVisible));
+                .FirstOrDefault(e => e != null && Shown(e));
             if (inner != null)
                 return inner;
             return Visible(page).FirstOrDefault(e => TextOf(e) == key || (e as TouchView)?.ClassId == key || ((e as Image)?.Source as FileImageSource)?.File == key)
                 ?? Visible(page).OfType<Label>().SelectMany(l => l.FormattedText?.Spans ?? Enumerable.Empty<Span>()).FirstOrDefault(s => s.Text?.Trim() == key.Trim())
                 ?? throw new InvalidOperationException("No element " + key + " on " + page.GetType().Name);
+        }
+
+        /// <summary>Whether the element is on a page and neither it nor a view that holds it is hidden.</summary>
+        static bool Shown(Element element)
+        {
+            for (; element != null; element = element.Parent)
+            {
+                if (element is Page)
+                    return true;
+                if (element is VisualElement visual && !visual.IsVisible)
+                    return false;
+            }
+            return false;
         }
 
         public void Tap(string key) => Run(() =>
@@ -426,6 +456,14 @@ namespace AndroidHost
                     list.NotifyRowTapped(index, null);
                     return;
                 case Picker picker: picker.SelectedIndex = index; return;
+                // A slider's thumb dragged to N; a calendar's day N tapped, in the month it shows.
+                case Slider slider: slider.Value = index; return;
+                case RangeSlider range: range.UpperValue = index; return;
+                case CustomRangeSlider custom: custom.RightValue = index; return;
+                case Calendar calendar:
+                    var month = ShownMonth(calendar);
+                    calendar.SendDateClicked(new DateTime(month.Year, month.Month, index));
+                    return;
                 // A grouped list's rows are the items of its groups, in order.
                 case CollectionView collection: collection.SelectedItem = Item(collection.IsGrouped ? collection.ItemsSource.Cast<IEnumerable>().SelectMany(g => g.Cast<object>()) : collection.ItemsSource, index); return;
             }
@@ -438,6 +476,9 @@ namespace AndroidHost
             }
             throw new InvalidOperationException(key + " has no rows");
         });
+
+        /// <summary>The month a calendar shows: its selected date's, else this month.</summary>
+        static DateTime ShownMonth(Calendar calendar) => calendar.SelectedDate ?? DateTime.Today;
 
         static bool Covers(View area, View view) =>
             Grid.GetRow(area) <= Grid.GetRow(view) && Grid.GetRow(view) < Grid.GetRow(area) + Grid.GetRowSpan(area)

@@ -64,6 +64,20 @@ namespace CallaLio.Tests
         }
 
         [Fact]
+        public void LogInFromTheRegisterPagesLoginLink()
+        {
+            var phone = OpenRegisterPage();
+            phone.Tap("LoginHere");
+            Assert.True(phone.WaitFor(() => phone.TopPage is LoginPage));
+            phone.Type("txtUserName", "carolplay");
+            phone.Type("txtPassword", "Carol!2024");
+            phone.Tap("btnLogin");
+            // The new main page drops the login and register pages above it.
+            Assert.True(phone.WaitFor(() => phone.TopPage is CallaLio.Views.Home.HomeLobby));
+            Assert.Empty(phone.Main.Invoke(() => Application.Current.MainPage.Navigation.ModalStack));
+        }
+
+        [Fact]
         public void CheckAReferralCode()
         {
             var phone = OpenRegisterPage();

@@ -97,6 +97,7 @@ namespace CallaLio.Tests
             phone.Tap("AddBankBox");
             Assert.True(phone.WaitFor(() => phone.Screen().Contains("BtnSaveBank") && !phone.Screen().Contains("BtnQikDeposit10000")));
             phone.Wait(100);
+            phone.Tap("lblAddBankName");
             phone.Pick("DroupDownBanks", bankRow);
             phone.Type("txtAccountNumber", account);
             phone.Type("txtIFSCCode", ifsc);
@@ -136,6 +137,7 @@ namespace CallaLio.Tests
             phone.Tap("WithdrawBox");
             Assert.True(Shows(phone, "BtnWithdraw"));
             phone.Wait(100);
+            phone.Tap("lblWithdrawBank");
             phone.Pick("DroupDownWithdrawBanks", 0);
             Assert.True(Shows(phone, "lblWithdrawAccountNo: 5550001"));
             return phone;

@@ -243,8 +243,54 @@ namespace CallaLio.Tests
             phone.Tap("Don't Allow");
             Assert.True(phone.WaitFor(() => phone.Toasts.LastOrDefault() == "Need GPS Service To Play on this table"));
             Assert.True(Shows<NewGameLobby>(phone));
-            PickTable(phone, "Mumbai Hold'em");
+            var vm = Vm(phone);
+
+            // Allowed, the location service is on: the table opens at the phone's location, the loader gone.
+            PickTable(phone, "Local GPS Table");
+            Assert.True(phone.WaitFor(() => phone.TopPage?.GetType().Name == "GPSPopup"));
+            phone.Tap("Allow");
+            Assert.True(Shows<NewGameLobby>(phone));
+            PickTable(phone, "Local GPS Table");
             Assert.True(phone.WaitFor(() => OnTable(phone)));
+            Assert.True(phone.WaitFor(() => !vm.IsBusy));
+            Assert.Equal("37.422", ModCommon.MYLATITUDE);
+        }
+
+        [Fact]
+        public void GpsTableWithTheLocationDeniedOpensTheAppSettings()
+        {
+            var phone = RingList();
+            Plugin.Permissions.CrossPermissions.LocationStatus = Plugin.Permissions.Abstractions.PermissionStatus.Denied;
+            try
+            {
+                PickTable(phone, "Local GPS Table");
+                Assert.True(phone.WaitFor(() => phone.Screen().Contains("Permission Denied")));
+                phone.Tap("Open Settings");
+                Assert.Contains("[settings] app settings", phone.Lines);
+                Assert.True(Shows<NewGameLobby>(phone));
+            }
+            finally
+            {
+                Plugin.Permissions.CrossPermissions.LocationStatus = Plugin.Permissions.Abstractions.PermissionStatus.Granted;
+            }
+        }
+
+        [Fact]
+        public void NoTableOpensWithoutANetwork()
+        {
+            var phone = RingList();
+            phone.Online = false;
+            try
+            {
+                PickTable(phone, "Mumbai Hold'em");
+                Assert.True(phone.WaitFor(() => phone.Toasts.LastOrDefault() == ModCommon.CLnoInternetConnectionError));
+                Assert.True(Shows<NewGameLobby>(phone));
+                Assert.Empty(ModCommon.ActiveGameList);
+            }
+            finally
+            {
+                phone.Online = true;
+            }
         }
 
         /// <summary>A table's page shows on the game tab.</summary>

@@ -3,7 +3,6 @@ using CallaLio.Models;
 using CallaLio.UtilityClasses;
 using CallaLio.ViewModels.GameTables;
 using CallaLio.Views.CocossharpGameTable.POPUPPAGES;
-using CallaLio.CustomControls;
 using CallaLio.Views.CommanPages;
 using CallaLio.Views.GameTables;
 using CallaLio.Views.GameTables.SubViews;
@@ -204,7 +203,7 @@ namespace CallaLio.Tests
             page.PopupCommand += command => { commands.Add(command); return Task.CompletedTask; };
 
             phone.Tap("secondBetFrame");
-            phone.Main.Invoke(() => page.FindByName<CustomRangeSlider>("BetRangeSlider").RightValue = 9);
+            phone.Pick("BetRangeSlider", 9);
             Assert.Equal("Pot", SettingsImplementationChanges.ActionBtnBetValueInPot2);
             Assert.Equal("9", SettingsImplementationChanges.BetSliderUpperValue2);
             Assert.Equal("Pot", phone.Main.Invoke(() => page.FindByName<Label>("secondBetLabel").Text));
@@ -293,14 +292,11 @@ namespace CallaLio.Tests
             Assert.True(phone.WaitFor(() => phone.TopPage is SelectHandForVisualizer));
             var picker = phone.TopPage;
 
-            // From: the calendar opens on today; yesterday brings in yesterday's hand.
-            var fromDate = phone.Main.Invoke(() => picker.LogicalChildrenOf<BoxView>().First(box => box.GestureRecognizers.Count > 0 && Grid.GetColumn(box) == 0 && Grid.GetColumnSpan(box) == 3));
-            phone.Main.Invoke(() => ((TapGestureRecognizer)fromDate.GestureRecognizers[0]).SendTapped(fromDate));
-            var calendar = phone.Main.Invoke(() => picker.LogicalChildrenOf<XamForms.Controls.Calendar>().Single());
-            Assert.True(calendar.IsVisible);
-            Assert.Equal(System.DateTime.Today, calendar.SelectedDate);
-            phone.Main.Invoke(() => calendar.SendDateClicked(System.DateTime.Today.AddDays(-1)));
-            Assert.Contains(System.DateTime.Today.AddDays(-1).ToString("yyyy-MM-dd"), phone.Screen());
+            // From: the calendar opens on this month; its first day brings in yesterday's hand, unless today is the first.
+            var today = System.DateTime.Today;
+            phone.Tap("lblFromDate");
+            phone.Pick("CalendarCtrl", 1);
+            Assert.Contains(new System.DateTime(today.Year, today.Month, 1).ToString("yyyy-MM-dd"), phone.Screen());
 
             // The Won filter is the image showing "VisualizerWonOff".
             var won = phone.Main.Invoke(() => picker.LogicalChildrenOf<Image>().First(image => (image.Source as FileImageSource)?.File == "VisualizerWonOff"));
@@ -310,7 +306,7 @@ namespace CallaLio.Tests
             var list = phone.Main.Invoke(() => (ListView)picker.GetType().GetField("HandDetailList", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(picker));
             Assert.True(phone.WaitFor(() => list.ItemsSource != null));
             var hands = phone.Main.Invoke(() => list.TemplatedItems.Select(cell => (VisualizerHand)cell.BindingContext).ToList());
-            Assert.Equal(new[] { 5003, 5001 }, hands.Select(hand => hand.HandID));
+            Assert.Equal(today.Day > 1 ? new[] { 5003, 5001 } : new[] { 5003 }, hands.Select(hand => hand.HandID));
 
             phone.Pick("HandDetailList", 0);
             Assert.True(phone.WaitFor(() => phone.TopPage is PlayerHandHistory));

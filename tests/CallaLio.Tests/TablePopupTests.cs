@@ -411,6 +411,15 @@ namespace CallaLio.Tests
         }
 
         [Fact]
+        public void TableMenuShareSharesTheTableId()
+        {
+            var (phone, tableId) = RummyTableTests.OpenTable(Fixture);
+            phone.Tap("IconMenu");
+            phone.Tap("Share");
+            Assert.True(phone.WaitFor(() => phone.Lines.Contains("[share] CallaLio Id : " + tableId)));
+        }
+
+        [Fact]
         public void TableMenuIconTogglesTheMenuAndTopUpAddsToTheSeat()
         {
             var (phone, tableId) = SitAtTable();

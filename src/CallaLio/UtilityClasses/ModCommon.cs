@@ -158,7 +158,7 @@ namespace CallaLio.UtilityClasses
             return path;
         }
 
-        /// <summary>Whether the phone is on the internet; off a phone (no connectivity service) true.</summary>
+        /// <summary>Whether the phone is on the internet, as its connectivity service reports.</summary>
         public static Task<bool> IsConnected()
         {
             try

@@ -3,7 +3,6 @@ using CallaLio.ViewModels.RummyGameTable;
 using CallaLio.Views.GameTables;
 using CallaLio.Views.GameTables.SubViews;
 using System;
-using static Xamarin.Essentials.Permissions;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
 using Xamarin.Forms.Xaml;
