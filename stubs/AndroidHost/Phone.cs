@@ -345,6 +345,13 @@ namespace AndroidHost
                 ?? throw new InvalidOperationException("No element " + key + " on " + page.GetType().Name);
         }
 
+        /// <summary>Whether X is shown on the page on top, for a finger to reach.</summary>
+        public bool Shows(string key) => Main.Invoke(() =>
+        {
+            try { return Find(key) != null; }
+            catch (InvalidOperationException) { return false; }
+        });
+
         /// <summary>Whether the element is on a page and neither it nor a view that holds it is hidden.</summary>
         static bool Shown(Element element)
         {

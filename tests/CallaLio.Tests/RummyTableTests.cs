@@ -137,7 +137,9 @@ namespace CallaLio.Tests
             bob.WaitFor("SETDETAILS|6");
             bob.Send($"SEATRESERVEDREQ|bobsmith|{bobSeat}|{tableId}");
             bob.WaitFor("TURN|");
-            Assert.True(phone.WaitFor(() => phone.TopPage is RummyGameTableView && HandCount(phone) == 13));
+            // The dealt hand and both decks shown, as the player sees them before touching them.
+            Assert.True(phone.WaitFor(() => phone.TopPage is RummyGameTableView && HandCount(phone) == 13
+                && new[] { "ListItems", "FramecloseTap", "FrameOpenDeck" }.All(phone.Shows)));
             return (phone, tableId, bob);
         }
 
