@@ -62,26 +62,30 @@ namespace GameServer
         }
 
         #region Socket
-        void StartRummy(int port)
+        /// <summary>Opens the table socket; after StopRummy, on RummyPort again.</summary>
+        public void StartRummy(int port)
         {
-            rummy = new TcpListener(IPAddress.Parse(Host), port);
+            var listener = rummy = new TcpListener(IPAddress.Parse(Host), port);
             rummy.Start();
             RummyPort = ((IPEndPoint)rummy.LocalEndpoint).Port;
-            Task.Run(RummyAcceptLoop);
+            Task.Run(() => RummyAcceptLoop(listener));
         }
 
-        async Task RummyAcceptLoop()
+        /// <summary>Closes the table socket and its connections, as a stopped server does; the tables stay.</summary>
+        public void StopRummy() => rummy.Stop();
+
+        async Task RummyAcceptLoop(TcpListener listener)
         {
             while (!stopping.IsCancellationRequested)
             {
                 TcpClient tcp;
-                try { tcp = await rummy.AcceptTcpClientAsync(stopping.Token); }
+                try { tcp = await listener.AcceptTcpClientAsync(stopping.Token); }
                 catch { break; }
                 var connection = new RummyConnection(tcp);
                 lock (rummyClients) rummyClients.Add(connection);
                 _ = Task.Run(() => RummyReadLoop(connection));
             }
-            try { rummy.Stop(); } catch { }
+            try { listener.Stop(); } catch { }
             lock (rummyClients)
                 foreach (var client in rummyClients)
                     client.Close();
@@ -342,6 +346,24 @@ namespace GameServer
             return deck;
         }
 
+        /// <summary>Fixes the next round's deal from "c1,c2,...": these cards in RummyOptions.Deal's
+        /// order, then the rest of the two packs shuffled.</summary>
+        public void SetDeal(string cards)
+        {
+            lock (State.Lock)
+            {
+                var rest = ShuffledDeck();
+                var deal = cards.Split(',').Select(c => int.TryParse(c.Trim(), out int card) ? card : -1).ToList();
+                if (!deal.All(rest.Remove))
+                {
+                    Write("rummy deal " + cards + " refused: not cards of the two packs");
+                    return;
+                }
+                State.Rummy.Deal = deal.Concat(rest).ToList();
+                Write("rummy next deal " + string.Join(",", deal));
+            }
+        }
+
         void Deal(RummyTableGame table)
         {
             table.Starting = false;
@@ -477,6 +499,9 @@ namespace GameServer
             {
                 Write("rummy GROUP seat " + seat.SeatNo + " unreadable, ignored");
             }
+            // The sender gets its kept groups back (GROUP|c,c,c|c,c|...) while it plays the round.
+            if (connection.Table is { RoundRunning: true, Finisher: 0 } && seat.InRound && !seat.Dropped)
+                connection.Send("GROUP|" + string.Join("|", seat.Groups.Select(g => string.Join(",", g))));
         }
 
         static bool SameCards(IEnumerable<int> a, IEnumerable<int> b) => a.OrderBy(c => c).SequenceEqual(b.OrderBy(c => c));

@@ -4,7 +4,8 @@ namespace GameServer
     public static class Program
     {
         /// <summary>GameServer [--http PORT] [--lobby PORT] [--rummy PORT]; runs until killed or Ctrl+C.
-        /// A stdin line "admin TEXT" sends an admin message to the lobby.</summary>
+        /// A stdin line "admin TEXT" sends an admin message to the lobby; "deal c1,c2,..." fixes the
+        /// next round's deal (RummyOptions.Deal).</summary>
         public static int Main(string[] args)
         {
             int httpPort = 5080, lobbyPort = 5081, rummyPort = 5082;
@@ -32,6 +33,8 @@ namespace GameServer
                 while ((line = Console.ReadLine()) != null) // at end of stdin keep running
                     if (line.StartsWith("admin "))
                         server.SendAdminMessage(line.Substring("admin ".Length));
+                    else if (line.StartsWith("deal "))
+                        server.SetDeal(line.Substring("deal ".Length));
             }) { IsBackground = true };
             stdin.Start();
 

@@ -127,11 +127,14 @@ namespace CallaLio.Tests
         static readonly int[] Runs2 = { 3, 4, 5, 19, 20, 21, 35, 36, 37, 40, 41, 42, 43 };
         static List<int> RunsDeal() => MakeDeal(12, Runs1, Runs2, 25, 6, 7, 8);
 
-        /// <summary>Alice at her seat, bob (a socket client) at his, and the round dealt.</summary>
-        (Phone, int, TableClient) SeatBoth(int aliceSeat, int bobSeat)
+        /// <summary>Alice at her seat, bob (a socket client) at his, and the round dealt (RunsDeal,
+        /// or the cards of GameServer's "deal" line).</summary>
+        (Phone, int, TableClient) SeatBoth(int aliceSeat, int bobSeat, string deal = null)
         {
             var (phone, tableId) = OpenTable();
             Server.State.Rummy.Deal = RunsDeal();
+            if (deal != null)
+                Server.SetDeal(deal);
             phone.Tap("Seat " + aliceSeat);
             var bob = new TableClient(Server.RummyPort, "bobsmith", tableId);
             bob.WaitFor("SETDETAILS|6");
@@ -190,6 +193,9 @@ namespace CallaLio.Tests
         [Fact]
         public void Deal()
         {
+            var console = Console.Out;
+            var log = new System.IO.StringWriter();
+            Console.SetOut(System.IO.TextWriter.Synchronized(log));
             // Bob holds seat 1, so the first turn is his.
             var (phone, tableId, bob) = SeatBoth(2, 1);
             using (bob)
@@ -201,6 +207,11 @@ namespace CallaLio.Tests
                 Assert.Equal("RESPCARD|1|C|6", bob.WaitFor("RESPCARD|"));
                 Assert.Equal(13, SeatOf(tableId, "alice123").Hand.Count);
                 Assert.Equal(13, HandCount(phone));
+                Console.SetOut(console);
+                // The first turn is handled once the hand is laid out.
+                Assert.DoesNotContain("startIndex", log.ToString());
+                phone.Tap("CLOSE");
+                Assert.True(phone.WaitFor(() => phone.Screen().Contains("You are in the middle of a hand.")));
             }
         }
 
@@ -326,6 +337,49 @@ namespace CallaLio.Tests
         }
 
         [Fact]
+        public void DropComesBackAfterTheFirstTurn()
+        {
+            var (phone, tableId, bob) = SeatBoth(1, 2);
+            using (bob)
+            {
+                phone.Tap("FramecloseTap");
+                Assert.True(phone.WaitFor(() => HandCount(phone) == 14));
+                phone.Pick("ListItems", 13);
+                phone.Tap("DISCARD");
+                bob.WaitFor("TURN|2");
+                bob.Send("REQCARD|2|C");
+                bob.Send("THROWNCARD|2|3");
+                bob.WaitFor("THROWNCARD|2");
+                Assert.True(phone.WaitFor(() => phone.Screen().Contains("DROP")));
+                phone.Tap("DROP");
+                Assert.True(phone.WaitFor(() => phone.TopPage is ToFinishPopUp));
+                phone.Tap("Yes");
+                Assert.StartsWith("RUMMY|1|alice123|40|-40|", bob.WaitFor("RUMMY|1"));
+                Assert.True(phone.WaitFor(() => phone.TopPage is WINNERPopUpPage));
+            }
+        }
+
+        [Fact]
+        public void ADealLinesWinningHandScoresZeroAndTheOthersTheirPoints()
+        {
+            // Bob's four runs, then alice's three runs and four odd cards (2+4+6+8 points), the open card, bob's draw.
+            var (phone, tableId, bob) = SeatBoth(2, 1, "12,0,1,2,16,17,18,32,33,34,48,49,50,51,3,4,5,19,20,21,35,36,37,40,42,44,46,25,6");
+            using (bob)
+            {
+                bob.Send("REQCARD|1|C");
+                bob.Send("FINISHED|1|6");
+                bob.Send("DECLARE|1|0|0,1,2|16,17,18|32,33,34|48,49,50,51");
+                Assert.True(phone.WaitFor(() => phone.Screen().Contains("DECLARE")));
+                phone.Tap("DECLARE");
+                Assert.True(phone.WaitFor(() => phone.TopPage is ToFinishPopUp));
+                phone.Tap("Yes");
+                Assert.StartsWith("RUMMY|1|bobsmith|0|20|", bob.WaitFor("RUMMY|1"));
+                Assert.StartsWith("RUMMY|2|alice123|20|-20|", bob.WaitFor("RUMMY|2"));
+                Assert.True(phone.WaitFor(() => phone.TopPage is WINNERPopUpPage));
+            }
+        }
+
+        [Fact]
         public void ADropOffTurnIsSentAtTheNextTurn()
         {
             var (phone, tableId, bob) = SeatBoth(2, 1);
@@ -362,6 +416,33 @@ namespace CallaLio.Tests
                 Assert.Equal(820, SeatOf(tableId, "alice123").Credit);
                 Assert.Equal(780, SeatOf(tableId, "bobsmith").Credit);
             }
+        }
+
+        [Fact]
+        public void ReconnectAndSit()
+        {
+            var (phone, tableId) = OpenTable();
+            var console = Console.Out;
+            var log = new System.IO.StringWriter();
+            var writer = System.IO.TextWriter.Synchronized(log);
+            Console.SetOut(writer);
+            Server.StopRummy();
+            // The table's next check fails to connect again (the app's log is on the console), under the cover.
+            bool lost = phone.WaitFor(() => { lock (writer) return log.ToString().Contains("Error AsyncSocketClient-Connect"); }, 8000)
+                && phone.WaitFor(() => phone.Screen().Contains("No internet connection"));
+            Console.SetOut(console);
+            // A seat tap lost on the way; bob takes that seat before alice's table joins again.
+            phone.Tap("Seat 1");
+            Server.StartRummy(Server.RummyPort);
+            Assert.True(lost);
+            using var bob = new TableClient(Server.RummyPort, "bobsmith", tableId);
+            bob.Send($"SEATRESERVEDREQ|bobsmith|1|{tableId}");
+            Assert.True(phone.WaitFor(() => !phone.Screen().Contains("No internet connection") && Server.Log.Count(l => l.Contains("rummy JOINTBL alice123 table " + tableId)) == 2, 12000));
+            Assert.True(phone.WaitFor(() => phone.Screen().Contains("bobsmith")));
+            phone.Tap("Seat 2");
+            Assert.StartsWith("SETDETAILS|2|1001|alice123|", bob.WaitFor("SETDETAILS|2|1001"));
+            // Their round is dealt now, not with the next test's deal.
+            bob.WaitFor("CARDS|");
         }
 
         [Fact]

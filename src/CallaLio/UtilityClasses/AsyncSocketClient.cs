@@ -40,6 +40,9 @@ namespace CallaLio.UtilityClasses
             }
             catch (Exception ex)
             {
+                // A socket that never connected is dropped: ObjSocket stays null until a new client.
+                ObjSocket?.Close();
+                ObjSocket = null;
                 Connected = false;
                 ModCommon.TraceLog("Error AsyncSocketClient-Connect " + ex.Message);
             }
@@ -86,6 +89,16 @@ namespace CallaLio.UtilityClasses
             catch (Exception ex)
             {
                 ModCommon.TraceLog("Error AsyncSocketClient-Receive " + ex.Message);
+            }
+            // Shut, the socket no longer reports Connected, so the table's five-second check sees the loss.
+            try
+            {
+                if (socket.Connected)
+                    socket.Shutdown(SocketShutdown.Both);
+            }
+            catch (Exception ex)
+            {
+                ModCommon.TraceLog("Error AsyncSocketClient-Shutdown " + ex.Message);
             }
             if (socket == ObjSocket)
             {

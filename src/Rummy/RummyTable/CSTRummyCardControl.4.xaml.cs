@@ -14,11 +14,11 @@ namespace CallaLio.Views.Rummy.RummyTable
     {
         /// <summary>
         /// Dispatches one server message for the card table. obj[0] is the message kind and the
-        /// rest are its fields. The method is async void, so anything thrown after the first await
-        /// only reaches the outer catch, and the outer catch only writes a trace. Unknown kinds
-        /// fall through the switch and do nothing.
+        /// rest are its fields. The task ends when the message is handled, so the table handles
+        /// the next one after it; anything thrown reaches the outer catch, which only writes a
+        /// trace. Unknown kinds fall through the switch and do nothing.
         /// </summary>
-        public async void ObjCardOperations_UpdateCardsOperations(string[] obj)
+        public async Task ObjCardOperations_UpdateCardsOperations(string[] obj)
         {
             try
             {

@@ -25,8 +25,8 @@ namespace CallaLio.Views.Rummy.RummyTable
         /// Trigger to all players for the updation of player control
         /// </summary>
         /// <param name="e">Cmd Event Args Instance</param>
-        /// <returns>Completed task</returns>
-        Task ObjBaseGamePlayerAllCommandAction_UpdatePlayerControl(CmdEventArgs e)
+        /// <returns>The command's handling, the card control's included</returns>
+        async Task ObjBaseGamePlayerAllCommandAction_UpdatePlayerControl(CmdEventArgs e)
         {
             try
             {
@@ -125,6 +125,11 @@ namespace CallaLio.Views.Rummy.RummyTable
                         {
                             ObjGameTablesViewModel.SeatNoForReserve = -1;
                         }
+                        // So is a reservation whose seat another player has taken.
+                        if (e.playerSeatNo == ObjGameTablesViewModel.SeatNoForReserve && !string.IsNullOrEmpty(e.objCommandDetails[3]) && e.objCommandDetails[2] != App.objMainUserViewModel.UserId.ToString())
+                        {
+                            ObjGameTablesViewModel.SeatNoForReserve = -1;
+                        }
                         break;
 
                     case "SETMYASEATNUMBER":
@@ -158,7 +163,7 @@ namespace CallaLio.Views.Rummy.RummyTable
                                 {
                                     if (SettingsImplementationChanges.ObjPlayerNote[Id].IsMutePlayer)
                                     {
-                                        return Task.CompletedTask;
+                                        return;
                                     }
                                 }
                             }
@@ -228,7 +233,7 @@ namespace CallaLio.Views.Rummy.RummyTable
                         break;
 
                     case "JOKER":
-                        RummyCardControl.ObjCardOperations_UpdateCardsOperations(e.objCommandDetails);
+                        await RummyCardControl.ObjCardOperations_UpdateCardsOperations(e.objCommandDetails);
                         break;
 
                     case "TURN":
@@ -239,12 +244,12 @@ namespace CallaLio.Views.Rummy.RummyTable
                             if (ObjGameTablesViewModel.MySeatNo != Convert.ToInt32(e.objCommandDetails[1]))
                             {
                                 ObjGameTablesViewModel.IsMyTurn = false;
-                                RummyCardControl.ObjCardOperations_UpdateCardsOperations(new string[] { "ISActive", "NO" });
+                                await RummyCardControl.ObjCardOperations_UpdateCardsOperations(new string[] { "ISActive", "NO" });
                             }
                             else
                             {
                                 ObjGameTablesViewModel.IsMyTurn = true;
-                                RummyCardControl.ObjCardOperations_UpdateCardsOperations(new string[] { "ISActive", "YES" });
+                                await RummyCardControl.ObjCardOperations_UpdateCardsOperations(new string[] { "ISActive", "YES" });
                             }
 
                             // A new turn closes the top popup, if any, so it does not cover the
@@ -278,7 +283,7 @@ namespace CallaLio.Views.Rummy.RummyTable
                                                                    e.objCommandDetails[2] == "C" ? "" : e.objCommandDetails[3]
                                                                };
                             }
-                            RummyCardControl.ObjCardOperations_UpdateCardsOperations(e.objCommandDetails);
+                            await RummyCardControl.ObjCardOperations_UpdateCardsOperations(e.objCommandDetails);
                         }
                         catch (Exception ex)
                         {
@@ -320,7 +325,7 @@ namespace CallaLio.Views.Rummy.RummyTable
 
                             // The card control is updated only after the discard is recorded, and
                             // only if the recording succeeded.
-                            RummyCardControl.ObjCardOperations_UpdateCardsOperations(e.objCommandDetails);
+                            await RummyCardControl.ObjCardOperations_UpdateCardsOperations(e.objCommandDetails);
                         }
 
                         catch (Exception ex)
@@ -331,7 +336,7 @@ namespace CallaLio.Views.Rummy.RummyTable
                         break;
 
                     case "ARRANGECARDS":
-                        RummyCardControl.ObjCardOperations_UpdateCardsOperations(e.objCommandDetails);
+                        await RummyCardControl.ObjCardOperations_UpdateCardsOperations(e.objCommandDetails);
 
                         // Index 4 is read as a flag. When true, all buttons are turned off.
                         // Otherwise, Drop is turned off and Declare is turned on.
@@ -352,12 +357,15 @@ namespace CallaLio.Views.Rummy.RummyTable
                     case "MISSEDTHREETURN":
                     case "WINNERPOINT":
                     case "TIMEOUTCARD":
-                        RummyCardControl.ObjCardOperations_UpdateCardsOperations(e.objCommandDetails);
+                        // The hand is over: the exit notice no longer tells of one.
+                        if (e.command == "WINNERPOINT")
+                            ObjPlayerCards.PlayerCard1 = GameTableCard.BLANKIMAGE;
+                        await RummyCardControl.ObjCardOperations_UpdateCardsOperations(e.objCommandDetails);
 
                         break;
 
                     case "GROUP":
-                        RummyCardControl.ObjCardOperations_UpdateCardsOperations(e.objCommandDetails);
+                        await RummyCardControl.ObjCardOperations_UpdateCardsOperations(e.objCommandDetails);
 
                         // All buttons are reset and the drop check is cleared before Drop is set
                         // again below.
@@ -405,17 +413,17 @@ namespace CallaLio.Views.Rummy.RummyTable
                         break;
 
                     case "ROUNDSTART":
-                        RummyCardControl.ObjCardOperations_UpdateCardsOperations(e.objCommandDetails);
+                        await RummyCardControl.ObjCardOperations_UpdateCardsOperations(e.objCommandDetails);
 
                         break;
 
                     case "CARDS":
-                        RummyCardControl.ObjCardOperations_UpdateCardsOperations(e.objCommandDetails);
+                        Task dealt = RummyCardControl.ObjCardOperations_UpdateCardsOperations(e.objCommandDetails);
 
 
                         // The table info popup is pushed with its content grid hidden after cards
-                        // are dealt. A push failure is only logged, and the card update has
-                        // already been applied.
+                        // are dealt. A push failure is only logged, and the card update, already
+                        // started, is awaited below.
                         try
                         {
                             ObjgameTableInfoPopup.IsPageOpen = true;
@@ -426,6 +434,9 @@ namespace CallaLio.Views.Rummy.RummyTable
                         {
                             ModCommon.TraceLog("Error OnSetToSinglePlayerAction CARDS : " + ex.Message);
                         }
+                        await dealt;
+                        // A hand is dealt: its first card tells the exit notice of it.
+                        ObjPlayerCards.PlayerCard1 = ModCommon.GetRummyDeckCard(Convert.ToInt32(e.objCommandDetails[1].Split(':')[0]));
                         break;
                 }
             }
@@ -442,8 +453,6 @@ namespace CallaLio.Views.Rummy.RummyTable
             ModCommon.TraceLog("Error ObjBaseGamePlayerAllCommandAction_UpdatePlayerControl"+ex.Message.ToString() + ex.StackTrace);
 
         }
-
-            return Task.CompletedTask;
         }
 
         /// <summary>

@@ -1,6 +1,7 @@
 using CallaLio.Models;
 using CallaLio.UtilityClasses;
 using System;
+using System.Threading;
 using System.Threading.Tasks;
 using Xamarin.Forms;
 
@@ -8,11 +9,12 @@ namespace CallaLio.ViewModels.RummyGameTable
 {
     /// <summary>
     /// The receive side of the table socket: each command is queued, then raised in order on the
-    /// UI thread unless an animation holds the queue.
+    /// UI thread, each after the one before has been handled, unless an animation holds the queue.
     /// </summary>
     partial class RummyGameTableViewModel : CreateRummyTable
     {
-        readonly object ProcessLock = new object();
+        /// <summary>1 while a caller runs the queue; the others leave their commands to it.</summary>
+        int Processing;
 
         async Task ObjAsyncSocketClient_CommandReceivedAsync(string command)
         {
@@ -31,10 +33,12 @@ namespace CallaLio.ViewModels.RummyGameTable
         /// <summary>
         /// Splits each queued command on "|" and raises it: RUMMY and SHOWWINNER as round results,
         /// ROUNDSTART, WINNERPOINT and GROUP both as results and to the table, the rest to the table.
+        /// Each is raised once the one before has been handled; a command queued meanwhile by
+        /// another caller is left to the caller that runs the queue.
         /// </summary>
-        Task ProcessAllCommands()
+        async Task ProcessAllCommands()
         {
-            lock (ProcessLock)
+            while (!IsAnimating && !MessageQueue.IsEmpty && Interlocked.Exchange(ref Processing, 1) == 0)
             {
                 while (!IsAnimating && MessageQueue.TryDequeue(out string command))
                 {
@@ -61,7 +65,7 @@ namespace CallaLio.ViewModels.RummyGameTable
                             HandNumber = Convert.ToInt64(cmd[2]);
                         bool isResult = cmd[0] == "RUMMY" || cmd[0] == "SHOWWINNER" || cmd[0] == "ROUNDSTART" || cmd[0] == "WINNERPOINT" || cmd[0] == "GROUP";
                         bool isTable = cmd[0] != "RUMMY" && cmd[0] != "SHOWWINNER";
-                        Device.BeginInvokeOnMainThread(async () =>
+                        await Device.InvokeOnMainThreadAsync(async () =>
                         {
                             try
                             {
@@ -81,8 +85,8 @@ namespace CallaLio.ViewModels.RummyGameTable
                         ModCommon.TraceLog("Error RummyGameTableViewModel-ProcessAllCommands " + command + " " + ex.Message);
                     }
                 }
+                Interlocked.Exchange(ref Processing, 0);
             }
-            return Task.CompletedTask;
         }
 
         void ObjAsyncSocketClient_Disconnected()
