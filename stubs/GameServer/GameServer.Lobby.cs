@@ -159,7 +159,7 @@ namespace GameServer
                 table.TableName = (gameId == "12" ? "Points" : gameId == "15" ? "Deals" : "Pool " + poolType) + " " + table.TableID;
                 Lobby.RummyTables.Add(table);
                 // The table socket plays it with the lobby's stake.
-                GetRummyTable(table.TableID, maxPlayers, entryFee, entryFee, pointValue, moneyType);
+                GetRummyTable(table.TableID, maxPlayers, entryFee, entryFee, pointValue, moneyType).GameID = gameId;
             }
             if (!table.Seated.Contains(player.UserId))
                 table.Seated.Add(player.UserId);

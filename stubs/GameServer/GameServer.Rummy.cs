@@ -35,6 +35,11 @@ namespace GameServer
             RummyHandlers["CHAT"] = Chat;
             RummyHandlers["LOGGEDOUTPLAYER"] = LoggedOut;
             RummyHandlers["RELOADCREDIT"] = ReloadCredit;
+            RummyHandlers["LOGIN"] = Login;
+            RummyHandlers["UNRESERVE"] = Unreserve;
+            RummyHandlers["EMOJI"] = Emoji;
+            RummyHandlers["REBUYOK"] = RummyHandlers["REBUYOKY"] = Rebuy;
+            RummyHandlers["ICMACCEPT"] = RummyHandlers["ICMDECLINED"] = DealAnswer;
         }
 
         /// <summary>The table with this id, made with the usual points-rummy limits on first use.</summary>
@@ -213,12 +218,14 @@ namespace GameServer
             var table = GetRummyTable(tableId, tourney.MaxPlayer, moneyType: tourney.MoneyType);
             table.GameID = "17";
             table.TableName = tourney.TableName;
+            table.Tourney = tourney;
             var seat = table.Seated.FirstOrDefault(s => s.Player == player) ?? table.Seats.FirstOrDefault(s => s.IsFree);
             if (seat == null || !seat.IsFree)
                 return table;
             seat.Player = player;
             seat.Credit = tourney.SeatChips;
             seat.InRound = seat.Dropped = seat.Declared = false;
+            player.SeatsTaken++;
             Write("rummy JOINTBL " + player.UserName + " tournament " + tournamentId + " seat " + seat.SeatNo);
             SendAll(table, Details(seat));
             return table;
@@ -233,24 +240,82 @@ namespace GameServer
                 return;
             var seat = table.Seat(int.Parse(f[2], Inv));
             // A tournament's seats are taken by its JOINTBL only.
-            if (seat == null || !seat.IsFree || table.Seated.Any(s => s.Player == player) || Balance(table, player) < table.Minlimit || table.GameID == "17")
+            if (seat == null || !seat.IsFree || (seat.ReservedBy != null && seat.ReservedBy != player) || table.Seated.Any(s => s.Player == player) || Balance(table, player) < table.Minlimit || table.GameID == "17")
             {
                 Write("rummy SEATRESERVEDREQ " + player.UserName + " seat " + f[2] + " refused");
                 if (seat != null)
                     connection.Send(Details(seat));
                 return;
             }
+            // At a table with authorised buy-in the host lets the player in (AuthorisedBuyinPlayersStatus reserves the seat).
+            if (table.IsAuthorisedBuyIn && seat.ReservedBy != player)
+            {
+                if (table.HostQueue.All(r => r.UserId != player.UserId))
+                    table.HostQueue.Add(new AuthorisedRequest { UserId = player.UserId, NickName = player.UserName, SeatNo = seat.SeatNo, MinLimit = table.Minlimit });
+                Write("rummy SEATRESERVEDREQ " + player.UserName + " seat " + seat.SeatNo + " queued for the host");
+                return;
+            }
+            // Any game but Points asks for the buy-in; the seat is held for the player until LOGIN or UNRESERVE.
+            if (table.GameID != "12")
+            {
+                seat.ReservedBy = player;
+                Write("rummy SEATRESERVEDREQ " + player.UserName + " seat " + seat.SeatNo + " reserved");
+                connection.Send(string.Format(Inv, "CUSTOMCREDIT|{0}|{1}|{2}|{3}", seat.SeatNo, table.Minlimit, table.Maxlimit, Balance(table, player)));
+                return;
+            }
             double credit = Math.Min(table.Maxlimit, Balance(table, player));
+            Write("rummy SEATRESERVEDREQ " + player.UserName + " seat " + seat.SeatNo + " credit " + credit.ToString(Inv));
+            TakeSeat(connection, seat, credit);
+        }
+
+        void TakeSeat(RummyConnection connection, RummySeat seat, double credit)
+        {
+            var table = connection.Table;
+            var player = connection.Player;
             AddBalance(table, player, -credit);
             seat.Player = player;
             seat.Connection = connection;
             seat.Credit = credit;
+            seat.ReservedBy = null;
             seat.InRound = seat.Dropped = seat.Declared = false;
-            Write("rummy SEATRESERVEDREQ " + player.UserName + " seat " + seat.SeatNo + " credit " + credit.ToString(Inv));
+            player.SeatsTaken++;
             connection.Send("SETMYASEATNUMBER|" + seat.SeatNo);
             SendAll(table, Details(seat));
             SendBalance(player);
             MaybeStartRound(table);
+        }
+
+        /// <summary>The seat the command's field names, held for this connection's player, or null.</summary>
+        static RummySeat Reserved(RummyConnection connection, string seatField) =>
+            int.TryParse(seatField, out int seatNo) && connection.Table?.Seat(seatNo) is RummySeat seat && seat.IsFree && seat.ReservedBy == connection.Player ? seat : null;
+
+        // LOGIN|{email}|{seat}|{GameID}|{TableID}|{amount}|{MoneyType}: the buy-in for the reserved seat.
+        void Login(RummyConnection connection, string[] f)
+        {
+            var table = connection.Table;
+            var seat = Reserved(connection, f.ElementAtOrDefault(2));
+            double amount = double.TryParse(f.ElementAtOrDefault(5), NumberStyles.Any, Inv, out double a) ? a : 0;
+            if (seat == null || amount < table.Minlimit || amount > table.Maxlimit || amount > Balance(table, connection.Player))
+            {
+                Write("rummy LOGIN " + connection.UserName + " seat " + f.ElementAtOrDefault(2) + " " + f.ElementAtOrDefault(5) + " refused");
+                return;
+            }
+            Write("rummy LOGIN " + connection.UserName + " seat " + seat.SeatNo + " credit " + amount.ToString(Inv));
+            TakeSeat(connection, seat, amount);
+        }
+
+        // UNRESERVE|{email}|{seat}: the buy-in cancelled.
+        void Unreserve(RummyConnection connection, string[] f)
+        {
+            var seat = Reserved(connection, f.ElementAtOrDefault(2));
+            if (seat == null)
+            {
+                Write("rummy UNRESERVE " + connection.UserName + " seat " + f.ElementAtOrDefault(2) + " refused");
+                return;
+            }
+            seat.ReservedBy = null;
+            Write("rummy UNRESERVE " + connection.UserName + " seat " + seat.SeatNo);
+            SendAll(connection.Table, Details(seat));
         }
 
         // RELOADCREDIT|{email}|{amount}|{TableID}|BACK|{email}|{TableID}: the seated player's top-up,
@@ -280,6 +345,8 @@ namespace GameServer
                 return;
             table.Connections.Remove(connection);
             connection.Table = null;
+            foreach (var held in table.Seats.Where(s => s.ReservedBy == connection.Player))
+                held.ReservedBy = null;
             var seat = table.Seated.FirstOrDefault(s => s.Player == connection.Player);
             if (seat == null)
                 return;
@@ -303,6 +370,19 @@ namespace GameServer
         {
             if (connection.Table != null)
                 SendAll(connection.Table, "CHAT|" + connection.UserName + ">" + f.ElementAtOrDefault(1) + "|" + f.ElementAtOrDefault(2));
+        }
+
+        // EMOJI|{email}|{target seat}|{emoji}: to the table with the sender's seat after it.
+        void Emoji(RummyConnection connection, string[] f)
+        {
+            var mine = connection.Table?.Seated.FirstOrDefault(s => s.Player == connection.Player);
+            if (mine == null || f.Length < 4)
+            {
+                Write("rummy EMOJI " + connection.UserName + " refused");
+                return;
+            }
+            Write("rummy EMOJI " + connection.UserName + " " + f[3] + " to seat " + f[2]);
+            SendAll(connection.Table, string.Format("EMOJI|{0}|{1}|{2}|{3}", f[1], f[2], f[3], mine.SeatNo));
         }
         #endregion
 
@@ -365,6 +445,7 @@ namespace GameServer
                 seat.Hand.Clear();
                 seat.Hand.AddRange(deck.Skip(next).Take(13));
                 next += 13;
+                seat.Player.HandsDealt++;
                 seat.Groups = new List<List<int>> { seat.Hand.ToList() };
                 seat.Connection?.Send("CARDS|" + string.Join(":", seat.Hand));
             }
@@ -623,6 +704,7 @@ namespace GameServer
             winner.Points = 0;
             winner.Amount = table.Pot;
             winner.Credit = Math.Round(winner.Credit + table.Pot, 2);
+            winner.Player.HandsWon++;
             Write("rummy round won by seat " + winner.SeatNo + " amount " + table.Pot.ToString(Inv));
             var players = table.Seats.Where(s => s.InRound && !s.IsFree).ToList();
             foreach (var seat in players)
@@ -631,13 +713,16 @@ namespace GameServer
                 SendAll(table, string.Format(Inv, "RUMMY|{0}|{1}|{2}|{3}|{4}", seat.SeatNo, seat.Player.UserName, seat.Points, seat.Amount, string.Join("|", groups.Select(g => string.Join(",", g)))));
             }
             SendAll(table, string.Format(Inv, "WINNERPOINT|{0}|{1}", winner.Amount, winner.SeatNo));
-            SendAll(table, string.Format(Inv, "SHOWWINNER|{0}|{1}|N", winner.Player.UserName, winner.Amount));
+            // At a tournament's table the rejoin flag is cmd[4] and its text cmd[5]: no rejoin, the tournament goes on.
+            SendAll(table, string.Format(Inv, "SHOWWINNER|{0}|{1}|N", winner.Player.UserName, winner.Amount) + (table.GameID == "17" ? "|N|" + table.TableName : ""));
             foreach (var seat in table.Seats)
             {
                 seat.InRound = false;
                 SendAll(table, Details(seat));
             }
             table.Finisher = 0;
+            if (table.Tourney != null)
+                TourneyOffers(table);
             Task.Delay(State.Rummy.PauseMs).ContinueWith(_ =>
             {
                 lock (State.Lock)
@@ -646,6 +731,67 @@ namespace GameServer
                         MaybeStartRound(table);
                 }
             });
+        }
+
+        /// <summary>After a hand at a tournament's table: a rebuy to each player whose chips are below
+        /// the tournament's entry chips, and, once, a deal to all when two players are left.</summary>
+        void TourneyOffers(RummyTableGame table)
+        {
+            var tourney = table.Tourney;
+            const int seconds = 30;
+            // REBUY|{seconds}|{balance}|{fee}|{chips}|{rebuys so far}|{two rebuys allowed}
+            foreach (var seat in table.Seated.Where(s => s.Credit < tourney.SeatChips))
+            {
+                double balance = Balance(table, seat.Player);
+                seat.Connection?.Send(string.Format(Inv, "REBUY|{0}|{1}|{2}|{3}|{4}|{5}", seconds, balance, tourney.EntryFee, tourney.SeatChips, seat.Rebuys, balance >= 2 * tourney.EntryFee));
+            }
+            var left = table.Seated.Where(s => s.Credit > 0).ToList();
+            if (left.Count != 2 || table.DealOffered)
+                return;
+            table.DealOffered = true;
+            // The first two prizes shared by the chips (ICM for two players).
+            double Prize(string rank) => tourney.Prizes.Where(p => (string)p["Rank"] == rank).Select(p => double.Parse((string)p["PrizeValue"], Inv)).FirstOrDefault();
+            double first = Prize("1"), second = Prize("2"), chips = left.Sum(s => s.Credit);
+            // ICMDEAL|{seconds}|{elapsed}|1]{name}-{payout}|2]{name}-{payout}
+            SendAll(table, string.Format(Inv, "ICMDEAL|{0}|0|", seconds) + string.Join("|", left.Select((s, i) => string.Format(Inv, "{0}]{1}-{2}", i + 1, s.Player.UserName, Math.Round(second + (first - second) * s.Credit / chips, 2)))));
+            Write("rummy ICMDEAL table " + table.TableID);
+        }
+
+        // REBUYOK|Y|1 or REBUYOKY|2: that many times the tournament's chips, each for its fee from the balance.
+        void Rebuy(RummyConnection connection, string[] f)
+        {
+            var table = connection.Table;
+            var seat = table?.Seated.FirstOrDefault(s => s.Player == connection.Player);
+            var tourney = table?.Tourney;
+            int times = int.TryParse(f.Last(), out int n) ? n : 0;
+            if (seat == null || tourney == null || times < 1 || times > 2 || seat.Credit >= tourney.SeatChips || Balance(table, seat.Player) < times * tourney.EntryFee)
+            {
+                Write("rummy " + f[0] + " " + connection.UserName + " refused");
+                return;
+            }
+            AddBalance(table, seat.Player, -times * tourney.EntryFee);
+            seat.Credit += times * tourney.SeatChips;
+            seat.Rebuys += times;
+            Write("rummy " + f[0] + " " + connection.UserName + " chips " + seat.Credit.ToString(Inv));
+            SendAll(table, Details(seat));
+            SendBalance(seat.Player);
+        }
+
+        // ICMACCEPT|true or ICMDECLINED|false|ICM|false: the answer to the deal, kept and told to the table.
+        void DealAnswer(RummyConnection connection, string[] f)
+        {
+            var table = connection.Table;
+            var seat = table?.Seated.FirstOrDefault(s => s.Player == connection.Player);
+            if (seat == null || table.Tourney == null)
+            {
+                Write("rummy " + f[0] + " " + connection.UserName + " refused");
+                return;
+            }
+            bool accept = f[0] == "ICMACCEPT";
+            table.DealAnswers[seat.Player.UserName] = accept;
+            Write("rummy " + f[0] + " " + seat.Player.UserName);
+            // ICMACCEPT|{name}|{players ready to deal} or ICMDECLINED|{name}
+            SendAll(table, accept ? "ICMACCEPT|" + seat.Player.UserName + "|" + table.DealAnswers.Count(d => d.Value) : "ICMDECLINED|" + seat.Player.UserName);
         }
         #endregion
     }

@@ -1,5 +1,5 @@
-// The stand-in for the game's server (not a product): web API methods and table-socket commands
-// of the rummy table's popups (profiles, report, avatar, host tools, buy-in, chat, exit).
+// The stand-in for the game's server (not a product): web API methods of the rummy table's popups
+// (profiles, report, avatar, host tools).
 using System.Globalization;
 using Newtonsoft.Json.Linq;
 
@@ -20,14 +20,21 @@ namespace GameServer
 
         static long Id(JToken token) => long.TryParse((string)token, out long id) ? id : 0;
 
-        /// <summary>{UserId} → {TotalHands, TotalGames, VPIP, Winner, Fish}, or null for an unknown player.</summary>
+        /// <summary>{UserId} → {TotalHands, TotalGames, VPIP, Winner, Fish}: the player's hands dealt, seats
+        /// taken and hands won at the rummy tables (rummy has no VPIP or Fish); null for an unknown player.</summary>
         object GetProfileDataOnTable(JObject request)
         {
             var player = State.FindPlayer(Id(request["UserId"]));
             if (player == null)
                 return null;
-            State.ProfileCounts.TryGetValue(player.UserId, out var counts);
-            return counts ?? new TableProfileCounts();
+            return new
+            {
+                TotalHands = player.HandsDealt.ToString(CultureInfo.InvariantCulture),
+                TotalGames = player.SeatsTaken.ToString(CultureInfo.InvariantCulture),
+                VPIP = 0.0,
+                Winner = player.HandsWon.ToString(CultureInfo.InvariantCulture),
+                Fish = "0",
+            };
         }
 
         /// <summary>{UserId, ReportedBy, IsAbuseLang, IsCheating, IsDumping, ComplaintText} → "1" stored;
@@ -70,21 +77,21 @@ namespace GameServer
         /// "1" with the host's settings stored, "0" for an unknown table.</summary>
         object UpdateClubTable(JObject request)
         {
-            if (!State.PopupTables.TryGetValue(Id(request["TableId"]), out var table))
+            if (!State.RummyTables.TryGetValue((int)Id(request["TableId"]), out var table))
             {
                 Write("UpdateClubTable unknown table " + request["TableId"]);
                 return "0";
             }
             table.IsAuthorisedBuyIn = (bool?)request["IsAuthorisedBuyIn"] ?? false;
             table.IsAutoExtension = (bool?)request["IsAutoExtension"] ?? false;
-            Write("UpdateClubTable " + table.TableId + " authorised " + table.IsAuthorisedBuyIn + " extension " + table.IsAutoExtension);
+            Write("UpdateClubTable " + table.TableID + " authorised " + table.IsAuthorisedBuyIn + " extension " + table.IsAutoExtension);
             return "1";
         }
 
         /// <summary>{TableId} → the table's waiting requests [{UserId, NickName, ProfileImageURL, MinLimit}].</summary>
         object GetAuthorisedPlayerList(JObject request)
         {
-            if (!State.PopupTables.TryGetValue(Id(request["TableId"]), out var table))
+            if (!State.RummyTables.TryGetValue((int)Id(request["TableId"]), out var table))
                 return new object[0];
             return table.HostQueue.Select(r => new
             {
@@ -100,7 +107,7 @@ namespace GameServer
         object AuthorisedBuyinPlayersStatus(JObject request)
         {
             long userId = Id(request["UserID"]);
-            if (!State.PopupTables.TryGetValue(Id(request["TableId"]), out var table)
+            if (!State.RummyTables.TryGetValue((int)Id(request["TableId"]), out var table)
                 || !(table.HostQueue.FirstOrDefault(r => r.UserId == userId) is AuthorisedRequest waiting))
             {
                 Write("AuthorisedBuyinPlayersStatus no request of " + userId);
@@ -108,133 +115,10 @@ namespace GameServer
             }
             table.HostQueue.Remove(waiting);
             bool accept = (bool?)request["Flag"] ?? false;
-            if (accept && !table.Seats.ContainsKey(waiting.SeatNo) && !table.Reserved.ContainsKey(waiting.SeatNo))
-                table.Reserved[waiting.SeatNo] = waiting.NickName;
+            if (accept && table.Seat(waiting.SeatNo) is RummySeat seat && seat.IsFree && seat.ReservedBy == null)
+                seat.ReservedBy = State.FindPlayer(userId);
             Write("AuthorisedBuyinPlayersStatus " + waiting.NickName + (accept ? " accepted" : " rejected"));
             return "1";
-        }
-
-        /// <summary>
-        /// Runs one of the popups' table-socket commands (fields[0] its name, "|"-split, without "!")
-        /// from the player with this e-mail (user name) at the table. send answers the player,
-        /// broadcast goes to everyone at the table, seatChanged(seat) is called after a seat's
-        /// player or chips change (the table socket answers it with SETDETAILS). Returns false for
-        /// a command it does not handle, and for SEATRESERVEDREQ at a table without authorised
-        /// buy-in (a plain reservation, the table socket's own).
-        /// </summary>
-        public bool TablePopupCommand(PopupTable table, string email, string[] fields, Action<string> send, Action<string> broadcast, Action<int> seatChanged)
-        {
-            var player = State.FindPlayer(email);
-            string Field(int i) => fields.Length > i ? fields[i] : "";
-            double Amount(int i) => double.TryParse(Field(i), NumberStyles.Any, CultureInfo.InvariantCulture, out double a) ? a : 0;
-            int SeatNo(int i) => int.TryParse(Field(i), out int n) ? n : 0;
-            switch (fields[0])
-            {
-                case "RELOADCREDIT":
-                    {
-                        // RELOADCREDIT|{email}|{amount}|{tableId}|BACK|{email}|{tableId}
-                        int seat = table.SeatOf(email);
-                        double amount = Amount(2);
-                        if (player == null || seat == 0 || amount <= 0 || amount > player.PlayerChip)
-                        {
-                            Write("table RELOADCREDIT " + email + " " + Field(2) + " refused");
-                            return true;
-                        }
-                        player.PlayerChip -= amount;
-                        table.Seats[seat].Credit += amount;
-                        Write("table RELOADCREDIT " + email + " " + Field(2));
-                        seatChanged(seat);
-                        return true;
-                    }
-                case "LOGIN":
-                    {
-                        // LOGIN|{email}|{seat}|{gameId}|{tableId}|{amount}|{moneyType}
-                        int seat = SeatNo(2);
-                        double amount = Amount(5);
-                        bool reserved = table.Reserved.TryGetValue(seat, out var holder) && string.Equals(holder, email, StringComparison.OrdinalIgnoreCase);
-                        double balance = player == null ? 0 : Field(6) == "R" ? player.PlayerChip : player.PlayerPlayChip;
-                        if (player == null || !reserved || amount < table.Minlimit || amount > balance || table.SeatOf(email) != 0)
-                        {
-                            Write("table LOGIN " + email + " seat " + seat + " " + Field(5) + " refused");
-                            return true;
-                        }
-                        if (Field(6) == "R") player.PlayerChip -= amount; else player.PlayerPlayChip -= amount;
-                        table.Reserved.Remove(seat);
-                        table.Seats[seat] = new PopupSeat { Email = player.UserName, Credit = amount };
-                        Write("table LOGIN " + email + " seat " + seat + " " + Field(5));
-                        seatChanged(seat);
-                        return true;
-                    }
-                case "UNRESERVE":
-                    {
-                        int seat = SeatNo(2);
-                        if (table.Reserved.TryGetValue(seat, out var holder) && string.Equals(holder, email, StringComparison.OrdinalIgnoreCase))
-                            table.Reserved.Remove(seat);
-                        Write("table UNRESERVE " + email + " seat " + seat);
-                        return true;
-                    }
-                case "SEATRESERVEDREQ":
-                    {
-                        if (!table.IsAuthorisedBuyIn || player == null)
-                            return false;
-                        if (table.HostQueue.All(r => r.UserId != player.UserId))
-                            table.HostQueue.Add(new AuthorisedRequest { UserId = player.UserId, NickName = player.UserName, SeatNo = SeatNo(2), MinLimit = table.Minlimit });
-                        Write("table SEATRESERVEDREQ " + email + " queued for the host");
-                        return true;
-                    }
-                case "CHAT":
-                    // CHAT|{text}|{seat} → CHAT|{email}>{text} to the table
-                    Write("table CHAT " + email + ": " + Field(1));
-                    broadcast("CHAT|" + email + ">" + Field(1) + "!");
-                    return true;
-                case "EMOJI":
-                case "REBUYOK":
-                case "REBUYOKY":
-                case "ICMACCEPT":
-                case "ICMDECLINED":
-                    table.Recorded.Add(string.Join("|", fields));
-                    Write("table " + string.Join("|", fields));
-                    return true;
-                case "ISAUTHORISED":
-                case "ISHOSTACCEPT":
-                case "ISHOSTREJECT":
-                case "AUTHCOUNT":
-                    Write("table " + string.Join("|", fields));
-                    return true;
-                case "LOGGEDOUTPLAYER":
-                    {
-                        int seat = table.SeatOf(email);
-                        if (seat != 0)
-                        {
-                            if (player != null)
-                                player.PlayerChip += table.Seats[seat].Credit;
-                            table.Seats.Remove(seat);
-                            seatChanged(seat);
-                        }
-                        foreach (var reservation in table.Reserved.Where(r => string.Equals(r.Value, email, StringComparison.OrdinalIgnoreCase)).ToList())
-                            table.Reserved.Remove(reservation.Key);
-                        Write("table LOGGEDOUTPLAYER " + email + (seat != 0 ? " seat " + seat + " freed" : ""));
-                        return true;
-                    }
-            }
-            return false;
-        }
-
-        /// <summary>
-        /// Ends a cash round: SHOWWINNER|{winner}|{points}|Y to the table (the players may rejoin),
-        /// and every seat is freed, its chips back to the player's balance.
-        /// </summary>
-        public void EndCashRound(PopupTable table, string winner, double points, Action<string> broadcast)
-        {
-            broadcast(string.Format(CultureInfo.InvariantCulture, "SHOWWINNER|{0}|{1}|Y!", winner, points));
-            foreach (var seat in table.Seats.ToList())
-            {
-                var player = State.FindPlayer(seat.Value.Email);
-                if (player != null)
-                    player.PlayerChip += seat.Value.Credit;
-                table.Seats.Remove(seat.Key);
-            }
-            Write("table " + table.TableId + " round won by " + winner + ", seats freed");
         }
     }
 }

@@ -21,6 +21,10 @@ namespace GameServer
         public double Amount { get; set; }
         /// <summary>The card named by PREFINISHED, or -1.</summary>
         public int PreFinishCard { get; set; } = -1;
+        /// <summary>The player the free seat is held for while they choose their buy-in.</summary>
+        public Player ReservedBy { get; set; }
+        /// <summary>At a tournament's table: the rebuys taken.</summary>
+        public int Rebuys { get; set; }
         public bool IsFree => Player == null;
     }
 
@@ -52,10 +56,26 @@ namespace GameServer
         public int FinishCard { get; set; } = -1;
         /// <summary>What the losers of the round have paid so far.</summary>
         public double Pot { get; set; }
+        /// <summary>The tournament played at this table (GameID 17), its deal offered once and the answers by player.</summary>
+        public RummyTourney Tourney { get; set; }
+        public bool DealOffered { get; set; }
+        public Dictionary<string, bool> DealAnswers { get; } = new Dictionary<string, bool>();
+        /// <summary>The host's settings, and the buy-in requests waiting for the host.</summary>
+        public bool IsAuthorisedBuyIn { get; set; }
+        public bool IsAutoExtension { get; set; }
+        public List<AuthorisedRequest> HostQueue { get; } = new List<AuthorisedRequest>();
 
         public IEnumerable<RummySeat> Seated => Seats.Where(s => !s.IsFree);
         public IEnumerable<RummySeat> Active => Seats.Where(s => !s.IsFree && s.InRound && !s.Dropped);
         public RummySeat Seat(int seatNo) => seatNo >= 1 && seatNo <= MaxPlayers ? Seats[seatNo - 1] : null;
+    }
+
+    public partial class Player
+    {
+        /// <summary>The rummy counts the table's profiles show: hands dealt, seats taken, hands won.</summary>
+        public int HandsDealt { get; set; }
+        public int SeatsTaken { get; set; }
+        public int HandsWon { get; set; }
     }
 
     /// <summary>Settings of the rummy tables that tests may set.</summary>

@@ -1,6 +1,8 @@
 using AndroidHost;
 using CallaLio.Models;
 using CallaLio.UtilityClasses;
+using CallaLio.ViewModels.GameTables;
+using CallaLio.Views.CocossharpGameTable.POPUPPAGES;
 using CallaLio.Views.Rummy.RummyTable;
 using CallaLio.Views.Rummy.SubView;
 using System;
@@ -8,6 +10,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Net.Sockets;
+using System.Reflection;
 using System.Text;
 using System.Threading;
 using Xamarin.Forms;
@@ -21,11 +24,11 @@ namespace CallaLio.Tests
         readonly TcpClient Tcp = new TcpClient();
         readonly List<string> Received = new List<string>();
 
-        public TableClient(int port, string user, int tableId)
+        public TableClient(int port, string user, int tableId, string gameId = "12", string last = "127.0.0.1")
         {
             Tcp.Connect("127.0.0.1", port);
             new Thread(Read) { IsBackground = true }.Start();
-            Send($"JOINTBL|{user}|{tableId}|12|R|127.0.0.1");
+            Send($"JOINTBL|{user}|{tableId}|{gameId}|R|{last}");
         }
 
         void Read()
@@ -92,7 +95,8 @@ namespace CallaLio.Tests
 
         (Phone, int) OpenTable() => OpenTable(Fixture);
 
-        /// <summary>Logs alice in and opens a new table as the lobby's Play Now does.</summary>
+        /// <summary>Logs alice in and opens a new table as the lobby's Play Now does; for GameID 17 the
+        /// table of tournament 103, anew, with alice and bob joined to it.</summary>
         internal static (Phone, int) OpenTable(PhoneFixture Fixture, string gameId = "12")
         {
             var Server = Fixture.Server;
@@ -100,11 +104,19 @@ namespace CallaLio.Tests
             // A real-money player sees the notifications first; back closes them.
             Assert.True(phone.WaitFor(() => phone.TopPage?.GetType().Name == "NotificationBaners", 10000));
             phone.Back();
-            int tableId = Interlocked.Increment(ref NextTableId);
-            Server.GetRummyTable(tableId);
+            int tableId = gameId == "17" ? 9103 : Interlocked.Increment(ref NextTableId);
+            lock (Server.State.Lock)
+            {
+                var tourney = Server.State.FindRummyTourney("103");
+                foreach (var user in new[] { "alice123", "bobsmith" }.Where(u => gameId == "17" && !tourney.Joined(u)))
+                    tourney.Players.Add(user);
+                Server.State.RummyTables.Remove(9103);
+                if (gameId != "17")
+                    Server.GetRummyTable(tableId).GameID = gameId;
+            }
             var table = new CreateRummyTable
             {
-                TableID = tableId, TableName = "Points " + tableId, GameID = gameId, MaxPlayers = 6, MoneyType = "R",
+                TableID = tableId, TableName = "Points " + tableId, GameID = gameId, MaxPlayers = 6, MoneyType = "R", TournamentId = "103",
                 GameIP = "127.0.0.1", GamePort = Server.RummyPort, PointValue = 1, Minlimit = 80, Maxlimit = 800, Chips = 800, Deck = 2
             };
             phone.Main.Invoke(() => ModCommon.ImplemultiTable.NotifyMultiGameTableControl(table));
@@ -361,6 +373,56 @@ namespace CallaLio.Tests
                 // Bob paid his 20 points at 1 a point.
                 Assert.Equal(820, SeatOf(tableId, "alice123").Credit);
                 Assert.Equal(780, SeatOf(tableId, "bobsmith").Credit);
+            }
+        }
+
+        [Fact]
+        public void ProfileOfAnotherPlayerShowsTheirCountsAndEmojisReachTheTable()
+        {
+            var (phone, tableId, bob) = SeatBoth(1, 2);
+            using (bob)
+            {
+                phone.Tap("bobsmith");
+                Assert.True(phone.WaitFor(() => phone.TopPage is ShowOtherProfileData));
+                var profile = (GameTablePopupViewModel)typeof(ShowOtherProfileData).GetField("vm", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(phone.TopPage);
+                var player = Server.State.FindPlayer("bobsmith");
+                Assert.True(phone.WaitFor(() => profile.Career_TotalHands == player.HandsDealt.ToString()));
+                Assert.Equal(("bobsmith", 1002L, player.SeatsTaken.ToString(), player.HandsWon.ToString()), (profile.lblUserName, profile.lblUserId, profile.Career_TotalGames, profile.Career_Winner));
+                phone.Pick("EmojiItemList", 1);
+                Assert.Equal("EMOJI|alice123|2|Emoji2|1", bob.WaitFor("EMOJI|"));
+
+                bob.Send("EMOJI|bobsmith|1|Emoji3");
+                var mover = (Image)typeof(RummyGameTableView).GetField("EmojiMover2", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Table());
+                Assert.True(phone.WaitFor(() => mover.IsVisible && (mover.Source as FileImageSource)?.File == AnimationCLS.objEmojiSpriteBtn["Emoji3"]));
+            }
+        }
+
+        [Fact]
+        public void TourneyRebuyAddsTheChipsAndTheDealAnswerIsKept()
+        {
+            Server.State.Rummy.Deal = RunsDeal();
+            var (phone, tableId) = OpenTable(Fixture, "17");
+            using (var bob = new TableClient(Server.RummyPort, "bobsmith", tableId, "17", "103"))
+            {
+                bob.WaitFor("TURN|1");
+                Assert.True(phone.WaitFor(() => phone.TopPage is RummyGameTableView && HandCount(phone) == 13));
+                phone.Tap("DROP");
+                Assert.True(phone.WaitFor(() => phone.TopPage is ToFinishPopUp));
+                phone.Tap("Yes");
+                // The tournament's round end carries its rejoin flag and text.
+                Assert.Equal(6, bob.WaitFor("SHOWWINNER|").Split('|').Length);
+                Assert.StartsWith("ICMDEAL|30|0|1]alice123-", bob.WaitFor("ICMDEAL|"));
+                Assert.True(phone.WaitFor(() => phone.TopPage is WINNERPopUpPage));
+                phone.Back();
+                double balance = Server.State.FindPlayer("alice123").PlayerChip;
+                Assert.True(phone.WaitFor(() => phone.TopPage is RummyGameTableView && phone.Screen().Contains("Label: Rebuy Cost")));
+                phone.Tap("1X");
+                Assert.True(phone.WaitFor(() => SeatOf(tableId, "alice123").Credit == 1980));
+                Assert.Equal(balance - 50, Server.State.FindPlayer("alice123").PlayerChip);
+
+                phone.Tap("Accept");
+                Assert.Equal("ICMACCEPT|alice123|1", bob.WaitFor("ICMACCEPT|"));
+                Assert.True(Server.State.RummyTables[tableId].DealAnswers["alice123"]);
             }
         }
 

@@ -232,8 +232,9 @@ namespace CallaLio.Tests
         public void OwnProfileShowsCountsSendsEmojiAndSetsTheAvatar()
         {
             var phone = Fixture.LogIn();
+            var alice = Fixture.Server.State.FindPlayer("alice123");
             lock (Fixture.Server.State.Lock)
-                Fixture.Server.State.ProfileCounts[1001] = new GameServer.TableProfileCounts { TotalHands = "42", TotalGames = "7", Winner = "3", Fish = "1" };
+                (alice.HandsDealt, alice.SeatsTaken, alice.HandsWon) = (42, 7, 3);
             var own = Open(phone, () => { var p = new ShowOwnProfileData { PlayerName = "alice123", PlayerID = 1001L, objEmoji = "1" }; p.PopupCommand += Record; return p; });
             Assert.True(phone.WaitFor(() => phone.Screen().Contains("42")));
             phone.Pick("OwnEmojiItemList", 0);
@@ -285,14 +286,14 @@ namespace CallaLio.Tests
         public void HostToolsStoreTheSettingAndAcceptARequestOnce()
         {
             var phone = Fixture.LogIn();
-            GameServer.PopupTable table;
+            var table = Fixture.Server.GetRummyTable(499);
             lock (Fixture.Server.State.Lock)
-                table = Fixture.Server.State.PopupTable(501, 12, 80, 800);
+                table.IsAuthorisedBuyIn = false;
             SettingsImplementationChanges.IsLobbyTable = false;
             SettingsImplementationChanges.IsAuthorizedToBuyInVisible = false;
             dynamic info = new ExpandoObject();
             info.IsExlusiveTable = false;
-            Open(phone, () => { var p = new HostPrivilege((object)info) { Tableid = 501, GameID = 12 }; p.PopupCommand += Record; return p; });
+            Open(phone, () => { var p = new HostPrivilege((object)info) { Tableid = 499, GameID = 12 }; p.PopupCommand += Record; return p; });
             phone.Tap("BtnOffAuthorizedBuyIn");
             phone.Tap("ImgClosePopup");
             Assert.Equal(new[] { "ISAUTHORISED" }, Sent);
@@ -304,15 +305,17 @@ namespace CallaLio.Tests
             Assert.Contains("Authorized to Buy in option is not applicable for Exclusive Tables", phone.Toasts);
             phone.Back();
 
-            lock (Fixture.Server.State.Lock)
-                table.HostQueue.Add(new GameServer.AuthorisedRequest { UserId = 1002, NickName = "bobsmith", SeatNo = 4, MinLimit = 80 });
-            AutorizedBuyInPopup Requests() => Open(phone, () => { var p = new AutorizedBuyInPopup { TableID = "501" }; p.PopupCommand += Record; return p; });
+            // A seat asked for at the table now waits for the host.
+            using var bob = new TableClient(Fixture.Server.RummyPort, "bobsmith", 499);
+            bob.WaitFor("SETDETAILS|6");
+            bob.Send("SEATRESERVEDREQ|bobsmith|4|499");
+            AutorizedBuyInPopup Requests() => Open(phone, () => { var p = new AutorizedBuyInPopup { TableID = "499" }; p.PopupCommand += Record; return p; });
             var requests = Requests();
             Assert.True(phone.WaitFor(() => Texts(phone, requests).Contains("bobsmith")));
             TapHandler(phone, requests, "AuthorizedBuyIn_ItemTappedAccept");
             Assert.True(phone.WaitFor(() => Sent.Length == 2));
             Assert.Equal("ISHOSTACCEPT|bobsmith", Sent[1]);
-            Assert.Equal("bobsmith", table.Reserved[4]);
+            Assert.Equal("bobsmith", table.Seat(4).ReservedBy.UserName);
 
             lock (Fixture.Server.State.Lock)
                 table.HostQueue.Add(new GameServer.AuthorisedRequest { UserId = 1002, NickName = "bobsmith", SeatNo = 5, MinLimit = 80 });
@@ -426,26 +429,39 @@ namespace CallaLio.Tests
         }
 
         [Fact]
-        public void TableSeatBuyInSendsLogin()
+        public void TableSeatBuyInAtDealsSeatsWithTheAmountOrCancelFreesTheSeat()
         {
-            var (phone, tableId) = RummyTableTests.OpenTable(Fixture);
-            var vm = TableField<RummyGameTableViewModel>(phone, "ObjGameTablesViewModel");
+            var alice = Fixture.Server.State.FindPlayer("alice123");
+            alice.PlayerChip = 2500;
+            var (phone, tableId) = RummyTableTests.OpenTable(Fixture, "15");
+            var seat = Fixture.Server.State.RummyTables[tableId].Seat(3);
+            using var bob = new TableClient(Fixture.Server.RummyPort, "bobsmith", tableId);
+            bob.WaitFor("SETDETAILS|6");
             Assert.True(phone.WaitFor(() => ModCommon.IsGameTableOpen));
-            phone.Main.Invoke(() => { vm.SeatNoForReserve = 3; vm.OpenCustomCreditPopup(); });
+            phone.Tap("Seat 3");
+            Assert.True(phone.WaitFor(() => phone.TopPage is RummyCreditForm && phone.Screen().Contains("lblCurrentSlidervalue: 80")));
+            Assert.Equal(alice, seat.ReservedBy);
+            phone.Tap("ImgClosePopupSeatOnTable");
+            Assert.True(phone.WaitFor(() => seat.ReservedBy == null));
+            Assert.True(seat.IsFree);
+
+            phone.Tap("Seat 3");
             Assert.True(phone.WaitFor(() => phone.TopPage is RummyCreditForm && phone.Screen().Contains("lblCurrentSlidervalue: 80")));
             phone.Tap("ImgSeatOnTable");
-            Assert.True(phone.WaitFor(() => Fixture.Server.Log.ToArray().Any(l => l.Contains($"LOGIN|alice123|3|12|{tableId}|80|R"))));
+            Assert.Equal("SETDETAILS|3|1001|alice123|80|False|alice123|", bob.WaitFor("SETDETAILS|3|1001"));
+            Assert.Equal((80, 2420), (seat.Credit, alice.PlayerChip));
+            Assert.True(phone.WaitFor(() => App.objMainUserViewModel.PlayerChip == 2420));
         }
 
         [Fact]
-        public void TourneyTableDealRejectReachesTheServer()
+        public void TourneyTableDealRejectIsKept()
         {
-            var (phone, _) = RummyTableTests.OpenTable(Fixture, "17");
+            var (phone, tableId) = RummyTableTests.OpenTable(Fixture, "17");
             var deal = TableField<TourneyDealDetailsView>(phone, "TourneyDealView");
             phone.Main.Invoke(() => { deal.LoadTourneyDealInfo("1]alice123-500|2]bobsmith-300", 30, 0); deal.IsVisible = true; });
             phone.Wait(100);
             phone.Tap("ImgReject");
-            Assert.True(phone.WaitFor(() => Fixture.Server.Log.ToArray().Any(l => l.EndsWith("alice123: ICMDECLINED|false|ICM|false"))));
+            Assert.True(phone.WaitFor(() => Fixture.Server.State.RummyTables[tableId].DealAnswers.TryGetValue("alice123", out bool accepted) && !accepted));
         }
     }
 }

@@ -10,7 +10,8 @@ namespace CallaLio.Views.Rummy.RummyTable
 {
     /// <summary>
     /// One seat of the rummy table: the player's name and table credit, or "Seat n" while it is
-    /// free. A tap on a free seat raises OnSeatHereClicked(n, "SEATONTABLE").
+    /// free. A tap on a free seat raises OnSeatHereClicked(n, "SEATONTABLE"), a tap on a seated
+    /// player's info OnSeatHereClicked(n, "EMOJIBOX").
     /// </summary>
     public class CSTRummyPlayerControl : ContentView
     {
@@ -34,6 +35,13 @@ namespace CallaLio.Views.Rummy.RummyTable
                     OnSeatHereClicked?.Invoke(PlayerSeatPosition, "SEATONTABLE");
             };
             LblSeat.GestureRecognizers.Add(seatTap);
+            var playerTap = new TapGestureRecognizer();
+            playerTap.Tapped += (s, e) =>
+            {
+                if (PlayerControlState == PlayerState.SEATED)
+                    OnSeatHereClicked?.Invoke(PlayerSeatPosition, "EMOJIBOX");
+            };
+            PlayerInfo.GestureRecognizers.Add(playerTap);
             Content = new Frame
             {
                 BackgroundColor = Color.FromHex("#80000000"),

@@ -196,6 +196,8 @@ namespace CallaLio.Views.Rummy.RummyTable
                         {
                             ObjGameTablesViewModel.objAsyncSocketClient.SendCommand.Execute(string.Format("UNRESERVE|{0}|{1}!", App.objMainUserViewModel.UserEmail,
                                                                                                                    objCommandParameter[2]));
+                            // The reservation is released, so a seat may be tapped again.
+                            ObjGameTablesViewModel.SeatNoForReserve = -1;
                         }
                         break;
 

@@ -10,6 +10,7 @@ using RoundedBoxView.Forms.Plugin.Abstractions;
 using Rg.Plugins.Popup.Services;
 using System;
 using System.Collections.ObjectModel;
+using System.Globalization;
 using System.Linq;
 using System.Threading.Tasks;
 using Xamarin.Forms;
@@ -225,6 +226,44 @@ namespace CallaLio.Views.Rummy.RummyTable
 
                     case "SINGLEBOUNTYUPDATE":
                         ModCommon.TraceLog("COMMAND RECIVIED SINGLEBOUNTYUPDATE = " + e.objCommandDetails?.ToString());
+                        break;
+
+                    // EMOJI|{email}|{target seat}|{emoji}|{sender seat}: an emoji GameServer relays.
+                    case "EMOJI":
+                        PlayOtherPlayerEmoji(e.objCommandDetails);
+                        break;
+
+                    // REBUY|{seconds}|{balance}|{fee}|{chips}|{rebuys so far}|{two rebuys allowed}:
+                    // GameServer's rebuy offer to a short-stacked player at a tourney table.
+                    case "REBUY":
+                        TourneyAddOnRebuy.LoadTourneyAddonRebuyInfo(new TournamentRebuyAddOnData
+                        {
+                            HeaderText = "Rebuy",
+                            TotalTime = e.objCommandDetails[1],
+                            EligibleBalance = Convert.ToDouble(e.objCommandDetails[2], CultureInfo.InvariantCulture),
+                            RubuyCost = e.objCommandDetails[3],
+                            ChipsToAdded = e.objCommandDetails[4],
+                            TotalRebuys = e.objCommandDetails[5],
+                            IsTwiseRebuy = Convert.ToBoolean(e.objCommandDetails[6])
+                        });
+                        TourneyAddOnRebuy.IsVisible = true;
+                        break;
+
+                    // ICMDEAL|{seconds}|{elapsed}|1]{name}-{payout}|2]{name}-{payout}...: GameServer's
+                    // deal offer when two players are left at a tourney table.
+                    case "ICMDEAL":
+                        TourneyDealView.ReadyToDeal = "0";
+                        TourneyDealView.LoadTourneyDealInfo(string.Join("|", e.objCommandDetails.Skip(3)), Convert.ToInt32(e.objCommandDetails[1]), Convert.ToInt32(e.objCommandDetails[2]));
+                        TourneyDealView.IsVisible = true;
+                        break;
+
+                    // ICMACCEPT|{name}|{players ready} and ICMDECLINED|{name}: the answers to the deal;
+                    // one refusal ends it.
+                    case "ICMACCEPT":
+                        TourneyDealView.ReadyToDeal = e.objCommandDetails[2];
+                        break;
+                    case "ICMDECLINED":
+                        TourneyDealView.ClosePopup();
                         break;
 
                     case "JOKER":

@@ -2,6 +2,7 @@ using CallaLio.UtilityClasses;
 using CallaLio.ViewModels.RummyGameTable;
 using CallaLio.Views.GameTables;
 using CallaLio.Views.GameTables.SubViews;
+using Rg.Plugins.Popup.Services;
 using System;
 using static Xamarin.Essentials.Permissions;
 using Xamarin.Forms;
@@ -98,6 +99,32 @@ namespace CallaLio.Views.Rummy.RummyTable
                         // the toast, but only outside a tourney.
                         if (ObjGameTablesViewModel.MySeatNo > 0 && ActionType == "EMOJIBOX")//means seated.
                         {
+                            // The tapped seat's player: one's own profile, or the other player's.
+                            var player = GetPlayerComponent(SeatNo);
+                            if (SeatNo == ObjGameTablesViewModel.MySeatNo)
+                            {
+                                ObjShowOwnProfileData.PlayerName = player.PlayerName;
+                                ObjShowOwnProfileData.PlayerID = (long)player.PlayerId;
+                                ObjShowOwnProfileData.objEmoji = SeatNo;
+                                if (!ObjShowOwnProfileData.IsPageOpen)
+                                {
+                                    ObjShowOwnProfileData.IsPageOpen = true;
+                                    await PopupNavigation.Instance.PushAsync(ObjShowOwnProfileData);
+                                }
+                            }
+                            else
+                            {
+                                ObjShowOtherProfileData.PlayerName = player.PlayerName;
+                                ObjShowOtherProfileData.PlayerID = (long)player.PlayerId;
+                                ObjShowOtherProfileData.SeatNo = SeatNo;
+                                ObjShowOtherProfileData.objEmoji = SeatNo;
+                                ObjShowOtherProfileData.ProfileURL = player.PlayerImageURL;
+                                if (!ObjShowOtherProfileData.IsPageOpen)
+                                {
+                                    ObjShowOtherProfileData.IsPageOpen = true;
+                                    await PopupNavigation.Instance.PushAsync(ObjShowOtherProfileData);
+                                }
+                            }
                         }
                         else if (!IsTourney)
                         {

@@ -13,6 +13,7 @@ using Microsoft.Win32.SafeHandles;
 using Rg.Plugins.Popup.Services;
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Runtime.InteropServices;
 using System.Threading.Tasks;
 using Xamarin.Forms;
@@ -98,6 +99,7 @@ namespace CallaLio.Views.Rummy.RummyTable
             TableBackground();
             RummyChatAndSettingIcon();
             RummyAddPlayerControls();
+            AddEmojiMovers();
             AddRummyCardControl();
             AddIAmBAckBtn();
             GameTablePanel();
@@ -107,6 +109,22 @@ namespace CallaLio.Views.Rummy.RummyTable
             // The hand's named views (ListItems, FramecloseTap, ...) are found from the page too.
             NameScope.SetNameScope(this, NameScope.GetNameScope(RummyCardControl));
             Content = MainGridLayout;
+        }
+
+        /// <summary>The emoji that PlayOtherPlayerEmoji flies from a seat: one image a seat, on it,
+        /// shown while its EmojiMoverSrc is being sent.</summary>
+        void AddEmojiMovers()
+        {
+            var movers = new[] { Player1, Player2, Player3, Player4, Player5, Player6, Player7, Player8, Player9, Player10 }.Select((seat, i) =>
+            {
+                var mover = new Image { Opacity = 0, IsVisible = false, InputTransparent = true, WidthRequest = 40, HeightRequest = 40, HorizontalOptions = LayoutOptions.Center, VerticalOptions = LayoutOptions.Center, TranslationX = seat.TranslationX, TranslationY = seat.TranslationY };
+                mover.SetBinding(Image.SourceProperty, "EmojiMoverSrc" + (i + 1));
+                mover.PropertyChanged += (s, e) => { if (e.PropertyName == nameof(Opacity)) mover.IsVisible = mover.Opacity > 0; };
+                PlayerControlSet.Children.Add(mover);
+                return mover;
+            }).ToArray();
+            (EmojiMover1, EmojiMover2, EmojiMover3, EmojiMover4, EmojiMover5) = (movers[0], movers[1], movers[2], movers[3], movers[4]);
+            (EmojiMover6, EmojiMover7, EmojiMover8, EmojiMover9, EmojiMover10) = (movers[5], movers[6], movers[7], movers[8], movers[9]);
         }
 
         async void OnChatPopupClick()
@@ -145,18 +163,20 @@ namespace CallaLio.Views.Rummy.RummyTable
         void OnSetPlayerCardsAnimationAction1(string[] cards) { }
         void OnSetPlayerChipsAction1(int seat, double chips) { }
         void OnSetPlayerSeatControlAction1() { }
-        /// <summary>As OnTopUp, for the seat being reserved: no table credit yet, and the seat button shown.</summary>
+        /// <summary>As OnTopUp, for the seat GameServer reserved (CUSTOMCREDIT): its limits and the
+        /// balance, no table credit yet, and the seat button shown.</summary>
         void OnOpenCustomCreditPopup()
         {
             try
             {
-                ObjCreditData.Min_Limit = Convert.ToDouble(objTable.Minlimit);
-                ObjCreditData.Max_Limit = Convert.ToDouble(objTable.Maxlimit);
-                ObjCreditData.Credit = ObjGameTablesViewModel.MoneyType == "R" ? App.objMainUserViewModel.PlayerChip : App.objMainUserViewModel.PlayerPlayChip;
+                var request = ObjGameTablesViewModel.CreditRequest;
+                ObjCreditData.Min_Limit = request.Min_Limit;
+                ObjCreditData.Max_Limit = request.Max_Limit;
+                ObjCreditData.Credit = request.Credit;
                 ObjCreditData.IsManually = CreditPopupManually;
                 ObjCreditData.TableCredit = 0;
-                ObjCreditData.SeatNo = ObjGameTablesViewModel.SeatNoForReserve;
-                ObjCreditData.BigBlind = Convert.ToDouble(objTable.Minlimit);
+                ObjCreditData.SeatNo = request.SeatNo;
+                ObjCreditData.BigBlind = request.Min_Limit;
                 OpenCreditPopup(ObjCreditData, true, 30);
             }
             catch (Exception ex)

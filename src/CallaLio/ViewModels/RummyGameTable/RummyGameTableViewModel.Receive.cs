@@ -1,6 +1,7 @@
 using CallaLio.Models;
 using CallaLio.UtilityClasses;
 using System;
+using System.Globalization;
 using System.Threading.Tasks;
 using Xamarin.Forms;
 
@@ -13,6 +14,8 @@ namespace CallaLio.ViewModels.RummyGameTable
     partial class RummyGameTableViewModel : CreateRummyTable
     {
         readonly object ProcessLock = new object();
+        /// <summary>The buy-in of the last CUSTOMCREDIT: the seat, the table's limits and the balance.</summary>
+        public AskCreditData CreditRequest;
 
         async Task ObjAsyncSocketClient_CommandReceivedAsync(string command)
         {
@@ -65,6 +68,13 @@ namespace CallaLio.ViewModels.RummyGameTable
                         {
                             try
                             {
+                                // CUSTOMCREDIT|{seat}|{min}|{max}|{balance}: GameServer's answer to a seat
+                                // request at a table other than Points, the buy-in it asks for.
+                                if (cmd[0] == "CUSTOMCREDIT")
+                                {
+                                    CreditRequest = new AskCreditData { SeatNo = Convert.ToInt32(cmd[1]), Min_Limit = Convert.ToDouble(cmd[2], CultureInfo.InvariantCulture), Max_Limit = Convert.ToDouble(cmd[3], CultureInfo.InvariantCulture), Credit = Convert.ToDouble(cmd[4], CultureInfo.InvariantCulture) };
+                                    OpenCustomCreditPopup?.Invoke();
+                                }
                                 if (isResult && WINNEROperations != null)
                                     await WINNEROperations(cmd);
                                 if (isTable && UpdateGameTablePlayerCommands != null)
