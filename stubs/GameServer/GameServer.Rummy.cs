@@ -564,6 +564,7 @@ namespace GameServer
         {
             if (seat == null)
                 return;
+            bool finishing = false;
             try
             {
                 var groups = groupFields.Where(g => g.Length > 0).Select(Cards).Where(g => g.Count > 0).ToList();
@@ -571,7 +572,7 @@ namespace GameServer
                 if (SameCards(cards, seat.Hand))
                     seat.Groups = groups;
                 // After PREFINISHED the hand is grouped without the card that finishes it.
-                else if (seat.PreFinishCard >= 0 && SameCards(cards.Append(seat.PreFinishCard), seat.Hand))
+                else if (finishing = seat.PreFinishCard >= 0 && SameCards(cards.Append(seat.PreFinishCard), seat.Hand))
                     seat.Groups = groups.Append(new List<int> { seat.PreFinishCard }).ToList();
                 else
                     Write("rummy GROUP seat " + seat.SeatNo + " not the hand, ignored");
@@ -580,8 +581,9 @@ namespace GameServer
             {
                 Write("rummy GROUP seat " + seat.SeatNo + " unreadable, ignored");
             }
-            // The sender gets its kept groups back (GROUP|c,c,c|c,c|...) while it plays the round.
-            if (connection.Table is { RoundRunning: true, Finisher: 0 } && seat.InRound && !seat.Dropped)
+            // The sender gets its kept groups back (GROUP|c,c,c|c,c|...) while it plays the round,
+            // but not those sent with a finish, whose answer would clear the finisher's buttons.
+            if (connection.Table is { RoundRunning: true, Finisher: 0 } && seat.InRound && !seat.Dropped && !finishing)
                 connection.Send("GROUP|" + string.Join("|", seat.Groups.Select(g => string.Join(",", g))));
         }
 

@@ -485,6 +485,8 @@ namespace CallaLio.Tests
         {
             Server.State.Rummy.Deal = RunsDeal();
             var (phone, tableId) = OpenTable(Fixture, "17");
+            // Alice takes the tournament's first seat, and the first turn.
+            Assert.True(phone.WaitFor(() => Server.State.RummyTables.TryGetValue(tableId, out var table) && table.Seats.Any(s => s.Player?.UserName == "alice123")));
             using (var bob = new TableClient(Server.RummyPort, "bobsmith", tableId, "17", "103"))
             {
                 bob.WaitFor("TURN|1");
