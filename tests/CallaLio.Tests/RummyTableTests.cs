@@ -152,11 +152,13 @@ namespace CallaLio.Tests
             bob.WaitFor("SETDETAILS|6");
             bob.Send($"SEATRESERVEDREQ|bobsmith|{bobSeat}|{tableId}");
             bob.WaitFor("TURN|");
-            // The dealt hand and both decks shown, as the player sees them before touching them.
-            Assert.True(phone.WaitFor(() => phone.TopPage is RummyGameTableView && HandCount(phone) == 13
-                && new[] { "ListItems", "FramecloseTap", "FrameOpenDeck" }.All(phone.Shows)));
+            Assert.True(phone.WaitFor(() => Dealt(phone)));
             return (phone, tableId, bob);
         }
+
+        /// <summary>The dealt hand and both decks shown, as the player sees them before touching them.</summary>
+        static bool Dealt(Phone phone) => phone.TopPage is RummyGameTableView && HandCount(phone) == 13
+            && new[] { "ListItems", "FramecloseTap", "FrameOpenDeck" }.All(phone.Shows);
 
         /// <summary>The table on the game tab, whatever popup is over it.</summary>
         static Page Table() => ((IPageContainer<Page>)((TabbedPage)Application.Current.MainPage).Children[1]).CurrentPage;
@@ -455,8 +457,8 @@ namespace CallaLio.Tests
             Assert.True(phone.WaitFor(() => phone.Screen().Contains("bobsmith")));
             phone.Tap("Seat 2");
             Assert.StartsWith("SETDETAILS|2|1001|alice123|", bob.WaitFor("SETDETAILS|2|1001"));
-            // Their round is dealt now, not with the next test's deal.
-            bob.WaitFor("CARDS|");
+            // Their round is dealt now, not over the next test's app.
+            Assert.True(phone.WaitFor(() => Dealt(phone)));
         }
 
         [Fact]
