@@ -171,6 +171,9 @@ namespace GameServer
             return seat != null && !seat.IsFree && seat.Player == connection.Player ? seat : null;
         }
 
+        /// <summary>The seat this connection's player holds at its table, or null.</summary>
+        static RummySeat MySeat(RummyConnection connection) => connection.Table?.Seated.FirstOrDefault(s => s.Player == connection.Player);
+
         static List<int> Cards(string field) => field.Split(new[] { ',', ':' }, StringSplitOptions.RemoveEmptyEntries).Select(c => int.Parse(c, Inv)).ToList();
         #endregion
 
@@ -190,7 +193,7 @@ namespace GameServer
             Write("rummy JOINTBL " + f[1] + " table " + table.TableID);
             foreach (var seat in table.Seats)
                 connection.Send(Details(seat));
-            var mine = table.Seated.FirstOrDefault(s => s.Player == connection.Player);
+            var mine = MySeat(connection);
             if (mine != null)
             {
                 mine.Connection = connection;
@@ -327,7 +330,7 @@ namespace GameServer
         void ReloadCredit(RummyConnection connection, string[] f)
         {
             var table = connection.Table;
-            var seat = table?.Seated.FirstOrDefault(s => s.Player == connection.Player);
+            var seat = MySeat(connection);
             double amount = double.TryParse(f.ElementAtOrDefault(2), NumberStyles.Any, Inv, out double a) ? a : 0;
             if (seat == null || amount <= 0 || amount > Balance(table, seat.Player))
             {
@@ -379,7 +382,7 @@ namespace GameServer
         // EMOJI|{email}|{target seat}|{emoji}: to the table with the sender's seat after it.
         void Emoji(RummyConnection connection, string[] f)
         {
-            var mine = connection.Table?.Seated.FirstOrDefault(s => s.Player == connection.Player);
+            var mine = MySeat(connection);
             if (mine == null || f.Length < 4)
             {
                 Write("rummy EMOJI " + connection.UserName + " refused");
@@ -793,7 +796,7 @@ namespace GameServer
         void Rebuy(RummyConnection connection, string[] f)
         {
             var table = connection.Table;
-            var seat = table?.Seated.FirstOrDefault(s => s.Player == connection.Player);
+            var seat = MySeat(connection);
             var tourney = table?.Tourney;
             int times = int.TryParse(f.Last(), out int n) ? n : 0;
             if (seat == null || tourney == null || times < 1 || times > 2 || seat.Credit >= tourney.SeatChips || Balance(table, seat.Player) < times * tourney.EntryFee)
@@ -813,7 +816,7 @@ namespace GameServer
         void DealAnswer(RummyConnection connection, string[] f)
         {
             var table = connection.Table;
-            var seat = table?.Seated.FirstOrDefault(s => s.Player == connection.Player);
+            var seat = MySeat(connection);
             if (seat == null || table.Tourney == null)
             {
                 Write("rummy " + f[0] + " " + connection.UserName + " refused");

@@ -168,6 +168,14 @@ namespace CallaLio.Tests
 
         static int HandCount(Phone phone) => phone.Main.Invoke(() => Hand(phone).Count());
 
+        /// <summary>A draw from the closed deck, the drawn card (the hand's last) then selected.</summary>
+        static void DrawAndSelectTheDrawnCard(Phone phone)
+        {
+            phone.Tap("FramecloseTap");
+            Assert.True(phone.WaitFor(() => HandCount(phone) == 14));
+            phone.Pick("ListItems", 13);
+        }
+
         GameServer.RummySeat SeatOf(int tableId, string user) => Server.State.RummyTables[tableId].Seats.First(s => s.Player?.UserName == user);
 
         [Fact]
@@ -253,9 +261,7 @@ namespace CallaLio.Tests
             var (phone, tableId, bob) = SeatBoth(1, 2);
             using (bob)
             {
-                phone.Tap("FramecloseTap");
-                Assert.True(phone.WaitFor(() => HandCount(phone) == 14));
-                phone.Pick("ListItems", 13);
+                DrawAndSelectTheDrawnCard(phone);
                 Assert.True(phone.WaitFor(() => phone.Screen().Contains("DISCARD")));
                 phone.Tap("DISCARD");
                 Assert.Equal("THROWNCARD|1|6", bob.WaitFor("THROWNCARD|"));
@@ -289,9 +295,7 @@ namespace CallaLio.Tests
             var (phone, tableId, bob) = SeatBoth(1, 2);
             using (bob)
             {
-                phone.Tap("FramecloseTap");
-                Assert.True(phone.WaitFor(() => HandCount(phone) == 14));
-                phone.Pick("ListItems", 13);
+                DrawAndSelectTheDrawnCard(phone);
                 phone.Tap("FINISH");
                 Assert.True(phone.WaitFor(() => phone.TopPage is ToFinishPopUp));
                 phone.Tap("Yes");
@@ -358,9 +362,7 @@ namespace CallaLio.Tests
             var (phone, tableId, bob) = SeatBoth(1, 2);
             using (bob)
             {
-                phone.Tap("FramecloseTap");
-                Assert.True(phone.WaitFor(() => HandCount(phone) == 14));
-                phone.Pick("ListItems", 13);
+                DrawAndSelectTheDrawnCard(phone);
                 phone.Tap("DISCARD");
                 bob.WaitFor("TURN|2");
                 bob.Send("REQCARD|2|C");
