@@ -67,13 +67,14 @@ namespace CallaLio.UtilityClasses
 
         async Task RunTimer()
         {
+            var cts = ct1;
             try
             {
                 // Interval is read afresh on each pass, so a change takes effect from the next
                 // wait.
                 while (IsRunning)
                 {
-                    await Task.Delay(Interval, ct1.Token);
+                    await Task.Delay(Interval, cts.Token);
                     // Checked again after the delay because Stop may have been called while
                     // waiting.
                     if (IsRunning)
@@ -87,6 +88,7 @@ namespace CallaLio.UtilityClasses
             }
             catch (Exception)
             {
+                if (cts == ct1) { IsRunning = false; }
             }
         }
 
