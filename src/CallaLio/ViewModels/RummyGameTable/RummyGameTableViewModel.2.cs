@@ -142,7 +142,7 @@ namespace CallaLio.ViewModels.RummyGameTable
                                     // two sockets to the same table are never kept at once.
                                     if (!objAsyncSocketClient.ObjSocket.Connected)
                                     {
-                                        objAsyncSocketClient.ObjSocket.Disconnect(false);
+                                        try { objAsyncSocketClient.ObjSocket.Disconnect(false); } catch (Exception dex) { ModCommon.TraceLog("Error GameTablesViewModel Disconnect " + dex.Message.ToString()); }
                                         objAsyncSocketClient.ObjSocket.Close();
                                         objAsyncSocketClient.ObjSocket = null;
                                         objAsyncSocketClient.Connected = false;
