@@ -135,6 +135,8 @@ namespace CallaLio.Views.Cashier
             catch (Exception es)
             {
                 ModCommon.TraceLog("Error CancelWithdrawRequest OnConfirmCancel " + es.Message.ToString() + es.StackTrace);
+                IsInProcess = false;
+                CustomToast.ShortMessage("Something went wrong, Please try again!!");
             }
 
         }
