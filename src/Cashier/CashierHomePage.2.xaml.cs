@@ -193,10 +193,12 @@ namespace CallaLio.Views.Cashier
 					DroupDownWithdrawBanks.ItemDataSource = null;
 					DroupDownWithdrawBanks.ItemDataSource = vm.SavedBanksList;
 					// If no saved account is listed, or the saved details are null, the withdraw
-					// bank details are loaded instead.
+					// bank details are loaded instead, except in the status-only pass with null
+					// arguments.
 					if (vm.SavedBanksList.Count == 0)
 					{
-						LoadBankMenuSlide(vm.GetJSONWithdrawBankDetails());
+						if (objCommandParameter != null)
+							LoadBankMenuSlide(vm.GetJSONWithdrawBankDetails());
 					}
 					else if (vm.IsVerifiedBankAccount == false)
 					{
@@ -209,7 +211,7 @@ namespace CallaLio.Views.Cashier
 						}
 					}
 				}
-				else
+				else if (objCommandParameter != null)
 				{
 					LoadBankMenuSlide(vm.GetJSONWithdrawBankDetails());
 				}
