@@ -168,10 +168,11 @@ namespace CallaLio.Views.Cashier
                 try
                 {
                     // The sends and the toast are marshalled to the main thread, so exceptions
-                    // raised inside the lambda surface there and are not caught by the surrounding
-                    // try blocks.
+                    // raised inside the lambda are caught by its own try block.
                     Device.BeginInvokeOnMainThread(() =>
                    {
+                     try
+                     {
                        // The refill command is tab-separated and newline-terminated: command, user
                        // email, skin id. CREDITINFO is sent straight after it on the same
                        // dispatch, so the request for credit details is queued behind the refill.
@@ -183,6 +184,11 @@ namespace CallaLio.Views.Cashier
                        // The toast appears once both commands have been handed to the socket
                        // client; it does not wait for any server reply.
                        CustomToast.ShortMessage("Chips reload successfully");
+                     }
+                     catch (Exception ex)
+                     {
+                         ModCommon.TraceLog("Error Cashier-OnChipsReload " + ex.Message);
+                     }
                    });
                 }
                 catch (Exception ex)
@@ -204,10 +210,9 @@ namespace CallaLio.Views.Cashier
             try
             {
                 List<string> objBankdetails = (List<string>)objCommandParameter;
-                // LoadWithdrawBankMenuSlide is async void, so Task.Run completes as soon as it
-                // returns. Its view-model property setters therefore run on a thread-pool thread,
-                // and its exceptions are only logged inside it.
-                await Task.Run(() => LoadWithdrawBankMenuSlide(objBankdetails));
+                // LoadWithdrawBankMenuSlide runs on the calling UI thread, so its view-model
+                // property setters update bindings there, and its exceptions are only logged inside it.
+                LoadWithdrawBankMenuSlide(objBankdetails);
             }
             catch (Exception ex)
             {
