@@ -143,7 +143,7 @@ namespace CallaLio.Views.Cashier
                 };
                 var subjectLabel = new Label
                 {
-                    TextColor = Color.White,
+                    TextColor = Color.Black,
                     FontSize = 10,
                     VerticalOptions = LayoutOptions.CenterAndExpand,
                     HorizontalOptions = LayoutOptions.CenterAndExpand
@@ -154,7 +154,7 @@ namespace CallaLio.Views.Cashier
                 scen4.Children.Add(subjectLabel, 0, 0);
                 var messageLabel = new Label
                 {
-                    TextColor = Color.White,
+                    TextColor = Color.Black,
                     FontSize = 10,
                     VerticalOptions = LayoutOptions.CenterAndExpand,
                     HorizontalOptions = LayoutOptions.CenterAndExpand
@@ -163,7 +163,7 @@ namespace CallaLio.Views.Cashier
                 scen4.Children.Add(messageLabel, 1, 0);
                 var dateLabel = new Label
                 {
-                    TextColor = Color.White,
+                    TextColor = Color.Black,
                     FontSize = 10,
                     VerticalOptions = LayoutOptions.CenterAndExpand,
                     HorizontalOptions = LayoutOptions.CenterAndExpand
