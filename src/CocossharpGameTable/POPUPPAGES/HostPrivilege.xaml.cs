@@ -199,8 +199,8 @@ namespace CallaLio.Views.CocossharpGameTable.POPUPPAGES
 
         void OnBtnOnAutoOpen(object sender, EventArgs args)
         {
-            // The toggle body runs only while IsAutoOpen is already true, and the switch can only
-            // turn it off. When the value is false, a tap does nothing.
+            // While IsAutoOpen is true, the toggle body follows the images. When the value is
+            // false, a tap turns it on.
             if (SettingsImplementationChanges.IsAutoOpen)
             {
                 if (BtnOnAutoOpen.Opacity == 1)
@@ -216,12 +216,18 @@ namespace CallaLio.Views.CocossharpGameTable.POPUPPAGES
                     SettingsImplementationChanges.IsAutoOpen = true;
                 }
             }
+            else
+            {
+                BtnOffAutoOpen.Opacity = 0;
+                BtnOnAutoOpen.Opacity = 1;
+                SettingsImplementationChanges.IsAutoOpen = true;
+            }
         }
 
         void OnBtnOnAutoExtension(object sender, EventArgs args)
         {
-            // This works the same way as auto open: taps change the setting only while
-            // IsAutoExtensionON is true. The label text is refreshed only when OnAppearing runs.
+            // This works the same way as auto open: a tap turns IsAutoExtensionON on when it is
+            // false. The label text is refreshed only when OnAppearing runs.
             if (SettingsImplementationChanges.IsAutoExtensionON)
             {
                 if (BtnOnAutoExtension.Opacity == 1)
@@ -236,6 +242,12 @@ namespace CallaLio.Views.CocossharpGameTable.POPUPPAGES
                     BtnOnAutoExtension.Opacity = 1;
                     SettingsImplementationChanges.IsAutoExtensionON = true;
                 }
+            }
+            else
+            {
+                BtnOffAutoExtension.Opacity = 0;
+                BtnOnAutoExtension.Opacity = 1;
+                SettingsImplementationChanges.IsAutoExtensionON = true;
             }
         }
 
