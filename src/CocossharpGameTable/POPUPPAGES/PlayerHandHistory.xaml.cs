@@ -171,7 +171,7 @@ namespace CallaLio.Views.CocossharpGameTable.POPUPPAGES
                     HandData = await GetTourneyHandData(CurrentHandNo);
                 }
 
-                if (HandData.ObjGamestatus != null)
+                if (HandData?.ObjGamestatus != null)
                 {
                     LastHandDetailsListView.ItemsSource = HandData.ObjGamestatus.ToList();
 
