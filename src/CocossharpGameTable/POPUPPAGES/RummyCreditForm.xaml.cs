@@ -113,8 +113,15 @@ namespace CallaLio.Views.CocossharpGameTable.POPUPPAGES
                 // upper thumb starts at the maximum rather than at the minimum.
                 if (NextCreditAllowed > ObjCreditBox.Credit)
                 {
-                    CreditRangeSlider.MaximumValue = (float)ObjCreditBox.Credit;
-                    CreditRangeSlider.UpperValue = (float)ObjCreditBox.Credit;
+                    if (!IsZeroMin && ObjCreditBox.Credit < ObjCreditBox.Min_Limit)
+                    {
+                        CustomToast.ShortMessage("Not enough credit.");
+                    }
+                    else
+                    {
+                        CreditRangeSlider.MaximumValue = (float)ObjCreditBox.Credit;
+                        CreditRangeSlider.UpperValue = (float)ObjCreditBox.Credit;
+                    }
                 }
                 else if (NextCreditAllowed >= ObjCreditBox.Max_Limit)
                 {
