@@ -79,6 +79,8 @@ namespace CallaLio.Views.CocossharpGameTable.POPUPPAGES
                 // previous player's colour or tag.
                 vm.NoteColorCode = "";
                 vm.TagText = "";
+                vm.IsPlayerMute = false;
+                chkMutePlayer.IsChecked = false;
                 // Order matters. GetPlayerCodeData fills NoteColorCode, TagText and the mute flag
                 // before SetSavedValues and GetPlayerAvatar read them.
                 GetPlayerCodeData();
