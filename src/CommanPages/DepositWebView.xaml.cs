@@ -61,7 +61,7 @@ namespace CallaLio.Views.CommanPages
                 {
                     lblHeader.Text = "Deposit";
                     liveSource.Url = CallFrom;
-                    Browser.Source = htmlSource;
+                    Browser.Source = liveSource;
                 }  
             }
             catch (Exception ex)
