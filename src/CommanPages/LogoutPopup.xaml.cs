@@ -63,12 +63,13 @@ namespace CallaLio.Views.CommanPages
                         closeApplication.closeApplication();
                     }
                 });
-                // If SendLogout throws, this line is skipped and the button stays disabled.
+                // If SendLogout throws, this line is skipped and the catch block re-enables the button.
                 DisableButton(false);
             }
             catch (Exception ex)
             {
                 ModCommon.TraceLog($"ERROR LogoutPopup OnBtnYes MESSAGE : {ex.Message} ,STACK TRACE : {ex.StackTrace}");
+                DisableButton(false);
             }
         }
 
