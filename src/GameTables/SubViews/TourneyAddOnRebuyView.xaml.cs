@@ -132,6 +132,8 @@ namespace CallaLio.Views.GameTables.SubViews
 
         private void UpdateTime(Object sender, EventArgs e)
         {
+            Device.BeginInvokeOnMainThread(() =>
+            {
             try
             {
                 tint = tint.Subtract(TimeSpan.FromSeconds(1));
@@ -153,6 +155,7 @@ namespace CallaLio.Views.GameTables.SubViews
             {
                 ModCommon.TraceLog("Error TourneyAddOnRebuyView-UpdateTime " + ex.Message.ToString());
             }
+            });
         }
 
         async void OnBtnRebuy1(object sender, EventArgs args)
