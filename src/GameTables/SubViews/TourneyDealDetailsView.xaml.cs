@@ -152,7 +152,8 @@ namespace CallaLio.Views.GameTables.SubViews
                     tint = tint.Subtract(TimeSpan.FromSeconds(1));
                     // From here on the label switches to mm:ss, while the first value set at load
                     // is a plain seconds count.
-                    TimerCount = tint.ToString(@"mm\:ss") + " sec";
+                    string timerText = tint.ToString(@"mm\:ss") + " sec";
+                    Device.BeginInvokeOnMainThread(() => TimerCount = timerText);
                     // Only minutes and seconds are checked, so the popup closes when the count
                     // reaches 00:00.
                     if (tint.Minutes == 0 && tint.Seconds == 0)
