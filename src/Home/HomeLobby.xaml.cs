@@ -70,10 +70,10 @@ namespace CallaLio.Views.Home
                     }
                     if (App.objMainUserViewModel != null)
                     {
-                        // A new handler is added on every login message and none is ever removed.
-                        // Repeated logins therefore stack handlers, and one admin message can show
-                        // as several toasts.
-                        App.objMainUserViewModel.DisplayAdminMessages += (obj) => { DisplayAdminMSG(obj); };
+                        // The handler is removed before it is added, so repeated login messages
+                        // keep a single handler and one admin message shows one toast.
+                        App.objMainUserViewModel.DisplayAdminMessages -= DisplayAdminMSG;
+                        App.objMainUserViewModel.DisplayAdminMessages += DisplayAdminMSG;
                     }
                 }
                 catch (Exception ex)
