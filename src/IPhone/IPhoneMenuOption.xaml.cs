@@ -28,13 +28,20 @@ namespace CallaLio.Views.IPhone
 			{
 				Device.BeginInvokeOnMainThread(() =>
 {
+	try
+	{
 	// Fields are tab-separated and the command ends with a newline. The refill is sent before
 	// CREDITINFO so the balance request goes out after it.
 	App.objMainUserViewModel.objAsyncSocketClient.SendCommand.Execute(string.Format("REFILLPLAYMONEY" + '\t' + App.objMainUserViewModel.UserEmail + '\t' + App.objMainUserViewModel.SkinID + '\n'));
 
 	App.objMainUserViewModel.objAsyncSocketClient.SendCommand.Execute(string.Format("CREDITINFO" + '\n'));
 	CustomToast.ShortMessage("Chips reload successfully");
-					OnMenuClicked(false);
+					OnMenuClicked?.Invoke(false);
+	}
+	catch (Exception ex)
+	{
+		ModCommon.TraceLog("Error IPhoneMenuOption OnReloadChipsClick " + ex.Message);
+	}
 });
 
 
