@@ -111,11 +111,14 @@ namespace CallaLio.Views.Lobby
                 // watcher list.
                 MessagingCenter.Send<App, string>(Application.Current as App, "CloseTableFromActiveList", TableID);
                 ActiveTableList.IsEnabled = true;
+                vm.IsBusy = false;
                 vm.RemoveWatcherTourney(model);
                 
             }
             catch (Exception e)
             {
+                ActiveTableList.IsEnabled = true;
+                vm.IsBusy = false;
                 ModCommon.TraceLog("Error ActiveTab-OnCloseTable " + e.Message.ToString());
             }
         }
