@@ -36,6 +36,8 @@ namespace CallaLio.Views.Menu
                 // covers scheduling, so errors inside the lambda are not caught by it.
                 Device.BeginInvokeOnMainThread(() => {
                    
+                    try
+                    {
                     // Skips the push when a CashierHomePage is already the top modal, so repeated
                     // taps do not stack duplicate cashier pages; the menu still closes either way.
                     if (Navigation.ModalStack.Count == 0 || Navigation.ModalStack.Last().GetType() != typeof(Cashier.CashierHomePage))
@@ -44,6 +46,11 @@ namespace CallaLio.Views.Menu
                         Navigation.PushModalAsync(new Cashier.CashierHomePage("DASHBOARD"));
                     }
                     OnMenuClicked(false);
+                    }
+                    catch (Exception ex1)
+                    {
+                        ModCommon.TraceLog("Error MenuOption OnDashboardClick" + ex1.Message.ToString());
+                    }
 
                 });
             }
@@ -127,6 +134,8 @@ namespace CallaLio.Views.Menu
             try
             {
                 Device.BeginInvokeOnMainThread(() => {
+                    try
+                    {
                     // Unlike dashboard and deposit, this path leaves isBackBtnVisible unchanged.
                     if (Navigation.ModalStack.Count == 0 || Navigation.ModalStack.Last().GetType() != typeof(Cashier.CashierHomePage))
                     {
@@ -134,6 +143,11 @@ namespace CallaLio.Views.Menu
                         
                     }
                     OnMenuClicked(false);
+                    }
+                    catch (Exception ex1)
+                    {
+                        ModCommon.TraceLog("Error OnWithdrawClick " + ex1.Message.ToString());
+                    }
                 });
             }
             catch (Exception ex)
