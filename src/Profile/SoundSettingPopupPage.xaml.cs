@@ -325,16 +325,19 @@ namespace CallaLio.Views.Profile
             }
         }
 
-        public void OnReset(Object sender, EventArgs args)
+        public async void OnReset(Object sender, EventArgs args)
         {
             try
             {
                 vm.lblVolume = "1";
                 vm.IsMuteAll = true;
-                // ShowSoundList is not awaited here, so ItemsSource may be set before the list is
+                RB_MuteImage.Opacity = 1;
+                RB_MuteImage1.Opacity = 0;
+                // ShowSoundList is awaited here, so ItemsSource is set after the list is
                 // refreshed.
-                vm.ShowSoundList();
+                await vm.ShowSoundList();
                 SoundList.ItemsSource = vm.SoundList;
+                allSoundType = vm.SoundList;
                 SaveSoundSetting();
                 CustomToast.ShortMessage("Sound settings set successfully!!!");
             }
