@@ -24,7 +24,7 @@ namespace CallaLio.Views.Rummy.RummyTable
             {
                 UpdateButtons("", false);
                 UpdateButtons("DROPCHECK", false);
-                await Task.Run(async () =>
+                await Device.InvokeOnMainThreadAsync(async () =>
                                     {
                                         VM.CardsGroup.Clear();
                                         VM.Cards.Clear();
