@@ -23,7 +23,7 @@ namespace CallaLio.Views.Rummy.RummyTable
                 // This is reset before the background work starts, so it is already false while
                 // the cards are being rebuilt.
                 IsSubmitCards = false;
-                await Task.Run(async () =>
+                await Device.InvokeOnMainThreadAsync(async () =>
                 {
                     // Clearing both collections first means a repeated deal replaces the previous
                     // hand instead of adding to it.
