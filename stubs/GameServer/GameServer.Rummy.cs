@@ -38,7 +38,7 @@ namespace GameServer
             RummyHandlers["LOGIN"] = Login;
             RummyHandlers["UNRESERVE"] = Unreserve;
             RummyHandlers["EMOJI"] = Emoji;
-            RummyHandlers["REBUYOK"] = RummyHandlers["REBUYOKY"] = Rebuy;
+            RummyHandlers["REBUYOK"] = Rebuy;
             RummyHandlers["ICMACCEPT"] = RummyHandlers["ICMDECLINED"] = DealAnswer;
         }
 
@@ -792,7 +792,7 @@ namespace GameServer
             Write("rummy ICMDEAL table " + table.TableID);
         }
 
-        // REBUYOK|Y|1 or REBUYOKY|2: that many times the tournament's chips, each for its fee from the balance.
+        // REBUYOK|Y|1 or REBUYOK|Y|2: that many times the tournament's chips, each for its fee from the balance.
         void Rebuy(RummyConnection connection, string[] f)
         {
             var table = connection.Table;

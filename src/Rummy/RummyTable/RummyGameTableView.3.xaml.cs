@@ -100,9 +100,8 @@ namespace CallaLio.Views.Rummy.RummyTable
                     #region REBUYBREAK2
 
                     case "REBUYBREAK2":
-                        // The text has no separator between "REBUYOK" and "Y", unlike the other
-                        // two rebuy cases.
-                        ObjGameTablesViewModel.objAsyncSocketClient.SendCommand.Execute(string.Format("REBUYOKY|2!"));
+                        // The text uses the same separators as the other two rebuy cases.
+                        ObjGameTablesViewModel.objAsyncSocketClient.SendCommand.Execute(string.Format("REBUYOK|Y|2!"));
                         OnSetClearTableAction();
                         break;
 
