@@ -272,10 +272,18 @@ namespace CallaLio.Views.Rummy.RummyTable
                 {
                     // The delayed fade runs as a continuation and is not awaited, so this method
                     // returns before the board is hidden.
-                    Task.Delay(2000).ContinueWith(async (t) =>
+                    Task.Delay(2000).ContinueWith((t) =>
                     {
-                        await ObjGameBoard.tableLayout.FadeTo(0, 1);
-                        ObjGameBoard.tableLayout.InputTransparent = true;
+                        Device.BeginInvokeOnMainThread(async () =>
+                        {
+                            try
+                            {
+                                await ObjGameBoard.tableLayout.FadeTo(0, 1);
+                                ObjGameBoard.tableLayout.InputTransparent = true;
+                            }
+                            catch (Exception e)
+                            { ModCommon.TraceLog($"Error ChangeHideTopTable {e.Message}"); }
+                        });
                     });
                 }
             }
@@ -284,10 +292,18 @@ namespace CallaLio.Views.Rummy.RummyTable
                 ModCommon.TraceLog($"Error ChangeHideTopTable {ex.Message.ToString()}{ex.StackTrace}");
                 // On an error the board is still hidden after the same delay, so a failed update
                 // does not leave an inactive table accepting input.
-                await Task.Delay(2000).ContinueWith(async (t) =>
+                await Task.Delay(2000).ContinueWith((t) =>
                 {
-                    await ObjGameBoard.tableLayout.FadeTo(0, 1);
-                    ObjGameBoard.tableLayout.InputTransparent = true;
+                    Device.BeginInvokeOnMainThread(async () =>
+                    {
+                        try
+                        {
+                            await ObjGameBoard.tableLayout.FadeTo(0, 1);
+                            ObjGameBoard.tableLayout.InputTransparent = true;
+                        }
+                        catch (Exception e)
+                        { ModCommon.TraceLog($"Error ChangeHideTopTable {e.Message}"); }
+                    });
                 });
             }
         }
@@ -317,11 +333,19 @@ namespace CallaLio.Views.Rummy.RummyTable
                 {
                     // Without a view model the board is faded back in and made touchable again
                     // after 2 seconds.
-                    Task.Delay(2000).ContinueWith(async (t) =>
+                    Task.Delay(2000).ContinueWith((t) =>
                     {
-                        await ObjGameBoard.tableLayout.FadeTo(1, 1);
-                        ObjGameBoard.tableLayout.InputTransparent = false;
-                        this.ObjPlayerCards.HighLightCard = GameTableCard.HIGHTLIGHT;
+                        Device.BeginInvokeOnMainThread(async () =>
+                        {
+                            try
+                            {
+                                await ObjGameBoard.tableLayout.FadeTo(1, 1);
+                                ObjGameBoard.tableLayout.InputTransparent = false;
+                                this.ObjPlayerCards.HighLightCard = GameTableCard.HIGHTLIGHT;
+                            }
+                            catch (Exception e)
+                            { ModCommon.TraceLog($"Error ChangeShowTopTable {e.Message}"); }
+                        });
                     });
                 }
             }
@@ -330,11 +354,19 @@ namespace CallaLio.Views.Rummy.RummyTable
                 ModCommon.TraceLog($"Error ChangeHideTopTable {ex.Message.ToString()}{ex.StackTrace}");
                 // The error path restores visibility and input so the active table is not left
                 // dimmed.
-                await Task.Delay(2000).ContinueWith(async (t) =>
+                await Task.Delay(2000).ContinueWith((t) =>
                 {
-                    await ObjGameBoard.tableLayout.FadeTo(1, 1);
-                    ObjGameBoard.tableLayout.InputTransparent = false;
-                    this.ObjPlayerCards.HighLightCard = GameTableCard.HIGHTLIGHT;
+                    Device.BeginInvokeOnMainThread(async () =>
+                    {
+                        try
+                        {
+                            await ObjGameBoard.tableLayout.FadeTo(1, 1);
+                            ObjGameBoard.tableLayout.InputTransparent = false;
+                            this.ObjPlayerCards.HighLightCard = GameTableCard.HIGHTLIGHT;
+                        }
+                        catch (Exception e)
+                        { ModCommon.TraceLog($"Error ChangeShowTopTable {e.Message}"); }
+                    });
                 });
             }
         }
