@@ -62,13 +62,13 @@ namespace CallaLio.Views.Rummy.RummyTable
                         // the sprite, hides the mover and puts it back on the sender's location so
                         // the next emoji from this seat starts there. Shortening this delay below
                         // the move length would snap the mover back mid-flight.
-                        Task.Delay(1200).ContinueWith(ta =>
+                        Task.Delay(1200).ContinueWith(ta => Device.BeginInvokeOnMainThread(() =>
                         {
                             ObjGameTablesViewModel.EmojiMoverSrc1 = null;
                             EmojiMover1.Opacity = 0.0;
                             EmojiMover1.TranslationX = SenderLocation.X;
                             EmojiMover1.TranslationY = SenderLocation.Y;
-                        });
+                        }));
                         break;
                     case "2":
 
@@ -85,13 +85,13 @@ namespace CallaLio.Views.Rummy.RummyTable
                         {
                             EmojiMover2.TranslationY = dal;
                         }, EmojiMover2.TranslationY, TargetLocation.Y, 16, 1000, Easing.SpringIn);
-                        Task.Delay(1200).ContinueWith(ta =>
+                        Task.Delay(1200).ContinueWith(ta => Device.BeginInvokeOnMainThread(() =>
                         {
                             ObjGameTablesViewModel.EmojiMoverSrc2 = null;
                             EmojiMover2.Opacity = 0.0;
                             EmojiMover2.TranslationX = SenderLocation.X;
                             EmojiMover2.TranslationY = SenderLocation.Y;
-                        });
+                        }));
                         break;
                     case "3":
 
@@ -108,13 +108,13 @@ namespace CallaLio.Views.Rummy.RummyTable
                         {
                             EmojiMover3.TranslationY = dal;
                         }, EmojiMover3.TranslationY, TargetLocation.Y, 16, 1000, Easing.SpringIn);
-                        Task.Delay(1200).ContinueWith(ta =>
+                        Task.Delay(1200).ContinueWith(ta => Device.BeginInvokeOnMainThread(() =>
                         {
                             ObjGameTablesViewModel.EmojiMoverSrc3 = null;
                             EmojiMover3.Opacity = 0.0;
                             EmojiMover3.TranslationX = SenderLocation.X;
                             EmojiMover3.TranslationY = SenderLocation.Y;
-                        });
+                        }));
                         break;
                     case "4":
 
@@ -131,13 +131,13 @@ namespace CallaLio.Views.Rummy.RummyTable
                         {
                             EmojiMover4.TranslationY = dal;
                         }, EmojiMover4.TranslationY, TargetLocation.Y, 16, 1000, Easing.SpringIn);
-                        Task.Delay(1200).ContinueWith(ta =>
+                        Task.Delay(1200).ContinueWith(ta => Device.BeginInvokeOnMainThread(() =>
                         {
                             ObjGameTablesViewModel.EmojiMoverSrc4 = null;
                             EmojiMover4.Opacity = 0.0;
                             EmojiMover4.TranslationX = SenderLocation.X;
                             EmojiMover4.TranslationY = SenderLocation.Y;
-                        });
+                        }));
                         break;
                     case "5":
 
@@ -154,13 +154,13 @@ namespace CallaLio.Views.Rummy.RummyTable
                         {
                             EmojiMover5.TranslationY = dal;
                         }, EmojiMover5.TranslationY, TargetLocation.Y, 16, 1000, Easing.SpringIn);
-                        Task.Delay(1200).ContinueWith(ta =>
+                        Task.Delay(1200).ContinueWith(ta => Device.BeginInvokeOnMainThread(() =>
                         {
                             ObjGameTablesViewModel.EmojiMoverSrc5 = null;
                             EmojiMover5.Opacity = 0.0;
                             EmojiMover5.TranslationX = SenderLocation.X;
                             EmojiMover5.TranslationY = SenderLocation.Y;
-                        });
+                        }));
                         break;
                     case "6":
 
@@ -177,13 +177,13 @@ namespace CallaLio.Views.Rummy.RummyTable
                         {
                             EmojiMover6.TranslationY = dal;
                         }, EmojiMover6.TranslationY, TargetLocation.Y, 16, 1000, Easing.SpringIn);
-                        Task.Delay(1200).ContinueWith(ta =>
+                        Task.Delay(1200).ContinueWith(ta => Device.BeginInvokeOnMainThread(() =>
                         {
                             ObjGameTablesViewModel.EmojiMoverSrc6 = null;
                             EmojiMover6.Opacity = 0.0;
                             EmojiMover6.TranslationX = SenderLocation.X;
                             EmojiMover6.TranslationY = SenderLocation.Y;
-                        });
+                        }));
                         break;
                     case "7":
 
@@ -200,13 +200,13 @@ namespace CallaLio.Views.Rummy.RummyTable
                         {
                             EmojiMover7.TranslationY = dal;
                         }, EmojiMover7.TranslationY, TargetLocation.Y, 16, 1000, Easing.SpringIn);
-                        Task.Delay(1200).ContinueWith(ta =>
+                        Task.Delay(1200).ContinueWith(ta => Device.BeginInvokeOnMainThread(() =>
                         {
                             ObjGameTablesViewModel.EmojiMoverSrc7 = null;
                             EmojiMover7.Opacity = 0.0;
                             EmojiMover7.TranslationX = SenderLocation.X;
                             EmojiMover7.TranslationY = SenderLocation.Y;
-                        });
+                        }));
                         break;
                     case "8":
 
@@ -223,13 +223,13 @@ namespace CallaLio.Views.Rummy.RummyTable
                         {
                             EmojiMover8.TranslationY = dal;
                         }, EmojiMover8.TranslationY, TargetLocation.Y, 16, 1000, Easing.SpringIn);
-                        Task.Delay(1200).ContinueWith(ta =>
+                        Task.Delay(1200).ContinueWith(ta => Device.BeginInvokeOnMainThread(() =>
                         {
                             ObjGameTablesViewModel.EmojiMoverSrc8 = null;
                             EmojiMover8.Opacity = 0.0;
                             EmojiMover8.TranslationX = SenderLocation.X;
                             EmojiMover8.TranslationY = SenderLocation.Y;
-                        });
+                        }));
                         break;
                     case "9":
 
@@ -246,13 +246,13 @@ namespace CallaLio.Views.Rummy.RummyTable
                         {
                             EmojiMover9.TranslationY = dal;
                         }, EmojiMover9.TranslationY, TargetLocation.Y, 16, 1000, Easing.SpringIn);
-                        Task.Delay(1200).ContinueWith(ta =>
+                        Task.Delay(1200).ContinueWith(ta => Device.BeginInvokeOnMainThread(() =>
                         {
                             ObjGameTablesViewModel.EmojiMoverSrc9 = null;
                             EmojiMover9.Opacity = 0.0;
                             EmojiMover9.TranslationX = SenderLocation.X;
                             EmojiMover9.TranslationY = SenderLocation.Y;
-                        });
+                        }));
                         break;
                     case "10":
 
@@ -269,13 +269,13 @@ namespace CallaLio.Views.Rummy.RummyTable
                         {
                             EmojiMover10.TranslationY = dal;
                         }, EmojiMover10.TranslationY, TargetLocation.Y, 16, 1000, Easing.SpringIn);
-                        Task.Delay(1200).ContinueWith(ta =>
+                        Task.Delay(1200).ContinueWith(ta => Device.BeginInvokeOnMainThread(() =>
                         {
                             ObjGameTablesViewModel.EmojiMoverSrc10 = null;
                             EmojiMover10.Opacity = 0.0;
                             EmojiMover10.TranslationX = SenderLocation.X;
                             EmojiMover10.TranslationY = SenderLocation.Y;
-                        });
+                        }));
                         break;
                 }
             }
