@@ -489,8 +489,13 @@ namespace CallaLio.Views.Rummy.RummyTable
                                         groups += "|";
                                     }
                                 }
-                                // Same trailing "|" trim as for FINISH. It throws on an empty
-                                // group list, and here nothing catches it.
+                                // Same trailing "|" trim as for FINISH. An empty group list
+                                // sends nothing.
+                                if (groups.Length == 0)
+                                {
+                                    ModCommon.TraceLog("Error Card Send Command : DECLARE has no card groups");
+                                    return;
+                                }
                                 groups = groups.Remove(groups.Length - 1, 1);
                                 // Unlike PREFINISHED, the full cardGroup2 string is sent without
                                 // being split.
