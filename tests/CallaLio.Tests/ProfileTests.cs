@@ -92,6 +92,14 @@ namespace CallaLio.Tests
             Assert.True(phone.WaitFor(() => phone.TopPage is HomeLobby));
             Assert.True(Settings.IsTurnEnd);
             Assert.False(Settings.IsYourTurn || Settings.IsPlayerFold || Settings.IsMuteAll || Settings.IsChipMove);
+
+            // Reset turns Mute All on, and a save after it keeps it.
+            phone.Open("SoundSettingPopupPage");
+            Assert.True(phone.WaitFor(() => Rows(phone, "SoundList") != null));
+            phone.Tap("IconReset");
+            phone.Tap("lblSaveButton");
+            Assert.True(phone.WaitFor(() => phone.TopPage is HomeLobby));
+            Assert.True(Settings.IsMuteAll);
         }
 
         [Fact]

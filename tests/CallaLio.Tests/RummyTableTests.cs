@@ -484,27 +484,35 @@ namespace CallaLio.Tests
             }
         }
 
-        [Fact]
-        public void TourneyRebuyAddsTheChipsAndTheDealAnswerIsKept()
+        /// <summary>Alice drops the first hand of tournament 103 against bob and is offered the rebuy and the deal.</summary>
+        (Phone phone, int tableId, TableClient bob, double balance) DropAtTheTourney()
         {
             Server.State.Rummy.Deal = RunsDeal();
             var (phone, tableId) = OpenTable(Fixture, "17");
             // Alice takes the tournament's first seat, and the first turn.
             Assert.True(phone.WaitFor(() => Server.State.RummyTables.TryGetValue(tableId, out var table) && table.Seats.Any(s => s.Player?.UserName == "alice123")));
-            using (var bob = new TableClient(Server.RummyPort, "bobsmith", tableId, "17", "103"))
+            var bob = new TableClient(Server.RummyPort, "bobsmith", tableId, "17", "103");
+            bob.WaitFor("TURN|1");
+            Assert.True(phone.WaitFor(() => phone.TopPage is RummyGameTableView && HandCount(phone) == 13));
+            phone.Tap("DROP");
+            Assert.True(phone.WaitFor(() => phone.TopPage is ToFinishPopUp));
+            phone.Tap("Yes");
+            // The tournament's round end carries its rejoin flag and text.
+            Assert.Equal(6, bob.WaitFor("SHOWWINNER|").Split('|').Length);
+            Assert.StartsWith("ICMDEAL|30|0|1]alice123-", bob.WaitFor("ICMDEAL|"));
+            Assert.True(phone.WaitFor(() => phone.TopPage is WINNERPopUpPage));
+            phone.Back();
+            double balance = Server.State.FindPlayer("alice123").PlayerChip;
+            Assert.True(phone.WaitFor(() => phone.TopPage is RummyGameTableView && phone.Screen().Contains("Label: Rebuy Cost")));
+            return (phone, tableId, bob, balance);
+        }
+
+        [Fact]
+        public void TourneyRebuyAddsTheChipsAndTheDealAnswerIsKept()
+        {
+            var (phone, tableId, bob, balance) = DropAtTheTourney();
+            using (bob)
             {
-                bob.WaitFor("TURN|1");
-                Assert.True(phone.WaitFor(() => phone.TopPage is RummyGameTableView && HandCount(phone) == 13));
-                phone.Tap("DROP");
-                Assert.True(phone.WaitFor(() => phone.TopPage is ToFinishPopUp));
-                phone.Tap("Yes");
-                // The tournament's round end carries its rejoin flag and text.
-                Assert.Equal(6, bob.WaitFor("SHOWWINNER|").Split('|').Length);
-                Assert.StartsWith("ICMDEAL|30|0|1]alice123-", bob.WaitFor("ICMDEAL|"));
-                Assert.True(phone.WaitFor(() => phone.TopPage is WINNERPopUpPage));
-                phone.Back();
-                double balance = Server.State.FindPlayer("alice123").PlayerChip;
-                Assert.True(phone.WaitFor(() => phone.TopPage is RummyGameTableView && phone.Screen().Contains("Label: Rebuy Cost")));
                 phone.Tap("1X");
                 Assert.True(phone.WaitFor(() => SeatOf(tableId, "alice123").Credit == 1980));
                 Assert.Equal(balance - 50, Server.State.FindPlayer("alice123").PlayerChip);
@@ -512,7 +520,30 @@ namespace CallaLio.Tests
                 phone.Tap("Accept");
                 Assert.Equal("ICMACCEPT|alice123|1", bob.WaitFor("ICMACCEPT|"));
                 Assert.True(Server.State.RummyTables[tableId].DealAnswers["alice123"]);
+                LeaveTheTable(phone);
             }
+        }
+
+        [Fact]
+        public void TourneyDoubleRebuyAddsTwiceTheChips()
+        {
+            var (phone, tableId, bob, balance) = DropAtTheTourney();
+            using (bob)
+            {
+                phone.Tap("2X");
+                Assert.True(phone.WaitFor(() => SeatOf(tableId, "alice123").Credit == 2980));
+                Assert.Equal(balance - 100, Server.State.FindPlayer("alice123").PlayerChip);
+                LeaveTheTable(phone);
+            }
+        }
+
+        /// <summary>Leaves between hands, so that no next hand reaches the next test's app.</summary>
+        static void LeaveTheTable(Phone phone)
+        {
+            phone.Tap("CLOSE");
+            Assert.True(phone.WaitFor(() => phone.Screen().Contains("Exit")));
+            phone.Tap("Exit");
+            Assert.True(phone.WaitFor(() => phone.TopPage is CallaLio.Views.Home.HomeLobby));
         }
 
         [Fact]

@@ -209,6 +209,13 @@ namespace CallaLio.Tests
             Assert.True(phone.WaitFor(() => Sent.Length == 1));
             Assert.Equal("CREDIT|alice123|80", Sent[0]);
 
+            // An account below the table's minimum of 80 can't buy in under it.
+            form = CreditForm(phone, 50, 0, false);
+            Assert.True(phone.WaitFor(() => phone.Toasts.Contains("Not enough credit.")));
+            phone.Tap("ImgConfirm");
+            phone.Wait(100);
+            Assert.Single(Commands);
+
             form = CreditForm(phone, 0, 80, false);
             phone.Tap("ImgConfirm");
             Assert.Contains("Not enough credit.", phone.Toasts);
@@ -291,10 +298,15 @@ namespace CallaLio.Tests
                 table.IsAuthorisedBuyIn = false;
             SettingsImplementationChanges.IsLobbyTable = false;
             SettingsImplementationChanges.IsAuthorizedToBuyInVisible = false;
+            SettingsImplementationChanges.IsAutoOpen = SettingsImplementationChanges.IsAutoExtensionON = false;
             dynamic info = new ExpandoObject();
             info.IsExlusiveTable = false;
             Open(phone, () => { var p = new HostPrivilege((object)info) { Tableid = 499, GameID = 12 }; p.PopupCommand += Record; return p; });
             phone.Tap("BtnOffAuthorizedBuyIn");
+            // The switches that are off turn on.
+            phone.Tap("BtnOffAutoOpen");
+            phone.Tap("BtnOffAutoExtension");
+            Assert.True(SettingsImplementationChanges.IsAutoOpen && SettingsImplementationChanges.IsAutoExtensionON);
             phone.Tap("ImgClosePopup");
             Assert.Equal(new[] { "ISAUTHORISED" }, Sent);
             Assert.True(phone.WaitFor(() => table.IsAuthorisedBuyIn));
