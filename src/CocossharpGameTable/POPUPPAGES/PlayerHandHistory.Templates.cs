@@ -5,7 +5,7 @@ using Xamarin.Forms;
 namespace CallaLio.Views.CocossharpGameTable.POPUPPAGES
 {
     /// <summary>
-    /// The two row templates the code-built page (PlayerHandHistory.2) names. The first commit's
+    /// The two row templates the code-built page (PlayerHandHistory.Layout) names. The first commit's
     /// PlayerHandHistory.xaml holds the step row as a page's content; it is built here instead.
     /// </summary>
     public partial class PlayerHandHistory
