@@ -6,7 +6,7 @@ using Xamarin.Forms;
 namespace CallaLio.Views.GlobalTournaments
 {
     /// <summary>
-    /// The named views that RummyTournamentGameDetails's InitializeComponent (.2) builds, and the
+    /// The named views that RummyTournamentGameDetails's InitializeComponent (.Layout) builds, and the
     /// row templates of its four lists.
     /// </summary>
     public partial class RummyTournamentGameDetails
@@ -35,7 +35,7 @@ namespace CallaLio.Views.GlobalTournaments
         private SubmitImage ImgRummyInviteFriends;
         private SubmitImage RummyObserveTableButton;
 
-        /// <summary>Details tab row: ColumnName, ColumnData (.3).</summary>
+        /// <summary>Details tab row: ColumnName, ColumnData (.DetailsTemplate).</summary>
         private sealed class DetailsTemplateLoader
         {
             internal RummyTournamentGameDetails root;
@@ -43,7 +43,7 @@ namespace CallaLio.Views.GlobalTournaments
             internal object LoadDataTemplate() => root.CreateTourneyDetailsItemTemplate().CreateContent();
         }
 
-        /// <summary>Structure tab row: Round, Duration, Players, Qualifier (.4).</summary>
+        /// <summary>Structure tab row: Round, Duration, Players, Qualifier (.StructureTemplate).</summary>
         private sealed class StructureTemplateLoader
         {
             internal RummyTournamentGameDetails root;
@@ -51,7 +51,7 @@ namespace CallaLio.Views.GlobalTournaments
             internal object LoadDataTemplate() => root.LoadDataTemplate();
         }
 
-        /// <summary>Players tab row: Position, PlayerName, Status (.5).</summary>
+        /// <summary>Players tab row: Position, PlayerName, Status (.PlayersTemplate).</summary>
         private sealed class PlayersTemplateLoader
         {
             internal RummyTournamentGameDetails root;
