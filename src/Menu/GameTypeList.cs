@@ -7,7 +7,7 @@ namespace CallaLio.Views.Menu
 {
     /// <summary>
     /// A drop-down list of the poker game types, coded as the lobby's filters code them
-    /// (NewGameLobby.2 SetGameType): a tapped row raises OnSelectGameType(code, name).
+    /// (NewGameLobby.OpenTableAndFilters SetGameType): a tapped row raises OnSelectGameType(code, name).
     /// </summary>
     public class GameTypeList : ContentView
     {
