@@ -24,11 +24,11 @@ namespace CallaLio.Tests
         readonly TcpClient Tcp = new TcpClient();
         readonly List<string> Received = new List<string>();
 
-        public TableClient(int port, string user, int tableId, string gameId = "12", string last = "127.0.0.1")
+        public TableClient(int port, string user, int tableId, string gameId = "12", string ipOrTournamentId = "127.0.0.1")
         {
             Tcp.Connect("127.0.0.1", port);
             new Thread(Read) { IsBackground = true }.Start();
-            Send($"JOINTBL|{user}|{tableId}|{gameId}|R|{last}");
+            Send($"JOINTBL|{user}|{tableId}|{gameId}|R|{ipOrTournamentId}");
         }
 
         void Read()
