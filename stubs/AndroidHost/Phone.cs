@@ -89,7 +89,7 @@ namespace AndroidHost
             App.DefaultFontSize30 = 30 * App.FontScale;
             App.DefaultFontSize45 = 45 * App.FontScale;
             double screenHeight = App.DisplayScreenHeight - StatusBarPixels - NavigationBarPixels;
-            App.DisplayScaleX = (float)(App.DisplayScreenWidth / 1080f);
+            App.DisplayScaleX = App.DisplayScreenWidth / 1080f;
             App.DisplayScaleY = (float)(screenHeight / 1920f);
             float width = (WidthPixels / Density) / 360f;
             float height = (float)(screenHeight / Density) / 640f;

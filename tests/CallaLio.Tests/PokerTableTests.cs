@@ -56,7 +56,7 @@ namespace CallaLio.Tests
         {
             var phone = LogIn();
             phone.Open("HandRankingsPage");
-            var list = phone.Main.Invoke(() => (CollectionView)phone.TopPage.FindByName<CollectionView>("HandRankingList"));
+            var list = phone.Main.Invoke(() => phone.TopPage.FindByName<CollectionView>("HandRankingList"));
             Assert.True(phone.WaitFor(() => list.ItemsSource?.Cast<HandRanking>().Count() == 10));
             Assert.Equal("Royal Flush", phone.Main.Invoke(() => list.ItemsSource.Cast<HandRanking>().First().HandRankingTitle));
             phone.Tap("ImgClosePopup");

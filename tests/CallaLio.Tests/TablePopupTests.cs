@@ -56,7 +56,7 @@ namespace CallaLio.Tests
             yield return root;
             var children = ((IElementController)root).LogicalChildren.ToList();
             if (root is ListView list)
-                children.AddRange(list.TemplatedItems.Cast<Cell>().Select(c => (Element)(c as ViewCell)?.View).Where(v => v != null));
+                children.AddRange(list.TemplatedItems.Cast<Cell>().Select(c => (c as ViewCell)?.View).Where(v => v != null));
             foreach (var child in children)
                 foreach (var inner in All(child))
                     yield return inner;
