@@ -38,8 +38,7 @@ namespace GameServer
 
         void RegisterPokerHandlers()
         {
-            var seed = JsonConvert.DeserializeObject<PokerData>(ServerState.ReadSeedFile("pokerhands.json"));
-            State.Data["poker.hands"] = seed;
+            State.Data["poker.hands"] = JsonConvert.DeserializeObject<PokerData>(ServerState.ReadSeedFile("pokerhands.json"));
             Handlers["GetHandDetailsData"] = body => HandDetails(body, false);
             Handlers["GetTourneyHandDetailsData"] = body => HandDetails(body, true);
             Handlers["GetHandRankingsList"] = body => Poker.Rankings;
