@@ -383,7 +383,7 @@ namespace CallaLio.Tests
             Fixture.Server.State.FindPlayer("alice123").PlayerPlayChip = 12;
             phone.Main.Invoke(() => App.objMainUserViewModel.PlayerPlayChip = 12);
             phone.Tap("icon_dashboard");
-            Assert.True(phone.WaitFor(() => App.objMainUserViewModel.PlayerPlayChip == 10000));
+            Assert.True(phone.WaitFor(() => App.objMainUserViewModel.PlayerPlayChip == GameServer.ServerState.PlayMoneyRefill));
             Assert.Contains("Chips reload successfully", phone.Toasts);
             Assert.False(Vm(phone).IsIPhoneMenuVisible);
         }
