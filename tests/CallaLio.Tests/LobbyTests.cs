@@ -190,7 +190,7 @@ namespace CallaLio.Tests
         [Fact]
         public void PokerOpenATable()
         {
-            // Job 5's seat first: a rummy table.
+            // First a seat at a rummy table, from Play Now.
             var phone = Home();
             phone.Tap("Real Money");
             Assert.True(Shows<NewGameLobby>(phone));
@@ -297,7 +297,7 @@ namespace CallaLio.Tests
         /// <summary>A table's page shows on the game tab.</summary>
         static bool OnTable(AndroidHost.Phone phone) => phone.TopPage is CallaLio.Views.Rummy.RummyTable.RummyGameTableView || phone.TopPage is CallaLio.Views.GameTables.GameTable;
 
-        /// <summary>Opens a rummy table with Play Now, as job 5 does; returns it.</summary>
+        /// <summary>Opens a rummy table with Play Now, as RummyPlayNow does; returns it.</summary>
         CreateRummyTable PlayRummy(AndroidHost.Phone phone)
         {
             phone.Tap("Real Money");
