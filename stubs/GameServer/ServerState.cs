@@ -5,7 +5,7 @@ using Newtonsoft.Json;
 namespace GameServer
 {
     /// <summary>
-    /// A player as the server keeps it. Partial: later areas add their own fields.
+    /// A player as the server keeps it. Partial: the areas' files add their own fields.
     /// </summary>
     public partial class Player
     {
@@ -27,7 +27,7 @@ namespace GameServer
 
     /// <summary>
     /// Everything the server knows, in memory. Handlers run while holding <see cref="Lock"/>.
-    /// Partial: later areas add their own collections.
+    /// Partial: the areas' files add their own collections.
     /// </summary>
     public partial class ServerState
     {
@@ -37,7 +37,7 @@ namespace GameServer
         public List<Player> Players { get; } = new List<Player>();
         /// <summary>Every admin message sent, oldest first.</summary>
         public ConcurrentQueue<string> AdminMessages { get; } = new ConcurrentQueue<string>();
-        /// <summary>A generic place for later data, by key; see <see cref="Get{T}"/>.</summary>
+        /// <summary>A generic place for the areas' data, by key; see <see cref="Get{T}"/>.</summary>
         public Dictionary<string, object> Data { get; } = new Dictionary<string, object>();
 
         public ServerState()
