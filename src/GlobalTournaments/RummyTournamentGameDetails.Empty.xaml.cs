@@ -1,8 +1,0 @@
-using Xamarin.Forms;
-
-namespace CallaLio.Views.GlobalTournaments
-{
-    public partial class RummyTournamentGameDetails : ContentPage
-    {
-    }
-}
