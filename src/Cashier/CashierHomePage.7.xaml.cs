@@ -89,7 +89,7 @@ namespace CallaLio.Views.Cashier
                     VerticalOptions = LayoutOptions.FillAndExpand,
                     ItemsSource = obj.AccountStatusDataList
                 };
-                listview.ItemAppearing += async (chat, e) =>
+                listview.ItemAppearing += async (_, e) =>
                 {
                     // Load-more failures are logged only, so scrolling keeps working if one
                     // request fails.
@@ -109,16 +109,16 @@ namespace CallaLio.Views.Cashier
                             await obj.OnLoadMore.Execute(obj.AccountStatusDataList.Count);
                         }
                     }
-                    catch (Exception scen3) { Console.WriteLine(scen3.StackTrace); }
+                    catch (Exception ex) { Console.WriteLine(ex.StackTrace); }
                 };
                 stack.Children.Add(listview);
                 // The whole header-and-list stack is shown as one popup instead of a navigation
                 // page.
                 await Navigation.PushPopupAsync(new xPopup(stack));
             }
-            catch (Exception scen3)
+            catch (Exception ex)
             {
-                Console.WriteLine(scen3.StackTrace);
+                Console.WriteLine(ex.StackTrace);
             }
         }
 
@@ -126,7 +126,7 @@ namespace CallaLio.Views.Cashier
         {
             return new DataTemplate(() =>
             {
-                var scen4 = new Grid
+                var rowGrid = new Grid
                 {
                     ColumnSpacing = 0,
                     RowSpacing = 0,
@@ -151,7 +151,7 @@ namespace CallaLio.Views.Cashier
                 // The binding paths Subject, Message and MessageDate must match the property names
                 // on each item in AccountStatusDataList.
                 subjectLabel.SetBinding(Label.TextProperty, "Subject");
-                scen4.Children.Add(subjectLabel, 0, 0);
+                rowGrid.Children.Add(subjectLabel, 0, 0);
                 var messageLabel = new Label
                 {
                     TextColor = Color.Black,
@@ -160,7 +160,7 @@ namespace CallaLio.Views.Cashier
                     HorizontalOptions = LayoutOptions.CenterAndExpand
                 };
                 messageLabel.SetBinding(Label.TextProperty, "Message");
-                scen4.Children.Add(messageLabel, 1, 0);
+                rowGrid.Children.Add(messageLabel, 1, 0);
                 var dateLabel = new Label
                 {
                     TextColor = Color.Black,
@@ -169,8 +169,8 @@ namespace CallaLio.Views.Cashier
                     HorizontalOptions = LayoutOptions.CenterAndExpand
                 };
                 dateLabel.SetBinding(Label.TextProperty, "MessageDate");
-                scen4.Children.Add(dateLabel, 2, 0);
-                return new ViewCell { View = scen4 };
+                rowGrid.Children.Add(dateLabel, 2, 0);
+                return new ViewCell { View = rowGrid };
             });
         }
     }
