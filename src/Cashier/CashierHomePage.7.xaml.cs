@@ -102,7 +102,7 @@ namespace CallaLio.Views.Cashier
                         if ((obj.AccountStatusDataList.Count == listview.TotalItemCount()) &&
                             e.Item != null && obj.AccountStatusDataList != null &&
                             e.Item == obj.AccountStatusDataList[obj.AccountStatusDataList.Count - 1] &&
-                            obj.AccountStatusDataList.Count % 20 == 0)
+                            obj.AccountStatusDataList.Count % CashierViewModel.MessagePageSize == 0)
                         {
                             // The current item count is passed as the offset of the next page, so
                             // 40 loaded items ask for entries from 40 onward.

@@ -391,7 +391,7 @@ namespace CallaLio.ViewModels.Cashier
             catch (Exception ex) { ModCommon.TraceLog("Error CashierViewModel-SaveKycDocument " + ex.Message); }
         }
 
-        const int MessagePageSize = 20;
+        internal const int MessagePageSize = 20;
 
         public async Task GetMessagesList()
         {
