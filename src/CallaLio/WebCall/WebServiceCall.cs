@@ -13,7 +13,7 @@ namespace CallaLio.WebCall
     /// </summary>
     public static class WebServiceCall
     {
-        static readonly HttpClient Client = new HttpClient { Timeout = TimeSpan.FromSeconds(30) };
+        static readonly HttpClient Client = new HttpClient { Timeout = TimeSpan.FromSeconds(Models.Settings.serverTimeOut) };
 
         public static async Task<string> GetDataFromAPI(string methodName, object request)
         {
