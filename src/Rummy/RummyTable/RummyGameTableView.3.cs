@@ -378,15 +378,15 @@ namespace CallaLio.Views.Rummy.RummyTable
             }
             return Task.CompletedTask;
         }
-        Task DrawCommunityCards(int obj, int boj1, int boj2, int boj3, int boj4)
+        Task DrawCommunityCards(int obj, int obj1, int obj2, int obj3, int obj4)
         {
             return Task.CompletedTask;
         }
-        Task OpenRITCardAnimation(int obj, int boj1, int boj2, int boj3)
+        Task OpenRITCardAnimation(int obj, int obj1, int obj2, int obj3)
         {
             return Task.CompletedTask;
         }
-        Task OpenCardAnimation(int obj, int boj1, int boj2, int boj3)
+        Task OpenCardAnimation(int obj, int obj1, int obj2, int obj3)
         {
             return Task.CompletedTask;
         }
