@@ -63,13 +63,13 @@ namespace CallaLio.Views.Menu
                 }
                 ((dynamic)ObjTemp).ImageOpacity2 = 1;
 
-                // The event fires only when some item ended with opacity 1; pc[0] is that swatch's
+                // The event fires only when some item ended with opacity 1; selectedColors[0] is that swatch's
                 // colour.
-                var ab = vm._ChooseDealerColor.Where(x => x.ImageOpacity2 == 1).Select(x => x.SoundID).ToList();
-                var pc = vm._ChooseDealerColor.Where(x => x.ImageOpacity2 == 1).Select(x => x.BackColor).ToList();
-                if (ab.Count > 0)
+                var selectedIds = vm._ChooseDealerColor.Where(x => x.ImageOpacity2 == 1).Select(x => x.SoundID).ToList();
+                var selectedColors = vm._ChooseDealerColor.Where(x => x.ImageOpacity2 == 1).Select(x => x.BackColor).ToList();
+                if (selectedIds.Count > 0)
                 {
-                    vm. SelectedDealerColor = pc[0];
+                    vm. SelectedDealerColor = selectedColors[0];
                     DealerColorCommand?.Invoke(vm.SelectedDealerColor);
                 }
             }

@@ -53,9 +53,9 @@ namespace CallaLio.Views.Menu
         {
             try
             {
-                foreach (var itc in vm._ChoosePlayerColor)
+                foreach (var item in vm._ChoosePlayerColor)
                 {
-                    itc.ImageOpacity2 = 0;
+                    item.ImageOpacity2 = 0;
                 }
                 // The tapped item is cleared in the loop above too, so its tick is set after the
                 // loop; doing it first would leave no item selected.

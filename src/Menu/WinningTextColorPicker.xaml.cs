@@ -55,22 +55,22 @@ namespace CallaLio.Views.Menu
             try
             {
 
-                foreach (var vr in vm._ChooseWinningTextColor)
+                foreach (var item in vm._ChooseWinningTextColor)
                 {
                     // Clear every tick first so that exactly one swatch (the tapped one) ends with
                     // ImageOpacity2 of 1, making this a single-choice picker.
-                    vr.ImageOpacity2 = 0;
+                    item.ImageOpacity2 = 0;
                 }
                 ((dynamic)ObjTemp).ImageOpacity2 = 1;
                 // Both lists are filtered by the same condition from the same sequence, so index 0
                 // of each refers to the same tapped item.
                 var LstSelected = vm._ChooseWinningTextColor.Where(x => x.ImageOpacity2 == 1).Select(x => x.SoundID).ToList();
-                var lstSelectedSound =
+                var lstSelectedColor =
                     vm._ChooseWinningTextColor.Where(x => x.ImageOpacity2 == 1).Select(x => x.BackColor).ToList();
                 if (LstSelected.Count > 0)
                 {
                     var _selected = LstSelected[0];
-                    vm.SelectedThemeColor = lstSelectedSound[0];
+                    vm.SelectedThemeColor = lstSelectedColor[0];
                     WinningColorCommand?.Invoke(vm.SelectedThemeColor);
                 }
             }
