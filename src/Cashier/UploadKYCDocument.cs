@@ -405,10 +405,10 @@ namespace CallaLio.Views.Cashier
                     UploadKycModel objDynamicJson = JsonConvert.DeserializeObject<UploadKycModel>(responseString);
                     if (objDynamicJson.Success == true)
                     {
-                        JArray objStudentArray = JArray.Parse(objDynamicJson.Data.ToString());
-                        if (objStudentArray[0]["status"].ToString() == "0")
+                        JArray dataArray = JArray.Parse(objDynamicJson.Data.ToString());
+                        if (dataArray[0]["status"].ToString() == "0")
                         {
-                            Error = objStudentArray[0]["message"].ToString();
+                            Error = dataArray[0]["message"].ToString();
                         }
                     }
                     else
