@@ -46,8 +46,8 @@ namespace CallaLio.Views.Chat
                         {
                             // LastOrDefault gives null on an empty list, for example after a
                             // Remove empties it. Any exception from ScrollTo is only logged.
-                            var lata = vm.Messages.LastOrDefault();
-                            MessagesListView.ScrollTo(lata, ScrollToPosition.MakeVisible, false);
+                            var lastMessage = vm.Messages.LastOrDefault();
+                            MessagesListView.ScrollTo(lastMessage, ScrollToPosition.MakeVisible, false);
                         }
                         catch (Exception exc)
                         {
