@@ -117,15 +117,15 @@ namespace CallaLio.Views.GameTables.SubViews
                 {
                     // Seconds left is the popup length minus the time already spent. For example,
                     // PopupTime 30 and ElapsedTime 12 gives 18.
-                    int tsc = (PopupTime - ElapsedTime);
+                    int secondsLeft = (PopupTime - ElapsedTime);
                     if (DealPopupOpenTimer == null)
                     {
                         DealPopupOpenTimer = new Timer();
                     }
-                    TimerCount = string.Format("{0}" + " sec", tsc);
+                    TimerCount = string.Format("{0}" + " sec", secondsLeft);
                     // The hh:mm:ss round trip gives tint the same number of seconds, e.g. 18
                     // becomes 00:00:18.
-                    TimeSpan time = TimeSpan.FromSeconds(Convert.ToInt32(tsc));
+                    TimeSpan time = TimeSpan.FromSeconds(Convert.ToInt32(secondsLeft));
                     string str = time.ToString(@"hh\:mm\:ss");
                     tint = TimeSpan.ParseExact(str, @"hh\:mm\:ss", CultureInfo.InvariantCulture);
                     DealPopupOpenTimer.Interval = 1000;
