@@ -135,8 +135,8 @@ namespace CallaLio.Views.Profile
                 {
                     // The tapped image's BindingContext is the list row it belongs to, so its
                     // SoundID names the sound to preview.
-                    dynamic abc = ((Image)sender).BindingContext;
-                    String SoundID = abc.SoundID;
+                    dynamic row = ((Image)sender).BindingContext;
+                    String SoundID = row.SoundID;
                     PlaySound(SoundID);
                 }
             }
