@@ -32,9 +32,9 @@ namespace CallaLio.Views.Rummy.RummyTable
                     int AddCategory = 1;
                     foreach (var grp in VM.CardsGroup)
                     {
-                        foreach (var xrd in grp)
+                        foreach (var card in grp)
                         {
-                            xrd.Category = "Group" + AddCategory;
+                            card.Category = "Group" + AddCategory;
                         }
                         AddCategory++;
                     }
