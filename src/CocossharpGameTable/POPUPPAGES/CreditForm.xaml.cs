@@ -24,7 +24,7 @@ namespace CallaLio.Views.CocossharpGameTable.POPUPPAGES
         public event PopupCommandDelegate PopupCommand;
 
         Timer _timer = new Timer();
-        TimeSpan tint;
+        TimeSpan timeLeft;
         public double BalanceBGHeight
         {
             get => (double)GetValue(_BalanceBGHeight);
@@ -149,7 +149,7 @@ namespace CallaLio.Views.CocossharpGameTable.POPUPPAGES
                     lblTimeSpan.Text = $"{timeToWait}s";
                     // The text is parsed as d.hh:mm:ss, so timeToWait must be 0 to 59. A larger
                     // value throws, which the catch below logs, and then no countdown starts.
-                    tint = TimeSpan.Parse($"00.00:00:{timeToWait}");
+                    timeLeft = TimeSpan.Parse($"00.00:00:{timeToWait}");
                     _timer.Interval = 1000.0;
                     // The handler is added on every appearance, and the timer fires on a
                     // background thread. That is why UpdateTime marshals label and popup work to
@@ -184,16 +184,16 @@ namespace CallaLio.Views.CocossharpGameTable.POPUPPAGES
         {
             try
             {
-                tint = tint.Subtract(TimeSpan.FromSeconds(1));
+                timeLeft = timeLeft.Subtract(TimeSpan.FromSeconds(1));
                 //this line update the countdown label
                 Device.BeginInvokeOnMainThread(() =>
                 {
                     try
                     {
-                        lblTimeSpan.Text = tint.ToString("%s") + "s";
+                        lblTimeSpan.Text = timeLeft.ToString("%s") + "s";
                         // Only the seconds component is checked, which is enough because the
                         // countdown never exceeds 59 seconds.
-                        if (tint.Seconds == 0)
+                        if (timeLeft.Seconds == 0)
                         {
                             IsPageOpen = false;
                             _timer.Stop();

@@ -20,7 +20,7 @@ namespace CallaLio.Views.CocossharpGameTable.POPUPPAGES
         public double TopUpPlayerCredit;
         public Models.AskCreditData ObjCreditBox;
         System.Timers.Timer _timer = new System.Timers.Timer();
-        private TimeSpan tint;
+        private TimeSpan timeLeft;
         private int timeToWait = 30;
         public bool IsPageOpen = false;
         public bool IsSeated = false;

@@ -53,7 +53,7 @@ namespace CallaLio.Views.GameTables.SubViews
         CurrencyConverter ObjCurrencyConverter = new CurrencyConverter();
 
         System.Timers.Timer _timer = new System.Timers.Timer();
-        TimeSpan tint;
+        TimeSpan timeLeft;
         public TourneyAddOnRebuyView()
         {
             BindingContext = this;
@@ -113,7 +113,7 @@ namespace CallaLio.Views.GameTables.SubViews
                         }
 
                         string str = timeSpan.ToString(@"hh\:mm\:ss");
-                        tint = TimeSpan.ParseExact(str, @"hh\:mm\:ss", CultureInfo.InvariantCulture);
+                        timeLeft = TimeSpan.ParseExact(str, @"hh\:mm\:ss", CultureInfo.InvariantCulture);
 
                         _timer.Interval = 1 * 1000;
                         _timer.Elapsed += UpdateTime;
@@ -136,17 +136,17 @@ namespace CallaLio.Views.GameTables.SubViews
             {
             try
             {
-                tint = tint.Subtract(TimeSpan.FromSeconds(1));
+                timeLeft = timeLeft.Subtract(TimeSpan.FromSeconds(1));
                 if (ObjTourneyRebuyData.HeaderText == "Rebuy")
                 {
-                    TimerCount = tint.ToString(@"ss") + " sec";
+                    TimerCount = timeLeft.ToString(@"ss") + " sec";
                 }
                 else
                 {
-                    TimerCount = tint.ToString(@"mm\:ss") + " sec";
+                    TimerCount = timeLeft.ToString(@"mm\:ss") + " sec";
                 }
 
-                if (tint.Minutes == 0 && tint.Seconds == 0)
+                if (timeLeft.Minutes == 0 && timeLeft.Seconds == 0)
                 {
                     ClosePopup();
                 }

@@ -48,7 +48,7 @@ namespace CallaLio.Views.GameTables.SubViews
         }
 
         private ObservableCollection<DealDataClass> TourneyDealPlayerlist = new ObservableCollection<DealDataClass>();
-        private TimeSpan tint;
+        private TimeSpan timeLeft;
 
         private Timer DealPopupOpenTimer = new Timer();
 
@@ -123,11 +123,11 @@ namespace CallaLio.Views.GameTables.SubViews
                         DealPopupOpenTimer = new Timer();
                     }
                     TimerCount = string.Format("{0}" + " sec", secondsLeft);
-                    // The hh:mm:ss round trip gives tint the same number of seconds, e.g. 18
+                    // The hh:mm:ss round trip gives timeLeft the same number of seconds, e.g. 18
                     // becomes 00:00:18.
                     TimeSpan time = TimeSpan.FromSeconds(Convert.ToInt32(secondsLeft));
                     string str = time.ToString(@"hh\:mm\:ss");
-                    tint = TimeSpan.ParseExact(str, @"hh\:mm\:ss", CultureInfo.InvariantCulture);
+                    timeLeft = TimeSpan.ParseExact(str, @"hh\:mm\:ss", CultureInfo.InvariantCulture);
                     DealPopupOpenTimer.Interval = 1000;
                     // Each call attaches the handler again. ClosePopup nulls the timer, so the
                     // next load builds a fresh one.
@@ -149,14 +149,14 @@ namespace CallaLio.Views.GameTables.SubViews
         {
             try
             {
-                    tint = tint.Subtract(TimeSpan.FromSeconds(1));
+                    timeLeft = timeLeft.Subtract(TimeSpan.FromSeconds(1));
                     // From here on the label switches to mm:ss, while the first value set at load
                     // is a plain seconds count.
-                    string timerText = tint.ToString(@"mm\:ss") + " sec";
+                    string timerText = timeLeft.ToString(@"mm\:ss") + " sec";
                     Device.BeginInvokeOnMainThread(() => TimerCount = timerText);
                     // Only minutes and seconds are checked, so the popup closes when the count
                     // reaches 00:00.
-                    if (tint.Minutes == 0 && tint.Seconds == 0)
+                    if (timeLeft.Minutes == 0 && timeLeft.Seconds == 0)
                     {
                         ClosePopup();
                     }
