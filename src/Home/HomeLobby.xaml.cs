@@ -130,7 +130,7 @@ namespace CallaLio.Views.Home
 
                  // Assigned first and then replaced by TopBannerSource in both branches below. It
                  // stays visible only if an exception is thrown before the replacement.
-                 CV_TopAdvertiseBanner.Source = (WebViewSource)htmlSource;
+                 CV_TopAdvertiseBanner.Source = htmlSource;
 
                 if (ModCommon.IsPlayMoneyUser)
                 {
