@@ -319,7 +319,7 @@ namespace CallaLio.Views.Cashier
 				{
 					// The ratio is rounded to two decimals before the check. A ratio of 2.004
 					// becomes 2 and is accepted, while 2.006 becomes 2.01 and is rejected.
-					if (Convert.ToDouble(string.Format("{0:##.##}", (double)(legnth / maxSizeInBytes))) > 2.00)
+					if (Convert.ToDouble(string.Format("{0:##.##}", legnth / maxSizeInBytes)) > 2.00)
 					{
 						bRet = false;
 						vm.WithdrawMsg = "Please Select Document less than 2 MB";
