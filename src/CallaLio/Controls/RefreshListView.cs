@@ -1,4 +1,3 @@
-using System.Collections;
 using System.Linq;
 using Xamarin.Forms;
 
@@ -7,6 +6,6 @@ namespace CallaLio.Controls
     /// <summary>A ListView that tells how many items it lists.</summary>
     public class RefreshListView : ListView
     {
-        public int TotalItemCount() => (ItemsSource as IEnumerable)?.Cast<object>().Count() ?? 0;
+        public int TotalItemCount() => ItemsSource?.Cast<object>().Count() ?? 0;
     }
 }
