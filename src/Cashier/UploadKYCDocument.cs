@@ -121,14 +121,12 @@ namespace CallaLio.Views.Cashier
                             // kept alive by this closure.
                             KYCDocument1.Source = ImageSource.FromStream(() =>
                             {
-                                var stream = file.GetStreamWithImageRotatedForExternalStorage();
-                                return stream;
+                                return file.GetStreamWithImageRotatedForExternalStorage();
                             });
                             break;
                         case Device.iOS:
                             KYCDocument1.Source = ImageSource.FromStream(() => {
-                                var stream = file.GetStreamWithImageRotatedForExternalStorage();
-                                return stream;
+                                return file.GetStreamWithImageRotatedForExternalStorage();
                             });
                             break;
                         case Device.UWP:
@@ -157,14 +155,12 @@ namespace CallaLio.Views.Cashier
                         case Device.Android:
                             KYCDocument1.Source = ImageSource.FromStream(() =>
                                         {
-                                            var stream = file.GetStreamWithImageRotatedForExternalStorage();
-                                            return stream;
+                                            return file.GetStreamWithImageRotatedForExternalStorage();
                                         });
                             break;
                         case Device.iOS:
                             KYCDocument1.Source = ImageSource.FromStream(() => { 
-                                        var stream = file.GetStreamWithImageRotatedForExternalStorage();
-                                        return stream;
+                                        return file.GetStreamWithImageRotatedForExternalStorage();
                                     });
                             break;
                         case Device.UWP:
@@ -221,14 +217,12 @@ namespace CallaLio.Views.Cashier
                         case Device.Android:
                             KYCDocument2.Source = ImageSource.FromStream(() =>
                             {
-                                var stream = file.GetStreamWithImageRotatedForExternalStorage();
-                                return stream;
+                                return file.GetStreamWithImageRotatedForExternalStorage();
                             });
                             break;
                         case Device.iOS:
                             KYCDocument2.Source = ImageSource.FromStream(() => {
-                                var stream = file.GetStreamWithImageRotatedForExternalStorage();
-                                return stream;
+                                return file.GetStreamWithImageRotatedForExternalStorage();
                             });
                             break;
                         case Device.UWP:
@@ -255,14 +249,12 @@ namespace CallaLio.Views.Cashier
                         case Device.Android:
                             KYCDocument2.Source = ImageSource.FromStream(() =>
                             {
-                                var stream = file.GetStreamWithImageRotatedForExternalStorage();
-                                return stream;
+                                return file.GetStreamWithImageRotatedForExternalStorage();
                             });
                             break;
                         case Device.iOS:
                             KYCDocument2.Source = ImageSource.FromStream(() => {
-                                var stream = file.GetStreamWithImageRotatedForExternalStorage();
-                                return stream;
+                                return file.GetStreamWithImageRotatedForExternalStorage();
                             });
                             break;
                         case Device.UWP:
