@@ -42,21 +42,21 @@ namespace CallaLio.Views.Rummy.RummyTable
                         ObjGameTablesViewModel.EmojiMoverSrc1 = AnimationCLS.objEmojiSpriteBtn[cmdArray[3]];
                         // Opacity goes from 0 to 1 with a length of 1 ms, so the mover appears at
                         // once rather than fading in before it moves.
-                        EmojiMover1.Animate("EMOJIMOVERANIM1", (dal) =>
+                        EmojiMover1.Animate("EMOJIMOVERANIM1", (v) =>
                         {
-                            EmojiMover1.Opacity = dal;
+                            EmojiMover1.Opacity = v;
                         }, 0.0, 1, 1, 1);
                         // X and Y run as two separate 1000 ms animations with the same easing and
                         // 16 ms rate, so they stay in step and the mover travels in one combined
                         // path. Each mover uses its own animation names, so one seat's animations
                         // never share a handle with another seat's.
-                        EmojiMover1.Animate("EMOJIMOVERTRANLATERX1", (dal) =>
+                        EmojiMover1.Animate("EMOJIMOVERTRANLATERX1", (v) =>
                         {
-                            EmojiMover1.TranslationX = dal;
+                            EmojiMover1.TranslationX = v;
                         }, EmojiMover1.TranslationX, TargetLocation.X, 16, 1000, Easing.SpringIn);
-                        EmojiMover1.Animate("EMOJIMOVERTRANLATERY1", (dal) =>
+                        EmojiMover1.Animate("EMOJIMOVERTRANLATERY1", (v) =>
                         {
-                            EmojiMover1.TranslationY = dal;
+                            EmojiMover1.TranslationY = v;
                         }, EmojiMover1.TranslationY, TargetLocation.Y, 16, 1000, Easing.SpringIn);
                         // The reset waits 1200 ms, 200 ms after the 1000 ms move ends. It clears
                         // the sprite, hides the mover and puts it back on the sender's location so
@@ -73,17 +73,17 @@ namespace CallaLio.Views.Rummy.RummyTable
                     case "2":
 
                         ObjGameTablesViewModel.EmojiMoverSrc2 = AnimationCLS.objEmojiSpriteBtn[cmdArray[3]];
-                        EmojiMover2.Animate("EMOJIMOVERANIM2", (dal) =>
+                        EmojiMover2.Animate("EMOJIMOVERANIM2", (v) =>
                         {
-                            EmojiMover2.Opacity = dal;
+                            EmojiMover2.Opacity = v;
                         }, 0.0, 1, 1, 1);
-                        EmojiMover2.Animate("EMOJIMOVERTRANLATERX2", (dal) =>
+                        EmojiMover2.Animate("EMOJIMOVERTRANLATERX2", (v) =>
                         {
-                            EmojiMover2.TranslationX = dal;
+                            EmojiMover2.TranslationX = v;
                         }, EmojiMover2.TranslationX, TargetLocation.X, 16, 1000, Easing.SpringIn);
-                        EmojiMover2.Animate("EMOJIMOVERTRANLATERY2", (dal) =>
+                        EmojiMover2.Animate("EMOJIMOVERTRANLATERY2", (v) =>
                         {
-                            EmojiMover2.TranslationY = dal;
+                            EmojiMover2.TranslationY = v;
                         }, EmojiMover2.TranslationY, TargetLocation.Y, 16, 1000, Easing.SpringIn);
                         Task.Delay(1200).ContinueWith(ta => Device.BeginInvokeOnMainThread(() =>
                         {
@@ -96,17 +96,17 @@ namespace CallaLio.Views.Rummy.RummyTable
                     case "3":
 
                         ObjGameTablesViewModel.EmojiMoverSrc3 = AnimationCLS.objEmojiSpriteBtn[cmdArray[3]];
-                        EmojiMover3.Animate("EMOJIMOVERANIM3", (dal) =>
+                        EmojiMover3.Animate("EMOJIMOVERANIM3", (v) =>
                         {
-                            EmojiMover3.Opacity = dal;
+                            EmojiMover3.Opacity = v;
                         }, 0.0, 1, 1, 1);
-                        EmojiMover3.Animate("EMOJIMOVERTRANLATERX3", (dal) =>
+                        EmojiMover3.Animate("EMOJIMOVERTRANLATERX3", (v) =>
                         {
-                            EmojiMover3.TranslationX = dal;
+                            EmojiMover3.TranslationX = v;
                         }, EmojiMover3.TranslationX, TargetLocation.X, 16, 1000, Easing.SpringIn);
-                        EmojiMover3.Animate("EMOJIMOVERTRANLATERY3", (dal) =>
+                        EmojiMover3.Animate("EMOJIMOVERTRANLATERY3", (v) =>
                         {
-                            EmojiMover3.TranslationY = dal;
+                            EmojiMover3.TranslationY = v;
                         }, EmojiMover3.TranslationY, TargetLocation.Y, 16, 1000, Easing.SpringIn);
                         Task.Delay(1200).ContinueWith(ta => Device.BeginInvokeOnMainThread(() =>
                         {
@@ -119,17 +119,17 @@ namespace CallaLio.Views.Rummy.RummyTable
                     case "4":
 
                         ObjGameTablesViewModel.EmojiMoverSrc4 = AnimationCLS.objEmojiSpriteBtn[cmdArray[3]];
-                        EmojiMover4.Animate("EMOJIMOVERANIM4", (dal) =>
+                        EmojiMover4.Animate("EMOJIMOVERANIM4", (v) =>
                         {
-                            EmojiMover4.Opacity = dal;
+                            EmojiMover4.Opacity = v;
                         }, 0.0, 1, 1, 1);
-                        EmojiMover4.Animate("EMOJIMOVERTRANLATERX4", (dal) =>
+                        EmojiMover4.Animate("EMOJIMOVERTRANLATERX4", (v) =>
                         {
-                            EmojiMover4.TranslationX = dal;
+                            EmojiMover4.TranslationX = v;
                         }, EmojiMover4.TranslationX, TargetLocation.X, 16, 1000, Easing.SpringIn);
-                        EmojiMover4.Animate("EMOJIMOVERTRANLATERY4", (dal) =>
+                        EmojiMover4.Animate("EMOJIMOVERTRANLATERY4", (v) =>
                         {
-                            EmojiMover4.TranslationY = dal;
+                            EmojiMover4.TranslationY = v;
                         }, EmojiMover4.TranslationY, TargetLocation.Y, 16, 1000, Easing.SpringIn);
                         Task.Delay(1200).ContinueWith(ta => Device.BeginInvokeOnMainThread(() =>
                         {
@@ -142,17 +142,17 @@ namespace CallaLio.Views.Rummy.RummyTable
                     case "5":
 
                         ObjGameTablesViewModel.EmojiMoverSrc5 = AnimationCLS.objEmojiSpriteBtn[cmdArray[3]];
-                        EmojiMover5.Animate("EMOJIMOVERANIM5", (dal) =>
+                        EmojiMover5.Animate("EMOJIMOVERANIM5", (v) =>
                         {
-                            EmojiMover5.Opacity = dal;
+                            EmojiMover5.Opacity = v;
                         }, 0.0, 1, 1, 1);
-                        EmojiMover5.Animate("EMOJIMOVERTRANLATERX5", (dal) =>
+                        EmojiMover5.Animate("EMOJIMOVERTRANLATERX5", (v) =>
                         {
-                            EmojiMover5.TranslationX = dal;
+                            EmojiMover5.TranslationX = v;
                         }, EmojiMover5.TranslationX, TargetLocation.X, 16, 1000, Easing.SpringIn);
-                        EmojiMover5.Animate("EMOJIMOVERTRANLATERY5", (dal) =>
+                        EmojiMover5.Animate("EMOJIMOVERTRANLATERY5", (v) =>
                         {
-                            EmojiMover5.TranslationY = dal;
+                            EmojiMover5.TranslationY = v;
                         }, EmojiMover5.TranslationY, TargetLocation.Y, 16, 1000, Easing.SpringIn);
                         Task.Delay(1200).ContinueWith(ta => Device.BeginInvokeOnMainThread(() =>
                         {
@@ -165,17 +165,17 @@ namespace CallaLio.Views.Rummy.RummyTable
                     case "6":
 
                         ObjGameTablesViewModel.EmojiMoverSrc6 = AnimationCLS.objEmojiSpriteBtn[cmdArray[3]];
-                        EmojiMover6.Animate("EMOJIMOVERANIM6", (dal) =>
+                        EmojiMover6.Animate("EMOJIMOVERANIM6", (v) =>
                         {
-                            EmojiMover6.Opacity = dal;
+                            EmojiMover6.Opacity = v;
                         }, 0.0, 1, 1, 1);
-                        EmojiMover6.Animate("EMOJIMOVERTRANLATERX6", (dal) =>
+                        EmojiMover6.Animate("EMOJIMOVERTRANLATERX6", (v) =>
                         {
-                            EmojiMover6.TranslationX = dal;
+                            EmojiMover6.TranslationX = v;
                         }, EmojiMover6.TranslationX, TargetLocation.X, 16, 1000, Easing.SpringIn);
-                        EmojiMover6.Animate("EMOJIMOVERTRANLATERY6", (dal) =>
+                        EmojiMover6.Animate("EMOJIMOVERTRANLATERY6", (v) =>
                         {
-                            EmojiMover6.TranslationY = dal;
+                            EmojiMover6.TranslationY = v;
                         }, EmojiMover6.TranslationY, TargetLocation.Y, 16, 1000, Easing.SpringIn);
                         Task.Delay(1200).ContinueWith(ta => Device.BeginInvokeOnMainThread(() =>
                         {
@@ -188,17 +188,17 @@ namespace CallaLio.Views.Rummy.RummyTable
                     case "7":
 
                         ObjGameTablesViewModel.EmojiMoverSrc7 = AnimationCLS.objEmojiSpriteBtn[cmdArray[3]];
-                        EmojiMover7.Animate("EMOJIMOVERANIM7", (dal) =>
+                        EmojiMover7.Animate("EMOJIMOVERANIM7", (v) =>
                         {
-                            EmojiMover7.Opacity = dal;
+                            EmojiMover7.Opacity = v;
                         }, 0.0, 1, 1, 1);
-                        EmojiMover7.Animate("EMOJIMOVERTRANLATERX7", (dal) =>
+                        EmojiMover7.Animate("EMOJIMOVERTRANLATERX7", (v) =>
                         {
-                            EmojiMover7.TranslationX = dal;
+                            EmojiMover7.TranslationX = v;
                         }, EmojiMover7.TranslationX, TargetLocation.X, 16, 1000, Easing.SpringIn);
-                        EmojiMover7.Animate("EMOJIMOVERTRANLATERY7", (dal) =>
+                        EmojiMover7.Animate("EMOJIMOVERTRANLATERY7", (v) =>
                         {
-                            EmojiMover7.TranslationY = dal;
+                            EmojiMover7.TranslationY = v;
                         }, EmojiMover7.TranslationY, TargetLocation.Y, 16, 1000, Easing.SpringIn);
                         Task.Delay(1200).ContinueWith(ta => Device.BeginInvokeOnMainThread(() =>
                         {
@@ -211,17 +211,17 @@ namespace CallaLio.Views.Rummy.RummyTable
                     case "8":
 
                         ObjGameTablesViewModel.EmojiMoverSrc8 = AnimationCLS.objEmojiSpriteBtn[cmdArray[3]];
-                        EmojiMover8.Animate("EMOJIMOVERANIM8", (dal) =>
+                        EmojiMover8.Animate("EMOJIMOVERANIM8", (v) =>
                         {
-                            EmojiMover8.Opacity = dal;
+                            EmojiMover8.Opacity = v;
                         }, 0.0, 1, 1, 1);
-                        EmojiMover8.Animate("EMOJIMOVERTRANLATERX8", (dal) =>
+                        EmojiMover8.Animate("EMOJIMOVERTRANLATERX8", (v) =>
                         {
-                            EmojiMover8.TranslationX = dal;
+                            EmojiMover8.TranslationX = v;
                         }, EmojiMover8.TranslationX, TargetLocation.X, 16, 1000, Easing.SpringIn);
-                        EmojiMover8.Animate("EMOJIMOVERTRANLATERY8", (dal) =>
+                        EmojiMover8.Animate("EMOJIMOVERTRANLATERY8", (v) =>
                         {
-                            EmojiMover8.TranslationY = dal;
+                            EmojiMover8.TranslationY = v;
                         }, EmojiMover8.TranslationY, TargetLocation.Y, 16, 1000, Easing.SpringIn);
                         Task.Delay(1200).ContinueWith(ta => Device.BeginInvokeOnMainThread(() =>
                         {
@@ -234,17 +234,17 @@ namespace CallaLio.Views.Rummy.RummyTable
                     case "9":
 
                         ObjGameTablesViewModel.EmojiMoverSrc9 = AnimationCLS.objEmojiSpriteBtn[cmdArray[3]];
-                        EmojiMover9.Animate("EMOJIMOVERANIM9", (dal) =>
+                        EmojiMover9.Animate("EMOJIMOVERANIM9", (v) =>
                         {
-                            EmojiMover9.Opacity = dal;
+                            EmojiMover9.Opacity = v;
                         }, 0.0, 1, 1, 1);
-                        EmojiMover9.Animate("EMOJIMOVERTRANLATERX9", (dal) =>
+                        EmojiMover9.Animate("EMOJIMOVERTRANLATERX9", (v) =>
                         {
-                            EmojiMover9.TranslationX = dal;
+                            EmojiMover9.TranslationX = v;
                         }, EmojiMover9.TranslationX, TargetLocation.X, 16, 1000, Easing.SpringIn);
-                        EmojiMover9.Animate("EMOJIMOVERTRANLATERY9", (dal) =>
+                        EmojiMover9.Animate("EMOJIMOVERTRANLATERY9", (v) =>
                         {
-                            EmojiMover9.TranslationY = dal;
+                            EmojiMover9.TranslationY = v;
                         }, EmojiMover9.TranslationY, TargetLocation.Y, 16, 1000, Easing.SpringIn);
                         Task.Delay(1200).ContinueWith(ta => Device.BeginInvokeOnMainThread(() =>
                         {
@@ -257,17 +257,17 @@ namespace CallaLio.Views.Rummy.RummyTable
                     case "10":
 
                         ObjGameTablesViewModel.EmojiMoverSrc10 = AnimationCLS.objEmojiSpriteBtn[cmdArray[3]];
-                        EmojiMover10.Animate("EMOJIMOVERANIM10", (dal) =>
+                        EmojiMover10.Animate("EMOJIMOVERANIM10", (v) =>
                         {
-                            EmojiMover10.Opacity = dal;
+                            EmojiMover10.Opacity = v;
                         }, 0.0, 1, 1, 1);
-                        EmojiMover10.Animate("EMOJIMOVERTRANLATERX10", (dal) =>
+                        EmojiMover10.Animate("EMOJIMOVERTRANLATERX10", (v) =>
                         {
-                            EmojiMover10.TranslationX = dal;
+                            EmojiMover10.TranslationX = v;
                         }, EmojiMover10.TranslationX, TargetLocation.X, 16, 1000, Easing.SpringIn);
-                        EmojiMover10.Animate("EMOJIMOVERTRANLATERY10", (dal) =>
+                        EmojiMover10.Animate("EMOJIMOVERTRANLATERY10", (v) =>
                         {
-                            EmojiMover10.TranslationY = dal;
+                            EmojiMover10.TranslationY = v;
                         }, EmojiMover10.TranslationY, TargetLocation.Y, 16, 1000, Easing.SpringIn);
                         Task.Delay(1200).ContinueWith(ta => Device.BeginInvokeOnMainThread(() =>
                         {
