@@ -121,14 +121,12 @@ namespace CallaLio.Views.Cashier
                             // kept alive by this closure.
                             KYCDocument1.Source = ImageSource.FromStream(() =>
                             {
-                                var stream = file.GetStreamWithImageRotatedForExternalStorage();
-                                return stream;
+                                return file.GetStreamWithImageRotatedForExternalStorage();
                             });
                             break;
                         case Device.iOS:
                             KYCDocument1.Source = ImageSource.FromStream(() => {
-                                var stream = file.GetStreamWithImageRotatedForExternalStorage();
-                                return stream;
+                                return file.GetStreamWithImageRotatedForExternalStorage();
                             });
                             break;
                         case Device.UWP:
@@ -157,14 +155,12 @@ namespace CallaLio.Views.Cashier
                         case Device.Android:
                             KYCDocument1.Source = ImageSource.FromStream(() =>
                                         {
-                                            var stream = file.GetStreamWithImageRotatedForExternalStorage();
-                                            return stream;
+                                            return file.GetStreamWithImageRotatedForExternalStorage();
                                         });
                             break;
                         case Device.iOS:
                             KYCDocument1.Source = ImageSource.FromStream(() => { 
-                                        var stream = file.GetStreamWithImageRotatedForExternalStorage();
-                                        return stream;
+                                        return file.GetStreamWithImageRotatedForExternalStorage();
                                     });
                             break;
                         case Device.UWP:
@@ -221,14 +217,12 @@ namespace CallaLio.Views.Cashier
                         case Device.Android:
                             KYCDocument2.Source = ImageSource.FromStream(() =>
                             {
-                                var stream = file.GetStreamWithImageRotatedForExternalStorage();
-                                return stream;
+                                return file.GetStreamWithImageRotatedForExternalStorage();
                             });
                             break;
                         case Device.iOS:
                             KYCDocument2.Source = ImageSource.FromStream(() => {
-                                var stream = file.GetStreamWithImageRotatedForExternalStorage();
-                                return stream;
+                                return file.GetStreamWithImageRotatedForExternalStorage();
                             });
                             break;
                         case Device.UWP:
@@ -255,14 +249,12 @@ namespace CallaLio.Views.Cashier
                         case Device.Android:
                             KYCDocument2.Source = ImageSource.FromStream(() =>
                             {
-                                var stream = file.GetStreamWithImageRotatedForExternalStorage();
-                                return stream;
+                                return file.GetStreamWithImageRotatedForExternalStorage();
                             });
                             break;
                         case Device.iOS:
                             KYCDocument2.Source = ImageSource.FromStream(() => {
-                                var stream = file.GetStreamWithImageRotatedForExternalStorage();
-                                return stream;
+                                return file.GetStreamWithImageRotatedForExternalStorage();
                             });
                             break;
                         case Device.UWP:
@@ -405,10 +397,10 @@ namespace CallaLio.Views.Cashier
                     UploadKycModel objDynamicJson = JsonConvert.DeserializeObject<UploadKycModel>(responseString);
                     if (objDynamicJson.Success == true)
                     {
-                        JArray objStudentArray = JArray.Parse(objDynamicJson.Data.ToString());
-                        if (objStudentArray[0]["status"].ToString() == "0")
+                        JArray dataArray = JArray.Parse(objDynamicJson.Data.ToString());
+                        if (dataArray[0]["status"].ToString() == "0")
                         {
-                            Error = objStudentArray[0]["message"].ToString();
+                            Error = dataArray[0]["message"].ToString();
                         }
                     }
                     else
