@@ -7,7 +7,7 @@ namespace CallaLio.Views.Career {
     
     
     public partial class Career : global::Xamarin.Forms.ContentPage {
-        private sealed partial class aco {
+        private sealed partial class ReportRowTemplate {
             /// <summary>
             /// Builds one row cell: a single-row grid with four columns, holding the date, session,
             /// hands and balance labels. Each call returns a new cell with its own name scope, so
@@ -110,7 +110,7 @@ dateNamespaces.Add("i18n", "clr-namespace:CallaLio.LanguageHelpers");
 dateNamespaces.Add("localApp", "clr-namespace:CallaLio");
 // Types in the markup are resolved against the prefixes listed above, using the assembly that
 // contains this template class.
-dateTypeServices.Add(dateResolverType, new global::Xamarin.Forms.Xaml.Internals.XamlTypeResolver(dateNamespaces, global::System.Reflection.IntrospectionExtensions.GetTypeInfo(typeof(global::CallaLio.Views.Career.Career.aco)).Assembly));
+dateTypeServices.Add(dateResolverType, new global::Xamarin.Forms.Xaml.Internals.XamlTypeResolver(dateNamespaces, global::System.Reflection.IntrospectionExtensions.GetTypeInfo(typeof(global::CallaLio.Views.Career.Career.ReportRowTemplate)).Assembly));
                         dateServices.Add(typeof(global::Xamarin.Forms.Xaml.IXmlLineInfoProvider), new global::Xamarin.Forms.Xaml.Internals.XmlLineInfoProvider(new global::Xamarin.Forms.Xaml.XmlLineInfo(330, 56)));
 // The converter is resolved from the resource key before the binding is built. If no resource
 // named ReportDateAndTime is found on the chain or in the application resources, this call throws,
@@ -190,7 +190,7 @@ balanceNamespaces.Add("abstractions", "clr-namespace:RoundedBoxView.Forms.Plugin
                     "Forms.Plugin.Abstractions");
 balanceNamespaces.Add("i18n", "clr-namespace:CallaLio.LanguageHelpers");
 balanceNamespaces.Add("localApp", "clr-namespace:CallaLio");
-balanceTypeServices.Add(balanceResolverType, new global::Xamarin.Forms.Xaml.Internals.XamlTypeResolver(balanceNamespaces, global::System.Reflection.IntrospectionExtensions.GetTypeInfo(typeof(global::CallaLio.Views.Career.Career.aco)).Assembly));
+balanceTypeServices.Add(balanceResolverType, new global::Xamarin.Forms.Xaml.Internals.XamlTypeResolver(balanceNamespaces, global::System.Reflection.IntrospectionExtensions.GetTypeInfo(typeof(global::CallaLio.Views.Career.Career.ReportRowTemplate)).Assembly));
                         balanceServices.Add(typeof(global::Xamarin.Forms.Xaml.IXmlLineInfoProvider), new global::Xamarin.Forms.Xaml.Internals.XmlLineInfoProvider(new global::Xamarin.Forms.Xaml.XmlLineInfo(337, 105)));
 // If ReportChipsColor is missing from every resource scope on the chain, this throws at template
 // load, not when a row is drawn.

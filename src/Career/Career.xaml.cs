@@ -15,7 +15,7 @@ namespace CallaLio.Views.Career
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class Career : ContentPage
     {
-        private sealed partial class aco
+        private sealed partial class ReportRowTemplate
         {
             internal object[] parentValues;
         }
@@ -25,7 +25,7 @@ namespace CallaLio.Views.Career
         public Career()
         {
             InitializeComponent();
-            ReportList.ItemTemplate = new DataTemplate(new aco { parentValues = new object[] { ReportList, this } }.LoadDataTemplate);
+            ReportList.ItemTemplate = new DataTemplate(new ReportRowTemplate { parentValues = new object[] { ReportList, this } }.LoadDataTemplate);
             CareerMainMenu.ClubItemClicked += async key => await ShowStatistics(key);
             ShowStatistics("CashGameTexas");
         }

@@ -40,7 +40,7 @@ namespace CallaLio.Views.Lobby
         private ListView RummyTourneyList;
         private ActivityIndicator RummyActPageLoder;
 
-        private sealed partial class lf
+        private sealed partial class RummyRowTemplate
         {
             /// <summary>The elements whose resources the row's converters are looked up in, nearest first.</summary>
             internal object[] parentValues;

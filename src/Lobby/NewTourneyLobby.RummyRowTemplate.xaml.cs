@@ -10,7 +10,7 @@ namespace CallaLio.Views.Lobby
 {
     public partial class NewTourneyLobby : ContentPage, IDisposable
     {
-        private sealed partial class lf
+        private sealed partial class RummyRowTemplate
         {
             /// <summary>
             /// Builds the data template for one lobby row: a four-row grid with a full-bleed

@@ -496,7 +496,7 @@ namespace CallaLio.Views.Lobby
 				RummyTourneyList.SetValue(Xamarin.Forms.ListView.SeparatorColorProperty, Xamarin.Forms.Color.Transparent);
 				RummyTourneyList.SetValue(Xamarin.Forms.ListView.HasUnevenRowsProperty, true);
 				RummyTourneyList.SetValue(Xamarin.Forms.View.MarginProperty, new global::Xamarin.Forms.Thickness(0d, 0d, 0d, -2d));
-				RummyTourneyList.SetValue(Xamarin.Forms.ItemsView<Xamarin.Forms.Cell>.ItemTemplateProperty, new global::Xamarin.Forms.DataTemplate(new lf { parentValues = new object[] { this } }.LoadDataTemplate));
+				RummyTourneyList.SetValue(Xamarin.Forms.ItemsView<Xamarin.Forms.Cell>.ItemTemplateProperty, new global::Xamarin.Forms.DataTemplate(new RummyRowTemplate { parentValues = new object[] { this } }.LoadDataTemplate));
 				gridRummyTournament.Children.Add(RummyTourneyList);
 				RummyActPageLoder.SetValue(Xamarin.Forms.Grid.RowProperty, 0);
 				RummyActPageLoder.SetValue(Xamarin.Forms.Grid.RowSpanProperty, 3);

@@ -5,7 +5,7 @@ namespace CallaLio.Views.Rummy.RummyTable
 {
     public partial class CSTRummyCardControl : ContentView
     {
-		private sealed partial class bz
+		private sealed partial class CardCellTemplate
 		{
 			/// <summary>
 			/// Builds one hand-card cell: a StackLayout that accepts drops, holding a grid with the

@@ -14,7 +14,7 @@ namespace CallaLio.Views.Rummy.RummyTable
     /// </summary>
     public partial class CSTRummyCardControl : ContentView
     {
-        private sealed partial class bz
+        private sealed partial class CardCellTemplate
         {
             /// <summary>The views whose name scopes hold "ListItems".</summary>
             internal object[] parentValues;
@@ -100,7 +100,7 @@ namespace CallaLio.Views.Rummy.RummyTable
 
         object CreateCardView()
         {
-            return new bz { parentValues = new object[] { this } }.LoadDataTemplate();
+            return new CardCellTemplate { parentValues = new object[] { this } }.LoadDataTemplate();
         }
     }
 }
