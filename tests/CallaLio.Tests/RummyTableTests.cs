@@ -553,10 +553,8 @@ namespace CallaLio.Tests
             phone.Tap("Seat 1");
             // Seated on the server, and on the table once its seat shows her.
             Assert.True(phone.WaitFor(() => Server.State.FindPlayer("alice123").PlayerChip == 1700 && !phone.Screen().Contains("Seat 1")));
-            phone.Tap("CLOSE");
-            Assert.True(phone.WaitFor(() => phone.Screen().Contains("Exit")));
-            phone.Tap("Exit");
-            Assert.True(phone.WaitFor(() => phone.TopPage is CallaLio.Views.Home.HomeLobby && phone.Screen().Contains("₹ 2,500.00")));
+            LeaveTheTable(phone);
+            Assert.True(phone.WaitFor(() => phone.Screen().Contains("₹ 2,500.00")));
             Assert.False(ModCommon.IsGameTableOpen);
             Assert.Equal(2500, Server.State.FindPlayer("alice123").PlayerChip);
         }
