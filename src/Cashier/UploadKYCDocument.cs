@@ -325,98 +325,104 @@ namespace CallaLio.Views.Cashier
                 if (CheckValidation() == false)
                 {
                     PopupOpen();
-                    var client = new HttpClient();
-                    client.Timeout = TimeSpan.FromSeconds(Settings.serverTimeOut);
-                    // Both slots must hold a StreamImageSource here. Calling Stream runs the
-                    // factory lambda set when the photo was chosen, so it reopens a rotated stream
-                    // from the media file on every call.
-                    var stream1 = KYCDocument1.Source as StreamImageSource;
-                    var image1 = await stream1.Stream(CancellationToken.None);
-
-                    // The whole image is read into memory, because ByteArrayContent needs the
-                    // complete byte array.
-                    var byteArray1 = StreamToBytes(image1);
-
-                    var stream2 = KYCDocument2.Source as StreamImageSource;
-                    var image2 = await stream2.Stream(CancellationToken.None);
-
-                    var byteArray2 = StreamToBytes(image2);
-
-                    // A null or empty Aadhaar entry becomes an empty string, so this form field is
-                    // always present in the request.
-                    string AdharCard;
-                    if (string.IsNullOrEmpty(lblAdharNo.Text))
+                    try
                     {
-                        AdharCard = "";
-                    }
-                    else
-                    {
-                        AdharCard = lblAdharNo.Text;
-                    }
+                        var client = new HttpClient();
+                        client.Timeout = TimeSpan.FromSeconds(Settings.serverTimeOut);
+                        // Both slots must hold a StreamImageSource here. Calling Stream runs the
+                        // factory lambda set when the photo was chosen, so it reopens a rotated stream
+                        // from the media file on every call.
+                        var stream1 = KYCDocument1.Source as StreamImageSource;
+                        var image1 = await stream1.Stream(CancellationToken.None);
 
-                    // These keys are the multipart field names the server reads. Renaming one
-                    // changes the request contract.
-                    var param = new Dictionary<string, string>
-                                {
-                                    { "PlayerToken", PlayerToken},
-                                    { "AdharCardNumber", AdharCard},
-                                    { "PANCardNumber", lblPanNo.Text},
-                                    { "PlayerFirstName", txt_FirstName.Text},
-                                    { "PlayerLastName", txt_LastName.Text}
-                                };
+                        // The whole image is read into memory, because ByteArrayContent needs the
+                        // complete byte array.
+                        var byteArray1 = StreamToBytes(image1);
 
-                    HttpRequestMessage reqMsg = new HttpRequestMessage(HttpMethod.Post, Url._kycDocument);
-                    // The request is authenticated with Basic auth, using the player id as the
-                    // user name and the stored token as the password. If no token is saved, the
-                    // token falls back to Constant.StoragePath.EmptyString.
-                    reqMsg.SetBasicAuthHeader(PlayerId, PlayerToken);
-                    MultipartFormDataContent content = new MultipartFormDataContent();
+                        var stream2 = KYCDocument2.Source as StreamImageSource;
+                        var image2 = await stream2.Stream(CancellationToken.None);
 
-                    foreach (var postData in param)
-                    {
-                        // Each text field becomes its own form part, named by its dictionary key.
-                        content.Add(new StringContent(postData.Value), postData.Key);
-                    }
-                    var byteCon1 = new ByteArrayContent(byteArray1);
-                    byteCon1.Headers.ContentType = new System.Net.Http.Headers.MediaTypeHeaderValue("application/octet-stream");
-                    // The first slot is sent as the front side and the second as the back side.
-                    // The part names and file names are fixed, whatever the picture shows.
-                    content.Add(byteCon1, "AadharCardFrontSide", "AadharCardFrontSide.jpg");
+                        var byteArray2 = StreamToBytes(image2);
 
-                    var byteCon2 = new ByteArrayContent(byteArray2);
-                    byteCon2.Headers.ContentType = new System.Net.Http.Headers.MediaTypeHeaderValue("application/octet-stream");
-                    content.Add(byteCon2, "AadharCardBackSide", "AadharCardBackSide.jpg");
-
-                    reqMsg.Content = content;
-                    // ResponseContentRead buffers the whole body before returning, so the read
-                    // below does not wait on the network again.
-                    HttpResponseMessage response = await client.SendAsync( reqMsg,HttpCompletionOption.ResponseContentRead);
-                    string responseString = await response.Content.ReadAsStringAsync();
-                    // When Success is true, Data holds a JSON array. If the first entry has status
-                    // "0", its message becomes Error. Any other status leaves Error unchanged.
-                    UploadKycModel objDynamicJson = JsonConvert.DeserializeObject<UploadKycModel>(responseString);
-                    if (objDynamicJson.Success == true)
-                    {
-                        JArray dataArray = JArray.Parse(objDynamicJson.Data.ToString());
-                        if (dataArray[0]["status"].ToString() == "0")
+                        // A null or empty Aadhaar entry becomes an empty string, so this form field is
+                        // always present in the request.
+                        string AdharCard;
+                        if (string.IsNullOrEmpty(lblAdharNo.Text))
                         {
-                            Error = dataArray[0]["message"].ToString();
-                        }
-                    }
-                    else
-                    {
-                        // When Success is false, Data is either the code "10" or a message. Both
-                        // are stored as text in Error.
-                        if (objDynamicJson.Data.ToString() == "10")
-                        {
-                            Error = "10";
+                            AdharCard = "";
                         }
                         else
                         {
-                            Error = objDynamicJson.Data.ToString();
+                            AdharCard = lblAdharNo.Text;
+                        }
+
+                        // These keys are the multipart field names the server reads. Renaming one
+                        // changes the request contract.
+                        var param = new Dictionary<string, string>
+                                    {
+                                        { "PlayerToken", PlayerToken},
+                                        { "AdharCardNumber", AdharCard},
+                                        { "PANCardNumber", lblPanNo.Text},
+                                        { "PlayerFirstName", txt_FirstName.Text},
+                                        { "PlayerLastName", txt_LastName.Text}
+                                    };
+
+                        HttpRequestMessage reqMsg = new HttpRequestMessage(HttpMethod.Post, Url._kycDocument);
+                        // The request is authenticated with Basic auth, using the player id as the
+                        // user name and the stored token as the password. If no token is saved, the
+                        // token falls back to Constant.StoragePath.EmptyString.
+                        reqMsg.SetBasicAuthHeader(PlayerId, PlayerToken);
+                        MultipartFormDataContent content = new MultipartFormDataContent();
+
+                        foreach (var postData in param)
+                        {
+                            // Each text field becomes its own form part, named by its dictionary key.
+                            content.Add(new StringContent(postData.Value), postData.Key);
+                        }
+                        var byteCon1 = new ByteArrayContent(byteArray1);
+                        byteCon1.Headers.ContentType = new System.Net.Http.Headers.MediaTypeHeaderValue("application/octet-stream");
+                        // The first slot is sent as the front side and the second as the back side.
+                        // The part names and file names are fixed, whatever the picture shows.
+                        content.Add(byteCon1, "AadharCardFrontSide", "AadharCardFrontSide.jpg");
+
+                        var byteCon2 = new ByteArrayContent(byteArray2);
+                        byteCon2.Headers.ContentType = new System.Net.Http.Headers.MediaTypeHeaderValue("application/octet-stream");
+                        content.Add(byteCon2, "AadharCardBackSide", "AadharCardBackSide.jpg");
+
+                        reqMsg.Content = content;
+                        // ResponseContentRead buffers the whole body before returning, so the read
+                        // below does not wait on the network again.
+                        HttpResponseMessage response = await client.SendAsync( reqMsg,HttpCompletionOption.ResponseContentRead);
+                        string responseString = await response.Content.ReadAsStringAsync();
+                        // When Success is true, Data holds a JSON array. If the first entry has status
+                        // "0", its message becomes Error. Any other status leaves Error unchanged.
+                        UploadKycModel objDynamicJson = JsonConvert.DeserializeObject<UploadKycModel>(responseString);
+                        if (objDynamicJson.Success == true)
+                        {
+                            JArray dataArray = JArray.Parse(objDynamicJson.Data.ToString());
+                            if (dataArray[0]["status"].ToString() == "0")
+                            {
+                                Error = dataArray[0]["message"].ToString();
+                            }
+                        }
+                        else
+                        {
+                            // When Success is false, Data is either the code "10" or a message. Both
+                            // are stored as text in Error.
+                            if (objDynamicJson.Data.ToString() == "10")
+                            {
+                                Error = "10";
+                            }
+                            else
+                            {
+                                Error = objDynamicJson.Data.ToString();
+                            }
                         }
                     }
-
+                    catch (Exception ex)
+                    {
+                        ModCommon.TraceLog("Error UploadKYCDocument-OnSubmitButton " + ex.Message);
+                    }
                 }
             }
             // This runs on every path, including the ones where PopupOpen was never called, so the

@@ -1,4 +1,5 @@
 using AndroidHost;
+using CallaLio.UtilityClasses;
 using CallaLio.Views.Cashier;
 using System.Linq;
 using Xunit;
@@ -290,6 +291,19 @@ namespace CallaLio.Tests
             phone.Type("lblAdharNo", "987654321098");
             phone.Type("txt_FirstName", "Other");
             phone.Type("txt_LastName", "Player");
+            // A web page where the upload's answer should be: the loader hides and Submit works again.
+            var submit = (Xamarin.Forms.Label)typeof(UploadKYCDocument).GetField("LblSubmitButton", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(phone.TopPage);
+            ModCommon.BaseURL = Fixture.Server.BaseUrl + "/down";
+            try
+            {
+                phone.Tap("LblSubmitButton");
+                Assert.True(phone.WaitFor(() => Fixture.Server.Log.Contains("GET /down/api/UploadKYCDocument")));
+                Assert.True(phone.WaitFor(() => phone.Main.Invoke(() => submit.IsEnabled) && !phone.Shows("LoginPageLoder")));
+            }
+            finally
+            {
+                ModCommon.BaseURL = Fixture.Server.BaseUrl;
+            }
             phone.Tap("LblSubmitButton");
             Assert.True(phone.WaitFor(() => other.Kyc.Status == "PENDING"));
             Assert.Equal("FGHIJ5678K", other.Kyc.PAN);
