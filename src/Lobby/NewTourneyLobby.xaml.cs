@@ -549,8 +549,8 @@ namespace CallaLio.Views.Lobby
 
         /// <summary>
         /// This is async void, so callers cannot await it and overlapping calls can finish in any
-        /// order. The list then shows whichever response arrives last. If GetAllMTTTables throws,
-        /// the catch does not reset IsBusy, so the busy indicator stays on.
+        /// order. The list then shows whichever response arrives last. The catch also clears
+        /// IsBusy, so a failed load leaves no busy indicator on.
         /// </summary>
         public async void LoadLobbydata()
         {
@@ -571,6 +571,7 @@ namespace CallaLio.Views.Lobby
             }
             catch (Exception ex)
             {
+                vm.IsBusy = false;
                 ModCommon.TraceLog("Error TourneyLobby-LoadLobbydata " + ex.Message.ToString());
             }
         }
