@@ -123,9 +123,9 @@ namespace CallaLio.ViewModels.RummyGameTable
                 try
                 {
                     // Device.StartTimer runs this callback every five seconds on the UI thread.
-                    // Both the normal path and the catch return true, so the timer keeps firing
-                    // for the life of the app. Only isCloseApplication suppresses the reconnect
-                    // work inside it.
+                    // Both the normal path and the catch keep the timer firing until the table is
+                    // left (isCloseApplication), which also suppresses the reconnect work inside
+                    // it.
                     Device.StartTimer(TimeSpan.FromSeconds(5), () =>
                     {
 
@@ -248,14 +248,14 @@ namespace CallaLio.ViewModels.RummyGameTable
                                     }
                                 }
                             }
-                            return true;
+                            return isCloseApplication == false;
                         }
                         catch (Exception ex)
                         {
                             // Errors are logged and swallowed so that one failed reconnect does
                             // not stop later ticks.
                             ModCommon.TraceLog("Error GameTablesViewModel" + ex.Message.ToString());
-                            return true;
+                            return isCloseApplication == false;
                         }
 
                     });
