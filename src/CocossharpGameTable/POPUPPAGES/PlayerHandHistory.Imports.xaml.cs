@@ -10,7 +10,6 @@ using Plugin.SimpleAudioPlayer;
 
 namespace CallaLio.Views.CocossharpGameTable.POPUPPAGES
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class PlayerHandHistory : Rg.Plugins.Popup.Pages.PopupPage, IDisposable
     {
     }
