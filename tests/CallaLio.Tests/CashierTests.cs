@@ -252,6 +252,10 @@ namespace CallaLio.Tests
             Assert.True(Shows(phone, "Not enough VIP points to redeem"));
         }
     
+        /// <summary>A view of the KYC page on top, by its field's name.</summary>
+        static T KycField<T>(Phone phone, string name) =>
+            (T)typeof(UploadKYCDocument).GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(phone.TopPage);
+
         /// <summary>Taps a KYC slot and picks the gallery in its action sheet.</summary>
         static void PickFromGallery(Phone phone, string slot)
         {
@@ -259,7 +263,7 @@ namespace CallaLio.Tests
             phone.Tap(slot);
             Assert.True(phone.WaitFor(() => phone.Lines.Count(l => l.StartsWith("[actionsheet]")) > sheets));
             phone.Pick("dialog", 1);
-            var image = (Xamarin.Forms.Image)typeof(UploadKYCDocument).GetField(slot, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(phone.TopPage);
+            var image = KycField<Xamarin.Forms.Image>(phone, slot);
             Assert.True(phone.WaitFor(() => image.Source is Xamarin.Forms.StreamImageSource, 3000));
         }
 
@@ -292,7 +296,7 @@ namespace CallaLio.Tests
             phone.Type("txt_FirstName", "Other");
             phone.Type("txt_LastName", "Player");
             // A web page where the upload's answer should be: the loader hides and Submit works again.
-            var submit = (Xamarin.Forms.Label)typeof(UploadKYCDocument).GetField("LblSubmitButton", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(phone.TopPage);
+            var submit = KycField<Xamarin.Forms.Label>(phone, "LblSubmitButton");
             ModCommon.BaseURL = Fixture.Server.BaseUrl + "/down";
             try
             {
